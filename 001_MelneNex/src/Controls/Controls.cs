@@ -5,9 +5,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using RadDXF;
+
 using MelneNex;
-using RadObject.IO;
+
 
 #endregion
 

@@ -1,5 +1,5 @@
 using MidaRo;
-using MidaRo.Interpreter;
+using PointD = MidaRo.Interpreter.PointD;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,4 +1,4 @@
-using MidaRo.Controls;
+
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

@@ -1,0 +1,48 @@
+using System.IO;
+using MidaRo;
+using NUnit.Framework;
+
+namespace Tests.MidaRo
+{
+    public class InterpreterTests
+    {
+        internal static string WriteDxf()
+        {
+            string Name = Path.Combine(Path.GetTempPath(), "midaro-test.dxf");
+            File.WriteAllText(Name, string.Join("\n",
+                "0", "SECTION", "2", "ENTITIES",
+                "0", "LINE", "8", "0", "62", "1", "10", "0", "20", "0", "11", "100", "21", "0",
+                "0", "ARC", "8", "0", "62", "1", "10", "100", "20", "50", "40", "50", "50", "-90", "51", "90",
+                "0", "CIRCLE", "8", "0", "62", "3", "10", "50", "20", "50", "40", "10",
+                "0", "LWPOLYLINE", "8", "0", "62", "5", "90", "4", "70", "1",
+                "10", "10", "20", "10", "10", "30", "20", "10", "10", "30", "20", "30", "10", "10", "20", "30",
+                "0", "ENDSEC", "0", "EOF", ""));
+            return Name;
+        }
+
+        [Test]
+        public void OpenReadsEachEntityIntoPathsAndSize()
+        {
+            var DXF = new Interpreter() { StartPoint = Interpreter.StartPoints.BottomLeft };
+            Assert.That(DXF.Open(WriteDxf()), Is.True);
+            Assert.That(DXF.Objects.Count, Is.EqualTo(4));
+            Assert.That(DXF.Size.X, Is.EqualTo(150).Within(0.01));
+            Assert.That(DXF.Size.Y, Is.EqualTo(100).Within(0.01));
+            // Without MultiColor every path has colour 0; each entity gives its own path.
+            var Line = DXF.Objects.Find(O => O.Points.Length == 2);
+            Assert.That(Line.Points[0].X + Line.Points[1].X, Is.EqualTo(100).Within(1e-9));
+            var Square = DXF.Objects.Find(O => O.Points.Length == 5);
+            Assert.That(Square.Points[0] == Square.Points[4], Is.True, "a closed polyline ends where it starts");
+            Assert.That(DXF.Objects.FindAll(O => O.Points.Length > 5).Count, Is.EqualTo(2), "the arc and the circle are flattened");
+        }
+
+        [Test]
+        public void OpenRefusesAFileThatIsNotDxf()
+        {
+            string Name = Path.Combine(Path.GetTempPath(), "midaro-not.dxf");
+            File.WriteAllText(Name, "999\nnot a drawing\n0\nEOF\n");
+            Assert.That(new Interpreter().Open(Name), Is.False);
+            Assert.That(new Interpreter().Open(Name + ".missing"), Is.False);
+        }
+    }
+}
