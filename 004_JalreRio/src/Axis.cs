@@ -557,7 +557,7 @@ namespace JalreRio
                     else
                     {
                         Direct = Math.Sign(L1 - L0);
-                        V1 = Math.Min(LimitVelocity, JogVelocity);
+                        V1 = Limit(Direct) ? 0 : Math.Min(LimitVelocity, JogVelocity);
                         myLocates[myHeader++ & 16383] = L0; myStopHeader = myHeader;
                     }
                 }

@@ -1,8 +1,8 @@
-using Driver;
+using static JalreRio.Driver;
 
 namespace JalreRio
 {
-    public interface Commuinication 
+    public interface Communication 
     {
         bool Read(byte[] DataBuffer, uint BytesToRead);
         /// <summary>

@@ -3,8 +3,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using JalreRio;
-using Function = RadObject.Function;
-using AccessLevel = RadObject.AccessLevel;
+using Function = MelneNex.Function;
+using AccessLevel = MelneNex.AccessLevel;
 using MelneNex.Controls;
 using Microsoft.Win32;
 
@@ -53,7 +53,7 @@ namespace RadSecurity
                 RadPC = Driver;
                 TimeLock = new TimeLock(Driver);
                 RadPC.OnlineChanged += new Driver.OnlineChangedEvent(RadPC_OnlineChanged);
-                if ((RadPC.Status.Control & Driver.eControl.Connected) != 0)
+                if ((RadPC.Status.Control & Driver.Controls.Online) != 0)
                 {
                     // Now is only read while connected. Otherwise it keeps its last value until a
                     // timer tick updates it.
@@ -81,9 +81,9 @@ namespace RadSecurity
         private void CheckAccess()
         {
             #region Initialize Variables
-            bool Connected = (RadPC != null && (RadPC.Status.Control & Driver.eControl.Connected) != 0);
-            bool Locked = (RadPC != null && (RadPC.Status.Control & Driver.eControl.Locked) != 0);
-            bool masterAccess = (myAccessLevel >= AccessLevel.Modify);
+            bool Connected = (RadPC != null && (RadPC.Status.Control & Driver.Controls.Online) != 0);
+            bool Locked = (RadPC != null && (RadPC.Status.Control & Driver.Controls.Simulation) != 0);
+            bool masterAccess = (myAccessLevel >= AccessLevel.Admin);
             bool flashAccess = (RadPC != null && TimeLock != null && TimeLock.MemoryAccess);
             #endregion
             #region Set Access
@@ -143,7 +143,7 @@ namespace RadSecurity
             if (AC == null)
                 AC = (string)myRootRegistry.GetValue("ACode", "");
             ACode.Text = AC;
-            if (RadPC != null && (RadPC.Status.Control & Driver.eControl.Connected) != 0)
+            if (RadPC != null && (RadPC.Status.Control & Driver.Controls.Online) != 0)
             {
                 // Clearing and modifying are tried before registration. If either accepts the
                 // code, the method returns early, so axes, serial and the registry are left as
@@ -213,7 +213,7 @@ namespace RadSecurity
 
         private void ClockTimer_Tick(object sender, EventArgs e)
         {
-            if (RadPC != null && (RadPC.Status.Control & Driver.eControl.Connected) != 0)
+            if (RadPC != null && (RadPC.Status.Control & Driver.Controls.Online) != 0)
             {
                 // Now is refreshed every second, and CheckAccess uses it for the day counts.
                 Now = TimeLock.DateTime;

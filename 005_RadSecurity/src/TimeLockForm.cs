@@ -200,7 +200,7 @@ namespace RadSecurity
 			InputKey.TabIndex = 1;
 			InputKey.Value = "";
 			InputKey.ValueFont = new System.Drawing.Font("Arial", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-			InputKey.ValueFormat = MelneNex.Controls.Input.ValueFormats.String;
+			InputKey.ValueFormat = MelneNex.Controls.Input.ValueFormats.Text;
 			InputKey.ValueChanging += new MelneNex.Controls.Input.ValueChangingEvent(Password_ValueChanging);
 			// 
 			// InputDate
@@ -218,7 +218,7 @@ namespace RadSecurity
 			InputDate.TabIndex = 0;
 			InputDate.Value = "";
 			InputDate.ValueFont = new System.Drawing.Font("Arial", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-			InputDate.ValueFormat = MelneNex.Controls.Input.ValueFormats.String;
+			InputDate.ValueFormat = MelneNex.Controls.Input.ValueFormats.Text;
 			InputDate.ValueChanging += new MelneNex.Controls.Input.ValueChangingEvent(Password_ValueChanging);
 			// 
 			// TimeLockForm

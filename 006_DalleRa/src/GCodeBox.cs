@@ -455,7 +455,7 @@ namespace DalleRa
             }
             else if (e.Button == MouseButtons.Right && InLine != -1)
             {
-                if ((Interface.RadPC.Status.Control & JalreRio.Interface.statBits.getParmDisable) == 0)
+                if ((Interface.RadPC.Status.Control & JalreRio.Driver.Controls.Running) == 0)
                 {
                     Value = InLine;
                     if (Blocks != null)
@@ -698,8 +698,8 @@ namespace DalleRa
 
         private void SetInformationEvent()
         {
-            // Raised only when the getParmDisable bit is clear and the program is not empty.
-            if ((Interface.RadPC.Status.Control & JalreRio.Interface.statBits.getParmDisable) == 0)
+            // Raised only when the Running bit is clear and the program is not empty.
+            if ((Interface.RadPC.Status.Control & JalreRio.Driver.Controls.Running) == 0)
                 if (ListCount >= 0)
                     if (GetInformation != null)
                         GetInformation.Invoke(myValue + 1);

@@ -232,9 +232,9 @@ namespace DalleRa
         }
         private void GCodeBox_Leave(object sender, EventArgs e)
         {
-            // While the Idle3 control flag is clear and neither the box nor its slider holds mouse
+            // While the Running control flag is clear and neither the box nor its slider holds mouse
             // capture, leaving the box hands the progress bar back to its normal text.
-            if ((RadPC.Status.Control & JalreRio.ControlStatus.Idle3) == 0 && !GCodeBox.Capture && !GCodeBox.Slider.Capture) ProgressBar.Changed = true;
+            if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) == 0 && !GCodeBox.Capture && !GCodeBox.Slider.Capture) ProgressBar.Changed = true;
         }
         private void GCodeBox_GetInformation(int Block)
         {

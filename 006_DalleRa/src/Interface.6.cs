@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using JalreRio;
-using RadGCPro;
 using MidaRo;
 
 
@@ -165,15 +164,15 @@ namespace DalleRa {
       else if(Val.Contains("middle")) RadDXF.StartPoint = Interpreter.StartPoints.Middle;
       else if(Val.Contains("left")) {
         if(Val.Contains("bottom"))
-          RadDXF.StartPoint = Interpreter.StartPoints.LeftBottom;
+          RadDXF.StartPoint = Interpreter.StartPoints.BottomLeft;
         else if(Val.Contains("top"))
-          RadDXF.StartPoint = Interpreter.StartPoints.LeftTop;
+          RadDXF.StartPoint = Interpreter.StartPoints.TopLeft;
       }
       else if(Val.Contains("right")) {
         if(Val.Contains("top"))
-          RadDXF.StartPoint = Interpreter.StartPoints.RightTop;
+          RadDXF.StartPoint = Interpreter.StartPoints.TopRight;
         else if(Val.Contains("bottom"))
-          RadDXF.StartPoint = Interpreter.StartPoints.RightBottom;
+          RadDXF.StartPoint = Interpreter.StartPoints.BottomRight;
       }
 
       // When the registry value is absent, the current property value is the default, so repeated

@@ -42,7 +42,7 @@ namespace DalleRa {
                 // stay fixed otherwise.
                 if (EditMode)
                     O.SizeChanged += delegate(object sender, EventArgs e) {
-                        GenerateNewTextBoxImages(O: O, BackColor: BackColor, BorderColor: BorderColor);
+                        GenerateNewTextBoxImages(B: O, BackColor: BackColor, BorderColor: BorderColor);
                         SetNewTextBoxImage(O);
                     };
 
@@ -476,7 +476,7 @@ namespace DalleRa {
                 if (EditMode)
                     O.SizeChanged += (object sender, EventArgs e) => {
                         GenerateNewToggleImages(O, BackColor, ActiveColor, BorderColor, LED, Text, AText, Img, AImg, LEDD, LEDDia);
-                        SetNewToggleImage(O, 0);
+                        SetNewToggleImage(O, 0, O.Checked);
                     };
 
 
@@ -494,10 +494,10 @@ namespace DalleRa {
 
                         if (L == null) {
                             O.Enabled = false;
-                            SetNewToggleImage(O, 0);
+                            SetNewToggleImage(O, 0, O.Checked);
                         }
                         else {
-                            SetNewToggleImage(O, 0);
+                            SetNewToggleImage(O, 0, O.Checked);
 
                             O.MouseDown += (object sender, MouseEventArgs e) => SetNewToggleImage(O, 2, O.Checked);
                             O.MouseUp += (object sender, MouseEventArgs e) => SetNewToggleImage(O, MouseEnter, O.Checked);
@@ -513,7 +513,7 @@ namespace DalleRa {
                         }
                     }
                 }
-                else SetNewToggleImage(O, 0);
+                else SetNewToggleImage(O, 0, O.Checked);
 
                 O.BringToFront();
             }
@@ -542,7 +542,7 @@ namespace DalleRa {
 
                     O.ImageAlign = Registry.GetContentAlign(Reg, "ImageAlign", ContentAlignment.MiddleCenter);
                     O.Image = GetImage(Reg, O.Size);
-                    switch (Registry.GetStr(Reg, "ImageTextRelation", lo_Eq: "imagebeforetext", Values: "ImageBeforeText,TextBeforeImage").ToLower(Registry.Culture)) {
+                    switch (Registry.GetStr(Reg, "ImageTextRelation", Default: "imagebeforetext", Range: "ImageBeforeText,TextBeforeImage").ToLower(Registry.Culture)) {
                         case "imagebeforetext": O.TextImageRelation = TextImageRelation.ImageBeforeText; break;
                         case "textbeforeimage": O.TextImageRelation = TextImageRelation.TextBeforeImage; break;
                     }

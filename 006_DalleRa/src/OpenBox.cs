@@ -158,7 +158,7 @@ namespace DalleRa {
           FilesCount = 0;
           foreach (DriveInfo Dir in Dirs) {
             if (Dir.IsReady) {
-              Files[FilesCount] = Dir.VolumeLabel + " (" + Dir.Name.Substring(0, 2) + ")";
+              Files[FilesCount] = Dir.VolumeLabel + " (" + Dir.Name.Substring(0, Math.Min(2, Dir.Name.Length)) + ")";
               FilesAdd[FilesCount++] = Dir.Name;
             }
           }

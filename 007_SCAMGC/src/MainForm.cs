@@ -130,10 +130,10 @@ namespace SCAM.GC
             Padding = new Padding(Space, 0, Space, Space);
 
             SheetList.RowsDefaultCellStyle = SheetList.DefaultCellStyle;
-            SheetList.Columns["SThumbNail"].CellTemplate.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
+            SheetList.Columns["SThumbnail"].CellTemplate.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
             SheetList.Columns["SIndex"].CellTemplate.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
             ShapeList.RowsDefaultCellStyle = ShapeList.DefaultCellStyle;
-            ShapeList.Columns["PThumbNail"].CellTemplate.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
+            ShapeList.Columns["PThumbnail"].CellTemplate.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
             ShapeList.Columns["PIndex"].CellTemplate.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
             SForm = new SettingForm(this);
 
@@ -368,7 +368,7 @@ namespace SCAM.GC
                         L1 += GetLength(CL.P1, CL.P2);
                     Length += L1;
                 }
-                RightStatusPartCount.Text = "Part Count: " + NST.TotalSheetCount;
+                RightStatusPartCount.Text = "Part Count: " + NST.TotalPartCount;
                 RightStatusCutLength.Text = "Cut Length " + ((Length) / 1000).ToString("0.0") + " m";
             }
         }
@@ -1250,7 +1250,7 @@ namespace SCAM.GC
                     DTBS1.HideDropDown();
                     if (OpenDXFFile.ShowDialog() == DialogResult.OK)
                     {
-                        DXF.StartPoint = MidaRo.Interpreter.StartPoints.Right;
+                        DXF.StartPoint = MidaRo.Interpreter.StartPoints.Middle;
                         DXF.Open(OpenDXFFile.FileName);
                         if (Property.DXFOptimization)
                             DXF.SimpleWeld3();
