@@ -29,8 +29,8 @@ namespace MelneNex.Controls
         {
             Controls.AddRange(new Control[] { ValueLabel, ValueText, UpButton, DownButton });
             Size = new Size(235, 21);
-            UpButton.Click += (s, e) => Value = myValue + myStep;
-            DownButton.Click += (s, e) => Value = myValue - myStep;
+            UpButton.Click += (s, e) => SetValue(myValue + myStep, true);
+            DownButton.Click += (s, e) => SetValue(myValue - myStep, true);
             ValueText.KeyDown += ValueText_KeyDown;
             ValueText.TextChanged += (s, e) => { if (Direct && ValueText.Focused) Commit(false); };
             ValueText.Validating += (s, e) => Commit(true);
@@ -51,17 +51,17 @@ namespace MelneNex.Controls
         public bool Direct { get; set; }
         /// <summary>When true, an empty box is accepted and leaves Value as it was.</summary>
         public bool Nullable { get; set; }
-        /// <summary>When true, ValueChanged is raised on every commit, even when the value is the same.</summary>
+        /// <summary>When true, ValueChanged is raised on every commit by the user, even when the value is the same.</summary>
         public bool RaiseEventEverytime { get; set; }
         public bool GoNextControlByEnter { get; set; }
 
         public float Value
         {
             get { return myValue; }
-            set { SetValue(value, true); }
+            set { SetValue(value, true, false); }
         }
 
-        private void SetValue(float NewValue, bool Show)
+        private void SetValue(float NewValue, bool Show, bool Commit = true)
         {
             if (NewValue > myMaximum) NewValue = myMaximum;
             if (NewValue < myMinimum) NewValue = myMinimum;
@@ -69,7 +69,7 @@ namespace MelneNex.Controls
             bool Changed = NewValue != myValue;
             myValue = NewValue;
             if (Show) ShowValue();
-            if ((Changed || RaiseEventEverytime) && Enabled)
+            if ((Changed || RaiseEventEverytime && Commit) && Enabled)
             {
                 ValueChanged?.Invoke(myValue);
                 NewValueChanged?.Invoke(this, myValue);
@@ -94,8 +94,8 @@ namespace MelneNex.Controls
         {
             switch (e.KeyCode)
             {
-                case Keys.Up: if (myUDEnabled) Value = myValue + myStep; e.Handled = true; break;
-                case Keys.Down: if (myUDEnabled) Value = myValue - myStep; e.Handled = true; break;
+                case Keys.Up: if (myUDEnabled) SetValue(myValue + myStep, true); e.Handled = true; break;
+                case Keys.Down: if (myUDEnabled) SetValue(myValue - myStep, true); e.Handled = true; break;
                 case Keys.Escape: ShowValue(); e.Handled = true; break;
                 case Keys.Enter:
                     Commit(true);
