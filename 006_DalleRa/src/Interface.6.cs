@@ -153,26 +153,26 @@ namespace DalleRa {
 
     #region DXF Functions...
     void SetDXF() {
-      RadDXF.StartPoint = Interpreter.StartPoints.None;
+      RadDXF.StartPoint = MidaRo.Interpreter.StartPoints.None;
       // The default "bottomleft" is matched by substring and gives LeftBottom. A value that
       // matches no branch, including "None" or a bare "left", leaves StartPoint at None.
       string Val = Registry.GetStr(DXFReg,"StartPoint","bottomleft","FirstPoint,LeftBottom,RightBottom,LeftTop,RightTop,Middle,None").ToLower(Registry.Culture);
 
       // The order of the checks matters. FirstPoint and Middle are tested before the corner words,
       // so a value holding both kinds of word resolves to the earlier one.
-      if(Val.Contains("firstpoint")) RadDXF.StartPoint = Interpreter.StartPoints.FirstPoint;
-      else if(Val.Contains("middle")) RadDXF.StartPoint = Interpreter.StartPoints.Middle;
+      if(Val.Contains("firstpoint")) RadDXF.StartPoint = MidaRo.Interpreter.StartPoints.FirstPoint;
+      else if(Val.Contains("middle")) RadDXF.StartPoint = MidaRo.Interpreter.StartPoints.Middle;
       else if(Val.Contains("left")) {
         if(Val.Contains("bottom"))
-          RadDXF.StartPoint = Interpreter.StartPoints.BottomLeft;
+          RadDXF.StartPoint = MidaRo.Interpreter.StartPoints.BottomLeft;
         else if(Val.Contains("top"))
-          RadDXF.StartPoint = Interpreter.StartPoints.TopLeft;
+          RadDXF.StartPoint = MidaRo.Interpreter.StartPoints.TopLeft;
       }
       else if(Val.Contains("right")) {
         if(Val.Contains("top"))
-          RadDXF.StartPoint = Interpreter.StartPoints.TopRight;
+          RadDXF.StartPoint = MidaRo.Interpreter.StartPoints.TopRight;
         else if(Val.Contains("bottom"))
-          RadDXF.StartPoint = Interpreter.StartPoints.BottomRight;
+          RadDXF.StartPoint = MidaRo.Interpreter.StartPoints.BottomRight;
       }
 
       // When the registry value is absent, the current property value is the default, so repeated
@@ -186,7 +186,7 @@ namespace DalleRa {
       // Exactly ten colour entries are read, one sub-key per name. CreateSubKey also creates a
       // missing key, so a fresh install gets default features for every colour.
       for(int i = 0;i < 10;i++) {
-        string Color = Interpreter.DXFColorName[i];
+        string Color = MidaRo.Interpreter.DXFColorName[i];
         RegistryKey Key = DXFReg.CreateSubKey(Color);
 
         DXFFeatures D = new DXFFeatures() {

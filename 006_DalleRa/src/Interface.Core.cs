@@ -32,7 +32,7 @@ namespace DalleRa {
 		}
 		public static Interface StaticInterface;
 		public static TimeLock TL;
-		public static Interpreter RadDXF = new Interpreter();
+		public static MidaRo.Interpreter RadDXF = new MidaRo.Interpreter();
 		public static RegistryKey DXFReg;
 		/// <summary>Length of the base key's name; Registry cuts it off the type-tag keys.</summary>
 		public static int BrinetoLength;

@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text.RegularExpressions;
+using JalreRio;
+
+namespace DalleRa {
+	/// <summary>
+	/// The G-code reader of the main program (old name RadGCPro.Interpreter). Each line of a
+	/// program becomes blocks of the Driver's main path (Interface.RadPC.MainPath), so block n is
+	/// line n in the G-code box; a line whose codes are set with a move gets an interrupt block
+	/// without text before the move. Axis words are the path axes' names; I J K are the X Y Z offsets
+	/// of an arc centre, R its radius (when no axis is named R); F is per minute (the path's feed is
+	/// per second). Codes that the Interface lists in InterruptCodes ("m3", or "s" with its value)
+	/// go into Interface.Interrupts and the block carries that entry. A malformed line is reported
+	/// on the progress bar and kept as an empty block; reading goes on.
+	/// </summary>
+	public class Interpreter {
+		public delegate void BeginEvent();
+		/// <summary>Raised as a program starts to be read, before its first line.</summary>
+		public event BeginEvent Begin;
+
+		/// <summary>G90 (true) or G91, as the last line read left it.</summary>
+		public bool Absolute { get; set; } = true;
+		/// <summary>Reads G2 as G3 and G3 as G2.</summary>
+		public bool ReplaceG2G3 { get; set; }
+		/// <summary>The lowest Z (path terms) a program may reach; double.MinValue leaves Z free.</summary>
+		public double ZLimit { get; set; } = double.MinValue;
+
+		Interface myInterface;
+		Dictionary<string, double> myCoefficient = new Dictionary<string, double>();
+		/// <summary>Path-term offsets of G54-G59 (against the reference in use) and of G92.</summary>
+		double[] myWorkOffset = new double[0], myG92Offset = new double[0];
+		/// <summary>The codes of a line (as text) and their entry in Interface.Interrupts.</summary>
+		Dictionary<string, int> myEntries = new Dictionary<string, int>();
+		static Regex Comment = new Regex(@"\([^)]*\)|;.*|\s");
+		static Regex Word = new Regex(@"\G([A-Z]+)([-+]?(?:\d+\.?\d*|\.\d+))?");
+
+		public Interpreter(Interface Interface) {
+			myInterface = Interface;
+		}
+
+		/// <summary>Multiplies every value of the axis Name (its arc offsets too) by Value.</summary>
+		public void SetCoefficient(string Name, double Value) {
+			myCoefficient[Name.ToUpperInvariant()] = Value;
+		}
+
+		public void ClearCoefficient() {
+			myCoefficient.Clear();
+		}
+
+		/// <summary>Forgets the offsets of G54-G59 and G92.</summary>
+		public void ClearOffset() {
+			myWorkOffset = new double[0];
+			myG92Offset = new double[0];
+		}
+
+		public void Open(string FileName) {
+			using (StreamReader Reader = new StreamReader(FileName)) Open(Reader, 0, int.MaxValue);
+		}
+
+		/// <summary>Reads Length characters from byte Start of the reader's stream; the caller closes it.</summary>
+		public void Open(StreamReader Reader, int Start, int Length) {
+			Reader.BaseStream.Position = Start;
+			Reader.DiscardBufferedData();
+			string Text = Reader.ReadToEnd();
+			if (Text.Length > Length) Text = Text.Substring(0, Length);
+			List<string> Lines = new List<string>();
+			using (StringReader S = new StringReader(Text)) for (string L = S.ReadLine(); L != null; L = S.ReadLine()) Lines.Add(L);
+			if (Begin != null) Begin();
+			ToolPath P = Interface.RadPC.MainPath;
+			double CX = 0, CY = 0;
+			int X = Interface.GetPAxisIndex("X"), Y = Interface.GetPAxisIndex("Y");
+			bool Transform = myInterface.TransformXYEnable && X >= 0 && Y >= 0;
+			// A central transform turns about the middle of the untransformed work.
+			if (Transform && myInterface.TransformXYCentral) {
+				Read(Lines, false, 0, 0, false);
+				if (P.WorkMin[X] <= P.WorkMax[X]) {
+					CX = (P.WorkMin[X] + P.WorkMax[X]) / 2;
+					CY = (P.WorkMin[Y] + P.WorkMax[Y]) / 2;
+				}
+			}
+			Read(Lines, Transform, CX, CY, true);
+			myInterface.G91 = !Absolute;
+		}
+
+		void Read(List<string> Lines, bool Transform, double CX, double CY, bool Report) {
+			ToolPath P = Interface.RadPC.MainPath;
+			int N = P.AxisCount;
+			string[] Names = new string[N];
+			double[] Coef = new double[N], Cur = new double[N];
+			for (int i = 0; i < N; i++) {
+				Names[i] = P.Axes[i].Name.ToUpperInvariant();
+				if (!myCoefficient.TryGetValue(Names[i], out Coef[i])) Coef[i] = 1;
+			}
+			int PX = Array.IndexOf(Names, "X"), PY = Array.IndexOf(Names, "Y"), PZ = Array.IndexOf(Names, "Z");
+			double Angle = myInterface.TransformXYAngle * Math.PI / 180, SX = myInterface.TransformXYScale.X, SY = myInterface.TransformXYScale.Y;
+			Func<double[], double[]> Out = (L) => {
+				if (!Transform) return L;
+				double[] R = (double[])L.Clone();
+				double x = (L[PX] - CX) * SX, y = (L[PY] - CY) * SY;
+				R[PX] = CX + x * Math.Cos(Angle) - y * Math.Sin(Angle);
+				R[PY] = CY + x * Math.Sin(Angle) + y * Math.Cos(Angle);
+				return R;
+			};
+			// Each program starts in G90, G17, G1, without offsets.
+			myWorkOffset = new double[N];
+			myG92Offset = new double[N];
+			Absolute = true;
+			int Motion = 1, A1 = PX, A2 = PY;
+			P.Traverse = myInterface.myTraverseVelocity;
+			P.Feed = myInterface.myFeedVelocity;
+			P.Begin();
+			for (int LineNo = 1; LineNo <= Lines.Count; LineNo++) {
+				string Text = Lines[LineNo - 1];
+				int Before = P.BlockCount;
+				string S = Comment.Replace(Text, "").ToUpperInvariant();
+				if (S.StartsWith("%")) S = "";
+				double?[] V = new double?[N];
+				double? R = null;
+				double?[] IJK = new double?[3];
+				bool G92 = false, Error = false;
+				List<Interface.IntStruct> Codes = new List<Interface.IntStruct>();
+				string Key = "";
+				int At = 0;
+				for (Match M = Word.Match(S); M.Success && M.Index == At; M = M.NextMatch()) {
+					At += M.Length;
+					string L = M.Groups[1].Value;
+					bool Has = M.Groups[2].Success;
+					double Value = Has ? double.Parse(M.Groups[2].Value, CultureInfo.InvariantCulture) : double.NaN;
+					int Axis = Array.IndexOf(Names, L);
+					if (Axis >= 0 && Has) {
+						V[Axis] = Value;
+						continue;
+					}
+					if (Has && L.Length == 1) {
+						switch (L[0]) {
+							case 'N': continue;
+							case 'F': P.Feed = (float)(Value / 60); continue;
+							case 'I': case 'J': case 'K': IJK[L[0] - 'I'] = Value; continue;
+							case 'R': R = Value; continue;
+							case 'G':
+								if (Value != Math.Floor(Value)) break;
+								switch ((int)Value) {
+									case 0: case 1: case 2: case 3: Motion = (int)Value; continue;
+									case 17: A1 = PX; A2 = PY; continue;
+									case 18: A1 = PZ; A2 = PX; continue;
+									case 19: A1 = PY; A2 = PZ; continue;
+									case 90: Absolute = true; continue;
+									case 91: Absolute = false; continue;
+									case 92: G92 = true; continue;
+									case 54: case 55: case 56: case 57: case 58: case 59:
+										for (int i = 0; i < N; i++)
+											myWorkOffset[i] = Registry.GetDbl(myInterface.RefsReg[(int)Value], P.Axes[i].Name, 0) - Registry.GetDbl(myInterface.RefsReg[myInterface.CurrentReference], P.Axes[i].Name, 0);
+										continue;
+								}
+								break;
+						}
+					}
+					// Any other word is a code when the Interface knows it, by name and number or by
+					// its letter with the value; other numbered words (M30, O100) pass unread.
+					Interface.Link Link;
+					string Name = L.ToLowerInvariant();
+					if (Has && Value == Math.Floor(Value) && myInterface.InterruptCodes.TryGetValue(Name + Value, out Link)) {
+						Codes.Add(new Interface.IntStruct(Link));
+						Key += Name + Value + ";";
+					} else if (myInterface.InterruptCodes.TryGetValue(Name, out Link)) {
+						Codes.Add(new Interface.IntStruct(Link, Value));
+						Key += Name + "=" + Value + ";";
+					} else if (!Has) Error = true;
+				}
+				if (At != S.Length) Error = true;
+				bool Move = !G92 && Array.Exists(V, v => v.HasValue);
+				double[] To = (double[])Cur.Clone();
+				for (int i = 0; i < N; i++) {
+					if (!V[i].HasValue) continue;
+					if (G92) myG92Offset[i] = Cur[i] - Coef[i] * V[i].Value - myWorkOffset[i];
+					else To[i] = Absolute ? Coef[i] * V[i].Value + myWorkOffset[i] + myG92Offset[i] : Cur[i] + Coef[i] * V[i].Value;
+				}
+				if (PZ >= 0 && To[PZ] < ZLimit) To[PZ] = ZLimit;
+				double[] Centre = null;
+				bool CW = (Motion == 2) ^ ReplaceG2G3;
+				if (Move && Motion >= 2) {
+					if (A1 < 0 || A2 < 0) Error = true;
+					else if (R.HasValue && Array.IndexOf(Names, "R") < 0) {
+						// The centre lies off the chord's middle: to its left for G3 with R > 0, so
+						// R < 0 asks for the arc over 180 degrees.
+						double P1 = To[A1] - Cur[A1], P2 = To[A2] - Cur[A2], U = Math.Sqrt(P1 * P1 + P2 * P2);
+						double Rad = R.Value * Math.Abs(Coef[A1]);
+						if (U == 0) Error = true;
+						else {
+							double H = Math.Sqrt(Math.Max(Rad * Rad / (U * U) - 0.25, 0)) * (CW ? -Math.Sign(Rad) : Math.Sign(Rad));
+							Centre = (double[])Cur.Clone();
+							Centre[A1] = (To[A1] + Cur[A1]) / 2 - P2 * H;
+							Centre[A2] = (To[A2] + Cur[A2]) / 2 + P1 * H;
+						}
+					} else {
+						int[] Index = { PX, PY, PZ };
+						int O1 = Array.IndexOf(Index, A1), O2 = Array.IndexOf(Index, A2);
+						if (!IJK[O1].HasValue && !IJK[O2].HasValue) Error = true;
+						else {
+							Centre = (double[])Cur.Clone();
+							Centre[A1] = myInterface.AbsoluteIJK ? Coef[A1] * (IJK[O1] ?? 0) + myWorkOffset[A1] + myG92Offset[A1] : Cur[A1] + Coef[A1] * (IJK[O1] ?? 0);
+							Centre[A2] = myInterface.AbsoluteIJK ? Coef[A2] * (IJK[O2] ?? 0) + myWorkOffset[A2] + myG92Offset[A2] : Cur[A2] + Coef[A2] * (IJK[O2] ?? 0);
+						}
+					}
+					// A mirror (a negative coefficient or scale on one plane axis) turns the arc the other way.
+					if (!Error && Coef[A1] * Coef[A2] < 0) CW = !CW;
+					if (!Error && Transform && (A1 == PX || A1 == PY) && (A2 == PX || A2 == PY) && SX * SY < 0) CW = !CW;
+				}
+				if (Error) {
+					P.AddEmpty(Text);
+					if (Report) myInterface.ProgressBar.SetError(Interface.MSG("G-code error in line") + " " + LineNo + " : " + Text, Tools.ProgBar.Errors.Path);
+				} else {
+					if (Codes.Count > 0) {
+						// The same codes twice in a row need entries of their own, or the Driver would
+						// not stop for the second.
+						int Entry;
+						if (myEntries.TryGetValue(Key, out Entry) && Entry == Math.Abs(P.BlockArray[P.BlockCount].Interrupt) - 1) Key += "#";
+						if (!myEntries.TryGetValue(Key, out Entry)) {
+							myInterface.Interrupts.Add(new Interface.InterruptsClass(null, Codes.ToArray()));
+							myEntries[Key] = Entry = myInterface.Interrupts.Count - 1;
+						}
+						P.AddInterrupt(Entry, Move ? "" : Text);
+					}
+					if (Move && Motion >= 2) {
+						double[] C = Out(Centre);
+						P.SetArcPlane(A1, A2);
+						P.AddArc(Out(To), C[A1], C[A2], CW, Text);
+					} else if (Move) P.AddLine(Out(To), Motion == 0, Text);
+					// An arc too short to draw leaves no block of its own.
+					if (P.BlockCount == Before || (Move && P.BlockArray[P.BlockCount].Text != Text)) P.AddEmpty(Text);
+					Cur = To;
+				}
+				for (int b = Before + 1; b <= P.BlockCount; b++) P.BlockArray[b].Index = LineNo;
+			}
+			P.End();
+		}
+	}
+}

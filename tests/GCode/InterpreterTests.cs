@@ -1,0 +1,144 @@
+using System.IO;
+using System.Windows.Forms;
+using NUnit.Framework;
+using JalreRio;
+using DalleRa;
+
+namespace Tests.GCode {
+	/// <summary>DalleRa.Interpreter on programs the tests write, read into the main path of a Driver(3) with axes X Y Z.</summary>
+	[TestFixture]
+	public class InterpreterTests {
+		const string KeyName = @"Software\GCodeTests";
+		Form Platform;
+		Interface RTI;
+		Interpreter GC;
+		ToolPath P { get { return Interface.RadPC.MainPath; } }
+
+		[SetUp]
+		public void SetUp() {
+			Platform = new Form();
+			RTI = new Interface(Microsoft.Win32.Registry.CurrentUser.CreateSubKey(KeyName), Platform);
+			Interface.RadPC = new Driver(3);
+			for (int i = 0; i < 3; i++) Interface.RadPC.Axes[i].Name = "XYZ".Substring(i, 1);
+			GC = new Interpreter(RTI);
+		}
+
+		[TearDown]
+		public void TearDown() {
+			Platform.Dispose();
+			Interface.RadPC = null;
+			global::DalleRa.Tools.ProgBar.LogFile = null;
+			Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(KeyName, false);
+		}
+
+		/// <summary>As Controller.OpenText does it: the stream is left at its end, the interpreter seeks.</summary>
+		void Open(string Program) {
+			MemoryStream M = new MemoryStream();
+			StreamWriter W = new StreamWriter(M);
+			W.Write(Program.Replace("|", "\n"));
+			W.Flush();
+			GC.Open(new StreamReader(M), 0, (int)M.Length);
+		}
+
+		double[] At(int Block) { return P.BlockArray[Block].Location; }
+
+		[Test]
+		public void LinesTraverseAndFeedOneBlockPerLine() {
+			Open("(part 1)|N10 G90|N20 G0 X10 Y5|N30 G1 X20 F600");
+			Assert.AreEqual(4, P.BlockCount);
+			Assert.AreEqual("N30 G1 X20 F600", P.BlockArray[4].Text);
+			Assert.AreEqual(new[] { 10.0, 5, 0 }, At(3));
+			Assert.Less(P.BlockArray[3].Interrupt, 0, "G0 is a traverse");
+			Assert.AreEqual(new[] { 20.0, 5, 0 }, At(4));
+			Assert.AreEqual(10f, P.BlockArray[4].Velocity, "F per minute, path feed per second");
+			Assert.AreEqual(4, P.BlockArray[4].Index);
+		}
+
+		// From (0,0) to (10,0): I J centre, and R on both sides (R < 0 asks for the long way).
+		[TestCase("G2X10Y0I5J0", 5, 0, true)]
+		[TestCase("G3X10Y0R7.0710678", 5, 5, false)]
+		[TestCase("G2X10Y0R7.0710678", 5, -5, true)]
+		[TestCase("G3X10Y0R-7.0710678", 5, -5, false)]
+		public void Arcs(string Line, double CX, double CY, bool CW) {
+			Open(Line);
+			double[] L = At(1);
+			Assert.AreEqual(3 + 6, L.Length);
+			Assert.AreEqual(10, L[0], 1e-9);
+			Assert.AreEqual(CX, L[3 + 4], 1e-6);
+			Assert.AreEqual(CY, L[3 + 5], 1e-6);
+			Assert.AreEqual(CW, L[3 + 1] < 0, "negative angle rate is clockwise");
+		}
+
+		[Test]
+		public void MirrorCoefficientTurnsArcs() {
+			GC.SetCoefficient("x", -1);
+			Open("G2X10Y0I5J0");
+			Assert.AreEqual(new[] { -10.0, -5, 0 }, new[] { At(1)[0], At(1)[3 + 4], At(1)[3 + 5] });
+			Assert.Greater(At(1)[3 + 1], 0);
+		}
+
+		[Test]
+		public void IncrementalMoves() {
+			Open("G91|G1X5Y5|X5|G90X0");
+			Assert.AreEqual(new[] { 5.0, 5, 0 }, At(2));
+			Assert.AreEqual(new[] { 10.0, 5, 0 }, At(3));
+			Assert.AreEqual(new[] { 0.0, 5, 0 }, At(4));
+			Assert.IsTrue(GC.Absolute);
+		}
+
+		[Test]
+		public void WorkOffsetsAndG92() {
+			global::DalleRa.Registry.SetDbl(RTI.RefsReg[55], "X", 100);
+			Open("G55|G1X10|G92X0|G1X5|G54X0");
+			Assert.AreEqual(110, At(2)[0]);
+			Assert.AreEqual(115, At(4)[0]);
+			Assert.AreEqual(10, At(5)[0], "G92 stays on G54");
+		}
+
+		[Test]
+		public void ZLimitSetAtBegin() {
+			GC.Begin += () => GC.ZLimit = -2;
+			Open("G1Z-5");
+			Assert.AreEqual(-2, At(1)[2]);
+		}
+
+		[Test]
+		public void TransformXYRotates() {
+			RTI.TransformXYEnable = true;
+			RTI.TransformXYAngle = 90;
+			Open("G1X10Y0");
+			Assert.AreEqual(0, At(1)[0], 1e-9);
+			Assert.AreEqual(10, At(1)[1], 1e-9);
+		}
+
+		[Test]
+		public void MCodesBecomeInterrupts() {
+			RTI.AddCommand("Spindle", (L, F) => { });
+			Interface.Link Spindle = RTI.GetLink("Spindle,1");
+			RTI.InterruptCodes["m3"] = Spindle;
+			Open("M3|M03|G1X10M3|M30");
+			int E1 = P.BlockArray[1].Interrupt - 1, E2 = P.BlockArray[2].Interrupt - 1;
+			Assert.AreSame(Spindle, RTI.Interrupts[E1].CInt[0].Link);
+			Assert.AreNotEqual(E1, E2, "a repeated code stops the path again");
+			Assert.AreEqual("", P.BlockArray[3].Text, "the code goes before the move");
+			Assert.AreEqual(E1, P.BlockArray[3].Interrupt - 1);
+			Assert.AreEqual(new[] { 10.0, 0, 0 }, At(4));
+			Assert.AreEqual(E1, P.BlockArray[4].Interrupt - 1);
+			Assert.AreEqual(5, P.BlockCount, "an unknown M-code is an empty block");
+		}
+
+		[Test]
+		public void MalformedLinesAreReportedAndReadingGoesOn() {
+			global::DalleRa.Tools.ProgBar.LogFile = Path.GetTempFileName();
+			Open("G1X10|G1X1.2.3|G2X5|POINT|G1X20");
+			Assert.AreEqual(5, P.BlockCount);
+			Assert.AreEqual(new[] { 10.0, 0, 0 }, At(4));
+			Assert.AreEqual(new[] { 20.0, 0, 0 }, At(5));
+			string Log = File.ReadAllText(global::DalleRa.Tools.ProgBar.LogFile);
+			File.Delete(global::DalleRa.Tools.ProgBar.LogFile);
+			StringAssert.Contains("line 2 : G1X1.2.3", Log);
+			StringAssert.Contains("line 3 : G2X5", Log);
+			StringAssert.Contains("line 4 : POINT", Log);
+		}
+	}
+}
