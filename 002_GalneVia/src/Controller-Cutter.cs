@@ -14,7 +14,7 @@ namespace GalneVia
             switch (Flag)
             {
 
-                case Flag.EndComLoad:
+                case Flag.Initialize:
                     // The unit factor turns the stored cut times into the units of Link.Time: "ms"
                     // gives 1 and anything else gives 1000. For example, a PreCutTime of 2.5 with
                     // unit "s" is compared against 2500.
@@ -71,7 +71,7 @@ namespace GalneVia
                         {
                             C_RotaryAxis = j;
                             myC_Step = A.Step;
-                            RadTI.InvokeCommand("C-Diameter", false, Flag.ValueChanged, Registry.GetDbl(C_Reg, "Diameter", 100D));
+                            RadTI.InvokeCommand("C-Diameter", false, Flag.Set, Registry.GetDbl(C_Reg, "Diameter", 100D));
                             break;
                         }
                     }
@@ -249,7 +249,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.ValueChanged:
+                case Flag.Set:
                     if (Heads != null)
                     {
                         if (Link.Arg > 0 && Link.Arg < (4 + 1))
@@ -270,7 +270,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.ValueChanged:
+                case Flag.Set:
                     if (Heads != null)
                     {
                         if (Link.Arg > 0 && Link.Arg > 0)
@@ -286,7 +286,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.ValueChanged:
+                case Flag.Set:
                     if (Heads != null)
                     {
                         if (Link.Arg > 0 && Link.Arg < (4 + 1))
@@ -314,40 +314,40 @@ namespace GalneVia
                     }
                     break;
 
-                case Flag.Value:
+                case Flag.Get:
                     // Each head link reads 1 only for the selected head.
                     Link.Value = (Link.Arg == SelectedHead) ? 1 : 0;
                     break;
 
-                case Flag.ValueChanged:
+                case Flag.Set:
                     if (Link.Interrupt)
                     {
                         // On an interrupt, the value carries the head number rather than an on/off
                         // state.
                         if (Link.Value > 0 && Link.Value < (4 + 1) && C_SHead((int)Link.Value))
                         {
-                            RadTI.Update(Updates.Update | Updates.Changes);
+                            RadTI.Update(Updates.Data | Updates.Locations);
                         }
                         RadTI.ProgressBar.SetText(C_HeadChanging);
                     }
                     else if (Link.Value == 1F && C_SHead(Link.Arg))
                     {
                         RadTI.ProgressBar.SetText(C_HeadChanging);
-                        RadTI.Update(Updates.Update | Updates.Changes);
+                        RadTI.Update(Updates.Data | Updates.Locations);
                         Link.Command.Changed = true;
                     }
                     break;
 
-                case Flag.ActionBegin:
+                case Flag.Down:
                     if (C_SHead(Link.Arg))
                     {
                         RadTI.ProgressBar.SetText(C_HeadChanging);
-                        RadTI.Update(Updates.Static);
+                        RadTI.Update(Updates.ProgressBar);
                         Link.Command.Changed = true;
                     }
                     break;
 
-                case Flag.ActionProgress:
+                case Flag.Timer:
                     {
                         HeadClass Head = Heads[SelectedHead];
                         // With a down sensor, the wait lasts while the input still reads its NC
@@ -371,11 +371,11 @@ namespace GalneVia
                     }
                     break;
 
-                case Flag.Calibrate:
+                case Flag.Up:
 
                     break;
 
-                case Flag.Initializing:
+                case Flag.Save:
                     // The selected head is persisted so it is restored at the next load.
                     Registry.SetInt(C_Reg, "SelectedHead", SelectedHead);
                     break;
@@ -423,7 +423,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.ValueChanged:
+                case Flag.Set:
                     if (Heads != null)
                     {
                         if (Link.Arg > 0 && Link.Arg < (4 + 1))
@@ -444,7 +444,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.ValueChanged:
+                case Flag.Set:
                     if (Heads != null)
                     {
                         if (Link.Arg > 0 && Link.Arg < (4+1))
@@ -465,7 +465,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.ValueChanged:
+                case Flag.Set:
                     myC_PreCutPlusCutPin |= Link.Port;
                     break;
             }
@@ -475,7 +475,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.ValueChanged:
+                case Flag.Set:
                     if (Heads != null)
                     {
                         if (Link.Arg > 0 && Link.Arg < (4 + 1))
@@ -495,7 +495,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.ValueChanged:
+                case Flag.Set:
                     if (Heads != null)
                     {
                         if (Link.Arg > 0 && Link.Arg < (4 + 1))
@@ -517,7 +517,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.ValueChanged:
+                case Flag.Set:
                     if (Heads != null)
                     {
                         if (Link.Arg > 0 && Link.Arg < (4 + 1))
@@ -543,10 +543,10 @@ namespace GalneVia
                 case Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Flag.Value:
+                case Flag.Get:
                     Link.Value = myC_CutTime;
                     break;
-                case Flag.ValueChanged:
+                case Flag.Set:
                     // Negative input becomes 0 and the rest is rounded to one decimal; for
                     // example, 1.26 becomes 1.3 and -0.4 becomes 0. The value is stored on the
                     // selected head when heads exist, otherwise globally.
@@ -573,10 +573,10 @@ namespace GalneVia
                     Link.Enabled = true;
 
                     break;
-                case Flag.Value:
+                case Flag.Get:
                     Link.Value = myC_PreCutTime;
                     break;
-                case Flag.ValueChanged:
+                case Flag.Set:
                     Link.Value = System.Math.Round(System.Math.Max(0D, Link.Value), 1);
                     myC_PreCutTime = Link.Value;
                     if (Heads != null)
@@ -600,10 +600,10 @@ namespace GalneVia
                 case Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Flag.Value:
+                case Flag.Get:
                     Link.Value = myC_PostCutTime;
                     break;
-                case Flag.ValueChanged:
+                case Flag.Set:
                     Link.Value = System.Math.Round(System.Math.Max(0D, Link.Value), 1);
                     myC_PostCutTime = Link.Value;
                     if (Heads != null)
@@ -626,27 +626,27 @@ namespace GalneVia
                 case Flag.Enabled:
                     // Cutting is enabled only while processing or paused, and not during distance
                     // processing or under any controller.
-                    if ((RadPC.Status.Control & (ControlStatus.Processing | ControlStatus.ProcessPause)) != 0)
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) != 0)
                     {
-                        if ((RadPC.Status.Control & (ControlStatus.DistanceProcess | ControlStatus.AnyController)) == 0)
+                        if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold)) == 0)
                         {
                             Link.Enabled = true;
                         }
                     }
                     break;
-                case Flag.Value:
+                case Flag.Get:
                     Link.Value = (RadPC.OutPort & myC_CutPin) != 0 ? 1 : 0;
                     break;
-                case Flag.ValueChanged:
+                case Flag.Set:
                     RadPC.ClearTimer();
                     // A change made during pre-cut (status 1) always moves on to full cut.
                     // Otherwise a nonzero value starts cutting directly (2) and zero turns it off
                     // (0).
                     myC_CutStatus = myC_CutStatus == 1 ? 2 : Link.Value != 0 ? 2 : 0;
                     MyC_Cut();
-                    RadTI.Update(Updates.Redraw);
+                    RadTI.Update(Updates.Indicators);
                     break;
-                case Flag.ActionBegin:
+                case Flag.Down:
                     if (Link.Interrupt)
                     {
                         if (!myManualCut.Command.TempBool)
@@ -682,19 +682,19 @@ namespace GalneVia
                         myC_CutStatus = 0;
                     }
                     MyC_Cut();
-                    RadTI.Update(Updates.Redraw);
+                    RadTI.Update(Updates.Indicators);
                     break;
 
-                case Flag.Calibrate:
+                case Flag.Up:
                     if (Link.Arg == 1)
                     {
                         myC_CutStatus = 0;
                         MyC_Cut();
-                        RadTI.Update(Updates.Redraw);
+                        RadTI.Update(Updates.Indicators);
                     }
                     break;
 
-                case Flag.ActionProgress:
+                case Flag.Timer:
                     // While manual cut is on, the cut action does not wait and the program resumes
                     // immediately.
                     if (myManualCut.Command.TempBool)
@@ -817,7 +817,7 @@ namespace GalneVia
             {
                 myC_CutStatus = 0;
             }
-            RadTI.Update(Updates.Redraw);
+            RadTI.Update(Updates.Indicators);
             switch (myC_CutStatus)
             {
 
@@ -864,32 +864,32 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case Flag.Value:
+                case Flag.Get:
                     Link.Value = myC_AutoCut ? 1 : 0;
                     break;
 
-                case Flag.ValueChanged:
+                case Flag.Set:
                     myC_AutoCut = Link.Value != 0;
                     Link.Command.Changed = true;
                     C_CutStyle();
-                    RadTI.Update(Updates.Redraw);
+                    RadTI.Update(Updates.Indicators);
                     break;
 
-                case Flag.ActionBegin:
+                case Flag.Down:
                     myC_AutoCut = true;
                     Link.Command.Changed = true;
                     C_CutStyle();
-                    RadTI.Update(Updates.Redraw);
+                    RadTI.Update(Updates.Indicators);
                     break;
 
-                case Flag.Calibrate:
+                case Flag.Up:
                     myC_AutoCut = false;
                     Link.Command.Changed = true;
                     C_CutStyle();
-                    RadTI.Update(Updates.Redraw);
+                    RadTI.Update(Updates.Indicators);
                     break;
 
-                case Flag.Initializing:
+                case Flag.Save:
                     Registry.SetBool(C_Reg, "AutoCut", myC_AutoCut);
                     break;
             }
@@ -899,7 +899,7 @@ namespace GalneVia
         {
             // With auto cut, C-Cut lasts for one step; otherwise it stays until another command
             // changes it.
-            RadTI.ChangeCommandLife("C-Cut", myC_AutoCut ? CommandLife.GoodForStep : CommandLife.OnlyByCommand);
+            RadTI.ChangeCommandLife("C-Cut", myC_AutoCut ? CommandLife.GoodForStep : CommandLife.Permanent);
         }
 
         void C_ManualCut(Link Link, Flag Flag)
@@ -911,10 +911,10 @@ namespace GalneVia
                 case Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Flag.Value:
+                case Flag.Get:
                     Link.Value = Link.Command.TempBool ? 1 : 0;
                     break;
-                case Flag.ValueChanged:
+                case Flag.Set:
                     // Turning manual cut on first forces the automatic cut outputs off. Trace
                     // follows the manual state.
                     Cutting = Link.Value != 0;
@@ -925,9 +925,9 @@ namespace GalneVia
                         MyC_Cut();
                     }
                     Link.Command.TempBool = Cutting;
-                    RadTI.Update(Updates.Redraw);
+                    RadTI.Update(Updates.Indicators);
                     break;
-                case Flag.ActionBegin:
+                case Flag.Down:
                     switch (Link.Arg)
                     {
                         case 0:
@@ -948,11 +948,11 @@ namespace GalneVia
                         MyC_Cut();
                     }
                     Link.Command.TempBool = Cutting;
-                    RadTI.Update(Updates.Redraw);
+                    RadTI.Update(Updates.Indicators);
                     break;
-                case Flag.Calibrate:
-                case Flag.EndComLoad:
-                case Flag.ActionProgress:
+                case Flag.Up:
+                case Flag.Initialize:
+                case Flag.Timer:
                 default:
                     break;
             }
@@ -962,7 +962,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.ValueChanged:
+                case Flag.Set:
                     // The index is bounded by the queue length, so out-of-range links are ignored.
                     if (Link.Index < 0 || Link.Index >= myC_SPCutOnQueue.Length) return;
                     myC_SPCutPin[Link.Index] |= Link.Port;
@@ -973,7 +973,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.ValueChanged:
+                case Flag.Set:
                     if (Link.Index < 0 || Link.Index >= myC_SPCutOnQueue.Length) return;
                     myC_SPCutSensorPin[Link.Index] = Link.Port;
                     myC_SPCutSensorPinNC[Link.Index] = Link.NC;

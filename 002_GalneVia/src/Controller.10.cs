@@ -13,10 +13,10 @@ namespace GalneVia
             int i;
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.Allowed:
+                case DalleRa.Interface.Flag.Enabled:
                     Link.Enabled = Link.Index < C_SCount;
                     break;
-                case DalleRa.Interface.Flag.GetValue:
+                case DalleRa.Interface.Flag.Get:
                     // A negative Arg selects the off time at index -Arg-1, so Arg -1 maps to slot
                     // 0. Zero or a positive Arg selects the on time at Link.Index.
                     if (Link.Arg < 0)
@@ -35,7 +35,7 @@ namespace GalneVia
                         Link.Value = myC_SPCutOnTime[Link.Index];
                     }
                     break;
-                case DalleRa.Interface.Flag.SetValue:
+                case DalleRa.Interface.Flag.Set:
                     if (Link.Arg < 0)
                     {
                         i = -Link.Arg - 1;
@@ -71,21 +71,21 @@ namespace GalneVia
             int t;
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.Allowed:
+                case DalleRa.Interface.Flag.Enabled:
                     // The link is enabled only when at least one of JoystickError or Error is set
                     // in Control and neither InterlockError nor Emergency is set.
-                    if ((RadPC.Status.Control & (JalreRio.ErrorCodes.JoystickError | JalreRio.ErrorCodes.Error)) == 0)
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0)
                         break;
-                    if ((RadPC.Status.Control & (JalreRio.ErrorCodes.InterlockError | JalreRio.ErrorCodes.Emergency)) != 0)
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.Emergency)) != 0)
                         break;
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.GetValue:
+                case DalleRa.Interface.Flag.Get:
                     // Reports 1 only when every pin collected in myC_SPPins is high. A partly
                     // switched sequence reads as 0.
                     Link.Value = (RadPC.OutPort & myC_SPPins) == myC_SPPins ? 1 : 0;
                     break;
-                case DalleRa.Interface.Flag.SetValue:
+                case DalleRa.Interface.Flag.Set:
                     C_SInterrupt = false;
                     if (Link.Value != 0)
                     {
@@ -108,9 +108,9 @@ namespace GalneVia
                         myC_CT = 0;
                         RadPC.SetTimer(Link);
                     }
-                    RadTI.Update(DalleRa.Interface.Updates.Axes);
+                    RadTI.Update(DalleRa.Interface.Updates.File);
                     break;
-                case DalleRa.Interface.Flag.Start:
+                case DalleRa.Interface.Flag.Down:
                     C_SInterrupt = Link.Interrupt;
                     // While the manual cut switch holds TempBool, Start and Stop leave the outputs
                     // alone.
@@ -130,9 +130,9 @@ namespace GalneVia
                         myC_CT = 0;
                         RadPC.SetTimer(Link);
                     }
-                    RadTI.Update(DalleRa.Interface.Updates.Axes);
+                    RadTI.Update(DalleRa.Interface.Updates.File);
                     break;
-                case DalleRa.Interface.Flag.Stop:
+                case DalleRa.Interface.Flag.Up:
                     if (myManualCut.Command.TempBool)
                         break;
                     Link.Arg = 0;
@@ -140,9 +140,9 @@ namespace GalneVia
                     C_DoSP(false);
                     myC_CT = 0;
                     RadPC.SetTimer(Link);
-                    RadTI.Update(DalleRa.Interface.Updates.Axes);
+                    RadTI.Update(DalleRa.Interface.Updates.File);
                     break;
-                case DalleRa.Interface.Flag.Refresh:
+                case DalleRa.Interface.Flag.Timer:
                     // Resumes a run that this sequence interrupted, even while the manual switch
                     // is held.
                     if (myManualCut.Command.TempBool && C_SInterrupt)
@@ -187,13 +187,13 @@ namespace GalneVia
                             if (C_SInterrupt)
                                 RadPC.Run();
                             RadTI.ProgressBar.SetSubProgress(0);
-                            RadTI.Update(DalleRa.Interface.Updates.Axes);
+                            RadTI.Update(DalleRa.Interface.Updates.File);
                             break;
                         }
                         // Switches the output of the step just reached. This happens after
                         // C_SIndex was advanced.
                         C_DoSP(true);
-                        RadTI.Update(DalleRa.Interface.Updates.Axes);
+                        RadTI.Update(DalleRa.Interface.Updates.File);
                     }
                     else
                     {
@@ -223,14 +223,14 @@ namespace GalneVia
                             if (C_SInterrupt)
                                 RadPC.Run();
                             RadTI.ProgressBar.SetSubProgress(0);
-                            RadTI.Update(DalleRa.Interface.Updates.Axes);
+                            RadTI.Update(DalleRa.Interface.Updates.File);
                             break;
                         }
                         C_DoSP(false);
-                        RadTI.Update(DalleRa.Interface.Updates.Axes);
+                        RadTI.Update(DalleRa.Interface.Updates.File);
                     }
                     break;
-                case DalleRa.Interface.Flag.Restore:
+                case DalleRa.Interface.Flag.Initialize:
                     // Each sequence is a comma list of 1-based output numbers. A negative entry
                     // sets the life flag. For example, "-2" stores queue slot 1 with life true.
                     string[] s = DalleRa.Registry.GetStr(C_Reg, "CutOnSequence", "1").Split(',');
@@ -296,7 +296,7 @@ namespace GalneVia
         }
         void C_ZFreePin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
         {
-            if (Flag == DalleRa.Interface.Flag.SetValue)
+            if (Flag == DalleRa.Interface.Flag.Set)
             {
                 // Slot index is Math.Sign(Arg)+1: 0 for negative, 1 for zero, 2 for positive. Pins
                 // are OR-ed, so several SetValue calls can accumulate in one slot.
@@ -305,7 +305,7 @@ namespace GalneVia
         }
         void C_ZFreeSensorPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
         {
-            if (Flag == DalleRa.Interface.Flag.SetValue)
+            if (Flag == DalleRa.Interface.Flag.Set)
             {
                 myC_ZFreeSensorPin[Math.Sign(Link.Arg) + 1] = Link.Port;
                 myC_ZFreeSensorNC[Math.Sign(Link.Arg) + 1] = Link.NC;
@@ -320,10 +320,10 @@ namespace GalneVia
             int i;
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.Allowed:
-                    if ((RadPC.Status.Control & (JalreRio.ErrorCodes.JoystickError | JalreRio.ErrorCodes.Error)) == 0)
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0)
                         return;
-                    if ((RadPC.Status.Control & (JalreRio.ErrorCodes.InterlockError | JalreRio.ErrorCodes.Emergency)) != 0)
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.Emergency)) != 0)
                         return;
                     i = Math.Sign(Link.Arg) + 1;
                     if (myC_ZFreePin[i] == 0)
@@ -332,10 +332,10 @@ namespace GalneVia
                         return;
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.GetValue:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = (RadPC.OutPort & myC_ZFreePin[Math.Sign(Link.Arg) + 1]) != 0 ? 1 : 0;
                     break;
-                case DalleRa.Interface.Flag.SetValue:
+                case DalleRa.Interface.Flag.Set:
                     if (Link.Value != 0)
                     {
                         i = Math.Sign(Link.Arg) + 1;
@@ -347,13 +347,13 @@ namespace GalneVia
                         RadPC.SetOutPort(myC_ZFreePin[0] | myC_ZFreePin[2], 0);
                     }
                     break;
-                case DalleRa.Interface.Flag.Start:
+                case DalleRa.Interface.Flag.Down:
                     i = Math.Sign(Link.Arg) + 1;
                     if (myC_ZFreeSensorPin[i] == 0 || RadPC.GetInPort(myC_ZFreeSensorPin[i]) == myC_ZFreeSensorNC[i])
                         RadPC.SetOutPort(myC_ZFreePin[0] | myC_ZFreePin[2], myC_ZFreePin[i]);
-                    RadTI.Update(DalleRa.Interface.Updates.Controls);
+                    RadTI.Update(DalleRa.Interface.Updates.Outports);
                     break;
-                case DalleRa.Interface.Flag.Stop:
+                case DalleRa.Interface.Flag.Up:
                     RadPC.SetOutPort(myC_ZFreePin[0] | myC_ZFreePin[2], 0);
                     break;
             }
@@ -367,12 +367,12 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.Allowed:
-                    if ((RadPC.Status.Control & (JalreRio.ErrorCodes.InterlockError | JalreRio.ErrorCodes.Emergency | JalreRio.ErrorCodes.DriverError | JalreRio.ErrorCodes.Disconnected)) != 0)
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.AxesAlarm | JalreRio.Driver.Controls.Homing)) != 0)
                         break;
                     if ((RadPC.Status.Jog | RadPC.Status.Run) != 0)
                         break;
-                    if ((RadPC.Status.Control & JalreRio.ErrorCodes.Limit) != 0)
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0)
                         break;
                     if (RadPC.MainPath.Status == 0)
                         break;
@@ -380,7 +380,7 @@ namespace GalneVia
                         break;
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.Start:
+                case DalleRa.Interface.Flag.Down:
                     double[] sp = mySavePoint[0], ep = mySavePoint[1];
                     // This compares references, so it only stops when the same array object is
                     // stored twice.
@@ -399,7 +399,7 @@ namespace GalneVia
                     // The open file is reloaded so the new transform is applied to the tool path.
                     if (RadTI.FileName.Length > 0) OpenFile(RadTI.FileName, true, false);
                     RefreshReference();
-                    RadTI.Update(DalleRa.Interface.Updates.Axes | DalleRa.Interface.Updates.ToolPath);
+                    RadTI.Update(DalleRa.Interface.Updates.File | DalleRa.Interface.Updates.ToolPath);
                     break;
             }
         }
@@ -410,17 +410,17 @@ namespace GalneVia
                 return;
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.Allowed:
-                    if ((RadPC.Status.Control & (JalreRio.ErrorCodes.JoystickError | JalreRio.ErrorCodes.Error)) == 0)
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0)
                         break;
-                    if ((RadPC.Status.Control & (JalreRio.ErrorCodes.InterlockError | JalreRio.ErrorCodes.Emergency | JalreRio.ErrorCodes.DriverError | JalreRio.ErrorCodes.Disconnected)) != 0)
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.AxesAlarm | JalreRio.Driver.Controls.Homing)) != 0)
                         break;
                     // A limit blocks jogging only when the link moves axes of the main path.
-                    if ((RadPC.Status.Control & JalreRio.ErrorCodes.Limit) != 0 && ((Link.Mask & RadPC.MainPath.AxesMask) != 0))
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0 && ((Link.Mask & RadPC.MainPath.AxesMask) != 0))
                         break;
                     if ((RadPC.Status.Enabled & Link.Mask) != Link.Mask)
                         break;
-                    if (myHomeNecessary > 1 && (RadPC.Status.Control & JalreRio.ErrorCodes.Home) == 0)
+                    if (myHomeNecessary > 1 && (RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone) == 0)
                         break;
                     if (Link.Axis == null)
                         break;
@@ -441,7 +441,7 @@ namespace GalneVia
                         break;
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.Start:
+                case DalleRa.Interface.Flag.Down:
                     // While a cut or pre-cut output is on, the jog moves at cut velocity instead
                     // of the jog speed.
                     bool cut = (RadPC.OutPort & (myC_PreCutPin | myC_CutPin)) != 0;
@@ -480,7 +480,7 @@ namespace GalneVia
                             break;
                     }
                     break;
-                case DalleRa.Interface.Flag.Stop:
+                case DalleRa.Interface.Flag.Up:
                     // In step mode, releasing the key does not stop the move, so the full step is
                     // finished.
                     if (C_myJogMode == JogModes.Step)
@@ -488,7 +488,7 @@ namespace GalneVia
                     foreach (DalleRa.Interface.LAxis ax in Link.Axis)
                         RadPC.Stop(ax.Index);
                     break;
-                case DalleRa.Interface.Flag.Refresh:
+                case DalleRa.Interface.Flag.Timer:
                     RadPC.Run();
                     break;
             }
@@ -497,12 +497,12 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.Allowed:
+                case DalleRa.Interface.Flag.Enabled:
                     Link.Enabled = true;
                     if (Link == null) return;
                     C_RefreshJogMode(Link);
                     break;
-                case DalleRa.Interface.Flag.Start:
+                case DalleRa.Interface.Flag.Down:
                     string s;
                     // The mode cycles Continuous, Step, then Displace Reference when
                     // myC_JogDisplace is set, and otherwise back to Continuous.
@@ -568,17 +568,17 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.Allowed:
-                    if ((RadPC.Status.Control & JalreRio.ErrorCodes.Limit) != 0)
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0)
                         break;
                     if ((RadPC.Status.Run | RadPC.Status.Jog) != 0)
                         break;
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.GetValue:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = myC_CutVelocity;
                     break;
-                case DalleRa.Interface.Flag.SetValue:
+                case DalleRa.Interface.Flag.Set:
                     // Clamped to 0.01 through MaxVelocity and rounded to 2 places. For example, 0
                     // becomes 0.01.
                     Link.Value = Math.Round(Math.Min(Math.Max(0.01, Link.Value), RadPC.MainPath.MaxVelocity), 2);
@@ -594,19 +594,19 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.Allowed:
+                case DalleRa.Interface.Flag.Enabled:
                     if (C_RotaryAxis < 0)
                         break;
-                    if ((RadPC.Status.Control & JalreRio.ErrorCodes.Limit) != 0)
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0)
                         break;
                     if ((RadPC.Status.Run | RadPC.Status.Jog) != 0)
                         break;
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.GetValue:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = myC_Diameter;
                     break;
-                case DalleRa.Interface.Flag.SetValue:
+                case DalleRa.Interface.Flag.Set:
                     // Clamped to 1 through 5000 and rounded to 1 place. An unchanged value skips
                     // resetting the axis.
                     Link.Value = Math.Round(Math.Min(Math.Max(1, Link.Value), 5000), 1);
@@ -633,24 +633,24 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.Allowed:
-                    if ((RadPC.Status.Control & JalreRio.ErrorCodes.Limit) != 0)
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0)
                         break;
                     if ((RadPC.Status.Run | RadPC.Status.Jog) != 0)
                         break;
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.GetValue:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = DXFConverter.C_TorchAngle;
                     break;
-                case DalleRa.Interface.Flag.SetValue:
+                case DalleRa.Interface.Flag.Set:
                     // Limited to twice the base angle in either direction. A base of 15 allows -30
                     // through 30.
                     double ang = 2 * DXFConverter.C_TorchBaseAngle;
                     DXFConverter.C_TorchAngle = Math.Min(Math.Max(-ang, Link.Value), ang);
                     Link.Command.Changed = true;
                     break;
-                case DalleRa.Interface.Flag.Restore:
+                case DalleRa.Interface.Flag.Initialize:
                     DXFConverter.C_TorchAngle = DalleRa.Registry.GetDbl(C_Reg, "TorchAngle", 0);
                     break;
                 case DalleRa.Interface.Flag.Save:
@@ -665,17 +665,17 @@ namespace GalneVia
         void InitInjector()
         {
             I_Reg = MainForm.Machine.CreateSubKey("Injector");
-            RadTI.AddCommand("I-InjectTime", I_InjectTime, DalleRa.Interface.CommandType.Integer);
-            RadTI.AddCommand("I-PostInjectTime", I_PostInjectTime, DalleRa.Interface.CommandType.Integer);
-            RadTI.AddCommand("I-InjectPin", I_InjectPin, DalleRa.Interface.CommandType.IOOutputPin);
-            RadTI.AddCommand("I-Inject", I_Inject, DalleRa.Interface.CommandType.Switch, DalleRa.Interface.CommandLife.Local);
-            RadTI.AddCommand("I-SuctionPin", I_SuctionPin, DalleRa.Interface.CommandType.IOOutputPin);
-            RadTI.AddCommand("I-Suction", I_Suction, DalleRa.Interface.CommandType.Switch, DalleRa.Interface.CommandLife.Local);
-            myManualInjector = new DalleRa.Interface.Link(RadTI.AddCommand("I-ManualInject", I_ManualInject, DalleRa.Interface.CommandType.Switch));
-            RadTI.AddCommand("I-ColorFeed", I_ColorFeed, DalleRa.Interface.CommandType.Integer);
-            RadTI.AddCommand("I-ZFree", I_ZFree, DalleRa.Interface.CommandType.SwitchArgument);
-            RadTI.AddCommand("I-ZFreePin", I_ZFreePin, DalleRa.Interface.CommandType.IOOutputPinArgument);
-            RadTI.AddCommand("I-Initialize", I_Initialize, DalleRa.Interface.CommandType.External);
+            RadTI.AddCommand("I-InjectTime", I_InjectTime, DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("I-PostInjectTime", I_PostInjectTime, DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("I-InjectPin", I_InjectPin, DalleRa.Interface.CommandType.OutPort);
+            RadTI.AddCommand("I-Inject", I_Inject, DalleRa.Interface.CommandType.Button, DalleRa.Interface.CommandLife.Permanent);
+            RadTI.AddCommand("I-SuctionPin", I_SuctionPin, DalleRa.Interface.CommandType.OutPort);
+            RadTI.AddCommand("I-Suction", I_Suction, DalleRa.Interface.CommandType.Button, DalleRa.Interface.CommandLife.Permanent);
+            myManualInjector = new DalleRa.Interface.Link(RadTI.AddCommand("I-ManualInject", I_ManualInject, DalleRa.Interface.CommandType.Button));
+            RadTI.AddCommand("I-ColorFeed", I_ColorFeed, DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("I-ZFree", I_ZFree, DalleRa.Interface.CommandType.SaveOff);
+            RadTI.AddCommand("I-ZFreePin", I_ZFreePin, DalleRa.Interface.CommandType.OutPort | DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("I-Initialize", I_Initialize, DalleRa.Interface.CommandType.Initialize);
 
             AutoOption += new AutoOptionEvent(AutoOptionInjector);
         }
@@ -684,7 +684,7 @@ namespace GalneVia
         void I_Initialize(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
         {
             // Work is done only on Restore.
-            if (Flag != DalleRa.Interface.Flag.Restore)
+            if (Flag != DalleRa.Interface.Flag.Initialize)
                 return;
 
             myI_PostInjectTime = DalleRa.Registry.GetInt(I_Reg, "PostInjectTime", 1000);
@@ -784,12 +784,12 @@ namespace GalneVia
             // Leaving automatic mode forces the inject pins off.
             if (!Run)
                 RadPC.SetOutPort(myI_InjectPin, 0);
-            RadTI.Update(DalleRa.Interface.Updates.Envars);
+            RadTI.Update(DalleRa.Interface.Updates.Outports);
         }
 
         void I_InjectPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
         {
-            if (Flag == DalleRa.Interface.Flag.SetValue)
+            if (Flag == DalleRa.Interface.Flag.Set)
             {
                 // Pins are OR-ed into myI_InjectPin, so each SetValue adds to the mask rather than
                 // replacing it.

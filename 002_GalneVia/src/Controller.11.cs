@@ -14,15 +14,15 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     return;
 
-                case Flag.Read:
+                case Flag.Get:
                     Link.Value = this.myI_InjectTime;
                     return;
 
-                case Flag.Write:
+                case Flag.Set:
                     Link.Value = Math.Round(Math.Max(0.0, Link.Value));
                     this.myI_InjectTime = Link.Value;
                     Link.Command.Changed = true;
@@ -38,15 +38,15 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     return;
 
-                case Flag.Read:
+                case Flag.Get:
                     Link.Value = this.myI_PostInjectTime;
                     return;
 
-                case Flag.Write:
+                case Flag.Set:
                     Link.Value = Math.Round(Math.Max(0.0, Link.Value));
                     this.myI_PostInjectTime = (int)Link.Value;
                     Link.Command.Changed = true;
@@ -62,7 +62,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     // This Control mask test appears on every switched output here: at least one
                     // bit of 0x81 must be set and no bit of 0x810, otherwise the command stays
                     // disabled.
@@ -75,11 +75,11 @@ namespace GalneVia
                     }
                     return;
 
-                case Flag.Read:
+                case Flag.Get:
                     Link.Value = (((IOPin)this.RadPC.OutPort & this.myI_InjectPin) == 0) ? 0.0 : 1.0;
                     return;
 
-                case Flag.Write:
+                case Flag.Set:
                     if (Link.Value != 0.0)
                     {
                         this.MyI_Inject(1);
@@ -88,10 +88,10 @@ namespace GalneVia
                     {
                         this.MyI_Inject(0);
                     }
-                    this.RadTI.Update(Updates.ParsedUpdate);
+                    this.RadTI.Update(Updates.Indicators);
                     break;
 
-                case Flag.Interrupt:
+                case Flag.Down:
                     // While manual inject is held, an interrupt marked by Link.Interrupt is
                     // ignored so the program cannot change the output the operator is holding.
                     if (Link.Interrupt && this.myManualInjector.Command.TempBool)
@@ -110,18 +110,18 @@ namespace GalneVia
                     {
                         this.MyI_Inject(0);
                     }
-                    this.RadTI.Update(Updates.ParsedUpdate);
+                    this.RadTI.Update(Updates.Indicators);
                     break;
 
-                case Flag.Close:
+                case Flag.Up:
                     if (Link.Arg == 1)
                     {
                         this.MyI_Inject(0);
-                        this.RadTI.Update(Updates.ParsedUpdate);
+                        this.RadTI.Update(Updates.Indicators);
                     }
                     break;
 
-                case Flag.Loop:
+                case Flag.Timer:
                     // Under manual inject the timed wait is skipped and the program continues at
                     // once, because MyI_Inject forces the output off anyway.
                     if (this.myManualInjector.Command.TempBool)
@@ -203,7 +203,7 @@ namespace GalneVia
                     this.RadTI.ProgressBar.SetText(DalleRa.Interface.MSG("Inject Off"));
                     break;
             }
-            this.RadTI.Update(Updates.ParsedUpdate);
+            this.RadTI.Update(Updates.Indicators);
         }
 
         private void I_ManualInject(Link Link, Flag Flag)
@@ -211,15 +211,15 @@ namespace GalneVia
             bool flag = false;
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     return;
 
-                case Flag.Read:
+                case Flag.Get:
                     Link.Value = Link.Command.TempBool ? 1.0 : 0.0;
                     return;
 
-                case Flag.Write:
+                case Flag.Set:
                     // Turning manual inject on also sets RadPC.Trace and first forces the inject
                     // pin off. TempBool is only set afterwards, so the MyI_Inject(0) call does not
                     // depend on that flag.
@@ -230,10 +230,10 @@ namespace GalneVia
                         this.MyI_Inject(0);
                     }
                     Link.Command.TempBool = flag;
-                    this.RadTI.Update(Updates.ParsedUpdate);
+                    this.RadTI.Update(Updates.Indicators);
                     return;
 
-                case Flag.Interrupt:
+                case Flag.Down:
                     // Arg 0 clears, 1 sets and 2 toggles. Any other Arg leaves flag false, which
                     // acts like 0.
                     switch (Link.Arg)
@@ -256,7 +256,7 @@ namespace GalneVia
                         this.MyI_Inject(0);
                     }
                     Link.Command.TempBool = flag;
-                    this.RadTI.Update(Updates.ParsedUpdate);
+                    this.RadTI.Update(Updates.Indicators);
                     return;
 
                 default:
@@ -266,7 +266,7 @@ namespace GalneVia
 
         private void I_ZFreePin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.Write)
+            if (Flag == Flag.Set)
             {
                 // Math.Sign maps a negative Arg to slot 0, zero to slot 1 and a positive Arg to
                 // slot 2, so each direction builds up its own pin mask. Pins are only ever ORed
@@ -279,7 +279,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     if (((int)this.RadPC.Status.Control & 0x81) != 0)
                     {
                         if (((int)this.RadPC.Status.Control & 0x810) == 0)
@@ -294,11 +294,11 @@ namespace GalneVia
                     }
                     return;
 
-                case Flag.Read:
+                case Flag.Get:
                     Link.Value = (((IOPin)this.RadPC.OutPort & this.myI_ZFreePin[1 + Math.Sign(Link.Arg)]) != 0) ? 1.0 : 0.0;
                     return;
 
-                case Flag.Write:
+                case Flag.Set:
                     // Writing nonzero clears both direction masks, and writing zero drives the Arg
                     // direction. The Read case, by contrast, reports 1 while those pins are set.
                     if (Link.Value != 0.0)
@@ -309,13 +309,13 @@ namespace GalneVia
                     this.RadPC.SetOutPort(this.myI_ZFreePin[0] | this.myI_ZFreePin[2], this.myI_ZFreePin[1 + Math.Sign(Link.Arg)]);
                     return;
 
-                case Flag.Interrupt:
+                case Flag.Down:
                     // Both direction masks are cleared in the same call that sets the chosen
                     // direction, so two directions are never driven at once.
                     this.RadPC.SetOutPort(this.myI_ZFreePin[0] | this.myI_ZFreePin[2], this.myI_ZFreePin[1 + Math.Sign(Link.Arg)]);
                     return;
 
-                case Flag.Close:
+                case Flag.Up:
                     this.RadPC.SetOutPort(this.myI_ZFreePin[0] | this.myI_ZFreePin[2], ((IOPin)0u));
                     return;
             }
@@ -325,11 +325,11 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     return;
 
-                case Flag.Read:
+                case Flag.Get:
                     {
                         // Temp caches the colour lookup: 0 means not looked up yet, a positive
                         // value is the DXFFeature index plus 1, and -1 means no match. A failed
@@ -346,7 +346,7 @@ namespace GalneVia
                         }
                         return;
                     }
-                case Flag.Write:
+                case Flag.Set:
                     if (Link.Temp > 0)
                     {
                         // The percentage is turned back into a fraction, so 120 is stored as 1.2.
@@ -395,7 +395,7 @@ namespace GalneVia
 
         private void I_SuctionPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.Write)
+            if (Flag == Flag.Set)
             {
                 this.myI_SuctionPin = this.myI_SuctionPin | Link.Port;
             }
@@ -405,15 +405,15 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     return;
 
-                case Flag.Read:
+                case Flag.Get:
                     Link.Value = this.myI_SuctionTime;
                     return;
 
-                case Flag.Write:
+                case Flag.Set:
                     Link.Value = Math.Round(Math.Max(0.0, Link.Value));
                     this.myI_SuctionTime = (int)Link.Value;
                     Link.Command.Changed = true;
@@ -429,7 +429,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     if (((int)this.RadPC.Status.Control & 0x81) != 0)
                     {
                         if (((int)this.RadPC.Status.Control & 0x810) == 0)
@@ -439,11 +439,11 @@ namespace GalneVia
                     }
                     return;
 
-                case Flag.Read:
+                case Flag.Get:
                     Link.Value = (((IOPin)this.RadPC.OutPort & this.myI_SuctionPin) == 0) ? 0.0 : 1.0;
                     return;
 
-                case Flag.Write:
+                case Flag.Set:
                     if (Link.Value != 0.0)
                     {
                         this.MyI_Suction(1);
@@ -452,10 +452,10 @@ namespace GalneVia
                     {
                         this.MyI_Suction(0);
                     }
-                    this.RadTI.Update(Updates.ParsedUpdate);
+                    this.RadTI.Update(Updates.Indicators);
                     break;
 
-                case Flag.Interrupt:
+                case Flag.Down:
                     if (Link.Arg == 2)
                     {
                         this.MyI_Suction(2);
@@ -471,18 +471,18 @@ namespace GalneVia
                     {
                         this.MyI_Suction(0);
                     }
-                    this.RadTI.Update(Updates.ParsedUpdate);
+                    this.RadTI.Update(Updates.Indicators);
                     break;
 
-                case Flag.Close:
+                case Flag.Up:
                     if (Link.Arg == 1)
                     {
                         this.MyI_Suction(0);
-                        this.RadTI.Update(Updates.ParsedUpdate);
+                        this.RadTI.Update(Updates.Indicators);
                     }
                     break;
 
-                case Flag.Loop:
+                case Flag.Timer:
                     // Loop ends once SuctionTime has elapsed. Until then, sub-progress shows the
                     // elapsed fraction.
                     if (Link.Time >= this.myI_SuctionTime)
@@ -531,24 +531,24 @@ namespace GalneVia
                     this.RadTI.ProgressBar.SetText(DalleRa.Interface.MSG("Suction Off"));
                     break;
             }
-            this.RadTI.Update(Updates.ParsedUpdate);
+            this.RadTI.Update(Updates.Indicators);
         }
 
         private void InitHotWire()
         {
             this.H_Reg = MainForm.Machine.CreateSubKey("HotWire");
-            this.RadTI.AddCommand("H-HotWireTime", new DalleRa.Interface.Method(this.H_HotWireTime), CommandType.Text);
-            this.RadTI.AddCommand("H-WaitTime", new DalleRa.Interface.Method(this.H_WaitTime), CommandType.Text);
-            this.RadTI.AddCommand("H-Wait", new DalleRa.Interface.Method(this.H_Wait), CommandType.Switch, CommandLife.MillTouch);
-            this.RadTI.AddCommand("H-HotWirePin", new DalleRa.Interface.Method(this.H_HotWirePin), CommandType.Checkbox);
-            this.RadTI.AddCommand("H-HotWireSensorPin", new DalleRa.Interface.Method(this.H_HotWireSensorPin), CommandType.Toggle);
-            this.RadTI.AddCommand("H-HotWire", new DalleRa.Interface.Method(this.H_HotWire), CommandType.Switch, CommandLife.Temporary);
-            this.RadTI.AddCommand("hInitialize", new DalleRa.Interface.Method(this.H_Initialize), CommandType.System);
+            this.RadTI.AddCommand("H-HotWireTime", new DalleRa.Interface.Method(this.H_HotWireTime), CommandType.Parameter);
+            this.RadTI.AddCommand("H-WaitTime", new DalleRa.Interface.Method(this.H_WaitTime), CommandType.Parameter);
+            this.RadTI.AddCommand("H-Wait", new DalleRa.Interface.Method(this.H_Wait), CommandType.Button, CommandLife.DynamicIfRunned);
+            this.RadTI.AddCommand("H-HotWirePin", new DalleRa.Interface.Method(this.H_HotWirePin), CommandType.OutPort);
+            this.RadTI.AddCommand("H-HotWireSensorPin", new DalleRa.Interface.Method(this.H_HotWireSensorPin), CommandType.InPort);
+            this.RadTI.AddCommand("H-HotWire", new DalleRa.Interface.Method(this.H_HotWire), CommandType.Button, CommandLife.Permanent);
+            this.RadTI.AddCommand("hInitialize", new DalleRa.Interface.Method(this.H_Initialize), CommandType.Initialize);
         }
 
         private void H_Initialize(Link Link, Flag Flag)
         {
-            if (Flag == Flag.Connect)
+            if (Flag == Flag.Initialize)
             {
                 var parameters = this.RadTI.Parameters;
                 // These are the defaults when the registry has no value: 0x7d0 is 2000 for the
@@ -633,7 +633,7 @@ namespace GalneVia
 
         private void H_HotWirePin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.Write)
+            if (Flag == Flag.Set)
             {
                 this.myH_HotWirePin = this.myH_HotWirePin | Link.Port;
             }
@@ -641,7 +641,7 @@ namespace GalneVia
 
         private void H_HotWireSensorPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.Write)
+            if (Flag == Flag.Set)
             {
                 this.myH_HotWireSensorPin = this.myH_HotWireSensorPin | Link.Port;
                 this.myH_HotWireSensorNC = Link.NC;
@@ -652,15 +652,15 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     return;
 
-                case Flag.Read:
+                case Flag.Get:
                     Link.Value = this.myH_HotWireTime;
                     return;
 
-                case Flag.Write:
+                case Flag.Set:
                     Link.Value = Math.Round(Math.Max(0.0, Link.Value));
                     this.myH_HotWireTime = (int)Link.Value;
                     Link.Command.Changed = true;
@@ -676,15 +676,15 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     return;
 
-                case Flag.Read:
+                case Flag.Get:
                     Link.Value = this.myH_WaitTime;
                     return;
 
-                case Flag.Write:
+                case Flag.Set:
                     Link.Value = Math.Round(Math.Max(0.0, Link.Value));
                     this.myH_WaitTime = (int)Link.Value;
                     Link.Command.Changed = true;
@@ -700,7 +700,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     if (((int)this.RadPC.Status.Control & 0x81) != 0)
                     {
                         if (((int)this.RadPC.Status.Control & 0x810) == 0)
@@ -710,19 +710,19 @@ namespace GalneVia
                     }
                     return;
 
-                case Flag.Read:
+                case Flag.Get:
                     Link.Value = (((IOPin)this.RadPC.OutPort & this.myH_HotWirePin) == 0) ? 0.0 : 1.0;
                     return;
 
-                case Flag.Write:
+                case Flag.Set:
                     // Any nonzero value turns the wire on. myH_HotWire then drives the pin from
                     // this stored state.
                     this.myH_HotWireOn = !(Link.Value == 0.0);
                     this.myH_HotWire();
-                    this.RadTI.Update(Updates.ParsedUpdate);
+                    this.RadTI.Update(Updates.Indicators);
                     return;
 
-                case Flag.Interrupt:
+                case Flag.Down:
                     switch (Link.Arg)
                     {
                         // Any Arg other than 1 or 2 turns the wire off.
@@ -739,19 +739,19 @@ namespace GalneVia
                             break;
                     }
                     this.myH_HotWire();
-                    this.RadTI.Update(Updates.ParsedUpdate);
+                    this.RadTI.Update(Updates.Indicators);
                     return;
 
-                case Flag.Close:
+                case Flag.Up:
                     if (Link.Arg == 1)
                     {
                         this.myH_HotWireOn = false;
                         this.myH_HotWire();
-                        this.RadTI.Update(Updates.ParsedUpdate);
+                        this.RadTI.Update(Updates.Indicators);
                     }
                     return;
 
-                case Flag.Loop:
+                case Flag.Timer:
                     // When the wire is off, Loop clears the progress bar and continues at once.
                     if (!this.myH_HotWireOn)
                     {
@@ -806,14 +806,14 @@ namespace GalneVia
                 this.RadPC.SetOutPort(this.myH_HotWirePin, ((IOPin)0u));
                 this.RadTI.ProgressBar.SetText(DalleRa.Interface.MSG("Hot Wire Off"));
             }
-            this.RadTI.Update(Updates.ParsedUpdate);
+            this.RadTI.Update(Updates.Indicators);
         }
 
         private void H_Wait(Link Link, Flag Flag)
         {
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     {
                         if (((int)this.RadPC.Status.Control & 0x81) != 0)
                         {
@@ -824,14 +824,14 @@ namespace GalneVia
                         }
                         return;
                     }
-                case Flag.Loop:
+                case Flag.Timer:
                     // The wait finishes after WaitTime and then triggers a Refresh update. Until
                     // then it shows the elapsed fraction.
                     if (Link.Time >= this.myH_WaitTime)
                     {
                         this.RadPC.Run();
                         this.RadTI.ProgressBar.SetSubProgress(0.0f);
-                        this.RadTI.Update(Updates.Refresh);
+                        this.RadTI.Update(Updates.ProgressBar);
                         break;
                     }
                     this.RadTI.ProgressBar.SetSubProgress((float)(Link.Time / this.myH_WaitTime));
@@ -841,21 +841,21 @@ namespace GalneVia
 
         private void InitLaserPC()
         {
-            this.RadTI.AddCommand("LPC-Power", new DalleRa.Interface.Method(this.LPC_Power), CommandType.Switch);
-            this.RadTI.AddCommand("LPC-PowerPin", new DalleRa.Interface.Method(this.LPC_PowerPin), CommandType.Checkbox);
-            this.RadTI.AddCommand("LPC-PowerFeed", new DalleRa.Interface.Method(this.LPC_PowerFeed), CommandType.Integer);
-            this.RadTI.AddCommand("LPC-PowerFeedPin", new DalleRa.Interface.Method(this.LPC_PowerFeedPin), CommandType.Checkbox | CommandType.Slide);
-            this.RadTI.AddCommand("LPC-Cut", new DalleRa.Interface.Method(this.LPC_Cut), CommandType.Switch);
-            this.RadTI.AddCommand("LPC-CutPin", new DalleRa.Interface.Method(this.LPC_CutPin), CommandType.Checkbox);
-            this.RadTI.AddCommand("LPC-Coolant", new DalleRa.Interface.Method(this.LPC_Coolant), CommandType.Switch);
-            this.RadTI.AddCommand("LPC-CoolantPin", new DalleRa.Interface.Method(this.LPC_CoolantPin), CommandType.Checkbox);
-            this.RadTI.AddCommand("LPC-Initialize", new DalleRa.Interface.Method(this.LPC_Initialize), CommandType.System);
+            this.RadTI.AddCommand("LPC-Power", new DalleRa.Interface.Method(this.LPC_Power), CommandType.Button);
+            this.RadTI.AddCommand("LPC-PowerPin", new DalleRa.Interface.Method(this.LPC_PowerPin), CommandType.OutPort);
+            this.RadTI.AddCommand("LPC-PowerFeed", new DalleRa.Interface.Method(this.LPC_PowerFeed), CommandType.SaveOff);
+            this.RadTI.AddCommand("LPC-PowerFeedPin", new DalleRa.Interface.Method(this.LPC_PowerFeedPin), CommandType.OutPort | CommandType.Analog);
+            this.RadTI.AddCommand("LPC-Cut", new DalleRa.Interface.Method(this.LPC_Cut), CommandType.Button);
+            this.RadTI.AddCommand("LPC-CutPin", new DalleRa.Interface.Method(this.LPC_CutPin), CommandType.OutPort);
+            this.RadTI.AddCommand("LPC-Coolant", new DalleRa.Interface.Method(this.LPC_Coolant), CommandType.Button);
+            this.RadTI.AddCommand("LPC-CoolantPin", new DalleRa.Interface.Method(this.LPC_CoolantPin), CommandType.OutPort);
+            this.RadTI.AddCommand("LPC-Initialize", new DalleRa.Interface.Method(this.LPC_Initialize), CommandType.Initialize);
             this.LPC_Reg = MainForm.Machine.CreateSubKey("Laser");
         }
 
         private void LPC_Initialize(Link Link, Flag Flag)
         {
-            if (Flag == Flag.Connect)
+            if (Flag == Flag.Initialize)
             {
                 // The analog output frequency comes from the registry, with 0x9c40, which is
                 // 40000, as the default.
@@ -878,14 +878,14 @@ namespace GalneVia
             {
                 this.RadPC.SetBufferdOutPort(this.myLPC_CutPin, ((IOPin)0u));
             }
-            this.RadTI.Update(Updates.RealtimeUpdate);
+            this.RadTI.Update(Updates.Indicators);
         }
 
         private void LPC_Power(Link Link, Flag Flag)
         {
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     if (((int)this.RadPC.Status.Control & 0x81) != 0)
                     {
                         if (((int)this.RadPC.Status.Control & 0x810) == 0)
@@ -895,36 +895,36 @@ namespace GalneVia
                     }
                     return;
 
-                case Flag.Read:
+                case Flag.Get:
                     Link.Value = this.myLPC_Power ? 1.0 : 0.0;
                     return;
 
-                case Flag.Write:
+                case Flag.Set:
                     this.myLPC_Power = !(Link.Value == 0.0);
                     this.LPC_SetPower();
-                    this.RadTI.Update(Updates.CommandTypeUpdate);
+                    this.RadTI.Update(Updates.Enabled);
                     return;
 
-                case Flag.Interrupt:
+                case Flag.Down:
                     this.myLPC_Power = Link.Arg != 0;
                     this.LPC_SetPower();
-                    this.RadTI.Update(Updates.CommandTypeUpdate);
+                    this.RadTI.Update(Updates.Enabled);
                     return;
 
-                case Flag.Close:
+                case Flag.Up:
                     // Close clears the power flag, sets the power-feed analog to 0 and clears the
                     // coolant pin directly. LPC_SetPower is not called here.
                     this.myLPC_Power = false;
                     this.RadPC.SetAnalog(this.myLPC_PowerFeedPin, 0.0);
                     this.RadPC.SetOutPort(this.myLPC_CoolantPin, ((IOPin)0u));
-                    this.RadTI.Update(Updates.CommandTypeUpdate);
+                    this.RadTI.Update(Updates.Enabled);
                     return;
             }
         }
 
         private void LPC_PowerFeedPin(Link Link, Flag Flag)
         {
-            if ((Flag == Flag.Write) && (Link.Type == CommandType.Checkbox))
+            if ((Flag == Flag.Set) && (Link.Type == CommandType.OutPort))
             {
                 // Only bit positions 1 to 32 (0x20) are accepted; anything else is ignored.
                 if ((Link.Arg < 1) || (Link.Arg > 0x20))
@@ -943,12 +943,12 @@ namespace GalneVia
                     this.myLPC_BinaryFactor = ((((long)1L) << this.myLPC_BinaryPinCount) - 1L) * 0.01;
                 }
             }
-            else if (((Flag == Flag.Write) && (Link.Type == CommandType.Slide)) && (Link.Port == ((IOPin)1u)))
+            else if (((Flag == Flag.Set) && (Link.Type == CommandType.Analog)) && (Link.Port == ((IOPin)1u)))
             {
                 // A slide on port 1 or 2 selects that analog channel. Other ports are ignored.
                 this.myLPC_PowerFeedPin = (Analog)1L;
             }
-            else if (((Flag == Flag.Write) && (Link.Type == CommandType.Slide)) && (Link.Port == ((IOPin)2u)))
+            else if (((Flag == Flag.Set) && (Link.Type == CommandType.Analog)) && (Link.Port == ((IOPin)2u)))
             {
                 this.myLPC_PowerFeedPin = (Analog)2L;
             }
@@ -956,7 +956,7 @@ namespace GalneVia
 
         private void LPC_PowerPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.Write)
+            if (Flag == Flag.Set)
             {
                 // Unlike the other pin handlers, this one replaces the pin rather than ORing it
                 // into the existing mask.

@@ -12,12 +12,12 @@ namespace GalneVia {
 	public partial class Controller {
 		private void LPC_PowerFeed(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.Change:
-					if ((RadPC.Status.Control & Statuses.Error) == 0) return;
+				case Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
 					if (myLPC_PowerFeedPin == Driver.Analog.None) return;
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Get:
 					if (!Link.Init) {
 						Link.Min = 0;
 						Link.Step = myLPC_PowerFeedStep;
@@ -25,25 +25,25 @@ namespace GalneVia {
 					}
 					Link.Value = myLPC_PowerFeed;
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Set:
 					Link.Command.Changed = true;
 					// The value is clamped to 0..1. The registry keeps it in percent, so Load and
 					// Max scale by 0.01 and by 100.
 					myLPC_PowerFeed = Math.Max(Math.Min(Link.Value, 1), 0);
 					LPC_SetPower();
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					break;
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					Link.Command.Changed = true;
 					myLPC_PowerFeed = Math.Max(Math.Min((double)Link.Arg, 1), 0);
 					LPC_SetPower();
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					break;
-				case Interface.Flag.Load:
+				case Interface.Flag.Initialize:
 					myLPC_PowerFeedStep = Registry.GetDbl(LPC_Reg, "PowerFeedStep", 10) * 0.01;
 					myLPC_PowerFeed = Registry.GetDbl(LPC_Reg, "PowerFeed", 0) * 0.01;
 					break;
-				case Interface.Flag.Max:
+				case Interface.Flag.Save:
 					Registry.SetDbl(LPC_Reg, "PowerFeed", myLPC_PowerFeed * 100);
 					break;
 				default:
@@ -80,7 +80,7 @@ namespace GalneVia {
 			}
 		}
 		private void LPC_CutPin(Interface.Link Link, Interface.Flag Flag) {
-			if (Flag == Interface.Flag.Write) {
+			if (Flag == Interface.Flag.Set) {
 				// Pins are OR-ed in, so each Write adds a pin to the cut output set and never
 				// removes one.
 				myLPC_CutPin |= Link.Port;
@@ -88,70 +88,70 @@ namespace GalneVia {
 		}
 		private void LPC_Cut(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.Change:
-					if ((RadPC.Status.Control & Statuses.Error) == 0) return;
+				case Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
 					if (!myLPC_Power) return;
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Get:
 					Link.Value = myLPC_Cut ? 1 : 0;
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Set:
 					myLPC_Cut = Link.Value != 0;
 					if (myLPC_Cut) {
 						RadPC.SetOutPort(Driver.IOPin.None, myLPC_CutPin);
 					} else {
 						RadPC.SetOutPort(myLPC_CutPin, Driver.IOPin.None);
 					}
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					break;
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					myLPC_Cut = Link.Arg != 0;
 					if (myLPC_Cut) {
 						RadPC.SetOutPort(Driver.IOPin.None, myLPC_CutPin);
 					} else {
 						RadPC.SetOutPort(myLPC_CutPin, Driver.IOPin.None);
 					}
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					break;
-				case Interface.Flag.Error:
+				case Interface.Flag.Up:
 					myLPC_Cut = false;
 					if (myLPC_Cut) {
 						RadPC.SetOutPort(Driver.IOPin.None, myLPC_CutPin);
 					} else {
 						RadPC.SetOutPort(myLPC_CutPin, Driver.IOPin.None);
 					}
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					break;
 				default:
 					break;
 			}
 		}
 		private void LPC_CoolantPin(Interface.Link Link, Interface.Flag Flag) {
-			if (Flag == Interface.Flag.Write) {
+			if (Flag == Interface.Flag.Set) {
 				myLPC_CoolantPin |= Link.Port;
 			}
 		}
 		private void LPC_Coolant(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.Change:
-					if ((RadPC.Status.Control & Statuses.Error) == 0) return;
-					if ((RadPC.Status.Control & (Statuses.Freehold | Statuses.EMO)) != 0) return;
+				case Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Hold | Driver.Controls.Emergency)) != 0) return;
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Get:
 					Link.Value = myLPC_Coolant ? 1 : 0;
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Set:
 					myLPC_Coolant = Link.Value != 0;
 					if (myLPC_Coolant) {
 						RadPC.SetOutPort(Driver.IOPin.None, myLPC_CoolantPin);
 					} else {
 						RadPC.SetOutPort(myLPC_CoolantPin, Driver.IOPin.None);
 					}
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					break;
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					// An argument of 2 toggles the coolant, and any other nonzero value turns it
 					// on.
 					myLPC_Coolant = Link.Arg == 2 ? !myLPC_Coolant : Link.Arg != 0;
@@ -160,14 +160,14 @@ namespace GalneVia {
 					} else {
 						RadPC.SetOutPort(myLPC_CoolantPin, Driver.IOPin.None);
 					}
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					break;
-				case Interface.Flag.Error:
+				case Interface.Flag.Up:
 					// An Error with argument 2 leaves the coolant state unchanged.
 					if (Link.Arg != 2) {
 						myLPC_Coolant = false;
 						RadPC.SetOutPort(myLPC_CoolantPin, Driver.IOPin.None);
-						RadTI.Update(Interface.Updates.Property);
+						RadTI.Update(Interface.Updates.Data);
 					}
 					break;
 				default:
@@ -177,18 +177,18 @@ namespace GalneVia {
 
 		#region Misc
 		private void InitMisc() {
-			RadTI.AddCommand("M-SycloDXF", M_SycloDXF, Interface.CommandType.MenuItem);
-			RadTI.AddCommand("M-DLength", M_DLength, Interface.CommandType.Integer);
-			RadTI.AddCommand("M-DNo", M_DNo, Interface.CommandType.Integer);
-			RadTI.AddCommand("M-ToothCount", M_ToothCount, Interface.CommandType.Integer);
-			RadTI.AddCommand("M-RoundCount", M_RoundCount, Interface.CommandType.Integer);
-			RadTI.AddCommand("M-ToothJog", M_ToothJog, Interface.CommandType.MenuItem);
-			RadTI.AddCommand("M-GrindingCount", M_GrindingCount, Interface.CommandType.Integer);
-			RadTI.AddCommand("M-ToothOffset", M_ToothOffset, Interface.CommandType.Integer);
-			RadTI.AddCommand("M-Module", M_Module, Interface.CommandType.Integer);
-			RadTI.AddCommand("M-ToothStep", M_ToothStep, Interface.CommandType.Integer);
-			RadTI.AddCommand("M-Velocity", M_Velocity, Interface.CommandType.Integer);
-			RadTI.AddCommand("M-Initialize", M_Initialize, Interface.CommandType.Command);
+			RadTI.AddCommand("M-SycloDXF", M_SycloDXF, Interface.CommandType.Button);
+			RadTI.AddCommand("M-DLength", M_DLength, Interface.CommandType.Parameter);
+			RadTI.AddCommand("M-DNo", M_DNo, Interface.CommandType.Parameter);
+			RadTI.AddCommand("M-ToothCount", M_ToothCount, Interface.CommandType.Parameter);
+			RadTI.AddCommand("M-RoundCount", M_RoundCount, Interface.CommandType.Parameter);
+			RadTI.AddCommand("M-ToothJog", M_ToothJog, Interface.CommandType.Button);
+			RadTI.AddCommand("M-GrindingCount", M_GrindingCount, Interface.CommandType.Parameter);
+			RadTI.AddCommand("M-ToothOffset", M_ToothOffset, Interface.CommandType.Parameter);
+			RadTI.AddCommand("M-Module", M_Module, Interface.CommandType.Parameter);
+			RadTI.AddCommand("M-ToothStep", M_ToothStep, Interface.CommandType.Parameter);
+			RadTI.AddCommand("M-Velocity", M_Velocity, Interface.CommandType.Parameter);
+			RadTI.AddCommand("M-Initialize", M_Initialize, Interface.CommandType.Initialize);
 			RadTI.After1SOnline += Misc_After1SOnline;
 			AutoOption += AutoOptionMisc;
 			M_Reg = MainForm.Machine.CreateSubKey("Misc");
@@ -209,11 +209,11 @@ namespace GalneVia {
 			}
 		}
 		private void Misc_StatusChanged(Driver.Statuses Status) {
-			RadTI.Update(Interface.Updates.Property);
+			RadTI.Update(Interface.Updates.Data);
 		}
 		private void M_Initialize(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					break;
 				default:
 					break;
@@ -223,16 +223,16 @@ namespace GalneVia {
 		}
 		private void MiscSample(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-			case Interface.Flag.Change:
+			case Interface.Flag.Enabled:
 				Link.Enabled = true;
 				break;
-			case Interface.Flag.Read:
-			case Interface.Flag.Write:
-			case Interface.Flag.NC:
-			case Interface.Flag.Error:
-			case Interface.Flag.Limit:
-			case Interface.Flag.Load:
-			case Interface.Flag.Max:
+			case Interface.Flag.Get:
+			case Interface.Flag.Set:
+			case Interface.Flag.Down:
+			case Interface.Flag.Up:
+			case Interface.Flag.Timer:
+			case Interface.Flag.Initialize:
+			case Interface.Flag.Save:
 				break;
 			default:
 				break;
@@ -240,15 +240,15 @@ namespace GalneVia {
 		}
 		private void M_SycloDXF(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.Change:
-					if ((RadPC.Status.Control & Statuses.OPSAFE) != 0) return;
+				case Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Get:
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Set:
 					break;
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					Platform.Enabled = false;
 					myOpenFileDialog.Filter = "DXF File|*.dxf";
 					string FileName = myOpenFileDialog.FileName;
@@ -258,7 +258,7 @@ namespace GalneVia {
 					}
 					if (myOpenFileDialog.ShowDialog() == DialogResult.OK) {
 						Application.DoEvents();
-						RadDXF.StartPoint = MidaRo.Interpreter.StartPoints.BottomToLeft;
+						RadDXF.StartPoint = MidaRo.Interpreter.StartPoints.BottomLeft;
 						RadDXF.Open(myOpenFileDialog.FileName);
 						RadDXF.MergeLines = true;
 						RadDXF.MergePrecision = RadDXF.WeldPrecision;
@@ -351,15 +351,15 @@ namespace GalneVia {
 					}
 					Platform.Enabled = true;
 					break;
-				case Interface.Flag.Error:
+				case Interface.Flag.Up:
 					break;
-				case Interface.Flag.Limit:
+				case Interface.Flag.Timer:
 					break;
-				case Interface.Flag.Load:
+				case Interface.Flag.Initialize:
 					myOpenFileDialog.FileName = Registry.GetStr(MainForm.Machine, "RecentFile", "");
 					myM_RollDiameter = Registry.GetDbl(M_Reg, "RollDiameter");
 					break;
-				case Interface.Flag.Max:
+				case Interface.Flag.Save:
 					MainForm.Machine.SetValue("RecentFile", myOpenFileDialog.FileName);
 					break;
 				default:
@@ -368,27 +368,27 @@ namespace GalneVia {
 		}
 		private void M_DLength(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.Change:
+				case Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Get:
 					Link.Value = myM_DLength;
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Set:
 					myM_DLength = Math.Max(1, Link.Value);
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					Link.Command.Changed = true;
 					break;
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					break;
-				case Interface.Flag.Error:
+				case Interface.Flag.Up:
 					break;
-				case Interface.Flag.Limit:
+				case Interface.Flag.Timer:
 					break;
-				case Interface.Flag.Load:
+				case Interface.Flag.Initialize:
 					myM_DLength = Registry.GetDbl(M_Reg, "DLength", 10);
 					break;
-				case Interface.Flag.Max:
+				case Interface.Flag.Save:
 					Registry.SetDbl(M_Reg, "DLength", myM_DLength);
 					break;
 				default:
@@ -397,27 +397,27 @@ namespace GalneVia {
 		}
 		private void M_DNo(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.Change:
+				case Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Get:
 					Link.Value = myM_DNo;
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Set:
 					myM_DNo = Math.Max(1, (int)Link.Value);
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					Link.Command.Changed = true;
 					break;
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					break;
-				case Interface.Flag.Error:
+				case Interface.Flag.Up:
 					break;
-				case Interface.Flag.Limit:
+				case Interface.Flag.Timer:
 					break;
-				case Interface.Flag.Load:
+				case Interface.Flag.Initialize:
 					myM_DNo = Registry.GetInt(M_Reg, "DNo", 2);
 					break;
-				case Interface.Flag.Max:
+				case Interface.Flag.Save:
 					Registry.SetInt(M_Reg, "DNo", myM_DNo);
 					break;
 				default:
@@ -426,17 +426,17 @@ namespace GalneVia {
 		}
 		private void M_ToothCount(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.Change:
-					if (RadPC.MainPath.Status != ToolPath.Statuses.Ready) return;
+				case Interface.Flag.Enabled:
+					if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
 					if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
-					if ((RadPC.Status.Control & Statuses.OPSAFE) != 0) return;
-					if ((RadPC.Status.Control & Statuses.ServoOn) == 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.Register) == 0) return;
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Get:
 					Link.Value = myM_ToothCount;
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Set:
 					myM_ToothCount = (int)Math.Max(4, Link.Value);
 					myM_ToothStep = 360.0 / myM_ToothCount;
 					{
@@ -454,19 +454,19 @@ namespace GalneVia {
 					}
 					M_MakeToothToolPath();
 					Link.Command.Changed = true;
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					break;
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					break;
-				case Interface.Flag.Error:
+				case Interface.Flag.Up:
 					break;
-				case Interface.Flag.Limit:
+				case Interface.Flag.Timer:
 					break;
-				case Interface.Flag.Load:
+				case Interface.Flag.Initialize:
 					myM_ToothCount = Math.Max(4, Registry.GetInt(M_Reg, "ToothCount", 20));
 					myM_ToothStep = 360.0 / myM_ToothCount;
 					break;
-				case Interface.Flag.Max:
+				case Interface.Flag.Save:
 					Registry.SetInt(M_Reg, "ToothCount", myM_ToothCount);
 					break;
 				default:
@@ -475,32 +475,32 @@ namespace GalneVia {
 		}
 		private void M_RoundCount(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.Change:
-					if (RadPC.MainPath.Status != ToolPath.Statuses.Ready) return;
+				case Interface.Flag.Enabled:
+					if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
 					if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
-					if ((RadPC.Status.Control & Statuses.OPSAFE) != 0) return;
-					if ((RadPC.Status.Control & Statuses.ServoOn) == 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.Register) == 0) return;
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Get:
 					Link.Value = myM_RoundCount;
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Set:
 					myM_RoundCount = (int)Math.Max(1, Link.Value);
 					M_MakeToothToolPath();
 					Link.Command.Changed = true;
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					break;
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					break;
-				case Interface.Flag.Error:
+				case Interface.Flag.Up:
 					break;
-				case Interface.Flag.Limit:
+				case Interface.Flag.Timer:
 					break;
-				case Interface.Flag.Load:
+				case Interface.Flag.Initialize:
 					myM_RoundCount = Math.Max(1, Registry.GetInt(M_Reg, "RoundCount", 2));
 					break;
-				case Interface.Flag.Max:
+				case Interface.Flag.Save:
 					Registry.SetInt(M_Reg, "RoundCount", myM_RoundCount);
 					break;
 				default:
@@ -546,16 +546,16 @@ namespace GalneVia {
 		}
 		private void M_ToothJog(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.Change:
-					if ((RadPC.Status.Control & Statuses.OPSAFE) != 0) return;
-					if ((RadPC.Status.Control & Statuses.ServoOn) == 0) return;
+				case Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.Register) == 0) return;
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Get:
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Set:
 					break;
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					Axis A = RadPC.Axes[1];
 					// This does nothing while axis 1 is already jogging, so tooth jogs never
 					// stack.
@@ -606,9 +606,9 @@ namespace GalneVia {
 							break;
 					}
 					RadPC.Jog(1, Distance, myJogVelocity[1]);
-					RadTI.Update(Interface.Updates.Link | Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Enabled | Interface.Updates.Data);
 					break;
-				case Interface.Flag.Error:
+				case Interface.Flag.Up:
 					break;
 				default:
 					break;
@@ -616,32 +616,32 @@ namespace GalneVia {
 		}
 		void M_ToothOffset(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.Change:
+				case Interface.Flag.Enabled:
 					// Arg is a 1-based tooth index. It is checked against the count here, so Read
 					// and Write can index Arg-1.
 					if (Link.Arg > myM_ToothCount) return;
-					if (RadPC.MainPath.Status != ToolPath.Statuses.Ready) return;
+					if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
 					if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
-					if ((RadPC.Status.Control & Statuses.OPSAFE) != 0) return;
-					if ((RadPC.Status.Control & Statuses.ServoOn) == 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.Register) == 0) return;
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Get:
 					Link.Value = myM_ToothOffset[Link.Arg - 1];
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Set:
 					myM_ToothOffset[Link.Arg - 1] = Link.Value;
 					M_MakeToothToolPath();
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					Link.Command.Changed = true;
 					break;
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					break;
-				case Interface.Flag.Error:
+				case Interface.Flag.Up:
 					break;
-				case Interface.Flag.Limit:
+				case Interface.Flag.Timer:
 					break;
-				case Interface.Flag.Load:
+				case Interface.Flag.Initialize:
 					M_RegT = M_Reg.CreateSubKey("Offset");
 					for (int i = 0; i < 100; i++) {
 						double Offset = Registry.GetDbl(M_RegT, i.ToString("00"));
@@ -652,7 +652,7 @@ namespace GalneVia {
 						if (Offset != 0) myM_ToothCount = i + 1;
 					}
 					break;
-				case Interface.Flag.Max:
+				case Interface.Flag.Save:
 					M_RegT = M_Reg.CreateSubKey("Offset");
 					for (int i = 0; i < 100; i++) {
 						Registry.SetDbl(M_RegT, i.ToString("00"), myM_ToothOffset[i]);
@@ -664,32 +664,32 @@ namespace GalneVia {
 		}
 		private void M_GrindingCount(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.Change:
-					if (RadPC.MainPath.Status != ToolPath.Statuses.Ready) return;
+				case Interface.Flag.Enabled:
+					if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
 					if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
-					if ((RadPC.Status.Control & Statuses.OPSAFE) != 0) return;
-					if ((RadPC.Status.Control & Statuses.ServoOn) == 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.Register) == 0) return;
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Get:
 					Link.Value = my_MGrindingCount;
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Set:
 					my_MGrindingCount = (int)Link.Value;
 					Registry.SetInt(M_Reg, "GrindingCount", my_MGrindingCount);
 					M_MakeToothToolPath();
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					break;
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					break;
-				case Interface.Flag.Error:
+				case Interface.Flag.Up:
 					break;
-				case Interface.Flag.Limit:
+				case Interface.Flag.Timer:
 					break;
-				case Interface.Flag.Load:
+				case Interface.Flag.Initialize:
 					my_MGrindingCount = Registry.GetInt(M_Reg, "GrindingCount", 1);
 					break;
-				case Interface.Flag.Max:
+				case Interface.Flag.Save:
 					break;
 				default:
 					break;
@@ -697,29 +697,29 @@ namespace GalneVia {
 		}
 		private void M_Module(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.Change:
+				case Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Get:
 					Link.Value = myM_Module;
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Set:
 					myM_Module = Link.Value;
 					Registry.SetDbl(M_Reg, "Module", myM_Module);
 					M_SetJogStep();
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					break;
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					break;
-				case Interface.Flag.Error:
+				case Interface.Flag.Up:
 					break;
-				case Interface.Flag.Limit:
+				case Interface.Flag.Timer:
 					break;
-				case Interface.Flag.Load:
+				case Interface.Flag.Initialize:
 					myM_Module = Math.Max(1, Registry.GetDbl(M_Reg, "Module", 1));
 					M_SetJogStep();
 					break;
-				case Interface.Flag.Max:
+				case Interface.Flag.Save:
 					break;
 				default:
 					break;
@@ -739,30 +739,30 @@ namespace GalneVia {
 		}
 		private void M_ToothStep(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
-				case Interface.Flag.Change:
+				case Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Get:
 					Link.Value = myM_ToolStep;
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Set:
 					myM_ToolStep = Link.Value;
 					Registry.SetDbl(M_Reg, "ToothStep", myM_ToolStep);
 					M_SetJogStep();
-					RadTI.Update(Interface.Updates.Property);
+					RadTI.Update(Interface.Updates.Data);
 					Link.Command.Changed = true;
 					break;
-				case Interface.Flag.NC:
+				case Interface.Flag.Down:
 					break;
-				case Interface.Flag.Error:
+				case Interface.Flag.Up:
 					break;
-				case Interface.Flag.Limit:
+				case Interface.Flag.Timer:
 					break;
-				case Interface.Flag.Load:
+				case Interface.Flag.Initialize:
 					myM_ToolStep = Registry.GetDbl(M_Reg, "ToothStep", 0.1);
 					M_SetJogStep();
 					break;
-				case Interface.Flag.Max:
+				case Interface.Flag.Save:
 					break;
 				default:
 					break;

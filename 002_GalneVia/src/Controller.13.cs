@@ -7,27 +7,27 @@ namespace GalneVia {
   public partial class Controller {
     private void M_Velocity(Interface.Link Link, Interface.Flag Flag) {
       switch (Flag) {
-      case Interface.Flag.Able:
+      case Interface.Flag.Enabled:
         // Velocity can be edited only while the main path is neutral and the machine is ready, not
         // jogging, running or in single mode.
-        if (RadPC.MainPath.Status != ToolPath.Statuses.Neutral) return;
-        if ((RadPC.Status.Jog | RadPC.Status.Run) ||
-        (RadPC.Status.Control & JalreRio.Driver.Controls.Single) != 0 || (RadPC.Status.Control & JalreRio.Driver.Controls.Ready) == 0) return;
+        if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
+        if ((RadPC.Status.Jog | RadPC.Status.Run) != 0 ||
+        (RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0 || (RadPC.Status.Control & JalreRio.Driver.Controls.Register) == 0) return;
 
         Link.Enabled = true;
         break;
 
-      case Interface.Flag.Read:
+      case Interface.Flag.Get:
         Link.Value = myM_Velocity;
         break;
 
-      case Interface.Flag.Write:
+      case Interface.Flag.Set:
         myM_Velocity = Link.Value;
         Registry.SetDbl(M_Reg, "Velocity", myM_Velocity);
 
         // The tooth tool path depends on velocity, so it is rebuilt after every change.
         M_MakeToothToolPath();
-        RadTI.Update(Interface.Updates.Display);
+        RadTI.Update(Interface.Updates.Data);
         break;
 
       case Interface.Flag.Initialize:
@@ -39,14 +39,14 @@ namespace GalneVia {
     }
 
     private void InitSimpleLaser() {
-      RadTI.AddCommand("L-Power", new Interface.Method(NL_Power), Interface.CommandType.Switch);
+      RadTI.AddCommand("L-Power", new Interface.Method(NL_Power), Interface.CommandType.Button);
       RadTI.AddCommand("L-PowerPin", new Interface.Method(NL_PowerPin), Interface.CommandType.OutPort);
-      RadTI.AddCommand("L-PowerFeed", new Interface.Method(NL_PowerFeed), Interface.CommandType.Switch | Interface.CommandType.Numeric);
-      RadTI.AddCommand("L-PowerFeedPin", new Interface.Method(NL_PowerFeedPin), Interface.CommandType.Output | Interface.CommandType.OutPort);
-      RadTI.AddCommand("L-Cut", new Interface.Method(NL_Cut), Interface.CommandType.Switch);
-      RadTI.AddCommand("L-CutDelay", new Interface.Method(NL_CutDelay), Interface.CommandType.Numeric);
+      RadTI.AddCommand("L-PowerFeed", new Interface.Method(NL_PowerFeed), Interface.CommandType.Button | Interface.CommandType.Parameter);
+      RadTI.AddCommand("L-PowerFeedPin", new Interface.Method(NL_PowerFeedPin), Interface.CommandType.Analog | Interface.CommandType.OutPort);
+      RadTI.AddCommand("L-Cut", new Interface.Method(NL_Cut), Interface.CommandType.Button);
+      RadTI.AddCommand("L-CutDelay", new Interface.Method(NL_CutDelay), Interface.CommandType.Parameter);
       RadTI.AddCommand("L-CutPin", new Interface.Method(NL_CutPin), Interface.CommandType.OutPort);
-      RadTI.AddCommand("L-Pulse", new Interface.Method(NL_Pulse), Interface.CommandType.Switch);
+      RadTI.AddCommand("L-Pulse", new Interface.Method(NL_Pulse), Interface.CommandType.Button);
       RadTI.AddCommand("L-Initialize", new Interface.Method(NL_Initialize), Interface.CommandType.Initialize);
 
       // The Initialize handlers read from this key, so it must be created before they run.
@@ -136,39 +136,39 @@ namespace GalneVia {
 
     private void NL_Power(Interface.Link Link, Interface.Flag Flag) {
       switch (Flag) {
-      case Interface.Flag.Able:
+      case Interface.Flag.Enabled:
         // Power may only change while Search or Reset is set and neither Pause nor Feed is active.
-        if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Search | JalreRio.Driver.Controls.Reset)) == 0 || (RadPC.Status.Control & (JalreRio.Driver.Controls.Pause | JalreRio.Driver.Controls.Feed)) != 0) return;
+        if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0 || (RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold)) != 0) return;
 
         Link.Enabled = true;
         break;
 
-      case Interface.Flag.Read:
+      case Interface.Flag.Get:
         Link.Value = myNL_Power ? 1.0 : 0.0;
         break;
 
-      case Interface.Flag.Write:
+      case Interface.Flag.Set:
         myNL_Power = Link.Value != 0;
         NL_SetPower();
-        RadTI.Update(Interface.Updates.Immediate);
+        RadTI.Update(Interface.Updates.Enabled);
         break;
 
-      case Interface.Flag.Info:
+      case Interface.Flag.Down:
         myNL_Power = Link.Arg != 0;
         NL_SetPower();
-        RadTI.Update(Interface.Updates.Immediate);
+        RadTI.Update(Interface.Updates.Enabled);
         break;
 
-      case Interface.Flag.Shutdown:
+      case Interface.Flag.Up:
         myNL_Power = false;
         RadPC.SetAnalog(myNL_PowerFeedPin, 0);
-        RadTI.Update(Interface.Updates.Immediate);
+        RadTI.Update(Interface.Updates.Enabled);
         break;
       }
     }
 
     private void NL_PowerFeedPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-      if (Flag == Interface.Flag.Write) {
+      if (Flag == Interface.Flag.Set) {
         if (Link.Type == Interface.CommandType.OutPort) {
           // Arg is a 1-based bit position of at most 32, which is why it indexes the array at
           // Arg-1. Values outside 1..32 are ignored.
@@ -187,32 +187,32 @@ namespace GalneVia {
             // 0.01 = 2.55.
             myNL_BinaryFactor = ((1L << myNL_BinaryPinCount) - 1) * 0.01;
           }
-        } else if (Link.Type == Interface.CommandType.Output) {
-          if (Link.Port == JalreRio.Driver.IOPin.AnalogOut1) {
-            myNL_PowerFeedPin = JalreRio.Driver.Analog.AnalogOut1;
-          } else if (Link.Port == JalreRio.Driver.IOPin.AnalogOut2) {
-            myNL_PowerFeedPin = JalreRio.Driver.Analog.AnalogOut2;
+        } else if (Link.Type == Interface.CommandType.Analog) {
+          if (Link.Port == JalreRio.Driver.IOPin.P1) {
+            myNL_PowerFeedPin = JalreRio.Driver.Analog.Analog1;
+          } else if (Link.Port == JalreRio.Driver.IOPin.P2) {
+            myNL_PowerFeedPin = JalreRio.Driver.Analog.Analog2;
           }
         }
       }
     }
 
     private void NL_PowerPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-      if (Flag == Interface.Flag.Write) {
+      if (Flag == Interface.Flag.Set) {
         myNL_PowerPin = Link.Port;
       }
     }
 
     private void NL_PowerFeed(Interface.Link Link, Interface.Flag Flag) {
       switch (Flag) {
-      case Interface.Flag.Able:
+      case Interface.Flag.Enabled:
         // Power feed stays disabled until an analog output has been assigned to it.
-        if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Search | JalreRio.Driver.Controls.Reset)) == 0 || myNL_PowerFeedPin == JalreRio.Driver.Analog.None) return;
+        if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0 || myNL_PowerFeedPin == JalreRio.Driver.Analog.None) return;
 
         Link.Enabled = true;
         break;
 
-      case Interface.Flag.Read:
+      case Interface.Flag.Get:
         // The limits are set only on the first read of this link.
         if (!Link.Init) {
           Link.Min = 0;
@@ -222,21 +222,21 @@ namespace GalneVia {
         Link.Value = myNL_PowerFeed;
         break;
 
-      case Interface.Flag.Write:
+      case Interface.Flag.Set:
         Link.Command.Changed = true;
 
         // The power level is clamped to 0..1, so 1.3 becomes 1 and -0.2 becomes 0.
         myNL_PowerFeed = Math.Max(Math.Min(Link.Value, 1), 0);
         NL_SetPower();
-        RadTI.Update(Interface.Updates.Display);
+        RadTI.Update(Interface.Updates.Data);
         break;
 
-      case Interface.Flag.Info:
+      case Interface.Flag.Down:
         Link.Command.Changed = true;
 
         myNL_PowerFeed = Math.Max(Math.Min(Link.Arg, 1), 0);
         NL_SetPower();
-        RadTI.Update(Interface.Updates.Display);
+        RadTI.Update(Interface.Updates.Data);
         break;
 
       case Interface.Flag.Initialize:
@@ -245,7 +245,7 @@ namespace GalneVia {
         myNL_PowerFeed = 0.01 * Registry.GetDbl(NL_Reg, "PowerFeed", 0.0);
         break;
 
-      case Interface.Flag.SaveBegin:
+      case Interface.Flag.Save:
         // The value is saved back as a percent to match how it is read in Initialize.
         Registry.SetDbl(NL_Reg, "PowerFeed", myNL_PowerFeed * 100);
         break;
@@ -285,15 +285,15 @@ namespace GalneVia {
 
     private void NL_CutDelay(Interface.Link Link, Interface.Flag Flag) {
       switch (Flag) {
-      case Interface.Flag.Able:
+      case Interface.Flag.Enabled:
         Link.Enabled = true;
         break;
 
-      case Interface.Flag.Read:
+      case Interface.Flag.Get:
         Link.Value = myNL_CutDelay;
         break;
 
-      case Interface.Flag.Write:
+      case Interface.Flag.Set:
         // Link.Value is rounded to one decimal place, but the field keeps only the integer part.
         // For example, 2.7 stays in Link.Value while the field becomes 2.
         Link.Value = Math.Round(Math.Max(0, Link.Value), 1);
@@ -301,20 +301,20 @@ namespace GalneVia {
         Link.Command.Changed = true;
         break;
 
-      case Interface.Flag.SaveBegin:
+      case Interface.Flag.Save:
         Registry.SetDbl(NL_Reg, "CutDelay", myNL_CutDelay);
         break;
       }
     }
 
     private void NL_CutSensorPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-      if (Flag == Interface.Flag.Write) {
+      if (Flag == Interface.Flag.Set) {
         myNL_CutSensorPin = Link.Port;
       }
     }
 
     private void NL_CutPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-      if (Flag == Interface.Flag.Write) {
+      if (Flag == Interface.Flag.Set) {
         // Pins accumulate, so several configured ports all switch together. A pin is never removed
         // here.
         myNL_CutPin |= Link.Port;
@@ -323,41 +323,41 @@ namespace GalneVia {
 
     private void NL_Cut(Interface.Link Link, Interface.Flag Flag) {
       switch (Flag) {
-      case Interface.Flag.Able:
+      case Interface.Flag.Enabled:
         // Cut additionally requires laser power to be on.
-        if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Search | JalreRio.Driver.Controls.Reset)) == 0 || (RadPC.Status.Control & (JalreRio.Driver.Controls.Pause | JalreRio.Driver.Controls.Feed)) != 0 || !myNL_Power) return;
+        if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0 || (RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold)) != 0 || !myNL_Power) return;
 
         Link.Enabled = true;
         break;
 
-      case Interface.Flag.Read:
+      case Interface.Flag.Get:
         Link.Value = myNL_Cut ? 1.0 : 0.0;
         break;
 
-      case Interface.Flag.Write:
+      case Interface.Flag.Set:
         myNL_Cut = Link.Value != 0;
         NL_DoCut();
-        RadTI.Update(Interface.Updates.Display);
+        RadTI.Update(Interface.Updates.Data);
         break;
 
-      case Interface.Flag.Info:
+      case Interface.Flag.Down:
         // Arg 2 toggles the cut, which is what the "L-Cut,2" key, remote and joystick bindings
         // send. Any other nonzero Arg switches it on and zero switches it off.
         myNL_Cut = Link.Arg == 2 ? !myNL_Cut : Link.Arg != 0;
         NL_DoCut();
-        RadTI.Update(Interface.Updates.Display);
+        RadTI.Update(Interface.Updates.Data);
         break;
 
-      case Interface.Flag.Shutdown:
+      case Interface.Flag.Up:
         // Only shutdown Arg 1 turns the cut off. Other shutdown kinds leave it as it is.
         if (Link.Arg == 1) {
           myNL_Cut = false;
           NL_DoCut();
-          RadTI.Update(Interface.Updates.Display);
+          RadTI.Update(Interface.Updates.Data);
         }
         break;
 
-      case Interface.Flag.Buffer:
+      case Interface.Flag.Timer:
         if (myNL_Cut) {
           if (myNL_CutSensorPin != JalreRio.Driver.IOPin.None) {
             // With a sensor pin set, the program stays held while the sensor reads the same as
@@ -383,18 +383,18 @@ namespace GalneVia {
 
     private void NL_Pulse(Interface.Link Link, Interface.Flag Flag) {
       switch (Flag) {
-      case Interface.Flag.Able:
+      case Interface.Flag.Enabled:
         // Pulse is also blocked in Single and Step modes.
-        if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Search | JalreRio.Driver.Controls.Reset)) == 0 || (RadPC.Status.Control & (JalreRio.Driver.Controls.Pause | JalreRio.Driver.Controls.Feed | JalreRio.Driver.Controls.Single | JalreRio.Driver.Controls.Step)) != 0 || !myNL_Power) return;
+        if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0 || (RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.Running | JalreRio.Driver.Controls.Homing)) != 0 || !myNL_Power) return;
 
         Link.Enabled = true;
         break;
 
-      case Interface.Flag.Read:
+      case Interface.Flag.Get:
         Link.Value = myNL_Pulse ? 1.0 : 0.0;
         break;
 
-      case Interface.Flag.Write:
+      case Interface.Flag.Set:
         myNL_Pulse = Link.Value != 0;
         // The cut pin is switched on and the timer is armed. The Buffer case switches it off again
         // once PulsePeriod has elapsed.
@@ -402,14 +402,14 @@ namespace GalneVia {
         RadPC.SetTimer(Link);
         break;
 
-      case Interface.Flag.Info:
+      case Interface.Flag.Down:
         myNL_Pulse = true;
         RadPC.SetOutPort(0, myNL_CutPin);
         RadPC.SetTimer(Link);
         RadTI.ProgressBar.SetText(L_PulseText);
         break;
 
-      case Interface.Flag.Buffer:
+      case Interface.Flag.Timer:
         // The pulse ends once the timer reaches PulsePeriod (default 100). The timer is then
         // cleared so Buffer is not called again for this pulse.
         if (Link.Time >= myNL_PulsePeriod) {
@@ -438,8 +438,8 @@ namespace GalneVia {
     }
 
     private void InitFastCut() {
-      RadTI.AddCommand("FC-CutEnabled", new Interface.Method(FC_CutEnabled), Interface.CommandType.Switch);
-      RadTI.AddCommand("FC-Cut", new Interface.Method(FC_Cut), Interface.CommandType.Switch);
+      RadTI.AddCommand("FC-CutEnabled", new Interface.Method(FC_CutEnabled), Interface.CommandType.Button);
+      RadTI.AddCommand("FC-Cut", new Interface.Method(FC_Cut), Interface.CommandType.Button);
       RadTI.AddCommand("FC-CutPin", new Interface.Method(FC_CutPin), Interface.CommandType.OutPort);
       RadTI.AddCommand("FC-Initialize", new Interface.Method(FC_Initialize), Interface.CommandType.Initialize);
 
@@ -532,17 +532,17 @@ namespace GalneVia {
 
     private void FC_CutEnabled(Interface.Link Link, Interface.Flag Flag) {
       switch (Flag) {
-      case Interface.Flag.Able:
-        if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Search | JalreRio.Driver.Controls.Reset)) == 0 || (RadPC.Status.Control & (JalreRio.Driver.Controls.Pause | JalreRio.Driver.Controls.Feed)) != 0) return;
+      case Interface.Flag.Enabled:
+        if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0 || (RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold)) != 0) return;
 
         Link.Enabled = true;
         break;
 
-      case Interface.Flag.Read:
+      case Interface.Flag.Get:
         Link.Value = myFC_CutEnabled ? 1.0 : 0.0;
         break;
 
-      case Interface.Flag.Write:
+      case Interface.Flag.Set:
         myFC_CutEnabled = Link.Value != 0;
 
         // Disabling cutting also switches off the cut pin immediately, in case it was on.
@@ -550,10 +550,10 @@ namespace GalneVia {
           RadPC.SetOutPort(myFC_CutPin, 0);
 
         Link.Command.Changed = true;
-        RadTI.Update(Interface.Updates.Immediate);
+        RadTI.Update(Interface.Updates.Enabled);
         break;
 
-      case Interface.Flag.Info:
+      case Interface.Flag.Down:
         // Arg 1 enables cutting, Arg 2 toggles it, and any other value disables it.
         if (Link.Arg == 1) {
           myFC_CutEnabled = true;
@@ -570,34 +570,34 @@ namespace GalneVia {
           RadPC.SetOutPort(myFC_CutPin, 0);
 
         Link.Command.Changed = true;
-        RadTI.Update(Interface.Updates.Immediate);
+        RadTI.Update(Interface.Updates.Enabled);
         break;
 
-      case Interface.Flag.SaveBegin:
+      case Interface.Flag.Save:
         Registry.SetBool(FC_Reg, "CutEnabled", myFC_CutEnabled);
         break;
       }
     }
 
     private void FC_CutPin(Interface.Link Link, Interface.Flag Flag) {
-      if (Flag == Interface.Flag.Write) {
+      if (Flag == Interface.Flag.Set) {
         myFC_CutPin |= Link.Port;
       }
     }
 
     private void FC_Cut(Interface.Link Link, Interface.Flag Flag) {
       switch (Flag) {
-      case Interface.Flag.Able:
-        if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Search | JalreRio.Driver.Controls.Reset)) == 0 || (RadPC.Status.Control & (JalreRio.Driver.Controls.Pause | JalreRio.Driver.Controls.Feed)) != 0 || !myFC_CutEnabled) return;
+      case Interface.Flag.Enabled:
+        if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0 || (RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold)) != 0 || !myFC_CutEnabled) return;
 
         Link.Enabled = true;
         break;
 
-      case Interface.Flag.Read:
+      case Interface.Flag.Get:
         Link.Value = myFC_Cut ? 1.0 : 0.0;
         break;
 
-      case Interface.Flag.Write:
+      case Interface.Flag.Set:
         myFC_Cut = Link.Value != 0;
 
         if (myFC_CutEnabled) {
@@ -612,10 +612,10 @@ namespace GalneVia {
           myFC_Cut = false;
           RadPC.SetOutPort(myFC_CutPin, 0);
         }
-        RadTI.Update(Interface.Updates.Display);
+        RadTI.Update(Interface.Updates.Data);
         break;
 
-      case Interface.Flag.Info:
+      case Interface.Flag.Down:
         if (myFC_CutEnabled) {
           // Arg 1 turns the cut on, Arg 2 toggles it, and any other value turns it off.
           if (Link.Arg == 1) {
@@ -635,17 +635,17 @@ namespace GalneVia {
           myFC_Cut = false;
           RadPC.SetOutPort(myFC_CutPin, 0);
         }
-        RadTI.Update(Interface.Updates.Display);
+        RadTI.Update(Interface.Updates.Data);
         break;
 
-      case Interface.Flag.Shutdown:
+      case Interface.Flag.Up:
         // Shutdown Arg 2 leaves the cut output as it is. Every other shutdown kind switches it
         // off.
         if (Link.Arg != 2) {
           myFC_Cut = false;
           RadPC.SetOutPort(myFC_CutPin, 0);
         }
-        RadTI.Update(Interface.Updates.Display);
+        RadTI.Update(Interface.Updates.Data);
         break;
       }
     }

@@ -26,53 +26,53 @@ namespace GalneVia
             P_Reg = C_Reg = MainForm.Machine.CreateSubKey("Plasma");
             P_THCReg = P_Reg.CreateSubKey("THC");
 
-            RadTI.AddCommand("P-CutVelocity", new Method(P_CutVelocity), CommandType.FLOAT);
-            RadTI.AddCommand("P-CutTime", new Method(P_CutTime), CommandType.FLOAT);
+            RadTI.AddCommand("P-CutVelocity", new Method(P_CutVelocity), CommandType.Parameter);
+            RadTI.AddCommand("P-CutTime", new Method(P_CutTime), CommandType.Parameter);
 
-            RadTI.AddCommand("P-CutPin", new Method(P_CutPin), CommandType.LINK);
-            RadTI.AddCommand("P-TouchingPin", new Method(P_TouchPin), CommandType.LINK);
-            RadTI.AddCommand("P-CutSensorPin", new Method(P_CutSensorPin), CommandType.POSITIVE);
-            RadTI.AddCommand("P-TorchSensorPin", new Method(P_TorchSensorPin), CommandType.POSITIVE);
+            RadTI.AddCommand("P-CutPin", new Method(P_CutPin), CommandType.OutPort);
+            RadTI.AddCommand("P-TouchingPin", new Method(P_TouchPin), CommandType.OutPort);
+            RadTI.AddCommand("P-CutSensorPin", new Method(P_CutSensorPin), CommandType.InPort);
+            RadTI.AddCommand("P-TorchSensorPin", new Method(P_TorchSensorPin), CommandType.InPort);
 
-            RadTI.AddCommand("P-Cut", new Method(P_Cut), CommandType.BOOL, CommandLife.Temp);
-            myManualCut = new Link(RadTI.AddCommand("P-ManualCut", new Method(P_ManualCut), CommandType.BOOL));
+            RadTI.AddCommand("P-Cut", new Method(P_Cut), CommandType.Button, CommandLife.Permanent);
+            myManualCut = new Link(RadTI.AddCommand("P-ManualCut", new Method(P_ManualCut), CommandType.Button));
 
-            RadTI.AddCommand("P-ZFree", new Method(P_ZFree), CommandType.FLOAT_BOOL);
-            RadTI.AddCommand("P-ZFreePin", new Method(P_ZFreePin), CommandType.LINKS);
-            RadTI.AddCommand("P-ZFreeSensorPin", new Method(P_ZFreeSensorPin), CommandType.POSITIVE);
+            RadTI.AddCommand("P-ZFree", new Method(P_ZFree), CommandType.SaveOff);
+            RadTI.AddCommand("P-ZFreePin", new Method(P_ZFreePin), CommandType.OutPort | CommandType.Parameter);
+            RadTI.AddCommand("P-ZFreeSensorPin", new Method(P_ZFreeSensorPin), CommandType.InPort);
 
-            RadTI.AddCommand("P-Diameter", new Method(C_Diameter), CommandType.FLOAT);
-            RadTI.AddCommand("P-THCEnabled", new Method(P_THCEnabled), CommandType.FLOAT);
-            RadTI.AddCommand("P-TorchVelocity", new Method(P_TorchVelocity), CommandType.FLOAT);
-            RadTI.AddCommand("P-SafeZVelocity", new Method(P_SafeZVelocity), CommandType.FLOAT);
+            RadTI.AddCommand("P-Diameter", new Method(C_Diameter), CommandType.Parameter);
+            RadTI.AddCommand("P-THCEnabled", new Method(P_THCEnabled), CommandType.Parameter);
+            RadTI.AddCommand("P-TorchVelocity", new Method(P_TorchVelocity), CommandType.Parameter);
+            RadTI.AddCommand("P-SafeZVelocity", new Method(P_SafeZVelocity), CommandType.Parameter);
 
-            RadTI.AddCommand("P-TorchValue", new Method(P_TorchValue), CommandType.FLOAT_BOOL);
-            RadTI.AddCommand("P-SafeZ", new Method(P_SafeZ), CommandType.FLOAT);
-            RadTI.AddCommand("P-StartDistance", new Method(P_StartDistance), CommandType.FLOAT);
-            RadTI.AddCommand("P-TorchSensorOffset", new Method(P_TorchSensorOffset), CommandType.FLOAT);
-            RadTI.AddCommand("P-AntiCollisionSensorPin", new Method(P_AntiCollisionSensorPin), CommandType.POSITIVE);
-            RadTI.AddCommand("P-AlwaysTouch", new Method(P_AlwaysTouch), CommandType.FLOAT);
+            RadTI.AddCommand("P-TorchValue", new Method(P_TorchValue), CommandType.SaveOff);
+            RadTI.AddCommand("P-SafeZ", new Method(P_SafeZ), CommandType.Parameter);
+            RadTI.AddCommand("P-StartDistance", new Method(P_StartDistance), CommandType.Parameter);
+            RadTI.AddCommand("P-TorchSensorOffset", new Method(P_TorchSensorOffset), CommandType.Parameter);
+            RadTI.AddCommand("P-AntiCollisionSensorPin", new Method(P_AntiCollisionSensorPin), CommandType.InPort);
+            RadTI.AddCommand("P-AlwaysTouch", new Method(P_AlwaysTouch), CommandType.Parameter);
 
-            RadTI.AddCommand("P-TorchVoltage", new Method(P_TorchVoltage), CommandType.INTEGER);
+            RadTI.AddCommand("P-TorchVoltage", new Method(P_TorchVoltage), CommandType.TempSaveOff);
 
             if (Interface.Radox)
             {
-                RadTI.AddCommand("P-SheetAlign", new Method(W_SheetAlign), CommandType.BOOL);
-                RadTI.AddCommand("P-SheetAlignAxis", new Method(W_SheetAlignAxis), CommandType.FLOAT);
+                RadTI.AddCommand("P-SheetAlign", new Method(W_SheetAlign), CommandType.Button);
+                RadTI.AddCommand("P-SheetAlignAxis", new Method(W_SheetAlignAxis), CommandType.Parameter);
                 if (Types.Contains("5a"))
-                    RadTI.AddCommand("P-BevelAngle", new Method(P_Bevel), CommandType.FLOAT);
+                    RadTI.AddCommand("P-BevelAngle", new Method(P_Bevel), CommandType.Parameter);
             }
             else
             {
-                RadTI.AddCommand("P-SheetAlign", new Method(P_SheetAlign), CommandType.BOOL);
-                RadTI.AddCommand("C-SheetAlign", new Method(C_SheetAlign), CommandType.NONE);
+                RadTI.AddCommand("P-SheetAlign", new Method(P_SheetAlign), CommandType.Button);
+                RadTI.AddCommand("C-SheetAlign", new Method(C_SheetAlign), CommandType.None);
                 RadTI.ChangeCommandMethod("Jog", new Method(P_Jog));
                 RadTI.ChangeCommandMethod("JogMode", new Method(P_JogMode));
-                RadTI.ChangeCommandType("JogMode", CommandType.INTEGER);
+                RadTI.ChangeCommandType("JogMode", CommandType.TempSaveOff);
             }
-            RadTI.AddCommand("LubricationPumpPin", new Method(R_LubricationPumpPin), CommandType.LINK);
+            RadTI.AddCommand("LubricationPumpPin", new Method(R_LubricationPumpPin), CommandType.OutPort);
 
-            RadTI.AddCommand("pInitialize", new Method(P__Initialize), CommandType.LOAD);
+            RadTI.AddCommand("pInitialize", new Method(P__Initialize), CommandType.Initialize);
             AutoOption += new AutoOptionEvent(AutoOptionPlasma);
             RadPC.AxisStoped += new AxisStopedEvent(P_Cutter_AxisStoped);
             RadPC.OnlineChanged += new OnlineChangedEvent(P_OnlineChanged);
@@ -143,7 +143,7 @@ namespace GalneVia
         }
         private void P__Initialize(Link Link, Flag Flag)
         {
-            if (Flag != Flag.ReadParameters) return;
+            if (Flag != Flag.Initialize) return;
             DictionaryEntry[] P = RadTI.Parameters;
             // With "ms" the factor is 1. With "s" it is 1000, so a CutTime of 2 is compared as
             // 2000 against Link.Time.
@@ -162,7 +162,7 @@ namespace GalneVia
                 {
                     C_RotaryAxis = I;
                     myC_Step = RadPC.MainPath.Axes[I].Step;
-                    RadTI.InvokeCommand("P-Diameter", false, Flag.ValueChange, DalleRa.Registry.GetDbl(P_Reg, "Diameter", 100));
+                    RadTI.InvokeCommand("P-Diameter", false, Flag.Set, DalleRa.Registry.GetDbl(P_Reg, "Diameter", 100));
                     break;
                 }
             }
@@ -424,7 +424,7 @@ namespace GalneVia
         }
         private void P_CutPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.ValueChange)
+            if (Flag == Flag.Set)
             {
                 // Pins are ORed in, so several linked ports act together as one mask. A new link
                 // adds to the mask and never removes a port.
@@ -433,14 +433,14 @@ namespace GalneVia
         }
         private void P_TouchPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.ValueChange)
+            if (Flag == Flag.Set)
             {
                 myP_TouchPin |= Link.Port;
             }
         }
         private void P_CutSensorPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.ValueChange)
+            if (Flag == Flag.Set)
             {
                 myP_CutSensorPin |= Link.Port;
                 myP_CutSensorNC = Link.NC;
@@ -448,7 +448,7 @@ namespace GalneVia
         }
         private void P_TorchSensorPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.ValueChange)
+            if (Flag == Flag.Set)
             {
                 myP_TorchSensorPin |= Link.Port;
                 myP_TorchSensorNC = Link.NC;
@@ -456,7 +456,7 @@ namespace GalneVia
         }
         private void P_AntiCollisionSensorPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.ValueChange)
+            if (Flag == Flag.Set)
             {
                 myP_AntiCollisionSensorPin |= Link.Port;
                 myP_AntiCollisionSensorNC = Link.NC;
@@ -470,17 +470,17 @@ namespace GalneVia
                 case Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Flag.Refresh:
+                case Flag.Get:
                     Link.Value = myP_CutTime;
                     break;
-                case Flag.ValueChange:
+                case Flag.Set:
                     // The cut time is clamped to zero or more and rounded to a whole number of
                     // units.
                     Link.Value = Math.Round(Math.Max(0, Link.Value));
                     myP_CutTime = (int)Link.Value;
                     Link.Command.Changed = true;
                     break;
-                case Flag.End:
+                case Flag.Save:
                     DalleRa.Registry.SetFloat(P_Reg, "CutTime", myP_CutTime);
                     break;
             }
@@ -497,19 +497,19 @@ namespace GalneVia
                 case Flag.Enabled:
                     // The cut is available only with a cut axis or in a steady state, and never
                     // during reverse or Z-free states.
-                    if ((RadPC.Status.Control & (Stat.CutAxis | Stat.Steady)) == 0) return;
-                    if ((RadPC.Status.Control & (Stat.ReverseState | Stat.ZFreeState)) != 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) return;
                     Link.Enabled = true;
                     break;
-                case Flag.Refresh:
+                case Flag.Get:
                     Link.Value = (RadPC.OutPort & myP_CutPin) == 0 ? 0 : 1;
                     break;
-                case Flag.ValueChange:
+                case Flag.Set:
                     myP_CutStatus = Link.Value == 0 ? 0 : 3;
                     myP_Cut();
-                    RadTI.Update(Updates.CaptionModes);
+                    RadTI.Update(Updates.Indicators);
                     break;
-                case Flag.Clicked:
+                case Flag.Down:
                     // While manual cut is on, cut commands are ignored.
                     if (myManualCut.Command.TempBool) return;
                     switch (Link.Arg)
@@ -594,9 +594,9 @@ namespace GalneVia
                             }
                             break;
                     }
-                    RadTI.Update(Updates.CaptionModes);
+                    RadTI.Update(Updates.Indicators);
                     break;
-                case Flag.Success:
+                case Flag.Up:
                     // A finished touch-off probe with argument 1 clears the cut state and leaves
                     // the torch off.
                     if (Link.Arg == 1)
@@ -609,10 +609,10 @@ namespace GalneVia
                             RadPC.DirectAxisActivate(0);
                         }
                         myP_Cut();
-                        RadTI.Update(Updates.CaptionModes);
+                        RadTI.Update(Updates.Indicators);
                     }
                     break;
-                case Flag.Time:
+                case Flag.Timer:
                     if (myManualCut.Command.TempBool)
                     {
                         RadPC.Run();
@@ -711,7 +711,7 @@ namespace GalneVia
                     RadPC.SetOutPort((IOPin)(myP_CutPin | myP_TouchPin), 0);
                     break;
             }
-            RadTI.Update(Updates.CaptionModes);
+            RadTI.Update(Updates.Indicators);
         }
     }
 }

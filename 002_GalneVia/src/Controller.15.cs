@@ -43,11 +43,11 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case DalleRa.Interface.Flag.State:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = Link.Command.TempBool ? 1 : 0;
                     break;
 
-                case DalleRa.Interface.Flag.Change:
+                case DalleRa.Interface.Flag.Set:
                     value = Link.Value != 0 ;
                     RadPC.Trace = value;
                     if (value)
@@ -56,10 +56,10 @@ namespace GalneVia
                         myP_Cut();
                     }
                     Link.Command.TempBool = value;
-                    RadTI.Update(DalleRa.Interface.Updates.UI);
+                    RadTI.Update(DalleRa.Interface.Updates.Indicators);
                     break;
 
-                case DalleRa.Interface.Flag.CommandLine:
+                case DalleRa.Interface.Flag.Down:
                     // Arg 2 toggles the current state. Any value other than 1 or 2 leaves the
                     // value false, so it switches manual cut off.
                     switch (Link.Arg)
@@ -75,7 +75,7 @@ namespace GalneVia
                         myP_Cut();
                     }
                     Link.Command.TempBool = value;
-                    RadTI.Update(DalleRa.Interface.Updates.UI);
+                    RadTI.Update(DalleRa.Interface.Updates.Indicators);
                     break;
             }
         }
@@ -94,11 +94,11 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case DalleRa.Interface.Flag.State:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = myP_THCEnabled ? 1 : 0;
                     break;
 
-                case DalleRa.Interface.Flag.Change:
+                case DalleRa.Interface.Flag.Set:
                     // The current X and Y positions become their home locations, so homing Z here
                     // does not move X or Y away from the cut position. This runs before the new
                     // THC state is taken.
@@ -111,9 +111,9 @@ namespace GalneVia
                     else
                         RadTI.ProgressBar.SetText(C_THCOff);
                     Link.Command.Changed = true;
-                    RadTI.Update(DalleRa.Interface.Updates.UI);
+                    RadTI.Update(DalleRa.Interface.Updates.Indicators);
                     break;
-                case DalleRa.Interface.Flag.CommandLine:
+                case DalleRa.Interface.Flag.Down:
                     // An Arg outside 0..2 leaves the state unchanged, but it is still marked
                     // changed and the UI is still refreshed.
                     switch (Link.Arg)
@@ -129,17 +129,17 @@ namespace GalneVia
                             break;
                     }
                     Link.Command.Changed = true;
-                    RadTI.Update(DalleRa.Interface.Updates.UI);
+                    RadTI.Update(DalleRa.Interface.Updates.Indicators);
                     break;
-                case DalleRa.Interface.Flag.Flush:
+                case DalleRa.Interface.Flag.Up:
                     // Only Flush with Arg 1 turns THC off. Other Flush calls keep the setting.
                     if (Link.Arg == 1)
                     {
                         myP_THCEnabled = false;
-                        RadTI.Update(DalleRa.Interface.Updates.UI);
+                        RadTI.Update(DalleRa.Interface.Updates.Indicators);
                     }
                     break;
-                case DalleRa.Interface.Flag.Set:
+                case DalleRa.Interface.Flag.Save:
                     DalleRa.Registry.SetBool(P_THCReg, "Enabled", myP_THCEnabled);
                     break;
             }
@@ -155,18 +155,18 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case DalleRa.Interface.Flag.State:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = myP_TouchVelocity;
                     break;
 
-                case DalleRa.Interface.Flag.Change:
+                case DalleRa.Interface.Flag.Set:
                     // Touch velocity is rounded to a whole number with a floor of 1.
                     Link.Value = Math.Round(Math.Max(1, Link.Value));
                     myP_TouchVelocity = (float)Link.Value;
                     Link.Command.Changed = true;
                     break;
 
-                case DalleRa.Interface.Flag.Set:
+                case DalleRa.Interface.Flag.Save:
                     DalleRa.Registry.SetFloat(P_THCReg, "TouchVelocity", myP_TouchVelocity);
                     break;
             }
@@ -182,18 +182,18 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case DalleRa.Interface.Flag.State:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = myP_SafeZVelocity;
                     break;
 
-                case DalleRa.Interface.Flag.Change:
+                case DalleRa.Interface.Flag.Set:
                     // Safe-Z velocity is rounded to a whole number with a floor of 1.
                     Link.Value = Math.Round(Math.Max(1, Link.Value));
                     myP_SafeZVelocity = (float)Link.Value;
                     Link.Command.Changed = true;
                     break;
 
-                case DalleRa.Interface.Flag.Set:
+                case DalleRa.Interface.Flag.Save:
                     DalleRa.Registry.SetFloat(P_THCReg, "SafeZVelocity", myP_SafeZVelocity);
                     break;
             }
@@ -209,11 +209,11 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case DalleRa.Interface.Flag.State:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = myP_SafeZ;
                     break;
 
-                case DalleRa.Interface.Flag.Change:
+                case DalleRa.Interface.Flag.Set:
                     // The floor is 1 and the value is rounded to one decimal. For example, 0.4
                     // becomes 1 and 3.46 becomes 3.5.
                     Link.Value = Math.Round(Math.Max(1, Link.Value), 1);
@@ -221,7 +221,7 @@ namespace GalneVia
                     Link.Command.Changed = true;
                     break;
 
-                case DalleRa.Interface.Flag.Set:
+                case DalleRa.Interface.Flag.Save:
                     DalleRa.Registry.SetDbl(P_THCReg, "SafeZ", myP_SafeZ);
                     break;
             }
@@ -239,11 +239,11 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case DalleRa.Interface.Flag.State:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = myP_TorchValue;
                     break;
 
-                case DalleRa.Interface.Flag.Change:
+                case DalleRa.Interface.Flag.Set:
                     // The setpoint is kept at least the threshold away from both ends of the
                     // 0..1023 range. For example, a threshold of 50 limits it to 50..973.
                     Link.Value = Math.Min(Math.Max(myP_THCThereshold, Link.Value), 1023 - myP_THCThereshold);
@@ -251,16 +251,16 @@ namespace GalneVia
                     Link.Command.Changed = true;
                     break;
 
-                case DalleRa.Interface.Flag.CommandLine:
+                case DalleRa.Interface.Flag.Down:
                     // Command-line nudges move by one P_TorchValueStep in the direction of the Arg
                     // sign, and an Arg of 0 leaves the value unchanged. The result is clamped to
                     // the same window as a typed value.
                     myP_TorchValue = Math.Min(Math.Max(myP_THCThereshold, myP_TorchValue + Math.Sign(Link.Arg) * P_TorchValueStep), 1023 - myP_THCThereshold);
-                    RadTI.Update(DalleRa.Interface.Updates.ChartData);
+                    RadTI.Update(DalleRa.Interface.Updates.ProgressBar);
                     Link.Command.Changed = true;
                     break;
 
-                case DalleRa.Interface.Flag.Set:
+                case DalleRa.Interface.Flag.Save:
                     DalleRa.Registry.SetInt(P_THCReg, "TorchValue", myP_TorchValue);
                     break;
             }
@@ -276,11 +276,11 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case DalleRa.Interface.Flag.State:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = myP_StartDistance;
                     break;
 
-                case DalleRa.Interface.Flag.Change:
+                case DalleRa.Interface.Flag.Set:
                     // The floor is 1 with one decimal. It is stored under the registry name
                     // "CutDistance".
                     Link.Value = Math.Round(Math.Max(1, Link.Value), 1);
@@ -288,7 +288,7 @@ namespace GalneVia
                     Link.Command.Changed = true;
                     break;
 
-                case DalleRa.Interface.Flag.Set:
+                case DalleRa.Interface.Flag.Save:
                     DalleRa.Registry.SetDbl(P_THCReg, "CutDistance", myP_StartDistance);
                     break;
             }
@@ -304,18 +304,18 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case DalleRa.Interface.Flag.State:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = myP_TouchSensorOffset;
                     break;
 
-                case DalleRa.Interface.Flag.Change:
+                case DalleRa.Interface.Flag.Set:
                     // The offset can never be set below 1 and is kept to one decimal.
                     Link.Value = Math.Round(Math.Max(1, Link.Value), 1);
                     myP_TouchSensorOffset = Link.Value;
                     Link.Command.Changed = true;
                     break;
 
-                case DalleRa.Interface.Flag.Set:
+                case DalleRa.Interface.Flag.Save:
                     DalleRa.Registry.SetDbl(P_THCReg, "TouchSensorOffset", myP_TouchSensorOffset);
                     break;
             }
@@ -331,16 +331,16 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case DalleRa.Interface.Flag.State:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = myP_AlwaysTouch ? 1 : 0;
                     break;
 
-                case DalleRa.Interface.Flag.Change:
+                case DalleRa.Interface.Flag.Set:
                     myP_AlwaysTouch = Link.Value != 0;
                     Link.Command.Changed = true;
                     break;
 
-                case DalleRa.Interface.Flag.Set:
+                case DalleRa.Interface.Flag.Save:
                     DalleRa.Registry.SetBool(P_THCReg, "AlwaysTouch", myP_AlwaysTouch);
                     break;
             }
@@ -355,7 +355,7 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case DalleRa.Interface.Flag.State:
+                case DalleRa.Interface.Flag.Get:
                     // The label is captured only once, on the first State call whose parent is a
                     // Label. Its text at that moment becomes the fixed prefix for the voltage.
                     if (myP_TorchVoltageLabel == null)
@@ -391,7 +391,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.Assign:
+                case DalleRa.Interface.Flag.Set:
                     // Pins are OR-ed into the slot, so several ports assigned to the same
                     // direction all switch together.
                     myP_ZFreePin[Math.Sign(Link.Arg) + 1] |= Link.Port;
@@ -402,7 +402,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.Assign:
+                case DalleRa.Interface.Flag.Set:
                     // Unlike the output pins, a sensor assignment replaces the earlier one, and
                     // its NC polarity is stored alongside it.
                     myP_ZFreeSensorPin[Math.Sign(Link.Arg) + 1] = Link.Port;
@@ -423,9 +423,9 @@ namespace GalneVia
                     // The release is offered only when a driver section is enabled, no lock is
                     // active, a pin exists for this direction, and any configured sensor reads its
                     // NC level.
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ControlStatus.MainEnabled | JalreRio.Driver.ControlStatus.AuxilaryEnabled)) == 0)
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0)
                         return;
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ControlStatus.MachaineLock | JalreRio.Driver.ControlStatus.SoftwareLock)) != 0)
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.Emergency)) != 0)
                         return;
                     I = Math.Sign(Link.Arg) + 1;
                     if (myP_ZFreePin[I]==0)
@@ -436,11 +436,11 @@ namespace GalneVia
                             return;
                     Link.Enabled=true;
                     break;
-                case DalleRa.Interface.Flag.State:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value=(RadPC.OutPort & myP_ZFreePin[Math.Sign(Link.Arg)+1]) != 0 ?1:0;
                     break;
 
-                case DalleRa.Interface.Flag.Change:
+                case DalleRa.Interface.Flag.Set:
                     if (Link.Value != 0)
                     {
                         I = Math.Sign(Link.Arg) + 1;
@@ -452,14 +452,14 @@ namespace GalneVia
                     else
                         RadPC.SetOutPort(myP_ZFreePin[0] | myP_ZFreePin[2], 0);
                     break;
-                case DalleRa.Interface.Flag.CommandLine:
+                case DalleRa.Interface.Flag.Down:
                     I = Math.Sign(Link.Arg) + 1;
                     if (myP_ZFreeSensorPin[I] == 0 || RadPC.GetInPort(myP_ZFreeSensorPin[I]) == myP_ZFreeSensorNC[I])
                         RadPC.SetOutPort(myP_ZFreePin[0] | myP_ZFreePin[2], myP_ZFreePin[I]);
-                    RadTI.Update(DalleRa.Interface.Updates.Interfaces);
+                    RadTI.Update(DalleRa.Interface.Updates.Outports);
                     break;
                 // Flush drops both release outputs whatever the Arg.
-                case DalleRa.Interface.Flag.Flush:
+                case DalleRa.Interface.Flag.Up:
                     RadPC.SetOutPort(myP_ZFreePin[0] | myP_ZFreePin[2], 0);
                     break;
             }
@@ -477,11 +477,11 @@ namespace GalneVia
             switch (Flag)
             {
                 case DalleRa.Interface.Flag.Enabled:
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ControlStatus.SoftwareLock | JalreRio.Driver.ControlStatus.MachaineLock | JalreRio.Driver.ControlStatus.FileNameSet)) != 0)
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.AxesAlarm)) != 0)
                         return;
                     if ((byte)(RadPC.Status.Jog | RadPC.Status.Run)!=0)
                         return;
-                    if ((RadPC.Status.Control & JalreRio.Driver.ControlStatus.PenUp) != 0)
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.Homing) != 0)
                         return;
                     if (RadPC.MainPath.Status == 0)
                         return;
@@ -489,7 +489,7 @@ namespace GalneVia
                         return;
                     Link.Enabled=true;
                     break;
-                case DalleRa.Interface.Flag.CommandLine:
+                case DalleRa.Interface.Flag.Down:
                     {
                         double[] P0 = mySavePoint[0];
                         double[] P1 = mySavePoint[1];
@@ -515,7 +515,7 @@ namespace GalneVia
                         if (RadTI.FileName.Length > 0)
                             OpenFile(RadTI.FileName, true, false);
                         RefreshReference();
-                        RadTI.Update(DalleRa.Interface.Updates.FileChange | DalleRa.Interface.Updates.NC);
+                        RadTI.Update(DalleRa.Interface.Updates.File | DalleRa.Interface.Updates.ToolPath);
                     }
                     break;
             }
@@ -532,20 +532,20 @@ namespace GalneVia
             switch (Flag)
             {
                 case DalleRa.Interface.Flag.Enabled:
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ControlStatus.MainEnabled | JalreRio.Driver.ControlStatus.AuxilaryEnabled)) == 0)
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0)
                         return;
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ControlStatus.SoftwareLock | JalreRio.Driver.ControlStatus.MachaineLock)) != 0)
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold)) != 0)
                         return;
-                    if ((RadPC.Status.Control & JalreRio.Driver.ControlStatus.FileNameSet) != 0)
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.AxesAlarm) != 0)
                         return;
-                    if (((RadPC.Status.Control & JalreRio.Driver.ControlStatus.FeedLoop) != 0) && (((byte)Link.Mask & (byte)RadPC.MainPath.AxesMask) != 0))
+                    if (((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0) && (((byte)Link.Mask & (byte)RadPC.MainPath.AxesMask) != 0))
                         return;
                     if (((byte)RadPC.Status.Enabled & (byte)Link.Mask) != (byte)Link.Mask)
                         return;
 
                     // When myHomeNecessary is above 1, jogging stays disabled until homing has
                     // completed.
-                    if ((myHomeNecessary > 1) && ((RadPC.Status.Control & JalreRio.Driver.ControlStatus.HomeDone) == 0))
+                    if ((myHomeNecessary > 1) && ((RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone) == 0))
                         return;
 
                     if (Link.Axis == null)
@@ -567,7 +567,7 @@ namespace GalneVia
                         return;
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.CommandLine:
+                case DalleRa.Interface.Flag.Down:
                     // While the cut output is on, every jog mode moves at the cut velocity instead
                     // of the jog velocity.
                     JalreRio.Driver.IOPin cut = (RadPC.OutPort & myP_CutPin) != 0 ? myP_CutPin : (JalreRio.Driver.IOPin)0;
@@ -614,13 +614,13 @@ namespace GalneVia
                     }
                     break;
 
-                case DalleRa.Interface.Flag.Off:
+                case DalleRa.Interface.Flag.Up:
                     if (P_myJogMode != JogModes.Step)
                         foreach (DalleRa.Interface.LAxis A in Link.Axis)
                             RadPC.Stop(A.Index);
                     break;
                 // Releasing the control resumes the run.
-                case DalleRa.Interface.Flag.Up:
+                case DalleRa.Interface.Flag.Timer:
                     RadPC.Run();
                     break;
             }
@@ -637,7 +637,7 @@ namespace GalneVia
                         P_RefreshJogMode(Link);
                     break;
 
-                case DalleRa.Interface.Flag.CommandLine:
+                case DalleRa.Interface.Flag.Down:
                     string tstr;
                     // The cycle is Continuous, then Step, then Displace Reference when
                     // myC_JogDisplace is set, otherwise back to Continuous. Any unknown mode falls
@@ -676,10 +676,10 @@ namespace GalneVia
                     P_RefreshJogMode(Link);
 
                     RadTI.ProgressBar.SetText(DalleRa.Interface.MSG(tstr));
-                    RadTI.Update(DalleRa.Interface.Updates.ChartData);
+                    RadTI.Update(DalleRa.Interface.Updates.ProgressBar);
                     Link.Command.Changed = true;
                     break;
-                case DalleRa.Interface.Flag.Set:
+                case DalleRa.Interface.Flag.Save:
                     // The mode is stored as its integer value in string form.
                     P_Reg.SetValue("JogMode",((int) P_myJogMode).ToString());
                     break;
@@ -719,18 +719,18 @@ namespace GalneVia
                 case DalleRa.Interface.Flag.Enabled:
                     // Cut velocity can only be edited while the pen is down and nothing is running
                     // or jogging.
-                    if ((RadPC.Status.Control & JalreRio.Driver.ControlStatus.PenUp) != 0)
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.Homing) != 0)
                         return;
-                    if ((JalreRio.Driver.ControlStatus)((byte)RadPC.Status.Run | (byte)RadPC.Status.Jog) != 0)
+                    if ((JalreRio.Driver.Controls)((byte)RadPC.Status.Run | (byte)RadPC.Status.Jog) != 0)
                         return;
                     Link.Enabled = true;
                     break;
 
-                case DalleRa.Interface.Flag.State:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = myP_CutVelocity;
                     break;
 
-                case DalleRa.Interface.Flag.Change:
+                case DalleRa.Interface.Flag.Set:
                     // Cut velocity is kept between 0.01 and the main path maximum velocity,
                     // rounded to two decimals.
                     Link.Value = Math.Round(Math.Min(Math.Max(0.01, Link.Value), RadPC.MainPath.MaxVelocity), 2);  
@@ -738,7 +738,7 @@ namespace GalneVia
                     Link.Command.Changed = true;
                     break;
                 
-                case DalleRa.Interface.Flag.Set:
+                case DalleRa.Interface.Flag.Save:
                     DalleRa.Registry.SetDbl(P_Reg, "CutVelocity", myP_CutVelocity);
                     break;
             }
@@ -754,11 +754,11 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case DalleRa.Interface.Flag.State:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = DXFConverter.Bevel;
                     break;
 
-                case DalleRa.Interface.Flag.Change:
+                case DalleRa.Interface.Flag.Set:
                     // The bevel is limited to 0..60 degrees and rounded to two decimals.
                     Link.Value = Math.Round(Math.Min(Math.Max(0, Link.Value), 60.0), 2);  
                     DXFConverter.Bevel = (float)Link.Value;
@@ -768,7 +768,7 @@ namespace GalneVia
                 case DalleRa.Interface.Flag.Initialize:
                     DXFConverter.Bevel = DalleRa.Registry.GetDbl(P_Reg, "BevelAngle", 0);
                     break;
-                    case DalleRa.Interface.Flag.Set:
+                    case DalleRa.Interface.Flag.Save:
                     DalleRa.Registry.SetDbl(P_Reg, "BevelAngle", DXFConverter.Bevel);
                     break;
             }
@@ -787,24 +787,24 @@ namespace GalneVia
             
             Ring_Reg = MainForm.Machine.CreateSubKey("Ring");
             ParkDone += new ParkDoneEvent(Ring_ParkDone);
-            myRingScan = new DalleRa.Interface.Link(RadTI.AddCommand("R-RingScan", new DalleRa.Interface.Method(Ring_Scan), DalleRa.Interface.CommandType.Separator));
-            RadTI.AddCommand("R-RingStep", new DalleRa.Interface.Method(Ring_Step), DalleRa.Interface.CommandType.Dropdown);
-            RadTI.AddCommand("R-RingSmooth", new DalleRa.Interface.Method(Ring_Smooth), DalleRa.Interface.CommandType.Dropdown);
-            RadTI.AddCommand("R-PenUp", new DalleRa.Interface.Method(Ring_PenUp), DalleRa.Interface.CommandType.Dropdown);
-            RadTI.AddCommand("R-ScanVelocity", new DalleRa.Interface.Method(Ring_ScanVelocity), DalleRa.Interface.CommandType.Dropdown);
-            RadTI.AddCommand("R-Feed", new DalleRa.Interface.Method(Ring_Feed), DalleRa.Interface.CommandType.Dropdown);
+            myRingScan = new DalleRa.Interface.Link(RadTI.AddCommand("R-RingScan", new DalleRa.Interface.Method(Ring_Scan), DalleRa.Interface.CommandType.Button));
+            RadTI.AddCommand("R-RingStep", new DalleRa.Interface.Method(Ring_Step), DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("R-RingSmooth", new DalleRa.Interface.Method(Ring_Smooth), DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("R-PenUp", new DalleRa.Interface.Method(Ring_PenUp), DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("R-ScanVelocity", new DalleRa.Interface.Method(Ring_ScanVelocity), DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("R-Feed", new DalleRa.Interface.Method(Ring_Feed), DalleRa.Interface.CommandType.Parameter);
 
-            RadTI.AddCommand("R-Depth", new DalleRa.Interface.Method(Ring_Depth), DalleRa.Interface.CommandType.Dropdown);
-            RadTI.AddCommand("R-DepthStep", new DalleRa.Interface.Method(Ring_DepthStep), DalleRa.Interface.CommandType.Dropdown);
-            RadTI.AddCommand("R-Overlap", new DalleRa.Interface.Method(Ring_Overlap), DalleRa.Interface.CommandType.Dropdown);
+            RadTI.AddCommand("R-Depth", new DalleRa.Interface.Method(Ring_Depth), DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("R-DepthStep", new DalleRa.Interface.Method(Ring_DepthStep), DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("R-Overlap", new DalleRa.Interface.Method(Ring_Overlap), DalleRa.Interface.CommandType.Parameter);
 
-            RadTI.AddCommand("R-GenerateGCode", new DalleRa.Interface.Method(Ring_GenerateGCode), DalleRa.Interface.CommandType.Separator);
+            RadTI.AddCommand("R-GenerateGCode", new DalleRa.Interface.Method(Ring_GenerateGCode), DalleRa.Interface.CommandType.Button);
 
-            RadTI.AddCommand("R-SpindleSpeedEnd", new DalleRa.Interface.Method(Ring_SpindleSpeedEnd), DalleRa.Interface.CommandType.Dropdown);
-            RadTI.AddCommand("R-SpindleSpeedStart", new DalleRa.Interface.Method(Ring_SpindleSpeedStart), DalleRa.Interface.CommandType.Dropdown);
+            RadTI.AddCommand("R-SpindleSpeedEnd", new DalleRa.Interface.Method(Ring_SpindleSpeedEnd), DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("R-SpindleSpeedStart", new DalleRa.Interface.Method(Ring_SpindleSpeedStart), DalleRa.Interface.CommandType.Parameter);
 
 
-            RadTI.AddCommand("Ring-Initialize", new DalleRa.Interface.Method(Ring_Initialize), DalleRa.Interface.CommandType.Virtual);
+            RadTI.AddCommand("Ring-Initialize", new DalleRa.Interface.Method(Ring_Initialize), DalleRa.Interface.CommandType.Initialize);
             RunExtraCondition += new RunExtraConditionEvent(CRing_RunExtraCondition);
             RadPC.RealTime += new JalreRio.Driver.RealTimeEvent(Ring_RealTime);
         }
@@ -821,10 +821,10 @@ namespace GalneVia
         /// </summary>
         void Ring_RealTime(double Velocity, double[] Location, short Extra)
         {
-            if ((mySpindleSpeedPin & JalreRio.Driver.Analog.Analog0) != 0)
-                RadPC.SetBufferdAnalog(JalreRio.Driver.Analog.Analog0, Extra*0.0001);
             if ((mySpindleSpeedPin & JalreRio.Driver.Analog.Analog1) != 0)
                 RadPC.SetBufferdAnalog(JalreRio.Driver.Analog.Analog1, Extra*0.0001);
+            if ((mySpindleSpeedPin & JalreRio.Driver.Analog.Analog2) != 0)
+                RadPC.SetBufferdAnalog(JalreRio.Driver.Analog.Analog2, Extra*0.0001);
         }
 
         /// <summary>

@@ -22,14 +22,14 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Loop:
+                case Flag.Enabled:
                     // Only offered while Go is set and no error bit is raised.
-                    if ((RadPC.Status.Control & ControlStates.Go) == 0) return;
-                    if ((RadPC.Status.Control & ControlStates.All_Error) != 0) return;
+                    if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
+                    if ((RadPC.Status.Control & Driver.Controls.Emergency) != 0) return;
                     Link.Enabled = true;
                     break;
 
-                case Flag.Run:
+                case Flag.Down:
                     // Remember whether this came as an interrupt of a running path, so Timer can
                     // resume the path with Run() once the jog is done.
                     Link.Command.TempBool = Link.Interrupt;
@@ -53,7 +53,7 @@ namespace GalneVia
                         if (Math.Abs(p) > RadPC.Axes[2].Step) RadPC.Jog(2, p, SW_CutVelocity);
                         if (!Link.Interrupt) RadPC.SetTimer(mySWCut);
                     }
-                    RadTI.Update(Updates.Setting);
+                    RadTI.Update(Updates.Data);
                     break;
 
                 case Flag.Timer:
@@ -81,7 +81,7 @@ namespace GalneVia
                         pos[2] = 0;
                         RadPC.PentNear(pos);
                         RadTI.ProgressBar.SetText("Cut Finished");
-                        RadTI.Update(Updates.Setting);
+                        RadTI.Update(Updates.Data);
                     }
                     break;
             }
@@ -102,15 +102,15 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Loop:
-                    if ((RadPC.Status.Control & ControlStates.Go) == 0) return;
-                    if ((RadPC.Status.Control & ControlStates.All_Error) != 0) return;
+                case Flag.Enabled:
+                    if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
+                    if ((RadPC.Status.Control & Driver.Controls.Emergency) != 0) return;
                     // Unlike the cut, the frame also needs Run set.
-                    if ((RadPC.Status.Control & ControlStates.Run) == 0) return;
+                    if ((RadPC.Status.Control & Driver.Controls.PathExist) == 0) return;
                     Link.Enabled = true;
                     break;
 
-                case Flag.Run:
+                case Flag.Down:
 
                     // Set ToolPath
 
@@ -131,7 +131,7 @@ namespace GalneVia
                     SW_TP.End();
 
                     // The range check is only made when a safe bit is set.
-                    if ((RadPC.Status.Control & ControlStates.All_Safe) != 0)
+                    if ((RadPC.Status.Control & Driver.Controls.HomeDone) != 0)
                     {
                         // s starts with one space, so a length above 1 means at least one axis is
                         // out of range.
@@ -159,18 +159,18 @@ namespace GalneVia
                             if (m.Length > 0) MessageBox.Show(m + s, MainForm.MachineName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             // Without the jumper an out-of-range frame stops here. With it, the
                             // error is cleared and the frame runs as a simulation.
-                            if ((RadPC.Status.Control & ControlStates.Jumper) == 0) return;
+                            if ((RadPC.Status.Control & Driver.Controls.Simulation) == 0) return;
                             RadTI.ProgressBar.ClearError(_Simulation);
                         }
                     }
                     // Z and cut outputs are both cleared before the timer waits for Z to come up.
                     RadPC.SetOutPort((IOPin)(mySW_ZPin | mySW_CutPin), (IOPin)0);
                     RadPC.SetTimer(Link);
-                    RadTI.Update(Updates.Path);
+                    RadTI.Update(Updates.Indicators);
                     break;
 
-                case Flag.Stop:
-                    RadTI.Update(Updates.Path);
+                case Flag.Up:
+                    RadTI.Update(Updates.Indicators);
                     break;
 
                 case Flag.Timer:
@@ -189,7 +189,7 @@ namespace GalneVia
 
                     // Runs the traced rectangle instead of the job path.
                     RadPC.Run(SW_TP, PathDirections.Forward);
-                    RadTI.Update(Updates.Path);
+                    RadTI.Update(Updates.Indicators);
                     break;
             }
         }
@@ -205,22 +205,22 @@ namespace GalneVia
         private void InitPunch()
         {
             P_Reg = MainForm.Machine.CreateSubKey("Punch");
-            myPunch = new Link(RadTI.AddCommand("P-Punch", Punch, CommandType.Check, CommandLife.DXF));
+            myPunch = new Link(RadTI.AddCommand("P-Punch", Punch, CommandType.Button, CommandLife.Permanent));
 
             // DXF
 
-            RadTI.AddCommand("P-PunchDownSensorPin", PunchDownSensorPin, CommandType.PinSet);
-            RadTI.AddCommand("P-PunchUpSensorPin", PunchUpSensorPin, CommandType.PinSet);
-            RadTI.AddCommand("P-PunchPin", PunchPin, CommandType.PinReset);
-            RadTI.AddCommand("P-PunchHolderPin", PunchHolderPin, CommandType.PinReset);
-            RadTI.AddCommand("P-PunchHolderDownPin", PunchHolderDownPin, CommandType.PinReset);
-            RadTI.AddCommand("P-PunchHolderUpPin", PunchHolderUpPin, CommandType.PinReset);
-            RadTI.AddCommand("P-PunchHolderSensorPin", PunchHolderSensorPin, CommandType.PinSet);
-            RadTI.AddCommand("P-PunchUpPin", PunchUpPin, CommandType.PinReset);
-            RadTI.AddCommand("P-PunchDownPin", PunchDownPin, CommandType.PinReset);
+            RadTI.AddCommand("P-PunchDownSensorPin", PunchDownSensorPin, CommandType.InPort);
+            RadTI.AddCommand("P-PunchUpSensorPin", PunchUpSensorPin, CommandType.InPort);
+            RadTI.AddCommand("P-PunchPin", PunchPin, CommandType.OutPort);
+            RadTI.AddCommand("P-PunchHolderPin", PunchHolderPin, CommandType.OutPort);
+            RadTI.AddCommand("P-PunchHolderDownPin", PunchHolderDownPin, CommandType.OutPort);
+            RadTI.AddCommand("P-PunchHolderUpPin", PunchHolderUpPin, CommandType.OutPort);
+            RadTI.AddCommand("P-PunchHolderSensorPin", PunchHolderSensorPin, CommandType.InPort);
+            RadTI.AddCommand("P-PunchUpPin", PunchUpPin, CommandType.OutPort);
+            RadTI.AddCommand("P-PunchDownPin", PunchDownPin, CommandType.OutPort);
 
-            RadTI.AddCommand("P-PunchManual", PunchManual, CommandType.Feed);
-            RadTI.AddCommand("pInitialize", P_Initialize, CommandType.Superior);
+            RadTI.AddCommand("P-PunchManual", PunchManual, CommandType.SaveOff);
+            RadTI.AddCommand("pInitialize", P_Initialize, CommandType.Initialize);
 
             // The Auto, home, input-change and 100 ms hooks are added once here; calling InitPunch
             // again would add them twice.
@@ -253,7 +253,7 @@ namespace GalneVia
             if (!Done && RadPC.GetInPort(myPunchUpSensorPin) == myPunchUpSensorNC)
             {
                 RadPC.SetOutPort((IOPin)(myPunchPin | myPunchDownPin), myPunchUpPin);
-                RadTI.Update(Updates.IOPins);
+                RadTI.Update(Updates.Outports);
             }
             // Always reports true, so homing is never held up here.
             return true;
@@ -354,7 +354,7 @@ namespace GalneVia
             if (myPunchUpSensorPin != 0 && RadPC.GetInPort(myPunchUpSensorPin) == myPunchUpSensorNC)
             {
                 RadPC.SetOutPort((IOPin)(myPunchPin | myPunchDownPin | myPunchUpPin | myPunchHolderPin), (IOPin)(RadPC.GetInPort(myPunchUpSensorPin) == myPunchUpSensorNC ? myPunchUpPin : 0));
-                RadTI.Update(Updates.IOPins);
+                RadTI.Update(Updates.Outports);
             }
             else
             {
@@ -368,11 +368,11 @@ namespace GalneVia
             {
                 // Manual feed is a flag: Set and Get map it to 0/1, and Run and Stop refresh the
                 // path view.
-                case Flag.Loop: Link.Enabled = true; break;
-                case Flag.Set: myPunchManual = Link.Value != 0; RadTI.Update(Updates.Setting); break;
+                case Flag.Enabled: Link.Enabled = true; break;
+                case Flag.Set: myPunchManual = Link.Value != 0; RadTI.Update(Updates.Data); break;
                 case Flag.Get: Link.Value = myPunchManual ? 1 : 0; break;
-                case Flag.Run: Link.Value = Link.Arg == 0 ? 0 : 1; RadTI.Update(Updates.Path); break;
-                case Flag.Stop: Link.Value = 0; RadTI.Update(Updates.Path); break;
+                case Flag.Down: Link.Value = Link.Arg == 0 ? 0 : 1; RadTI.Update(Updates.Indicators); break;
+                case Flag.Up: Link.Value = 0; RadTI.Update(Updates.Indicators); break;
             }
         }
 
@@ -420,13 +420,13 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Loop:
-                    if ((RadPC.Status.Control & ControlStates.Go) == 0) return;
-                    if ((RadPC.Status.Control & ControlStates.All_Error) != 0) return;
+                case Flag.Enabled:
+                    if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
+                    if ((RadPC.Status.Control & Driver.Controls.Emergency) != 0) return;
                     Link.Enabled = true;
                     break;
 
-                case Flag.Run:
+                case Flag.Down:
                     // In manual mode, punches that come as interrupts from the program are
                     // ignored.
                     if (myPunchManual & Link.Interrupt) return;
@@ -461,10 +461,10 @@ namespace GalneVia
                         if (myPunchHolderPin != 0) RadTI.ProgressBar.SetText(_P_HolderUp);
                         Link.Command.TempInt = 4;
                     }
-                    RadTI.Update(Updates.Path);
+                    RadTI.Update(Updates.Indicators);
                     break;
 
-                case Flag.Stop:
+                case Flag.Up:
                     Link.Command.TimerStart();
                     // Stop lifts the punch and waits in state 2. If the up sensor already reads
                     // up, it clears every output and waits in state 3.
@@ -487,7 +487,7 @@ namespace GalneVia
                         Link.Command.TempInt = 2;
                     }
                     if (!Link.Command.TempBool) RadPC.SetTimer(Link);
-                    RadTI.Update(Updates.Path);
+                    RadTI.Update(Updates.Indicators);
                     break;
 
                 case Flag.Timer:
@@ -504,7 +504,7 @@ namespace GalneVia
                                     RadTI.ProgressBar.SetText(_P_PunchDown);
                                     Link.Command.TempInt = 1;
                                     Link.Command.TimerStart();
-                                    RadTI.Update(Updates.Path);
+                                    RadTI.Update(Updates.Indicators);
                                 }
                             }
                             break;
@@ -520,7 +520,7 @@ namespace GalneVia
                                     RadTI.ProgressBar.SetText(_P_PunchUp);
                                     Link.Command.TempInt = 2;
                                     Link.Command.TimerStart();
-                                    RadTI.Update(Updates.Path);
+                                    RadTI.Update(Updates.Indicators);
                                 }
                             }
                             break;
@@ -543,7 +543,7 @@ namespace GalneVia
                                         Link.Command.TempInt = 3;
                                         Link.Command.TimerStart();
                                     }
-                                    RadTI.Update(Updates.Path);
+                                    RadTI.Update(Updates.Indicators);
                                 }
                             }
                             break;
@@ -558,7 +558,7 @@ namespace GalneVia
                                     RadPC.SetOutPort((IOPin)(myPunchDownPin | myPunchUpPin | myPunchHolderPin | myPunchHolderUpPin | myPunchHolderDownPin | myPunchPin), (IOPin)0);
                                     RadPC.ClearTimer();
                                     if (Link.Command.TempBool) RadPC.Run();
-                                    RadTI.Update(Updates.Path);
+                                    RadTI.Update(Updates.Indicators);
                                 }
                             }
                             break;
@@ -567,7 +567,7 @@ namespace GalneVia
                             RadPC.ClearTimer();
                             RadPC.SetOutPort((IOPin)(myPunchDownPin | myPunchUpPin | myPunchHolderPin | myPunchHolderDownPin | myPunchHolderUpPin | myPunchPin), (IOPin)0);
                             if (Link.Command.TempBool) RadPC.Run();
-                            RadTI.Update(Updates.Path);
+                            RadTI.Update(Updates.Indicators);
                             break;
                     }
                     break;
@@ -610,21 +610,21 @@ namespace GalneVia
         /// </summary>
         private void InitLaser()
         {
-            RadTI.AddCommand("L-Power", L_Power, CommandType.Check);
-            RadTI.AddCommand("L-PowerFeed", L_PowerFeed, CommandType.Feed);
+            RadTI.AddCommand("L-Power", L_Power, CommandType.Button);
+            RadTI.AddCommand("L-PowerFeed", L_PowerFeed, CommandType.SaveOff);
             RadTI.AddCommand("L-PowerFeedPin", L_PowerFeedPin, CommandType.Analog);
-            RadTI.AddCommand("L-Cut", L_Cut, CommandType.Check);
-            RadTI.AddCommand("L-CutPin", L_CutPin, CommandType.PinReset);
+            RadTI.AddCommand("L-Cut", L_Cut, CommandType.Button);
+            RadTI.AddCommand("L-CutPin", L_CutPin, CommandType.OutPort);
             RadTI.AddCommand("L-CutFeedPin", L_CutFeedPin, CommandType.Analog);
-            RadTI.AddCommand("L-Pulse", L_Pulse, CommandType.Check);
-            RadTI.AddCommand("L-Gas", L_Gas, CommandType.Check);
-            RadTI.AddCommand("L-GasPin", L_GasPin, CommandType.PinReset);
-            RadTI.AddCommand("L-GasFeed", L_GasFeed, CommandType.Velocity);
+            RadTI.AddCommand("L-Pulse", L_Pulse, CommandType.Button);
+            RadTI.AddCommand("L-Gas", L_Gas, CommandType.Button);
+            RadTI.AddCommand("L-GasPin", L_GasPin, CommandType.OutPort);
+            RadTI.AddCommand("L-GasFeed", L_GasFeed, CommandType.Parameter);
             RadTI.AddCommand("L-GasFeedPin", L_GasFeedPin, CommandType.Analog);
-            RadTI.AddCommand("L-Gases", L_Gases, CommandType.Check);
-            RadTI.AddCommand("L-GasesPin", L_GasesPin, CommandType.PinReset);
+            RadTI.AddCommand("L-Gases", L_Gases, CommandType.Button);
+            RadTI.AddCommand("L-GasesPin", L_GasesPin, CommandType.OutPort);
 
-            RadTI.AddCommand("L-Initialize", L_Initialize, CommandType.Superior);
+            RadTI.AddCommand("L-Initialize", L_Initialize, CommandType.Initialize);
 
             AutoOption += new AutoOptionEvent(AutoOptionLaser);
             RadPC.RealTime += new RealTimeEvent(RadPC_LRealTime);

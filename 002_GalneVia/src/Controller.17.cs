@@ -19,30 +19,30 @@ namespace GalneVia {
 
             #region Create CAM Commands
 
-            RadTI.AddCommand("FI-InjectStartTime", new Interface.Method(FI_InjectStartTime), Interface.CommandType.ThreeRowEdit);
-            RadTI.AddCommand("FI-InjectStopTime", new Interface.Method(FI_InjectStopTime), Interface.CommandType.ThreeRowEdit);
+            RadTI.AddCommand("FI-InjectStartTime", new Interface.Method(FI_InjectStartTime), Interface.CommandType.Parameter);
+            RadTI.AddCommand("FI-InjectStopTime", new Interface.Method(FI_InjectStopTime), Interface.CommandType.Parameter);
 
-            RadTI.AddCommand("FI-InjectPin", new Interface.Method(FI_InjectPin), Interface.CommandType.Hide);
-            RadTI.AddCommand("FI-MixerPin", new Interface.Method(FI_MixerPin), Interface.CommandType.Hide);
-            RadTI.AddCommand("FI-Mixer", new Interface.Method(FI_Mixer), Interface.CommandType.TextToValue);
-            RadTI.AddCommand("FI-Inject", new Interface.Method(FI_Inject), Interface.CommandType.TextToValue);
+            RadTI.AddCommand("FI-InjectPin", new Interface.Method(FI_InjectPin), Interface.CommandType.OutPort);
+            RadTI.AddCommand("FI-MixerPin", new Interface.Method(FI_MixerPin), Interface.CommandType.OutPort);
+            RadTI.AddCommand("FI-Mixer", new Interface.Method(FI_Mixer), Interface.CommandType.Button);
+            RadTI.AddCommand("FI-Inject", new Interface.Method(FI_Inject), Interface.CommandType.Button);
 
-            RadTI.AddCommand("FI-Pump1Pin", new Interface.Method(FI_Pump1Pin), Interface.CommandType.Hide);
-            RadTI.AddCommand("FI-Pump1", new Interface.Method(FI_Pump1), Interface.CommandType.TwoRowEdit);
-            RadTI.AddCommand("FI-Pump2Pin", new Interface.Method(FI_Pump2Pin), Interface.CommandType.Hide);
-            RadTI.AddCommand("FI-Pump2", new Interface.Method(FI_Pump2), Interface.CommandType.TwoRowEdit);
-            RadTI.AddCommand("FI-Mix", new Interface.Method(FI_Mix), Interface.CommandType.TwoRowEdit);
-            RadTI.AddCommand("FI-CleanerPin", new Interface.Method(FI_CleanerPin), Interface.CommandType.Hide);
-            RadTI.AddCommand("FI-Cleaner", new Interface.Method(FI_Cleaner), Interface.CommandType.TwoRowEdit);
-            RadTI.AddCommand("FI-Clean", new Interface.Method(FI_Clean), Interface.CommandType.TextToValue);
-            RadTI.AddCommand("FI-Test", new Interface.Method(FI_Test), Interface.CommandType.TextToValue);
+            RadTI.AddCommand("FI-Pump1Pin", new Interface.Method(FI_Pump1Pin), Interface.CommandType.OutPort);
+            RadTI.AddCommand("FI-Pump1", new Interface.Method(FI_Pump1), Interface.CommandType.Button);
+            RadTI.AddCommand("FI-Pump2Pin", new Interface.Method(FI_Pump2Pin), Interface.CommandType.OutPort);
+            RadTI.AddCommand("FI-Pump2", new Interface.Method(FI_Pump2), Interface.CommandType.Button);
+            RadTI.AddCommand("FI-Mix", new Interface.Method(FI_Mix), Interface.CommandType.Button);
+            RadTI.AddCommand("FI-CleanerPin", new Interface.Method(FI_CleanerPin), Interface.CommandType.OutPort);
+            RadTI.AddCommand("FI-Cleaner", new Interface.Method(FI_Cleaner), Interface.CommandType.Button);
+            RadTI.AddCommand("FI-Clean", new Interface.Method(FI_Clean), Interface.CommandType.Button);
+            RadTI.AddCommand("FI-Test", new Interface.Method(FI_Test), Interface.CommandType.Button);
 
-            RadTI.AddCommand("FI-AirPin", new Interface.Method(FI_AirPin), Interface.CommandType.Hide);
-            RadTI.AddCommand("FI-Air", new Interface.Method(FI_Air), Interface.CommandType.TwoRowEdit);
+            RadTI.AddCommand("FI-AirPin", new Interface.Method(FI_AirPin), Interface.CommandType.OutPort);
+            RadTI.AddCommand("FI-Air", new Interface.Method(FI_Air), Interface.CommandType.Button);
 
-            myFIManualInject = new Interface.Link(RadTI.AddCommand("FI-ManualInject", new Interface.Method(FI_ManualInject), Interface.CommandType.TextToValue));
-            myFICleaning = new Interface.Link(RadTI.AddCommand("FI-Cleaning", new Interface.Method(FI_Cleaning), Interface.CommandType.Step));
-            myFITesting = new Interface.Link(RadTI.AddCommand("FI-Testing", new Interface.Method(FI_Testing), Interface.CommandType.Step));
+            myFIManualInject = new Interface.Link(RadTI.AddCommand("FI-ManualInject", new Interface.Method(FI_ManualInject), Interface.CommandType.Button));
+            myFICleaning = new Interface.Link(RadTI.AddCommand("FI-Cleaning", new Interface.Method(FI_Cleaning), Interface.CommandType.None));
+            myFITesting = new Interface.Link(RadTI.AddCommand("FI-Testing", new Interface.Method(FI_Testing), Interface.CommandType.None));
 
             RadTI.AddCommand("FIInitialize", new Interface.Method(FI_Initialize), Interface.CommandType.Initialize);
             // Park completion drives the clean and test sequences once the head reaches its
@@ -61,7 +61,7 @@ namespace GalneVia {
         private void FI_Timer_Tick(object sender, EventArgs e) {
             FI_Timer.Enabled = false;
             if (!myFI_ManualInject) {
-                RadTI.InvokeCommand(myFICleaning, true, Interface.Flag.Init);
+                RadTI.InvokeCommand(myFICleaning, true, Interface.Flag.Down);
             }
         }
 
@@ -88,7 +88,7 @@ namespace GalneVia {
             if (!myFI_ManualInject) {
                 if (myFITestFlag) {
                     FI_Timer.Enabled = false;
-                    RadTI.InvokeCommand(myFITesting, Interface.Flag.Init, 100);
+                    RadTI.InvokeCommand(myFITesting, Interface.Flag.Down, 100);
                 }
                 else {
                     // 50 ms for an explicit clean request, otherwise the configured standby
@@ -108,7 +108,7 @@ namespace GalneVia {
         /// callback.
         /// </summary>
         private void FI_Initialize(Interface.Link Link, Interface.Flag Flag) {
-            if (Flag != Interface.Flag.Restore) return;
+            if (Flag != Interface.Flag.Initialize) return;
 
 			DXFConverter.StartDelay = Registry.GetInt(FI_Reg, "InjectStartTime", 500);
 			DXFConverter.StopDelay = Registry.GetInt(FI_Reg, "InjectStopTime", 500);
@@ -269,18 +269,18 @@ namespace GalneVia {
         /// several bits can be assigned and a repeated Value only adds bits.
         /// </summary>
         private void FI_InjectPin(Interface.Link Link, Interface.Flag Flag) {
-            if (Flag == Interface.Flag.Value) myFI_InjectPin |= Link.Port;
+            if (Flag == Interface.Flag.Set) myFI_InjectPin |= Link.Port;
         }
 
         private void FI_InjectStartTime(Interface.Link Link, Interface.Flag Flag) {
             switch (Flag) {
-                case Interface.Flag.Enable:
+                case Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.GetDialog:
+                case Interface.Flag.Get:
                     Link.Value = DXFConverter.StartDelay;
                     break;
-                case Interface.Flag.Value:
+                case Interface.Flag.Set:
                     // Negative delays are clamped to 0 and rounded to whole milliseconds. For
                     // example, -3.6 becomes 0 and 250.4 becomes 250.
                     Link.Value = Math.Round(Math.Max(0, Link.Value));
@@ -296,13 +296,13 @@ namespace GalneVia {
         
         private void FI_InjectStopTime(Interface.Link Link, Interface.Flag Flag) {
             switch (Flag) {
-                case Interface.Flag.Enable:
+                case Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.GetDialog:
+                case Interface.Flag.Get:
                     Link.Value = DXFConverter.StopDelay;
                     break;
-                case Interface.Flag.Value:
+                case Interface.Flag.Set:
                     Link.Value = Math.Round(Math.Max(0, Link.Value));
                     DXFConverter.StopDelay = (int)Link.Value;
                     Link.Command.Changed = true;
@@ -320,21 +320,21 @@ namespace GalneVia {
         /// </summary>
         private void FI_Inject(Interface.Link Link, Interface.Flag Flag) {
             switch (Flag) {
-                case Interface.Flag.Enable:
-                    if ((RadPC.Status.Control & (Driver.Control.WaitForHost | Driver.Control.Initialized)) == 0) return;
-                    if ((RadPC.Status.Control & (Driver.Control.Fault | Driver.Control.Stop)) != 0) return;
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.GetDialog:
+                case Interface.Flag.Get:
                     Link.Value = myFI_InjectOn ? 1 : 0;
                     break;
-                case Interface.Flag.Value:
+                case Interface.Flag.Set:
                     FI_SetInject(myFI_InjectOn ? 1 : 0);
                     break;
-                case Interface.Flag.Init:
+                case Interface.Flag.Down:
                     FI_SetInject(Link.Arg);
                     break;
-                case Interface.Flag.Abort:
+                case Interface.Flag.Up:
                     // Abort turns injection off only when the command was given Arg 1.
                     if (Link.Arg == 1) FI_SetInject(0);
                     break;
@@ -382,7 +382,7 @@ namespace GalneVia {
 
         #region Mixer
         private void FI_MixerPin(Interface.Link Link, Interface.Flag Flag) {
-            if (Flag == Interface.Flag.Value) myFI_MixerPin |= Link.Port;
+            if (Flag == Interface.Flag.Set) myFI_MixerPin |= Link.Port;
         }
 
         /// <summary>
@@ -391,25 +391,25 @@ namespace GalneVia {
         /// </summary>
         private void FI_Mixer(Interface.Link Link, Interface.Flag Flag) {
             switch (Flag) {
-                case Interface.Flag.Enable:
-                    if ((RadPC.Status.Control & (Driver.Control.WaitForHost | Driver.Control.Initialized)) == 0) return;
-                    if ((RadPC.Status.Control & (Driver.Control.Fault | Driver.Control.Stop)) != 0) return;
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.GetDialog:
+                case Interface.Flag.Get:
                     Link.Value = ((RadPC.OutPort & myFI_MixerPin) == 0) ? 0 : 1;
                     break;
-                case Interface.Flag.Value:
+                case Interface.Flag.Set:
                     if (Link.Value != 0) FI_SetMixer(1);
                     else FI_SetMixer(0);
                     RadTI.Update(Interface.Updates.ProgressBar);
                     break;
-                case Interface.Flag.Init:
+                case Interface.Flag.Down:
                     if (Link.Interrupt && myFI_ManualInject) return;
                     FI_SetMixer(Link.Arg);
                     RadTI.Update(Interface.Updates.ProgressBar);
                     break;
-                case Interface.Flag.Abort:
+                case Interface.Flag.Up:
                     if (Link.Arg == 1) {
                         // This clears the pin directly and does not update the progress text.
                         RadPC.SetOutPort(myFI_MixerPin, 0);
@@ -452,13 +452,13 @@ namespace GalneVia {
         /// </summary>
         private void FI_ManualInject(Interface.Link Link, Interface.Flag Flag) {
             switch (Flag) {
-                case Interface.Flag.Enable:
+                case Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.GetDialog:
+                case Interface.Flag.Get:
                     Link.Value = myFI_ManualInject ? 1 : 0;
                     break;
-                case Interface.Flag.Value:
+                case Interface.Flag.Set:
                     myFI_ManualInject = (Link.Value != 0);
                     if (myFI_ManualInject && myFI_InjectOn) {
                         myFI_InjectOn = false;
@@ -467,7 +467,7 @@ namespace GalneVia {
                     }
                     RadTI.Update(Interface.Updates.ProgressBar);
                     break;
-                case Interface.Flag.Init:
+                case Interface.Flag.Down:
                     switch (Link.Arg) {
                         case 0:
                             myFI_ManualInject = false;
@@ -499,23 +499,23 @@ namespace GalneVia {
         /// </summary>
         private void FI_Cleaning(Interface.Link Link, Interface.Flag Flag) {
             switch (Flag) {
-                case Interface.Flag.Enable:
+                case Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Init:
+                case Interface.Flag.Down:
                     FI_SetPump1(0);
                     FI_SetPump2(0);
                     FI_SetMixer(1);
                     FI_SetCleaner(1);
                     FI_SetAir(1);
                     FI_SetInject(1);
-                    RadTI.InvokeCommand(Link, Interface.Flag.RunStep, myFIWashingTime);
+                    RadTI.InvokeCommand(Link, Interface.Flag.Timer, myFIWashingTime);
                     // TempBool is reset after the RunStep is queued. This works only if
                     // InvokeCommand schedules the step for later rather than running it before
                     // this line.
                     Link.Command.TempBool = false;
                     break;
-                case Interface.Flag.RunStep:
+                case Interface.Flag.Timer:
                     if (Link.Command.TempBool) {
                         RadPC.ClearTimer();
                         FI_SetMixer(0);
@@ -525,7 +525,7 @@ namespace GalneVia {
                     else {
                         Link.Command.TempBool = true;
                         FI_SetCleaner(0);
-                        RadTI.InvokeCommand(Link, Interface.Flag.RunStep, myFIDryingTime);
+                        RadTI.InvokeCommand(Link, Interface.Flag.Timer, myFIDryingTime);
                     }
                     break;
             }
@@ -538,16 +538,16 @@ namespace GalneVia {
         /// </summary>
         private void FI_Clean(Interface.Link Link, Interface.Flag Flag) {
             switch (Flag) {
-                case Interface.Flag.Enable:
-                    if ((RadPC.Status.Control & (Driver.Control.WaitForHost | Driver.Control.Initialized)) == 0) return;
-                    if ((RadPC.Status.Control & (Driver.Control.Fault | Driver.Control.Stop | Driver.Control.Hold | Driver.Control.Wait)) != 0) return;
-                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.Control.Home) == 0) return;
-                    if ((RadPC.Status.Control & Driver.Control.Run) != 0) return;
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold | Driver.Controls.Homing | Driver.Controls.AxesAlarm)) != 0) return;
+                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
+                    if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run | RadPC.Status.LimitN | RadPC.Status.LimitP) != 0) return;
                     if ((RadPC.Status.Enabled & DisplaceTP.AxesMask) != DisplaceTP.AxesMask) return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Init:
+                case Interface.Flag.Down:
                     myFIManualClean = true;
                     myFITestFlag = false;
                     // Only the first three axes, at most, are compared with the clean location. A
@@ -575,17 +575,17 @@ namespace GalneVia {
         /// </summary>
         private void FI_Testing(Interface.Link Link, Interface.Flag Flag) {
             switch (Flag) {
-                case Interface.Flag.Enable:
+                case Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Init:
+                case Interface.Flag.Down:
                     FI_Timer.Enabled = false;
                     FI_SetPump1(1);
                     FI_SetMixer(1);
                     Link.Command.TempBool = false;
-                    RadTI.InvokeCommand(Link, Interface.Flag.RunStep, myFITestMixingTime);
+                    RadTI.InvokeCommand(Link, Interface.Flag.Timer, myFITestMixingTime);
                     break;
-                case Interface.Flag.RunStep:
+                case Interface.Flag.Timer:
                     if (Link.Command.TempBool) {
                         RadPC.ClearTimer();
                         FI_SetPump1(0);
@@ -599,14 +599,14 @@ namespace GalneVia {
                             FI_Timer.Enabled = true;
                         }
                         else if(Link.Command.TempInt == 5) {
-                            RadTI.InvokeCommand(myRun, Interface.Flag.Init, 1, 500);
+                            RadTI.InvokeCommand(myRun, Interface.Flag.Down, 1, 500);
                         }
                     }
                     else {
                         FI_SetPump2(1);
                         FI_SetInject(1);
                         Link.Command.TempBool = true;
-                        RadTI.InvokeCommand(Link, Interface.Flag.RunStep, myFITestTime);
+                        RadTI.InvokeCommand(Link, Interface.Flag.Timer, myFITestTime);
                     }
                     break;
             }
@@ -614,24 +614,24 @@ namespace GalneVia {
 
         private void FI_Test(Interface.Link Link, Interface.Flag Flag) {
             switch (Flag) {
-                case Interface.Flag.Enable:
-                    if ((RadPC.Status.Control & (Driver.Control.WaitForHost | Driver.Control.Initialized)) == 0) return;
-                    if ((RadPC.Status.Control & (Driver.Control.Fault | Driver.Control.Stop | Driver.Control.Hold | Driver.Control.Wait)) != 0) return;
-                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.Control.Home) == 0) return;
-                    if ((RadPC.Status.Control & Driver.Control.Run) != 0) return;
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold | Driver.Controls.Homing | Driver.Controls.AxesAlarm)) != 0) return;
+                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
+                    if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run | RadPC.Status.LimitN | RadPC.Status.LimitP) != 0) return;
                     if ((RadPC.Status.Enabled & DisplaceTP.AxesMask) != DisplaceTP.AxesMask) return;
-                    if (Link.Arg == 5 && (RadPC.Status.Control & Driver.Control.Pause) == 0) return;
+                    if (Link.Arg == 5 && (RadPC.Status.Control & Driver.Controls.PathExist) == 0) return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Init:
+                case Interface.Flag.Down:
                     // In manual-inject mode there is no test shot and the program is run straight
                     // away. Otherwise the head is moved to the test location, and the Arg is kept
                     // for FI_Testing.
                     if (myFI_ManualInject) {
                         myFIManualClean = false;
                         myFITestFlag = false;
-                        RadTI.InvokeCommand(myRun, Interface.Flag.Init, 1, 100);
+                        RadTI.InvokeCommand(myRun, Interface.Flag.Down, 1, 100);
                     }
                     else {
                         myFIManualClean = true;
@@ -653,7 +653,7 @@ namespace GalneVia {
 
         #region Pump1
         private void FI_Pump1Pin(Interface.Link Link, Interface.Flag Flag) {
-            if (Flag == Interface.Flag.Value) myFI_Pump1Pin |= Link.Port;
+            if (Flag == Interface.Flag.Set) myFI_Pump1Pin |= Link.Port;
         }
 
         /// <summary>
@@ -662,21 +662,21 @@ namespace GalneVia {
         /// </summary>
         private void FI_Pump1(Interface.Link Link, Interface.Flag Flag) {
             switch (Flag) {
-                case Interface.Flag.Enable:
-                    if ((RadPC.Status.Control & Driver.Control.Run) != 0) return;
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
                     if (myFI_Pump1Pin == 0) return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.GetDialog:
+                case Interface.Flag.Get:
                     Link.Value = ((RadPC.OutPort & myFI_Pump1Pin) == 0) ? 0 : 1;
                     break;
-                case Interface.Flag.Value:
+                case Interface.Flag.Set:
                     FI_SetPump1(Link.Value == 0 ? 0 : 1);
                     break;
-                case Interface.Flag.Init:
+                case Interface.Flag.Down:
                     FI_SetPump1(Link.Arg);
                     break;
-                case Interface.Flag.Abort:
+                case Interface.Flag.Up:
                     if (Link.Arg == 1) FI_SetPump1(0);
                     break;
             }
@@ -709,26 +709,26 @@ namespace GalneVia {
 
         #region Pump2
         private void FI_Pump2Pin(Interface.Link Link, Interface.Flag Flag) {
-            if (Flag == Interface.Flag.Value) myFI_Pump2Pin |= Link.Port;
+            if (Flag == Interface.Flag.Set) myFI_Pump2Pin |= Link.Port;
         }
 
         private void FI_Pump2(Interface.Link Link, Interface.Flag Flag) {
             switch (Flag) {
-                case Interface.Flag.Enable:
-                    if ((RadPC.Status.Control & Driver.Control.Run) != 0) return;
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
                     if (myFI_Pump2Pin == 0) return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.GetDialog:
+                case Interface.Flag.Get:
                     Link.Value = ((RadPC.OutPort & myFI_Pump2Pin) == 0) ? 0 : 1;
                     break;
-                case Interface.Flag.Value:
+                case Interface.Flag.Set:
                     FI_SetPump2(Link.Value == 0 ? 0 : 1);
                     break;
-                case Interface.Flag.Init:
+                case Interface.Flag.Down:
                     FI_SetPump2(Link.Arg);
                     break;
-                case Interface.Flag.Abort:
+                case Interface.Flag.Up:
                     if (Link.Arg == 1) FI_SetPump2(0);
                     break;
             }

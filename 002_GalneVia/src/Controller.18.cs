@@ -18,44 +18,44 @@ namespace GalneVia
                 case Flag.Enabled:
                     // Mixer switching is offered only while idle and outside emergency stop or
                     // limit control.
-                    if ((RadPC.Status.Control & Status.IsIdle) == 0) break;
-                    if ((RadPC.Status.Control & (Status.EmergencyStop | Status.LimitControl)) != 0) break;
+                    if ((RadPC.Status.Control & Driver.Controls.Online) == 0) break;
+                    if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) break;
 
                     Link.Enabled = true;
                     break;
 
-                case Flag.Query:
+                case Flag.Get:
                     // The mixer reads as on only when both pumps and the mixer are all on. A
                     // partly switched set reports 0.
                     IOPin pins = myFI_Pump1Pin | myFI_Pump2Pin | myFI_MixerPin;
                     Link.Value = (RadPC.OutPort & pins) == pins ? 1 : 0;
                     break;
 
-                case Flag.Execute:
+                case Flag.Set:
                     int o = 0;
                     if (Link.Value != 0) o = 1;
                     FI_SetPump1(o);
                     FI_SetPump2(o);
                     FI_SetMixer(o);
-                    RadTI.Update(Updates.Value);
+                    RadTI.Update(Updates.Indicators);
                     break;
 
-                case Flag.Argument:
+                case Flag.Down:
                     FI_SetPump1(Link.Arg);
                     FI_SetPump2(Link.Arg);
                     FI_SetMixer(Link.Arg);
-                    RadTI.Update(Updates.Value);
+                    RadTI.Update(Updates.Indicators);
                     break;
 
                 // Only a FreeKey with Arg 1 stops the set. Other arguments leave the outputs as
                 // they are.
-                case Flag.FreeKey:
+                case Flag.Up:
                     if (Link.Arg == 1)
                     {
                         FI_SetPump1(0);
                         FI_SetPump2(0);
                         FI_SetMixer(0);
-                        RadTI.Update(Updates.Value);
+                        RadTI.Update(Updates.Indicators);
                     }
                     break;
             }
@@ -65,7 +65,7 @@ namespace GalneVia
         {
             // Pins are OR-ed in, so several ports can be bound to the cleaner. Nothing here ever
             // removes a bound pin.
-            if (Flag == Flag.Execute) myFI_CleanerPin |= Link.Port;
+            if (Flag == Flag.Set) myFI_CleanerPin |= Link.Port;
         }
 
         void FI_Cleaner(Link Link, Flag Flag)
@@ -73,7 +73,7 @@ namespace GalneVia
             switch (Flag)
             {
                 case Flag.Enabled:
-                    if ((RadPC.Status.Control & Status.IsRunning) != 0) break;
+                    if ((RadPC.Status.Control & Driver.Controls.Running) != 0) break;
                     // Without a bound pin the command stays disabled. The setter would otherwise
                     // switch nothing while still showing the on text.
                     if (myFI_CleanerPin == 0) break;
@@ -81,21 +81,21 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case Flag.Query:
+                case Flag.Get:
                     Link.Value = (RadPC.OutPort & myFI_CleanerPin) == 0 ? 0 : 1;
                     break;
 
-                case Flag.Execute:
+                case Flag.Set:
                     int o = 0;
                     if (Link.Value != 0) o = 1;
                     FI_SetCleaner(o);
                     break;
 
-                case Flag.Argument:
+                case Flag.Down:
                     FI_SetCleaner(Link.Arg);
                     break;
 
-                case Flag.FreeKey:
+                case Flag.Up:
                     if (Link.Arg == 1)
                         FI_SetCleaner(0);
                     break;
@@ -137,12 +137,12 @@ namespace GalneVia
             }
             // The port view is refreshed after every branch, including a toggle that found no pin
             // bound.
-            RadTI.Update(Updates.Port);
+            RadTI.Update(Updates.Outports);
         }
 
         void FI_AirPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.Execute) myFI_AirPin |= Link.Port;
+            if (Flag == Flag.Set) myFI_AirPin |= Link.Port;
         }
 
         void FI_Air(Link Link, Flag Flag)
@@ -150,28 +150,28 @@ namespace GalneVia
             switch (Flag)
             {
                 case Flag.Enabled:
-                    if ((RadPC.Status.Control & Status.IsRunning) != 0) break;
+                    if ((RadPC.Status.Control & Driver.Controls.Running) != 0) break;
                     // Same rule as the cleaner: no bound air pin, no command.
                     if (myFI_AirPin == 0) break;
 
                     Link.Enabled = true;
                     break;
 
-                case Flag.Query:
+                case Flag.Get:
                     Link.Value = (RadPC.OutPort & myFI_AirPin) == 0 ? 0 : 1;
                     break;
 
-                case Flag.Execute:
+                case Flag.Set:
                     int o = 0;
                     if (Link.Value != 0) o = 1;
                     FI_SetAir(o);
                     break;
 
-                case Flag.Argument:
+                case Flag.Down:
                     FI_SetAir(Link.Arg);
                     break;
 
-                case Flag.FreeKey:
+                case Flag.Up:
                     if (Link.Arg == 1)
                         FI_SetAir(0);
                     break;
@@ -205,7 +205,7 @@ namespace GalneVia
                     RadTI.ProgressBar.SetText(_FI_AirOff);
                     break;
             }
-            RadTI.Update(Updates.Port);
+            RadTI.Update(Updates.Outports);
         }
 
         #endregion Mixer Commands
@@ -219,30 +219,30 @@ namespace GalneVia
         /// </summary>
         void InitSGlass()
         {
-            RadTI.AddCommand("G-Initialize", new Method(SG_Initialize), CommandType.Other);
+            RadTI.AddCommand("G-Initialize", new Method(SG_Initialize), CommandType.Initialize);
 
-            mySG_AlignGlass = new Link(RadTI.AddCommand("G-AlignGlass", new Method(SG_AlignGlass), CommandType.Button, CommandLife.Program));
+            mySG_AlignGlass = new Link(RadTI.AddCommand("G-AlignGlass", new Method(SG_AlignGlass), CommandType.Button, CommandLife.Permanent));
             RadTI.AddCommand("G-LaserSensorPin", new Method(SG_LaserSensorPin), CommandType.InPort);
-            mySG_SetReference = new Link(RadTI.AddCommand("G-SetReference", new Method(SG_SetReference), CommandType.Button, CommandLife.Program));
+            mySG_SetReference = new Link(RadTI.AddCommand("G-SetReference", new Method(SG_SetReference), CommandType.Button, CommandLife.Permanent));
 
             RadTI.AddCommand("G-BlowerPin", new Method(SG_BlowerPin), CommandType.OutPort);
-            mySG_Blower = new Link(RadTI.AddCommand("G-Blower", new Method(SG_Blower), CommandType.Button, CommandLife.Program));
+            mySG_Blower = new Link(RadTI.AddCommand("G-Blower", new Method(SG_Blower), CommandType.Button, CommandLife.Permanent));
 
             RadTI.AddCommand("G-OilPin", new Method(SG_OilPin), CommandType.OutPort);
             RadTI.AddCommand("G-OilManual", new Method(SG_OilManual), CommandType.Parameter);
-            RadTI.AddCommand("G-Oil", new Method(SG_Oil), CommandType.Button, CommandLife.Program);
+            RadTI.AddCommand("G-Oil", new Method(SG_Oil), CommandType.Button, CommandLife.Permanent);
 
             RadTI.AddCommand("G-CornerJackSensorPin", new Method(SG_CornerJackSensorPin), CommandType.InPort);
             RadTI.AddCommand("G-CornerJackUpPin", new Method(SG_CornerJackUpPin), CommandType.OutPort);
             RadTI.AddCommand("G-CornerJackDownPin", new Method(SG_CornerJackDownPin), CommandType.OutPort);
-            mySG_CornerJack = new Link(RadTI.AddCommand("G-CornerJack", new Method(SG_CornerJack), CommandType.Button, CommandLife.Program));
+            mySG_CornerJack = new Link(RadTI.AddCommand("G-CornerJack", new Method(SG_CornerJack), CommandType.Button, CommandLife.Permanent));
             RadTI.AddCommand("G-Pedal", new Method(SG_Pedal), CommandType.Button);
 
             RadTI.AddCommand("G-ZAxisDelay", new Method(SG_ZAxisDelay), CommandType.Parameter);
             RadTI.AddCommand("G-ZAxisSensorPin", new Method(SG_ZAxisSensorPin), CommandType.InPort);
             RadTI.AddCommand("G-ZAxisPin", new Method(SG_ZAxisPin), CommandType.OutPort);
             RadTI.AddCommand("G-ZAxisManual", new Method(SG_ZAxisManual), CommandType.Parameter);
-            RadTI.AddCommand("G-ZAxis", new Method(SG_ZAxis), CommandType.Button, CommandLife.Program);
+            RadTI.AddCommand("G-ZAxis", new Method(SG_ZAxis), CommandType.Button, CommandLife.Permanent);
 
             RadTI.AddCommand("G-Peeling", new Method(SG_Peeling), CommandType.Parameter);
 
@@ -281,7 +281,7 @@ namespace GalneVia
         void SG_FileOpenedOption()
         {
             mySG_Rotation = 0;
-            RadTI.Update(Updates.Path);
+            RadTI.Update(Updates.ToolPath);
         }
 
         /// <summary>
@@ -327,7 +327,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Original:
+                case Flag.Initialize:
                     for (int i = 0; i < RadPC.AxisCount; i++)
                     {
                         // A subkey is created only for axes whose Index matches their slot. Other
@@ -375,7 +375,7 @@ namespace GalneVia
 
                 // Only the analog value is saved here. The Z delay saves itself in the Closing
                 // step of SG_ZAxisDelay.
-                case Flag.Closing:
+                case Flag.Save:
                     Registry.SetFloat(GL_Reg, "AnalogValue", mySG_AnalogValue);
                     break;
             }
@@ -383,7 +383,7 @@ namespace GalneVia
 
         void SG_ZAxisSensorPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.Execute)
+            if (Flag == Flag.Set)
             {
                 // Arg 0 binds the sensor for ZAxis1, and any other argument binds ZAxis2. NC is
                 // stored with the pin so that a reading equal to NC means not yet reached.
@@ -402,7 +402,7 @@ namespace GalneVia
 
         void SG_ZAxisPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.Execute)
+            if (Flag == Flag.Set)
             {
                 // Arg 0 adds to ZAxis1, any other argument to ZAxis2. Pins accumulate with OR.
                 if (Link.Arg == 0)
@@ -420,11 +420,11 @@ namespace GalneVia
                     Link.Enabled = true;
                     break;
 
-                case Flag.Query:
+                case Flag.Get:
                     Link.Value = mySG_ZAxisManual ? 1 : 0;
                     break;
 
-                case Flag.Execute:
+                case Flag.Set:
                     mySG_ZAxisManual = Link.Value != 0;
                     // Turning manual mode on immediately drops ZAxis1. Turning it off switches
                     // nothing.
@@ -440,22 +440,22 @@ namespace GalneVia
             {
                 case Flag.Enabled:
                     // The delay can be changed only while no program is running.
-                    if ((RadPC.Status.Control & Status.IsRunning) != 0) break;
+                    if ((RadPC.Status.Control & Driver.Controls.Running) != 0) break;
                     Link.Enabled = true;
                     break;
 
-                case Flag.Query:
+                case Flag.Get:
                     Link.Value = mySG_ZAxisDelay;
                     break;
 
-                case Flag.Execute:
+                case Flag.Set:
                     // The value is truncated to whole units. Changed marks the command so it is
                     // persisted on closing.
                     mySG_ZAxisDelay = (int)Link.Value;
                     Link.Command.Changed = true;
                     break;
 
-                case Flag.Closing:
+                case Flag.Save:
                     GL_Reg.SetValue("ZAxisDelay", mySG_ZAxisDelay.ToString());
                     break;
             }
@@ -466,18 +466,18 @@ namespace GalneVia
             switch (Flag)
             {
                 case Flag.Enabled:
-                    if ((RadPC.Status.Control & Status.IsIdle) == 0) break;
+                    if ((RadPC.Status.Control & Driver.Controls.Online) == 0) break;
                     // Unlike the mixer, the head cannot be moved while an extent step is pending.
-                    if ((RadPC.Status.Control & (Status.ExtentControl | Status.EmergencyStop | Status.LimitControl)) != 0) break;
+                    if ((RadPC.Status.Control & (Driver.Controls.AxesAlarm | Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) break;
                     
                     Link.Enabled = true;
                     break;
 
-                case Flag.Query:
+                case Flag.Get:
                     Link.Value = (RadPC.OutPort & mySG_ZAxis1Pin) != 0 ? 1 : 0;
                     break;
 
-                case Flag.Execute:
+                case Flag.Set:
                     // Value 0 drops both heads. Value 1 raises only the head for the current mode.
                     if (Link.Value == 0)
                     {
@@ -491,12 +491,12 @@ namespace GalneVia
                         // always gets 0.
                         SG_SetAnalog(mySG_Peeling ? 0 : mySG_AnalogValue);
                     }
-                    RadTI.Update(Updates.Port);
+                    RadTI.Update(Updates.Outports);
                     // The Extent step resumes the program with RadPC.Run only once the head
                     // reports its end position. Manual Z mode resumes at once.
                     break;
 
-                case Flag.Argument:
+                case Flag.Down:
                     // The conditional operator binds weaker than |. While peeling this is only
                     // ZAxis2Pin. Otherwise it is ZAxis1Pin plus the oil pin, unless oil is in
                     // manual mode.
@@ -513,19 +513,19 @@ namespace GalneVia
                         RadPC.SetOutPort(IOPin.None, pins);
                         SG_SetAnalog(mySG_Peeling ? 0 : mySG_AnalogValue);
                     }
-                    RadTI.Update(Updates.Port);
+                    RadTI.Update(Updates.Outports);
                     break;
 
-                case Flag.FreeKey:
+                case Flag.Up:
                     // Releasing the key drops only the outputs the program owns. Oil in manual
                     // mode and Z in manual mode are left as the operator set them.
                     pins = (mySG_OilManual ? IOPin.None : mySG_OilPin) | (mySG_ZAxisManual ? IOPin.None : mySG_Peeling ? mySG_ZAxis2Pin : mySG_ZAxis1Pin);
                     RadPC.SetOutPort(pins, IOPin.None);
                     SG_SetAnalog(0);
-                    RadTI.Update(Updates.Port);
+                    RadTI.Update(Updates.Outports);
                     break;
 
-                case Flag.Extent:
+                case Flag.Timer:
                     if (mySG_ZAxisManual)
                         RadPC.Run();
                     else
@@ -554,32 +554,32 @@ namespace GalneVia
             switch (Flag)
             {
                 case Flag.Enabled:
-                    if ((RadPC.Status.Control & Status.IsIdle) == 0) break;
+                    if ((RadPC.Status.Control & Driver.Controls.Online) == 0) break;
                     // Peeling mode changes the axis shift, so it is locked during any run, jog or
                     // pending extent step.
-                    if ((RadPC.Status.Control & (Status.ExtentControl | Status.IsRunning | Status.EmergencyStop | Status.LimitControl)) != 0) break;
+                    if ((RadPC.Status.Control & (Driver.Controls.AxesAlarm | Driver.Controls.Running | Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) break;
                     if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) break;
 
                     Link.Enabled = true;
                     break;
 
-                case Flag.Query:
+                case Flag.Get:
                     Link.Value = mySG_Peeling ? 1 : 0;
                     break;
 
-                case Flag.Execute:
+                case Flag.Set:
                     mySG_Peeling = Link.Value != 0;
                     if (mySG_Peeling) RadPC.SetOutPort(mySG_ZAxis1Pin | mySG_ZAxis1Pin, IOPin.None);
                     SG_ShiftAxis();
-                    RadTI.Update(Updates.Region);
+                    RadTI.Update(Updates.Locations);
                     break;
 
-                case Flag.Argument:
+                case Flag.Down:
                     // The Argument step flips the mode instead of setting it.
                     mySG_Peeling = !mySG_Peeling;
                     if (mySG_Peeling) RadPC.SetOutPort(mySG_ZAxis1Pin | mySG_ZAxis1Pin, IOPin.None);
                     SG_ShiftAxis();
-                    RadTI.Update(Updates.Region);
+                    RadTI.Update(Updates.Locations);
                     break;
             }
         }

@@ -17,19 +17,19 @@ namespace GalneVia
 			switch(Flag)
 			{
 
-			case DalleRa.Interface.Flag.Enable:
+			case DalleRa.Interface.Flag.Enabled:
 				// All Enable cases follow the same rule: any failed check returns early, which
 				// leaves Link.Enabled at its prior value, so only a fully passing state enables
 				// the command.
-				if((RadPC.Status.Control & (JalreRio.Driver.DriveStatus.OFF | JalreRio.Driver.DriveStatus.ON)) == 0)
+				if((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0)
 					return;
-				if((RadPC.Status.Control & JalreRio.Driver.DriveStatus.Infeed) == 0)
+				if((RadPC.Status.Control & JalreRio.Driver.Controls.PathExist) == 0)
 					return;
-				if((RadPC.Status.Control & (JalreRio.Driver.DriveStatus.Motor2  | JalreRio.Driver.DriveStatus.EmergencyStop  |  JalreRio.Driver.DriveStatus.Stop)) != 0)
+				if((RadPC.Status.Control & (JalreRio.Driver.Controls.AxesAlarm  | JalreRio.Driver.Controls.Emergency  |  JalreRio.Driver.Controls.Hold)) != 0)
 					return;
 				// Homing is required only when myHomeNecessary is nonzero.
 				if(myHomeNecessary != 0)
-					if((RadPC.Status.Control & JalreRio.Driver.DriveStatus.Homed) == 0)
+					if((RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone) == 0)
 						return;
 
 				// No glass axis may be jogging, running or sitting on a limit switch.
@@ -46,7 +46,7 @@ namespace GalneVia
 				Link.Enabled = true;
 			break;
 
-			case DalleRa.Interface.Flag.Click:
+			case DalleRa.Interface.Flag.Down:
 				// The file is reopened first so the transform acts on the untransformed path
 				// rather than stacking onto an earlier alignment.
 				OpenFile(RadTI.FileName, true, false);
@@ -59,7 +59,7 @@ namespace GalneVia
 			break;
 
 
-			case DalleRa.Interface.Flag.Capture:
+			case DalleRa.Interface.Flag.Timer:
 			{
 				double[] Location;
 				// The search is driven by repeated Capture callbacks. Even levels move to a start
@@ -81,7 +81,7 @@ namespace GalneVia
 						return;
 					}
 					mySG_AlignLevel = 1;
-					DisplaceAndInvoke(Location, mySG_AlignGlass, DalleRa.Interface.Flag.Capture);
+					DisplaceAndInvoke(Location, mySG_AlignGlass, DalleRa.Interface.Flag.Timer);
 					break;
 				// Capture along axis 0 over the full path dimension, reporting back to this
 				// handler.
@@ -110,7 +110,7 @@ namespace GalneVia
 							return;
 						}
 						mySG_AlignLevel = 3;
-						DisplaceAndInvoke(Location, mySG_AlignGlass, DalleRa.Interface.Flag.Capture);
+						DisplaceAndInvoke(Location, mySG_AlignGlass, DalleRa.Interface.Flag.Timer);
 						
 					}
 					break;
@@ -138,7 +138,7 @@ namespace GalneVia
 								return;
 							}
 							mySG_AlignLevel = 5;
-							DisplaceAndInvoke(Location, mySG_AlignGlass, DalleRa.Interface.Flag.Capture);
+							DisplaceAndInvoke(Location, mySG_AlignGlass, DalleRa.Interface.Flag.Timer);
 						}
 					break;
 				
@@ -198,7 +198,7 @@ namespace GalneVia
 			}
 			break;
 
-			case DalleRa.Interface.Flag.Enter:
+			case DalleRa.Interface.Flag.Initialize:
 				mySG_XSearchPoint1 = DalleRa.Registry.GetDbl(GL_RegAxis[0],  "SearchPoint1", 33) * 0.01   ;
 				mySG_YSearchPoint1 = DalleRa.Registry.GetDbl(GL_RegAxis[1],  "SearchPoint1", 33) * 0.01   ;
 				mySG_YSearchPoint2 = DalleRa.Registry.GetDbl(GL_RegAxis[1],  "SearchPoint2", 66) * 0.01   ;
@@ -212,7 +212,7 @@ namespace GalneVia
 		void SG_LaserSensorPin(DalleRa.Interface.Link  Link, DalleRa.Interface.Flag Flag)
 		{
 			// Pins are ORed in, so several links can add bits to one mask.
-			if(Flag == DalleRa.Interface.Flag.Load)
+			if(Flag == DalleRa.Interface.Flag.Set)
 				mySG_LaserSensorPin |= Link.Port;
 
 		}
@@ -222,15 +222,15 @@ namespace GalneVia
 			switch(Flag)
 			{
 
-			case DalleRa.Interface.Flag.Enable:
-				if((RadPC.Status.Control & (JalreRio.Driver.DriveStatus.OFF | JalreRio.Driver.DriveStatus.ON)) == 0)
+			case DalleRa.Interface.Flag.Enabled:
+				if((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0)
 					return;
-				if((RadPC.Status.Control & (JalreRio.Driver.DriveStatus.Motor2  | JalreRio.Driver.DriveStatus.EmergencyStop  |  JalreRio.Driver.DriveStatus.Stop)) != 0)
+				if((RadPC.Status.Control & (JalreRio.Driver.Controls.AxesAlarm  | JalreRio.Driver.Controls.Emergency  |  JalreRio.Driver.Controls.Hold)) != 0)
 					return;
-				if((RadPC.Status.Control & JalreRio.Driver.DriveStatus.Infeed) == 0)
+				if((RadPC.Status.Control & JalreRio.Driver.Controls.PathExist) == 0)
 					return;
 				if(myHomeNecessary != 0)
-					if((RadPC.Status.Control & JalreRio.Driver.DriveStatus.Homed) == 0)
+					if((RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone) == 0)
 						return;
 
 				if(((RadPC.Status.Jog | RadPC.Status.Run     | RadPC.Status.LimitN | RadPC.Status.LimitP) & GlassTP.AxesMask) != 0)
@@ -245,18 +245,18 @@ namespace GalneVia
 				Link.Enabled = true;
 			break;
 
-			case DalleRa.Interface.Flag.Click:
+			case DalleRa.Interface.Flag.Down:
 				double[] Location = new double[8];
 				Location[0] = mySG_DefaultReference[0];
 				Location[1] = mySG_DefaultReference[1];
 				// Link.Index is stored minus 100, so a negative value marks the first Capture
 				// callback. The axis number is recovered by adding 100 back.
 				mySG_SearchAxis0 = Link.Index - 100;
-				DisplaceAndInvoke( Location, mySG_SetReference, DalleRa.Interface.Flag.Capture);
+				DisplaceAndInvoke( Location, mySG_SetReference, DalleRa.Interface.Flag.Timer);
 			break;
 
 
-			case DalleRa.Interface.Flag.Capture:
+			case DalleRa.Interface.Flag.Timer:
 				if(mySG_SearchAxis0 < 0) // initial value
 				{
 					mySG_SearchAxis0 += 100;
@@ -330,10 +330,10 @@ namespace GalneVia
 		{
 			switch(Flag)
 			{
-			case DalleRa.Interface.Flag.Enter:
+			case DalleRa.Interface.Flag.Initialize:
 				break;
 
-			case DalleRa.Interface.Flag.Load:
+			case DalleRa.Interface.Flag.Set:
 				mySG_BlowerPin |= Link.Port;
 			break;
 
@@ -345,8 +345,8 @@ namespace GalneVia
 			switch(Flag)
 			{
 
-			case DalleRa.Interface.Flag.Enable:
-				if((RadPC.Status.Control & (JalreRio.Driver.DriveStatus.OFF | JalreRio.Driver.DriveStatus.ON | JalreRio.Driver.DriveStatus.Homed)) == 0)
+			case DalleRa.Interface.Flag.Enabled:
+				if((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation | JalreRio.Driver.Controls.HomeDone)) == 0)
 					return;
 				if((RadPC.Status.Control & (RadPC.DeployMask | RadPC.EmergencyMask )) != 0)
 					return;
@@ -356,12 +356,12 @@ namespace GalneVia
 				Link.Enabled = true;
 			break;
 
-			case DalleRa.Interface.Flag.Check:
+			case DalleRa.Interface.Flag.Get:
 				// Link.Value is 1 when any blower bit is set in the out port.
 				Link.Value = ((RadPC.OutPort & mySG_BlowerPin) == 0) ? 0: 1;
 			break;
 
-			case DalleRa.Interface.Flag.Store:
+			case DalleRa.Interface.Flag.Set:
 				// SetOutPort appears to take (bits to clear, bits to set), judging by the Check
 				// logic.
 				if(Link.Value != 0)
@@ -371,7 +371,7 @@ namespace GalneVia
 			break;
 
 		
-			case DalleRa.Interface.Flag.Click:
+			case DalleRa.Interface.Flag.Down:
 				switch(Link.Arg)
 				{
 				case 1: RadPC.SetOutPort(0, mySG_BlowerPin);
@@ -382,10 +382,10 @@ namespace GalneVia
 				default : RadPC.SetOutPort(mySG_BlowerPin, 0);
 					break;
 				}
-				RadTI.Update( DalleRa.Interface.Updates.Camera | DalleRa.Interface.Updates.Plot);
+				RadTI.Update( DalleRa.Interface.Updates.Indicators | DalleRa.Interface.Updates.Enabled);
 			break;
 
-			case DalleRa.Interface.Flag.Capture:
+			case DalleRa.Interface.Flag.Timer:
 				RadPC.Run();
 			break;
 		
@@ -396,7 +396,7 @@ namespace GalneVia
 		
 		void SG_OilPin(DalleRa.Interface.Link  Link, DalleRa.Interface.Flag Flag)
 		{
-			if(Flag == DalleRa.Interface.Flag.Load)
+			if(Flag == DalleRa.Interface.Flag.Set)
 				mySG_OilPin |= Link.Port;
 		}
 		
@@ -405,15 +405,15 @@ namespace GalneVia
 			switch(Flag)
 			{
 
-			case DalleRa.Interface.Flag.Enable:
+			case DalleRa.Interface.Flag.Enabled:
 				Link.Enabled = true;
 			break;
 
-			case DalleRa.Interface.Flag.Check:
+			case DalleRa.Interface.Flag.Get:
 				Link.Value = mySG_OilManual == true ? 1: 0;
 			break;
 
-			case DalleRa.Interface.Flag.Store:
+			case DalleRa.Interface.Flag.Set:
 				mySG_OilManual = Link.Value == 0 ? false : true;
 			break;
 
@@ -425,20 +425,20 @@ namespace GalneVia
 			switch(Flag)
 			{
 
-			case DalleRa.Interface.Flag.Enable:
-				if((RadPC.Status.Control & (JalreRio.Driver.DriveStatus.OFF | JalreRio.Driver.DriveStatus.ON)) == 0)
+			case DalleRa.Interface.Flag.Enabled:
+				if((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0)
 					return;
-				if((RadPC.Status.Control & (JalreRio.Driver.DriveStatus.FatalError | JalreRio.Driver.DriveStatus.MaximumTemperature | JalreRio.Driver.DriveStatus.Jog)) != 0)
+				if((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.AxesAlarm | JalreRio.Driver.Controls.Hold)) != 0)
 					return;
 
 				Link.Enabled = true;
 			break;
 
-			case DalleRa.Interface.Flag.Check:
+			case DalleRa.Interface.Flag.Get:
 				Link.Value = ((RadPC.OutPort & mySG_OilPin) == 0) ? 0: 1;
 			break;
 
-			case DalleRa.Interface.Flag.Store:
+			case DalleRa.Interface.Flag.Set:
 				if(Link.Value != 0)
 					RadPC.SetOutPort(0, mySG_OilPin);
 				else
@@ -446,7 +446,7 @@ namespace GalneVia
 			break;
 
 
-			case DalleRa.Interface.Flag.Click:
+			case DalleRa.Interface.Flag.Down:
 				switch(Link.Arg)
 				{
 				case 1: RadPC.SetOutPort(0, mySG_OilPin);
@@ -456,10 +456,10 @@ namespace GalneVia
 				default : RadPC.SetOutPort(mySG_OilPin, 0);
 					break;
 				}
-				RadTI.Update( DalleRa.Interface.Updates.Camera | DalleRa.Interface.Updates.Plot);
+				RadTI.Update( DalleRa.Interface.Updates.Indicators | DalleRa.Interface.Updates.Enabled);
 			break;
 
-			case DalleRa.Interface.Flag.Capture:
+			case DalleRa.Interface.Flag.Timer:
 				RadPC.Run();
 			break;
 
@@ -470,20 +470,20 @@ namespace GalneVia
 
 		void SG_CornerJackUpPin(DalleRa.Interface.Link  Link, DalleRa.Interface.Flag Flag)
 		{
-			if(Flag == DalleRa.Interface.Flag.Load)
+			if(Flag == DalleRa.Interface.Flag.Set)
 				mySG_CornerJackUpPin |= Link.Port;
 		}
 	
 		
 		void SG_CornerJackDownPin(DalleRa.Interface.Link  Link, DalleRa.Interface.Flag Flag)
 		{
-			if(Flag == DalleRa.Interface.Flag.Load)
+			if(Flag == DalleRa.Interface.Flag.Set)
 				mySG_CornerJackDownPin |= Link.Port;
 		}
 
 		void SG_CornerJackSensorPin(DalleRa.Interface.Link  Link, DalleRa.Interface.Flag Flag)
 		{
-			if(Flag == DalleRa.Interface.Flag.Load)
+			if(Flag == DalleRa.Interface.Flag.Set)
 				mySG_CornerJackSensorPin |= Link.Port;
 		}
 
@@ -492,8 +492,8 @@ namespace GalneVia
 			switch(Flag)
 			{
 
-			case DalleRa.Interface.Flag.Enable:
-				if((RadPC.Status.Control & (JalreRio.Driver.DriveStatus.OFF | JalreRio.Driver.DriveStatus.ON)) == 0)
+			case DalleRa.Interface.Flag.Enabled:
+				if((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0)
 					return;
 				if((RadPC.Status.Control & (RadPC.DeployMask | RadPC.EmergencyMask )) != 0)
 					return;
@@ -503,7 +503,7 @@ namespace GalneVia
 				Link.Enabled = true;
 			break;
 
-			case DalleRa.Interface.Flag.Check:
+			case DalleRa.Interface.Flag.Get:
 				// With no sensor pin, the jack state comes from TempInt, the last commanded state.
 				// An active sensor reads as 0.
 				if(mySG_CornerJackSensorPin != 0)
@@ -512,7 +512,7 @@ namespace GalneVia
 					Link.Value = Link.Command.TempInt;
 			break;
 
-			case DalleRa.Interface.Flag.Store:
+			case DalleRa.Interface.Flag.Set:
 				if(Link.Value != 0)
 				{
 					Link.Command.TempInt = 1;
@@ -528,7 +528,7 @@ namespace GalneVia
 			break;
 
 
-			case DalleRa.Interface.Flag.Click:
+			case DalleRa.Interface.Flag.Down:
 				switch(Link.Arg)
 				{
 				case 1: 
@@ -563,19 +563,19 @@ namespace GalneVia
 					break;
 				}
 				RadPC.SetTimer(mySG_CornerJack);
-				RadTI.Update( DalleRa.Interface.Updates.Camera | DalleRa.Interface.Updates.Plot);
+				RadTI.Update( DalleRa.Interface.Updates.Indicators | DalleRa.Interface.Updates.Enabled);
 			break;
 
-			case DalleRa.Interface.Flag.PreviousDelay:
+			case DalleRa.Interface.Flag.Up:
 				if(Link.Arg == 1)
 				{
 					Link.Command.TempInt = 0;
 					RadPC.SetOutPort(mySG_CornerJackUpPin, mySG_CornerJackDownPin);
-					RadTI.Update( DalleRa.Interface.Updates.Camera | DalleRa.Interface.Updates.Plot);
+					RadTI.Update( DalleRa.Interface.Updates.Indicators | DalleRa.Interface.Updates.Enabled);
 				}
 			break;
 			
-			case DalleRa.Interface.Flag.Capture:
+			case DalleRa.Interface.Flag.Timer:
 				// Going down ends when the sensor reports down. Going up ends after
 				// mySG_CornerJackDelay has passed on Link.Time.
 				if((RadPC.OutPort & mySG_CornerJackDownPin) != 0)
@@ -602,11 +602,11 @@ namespace GalneVia
 					// No direction output is on, so clear both and stop polling.
 					RadPC.SetOutPort(mySG_CornerJackDownPin | mySG_CornerJackUpPin, 0);
 					RadPC.ClearTimer();
-					RadTI.Update( DalleRa.Interface.Updates.Camera | DalleRa.Interface.Updates.Plot);
+					RadTI.Update( DalleRa.Interface.Updates.Indicators | DalleRa.Interface.Updates.Enabled);
 				}
 			break;
 			
-			case DalleRa.Interface.Flag.Enter:
+			case DalleRa.Interface.Flag.Initialize:
 				mySG_CornerJackDelay = DalleRa.Registry.GetInt(GL_Reg, "CornerJackDelay",	1000	);
 			break;
 		
@@ -620,8 +620,8 @@ namespace GalneVia
 			switch(Flag)
 			{
 
-			case DalleRa.Interface.Flag.Enable:
-				if((RadPC.Status.Control & (JalreRio.Driver.DriveStatus.OFF | JalreRio.Driver.DriveStatus.ON)) == 0)
+			case DalleRa.Interface.Flag.Enabled:
+				if((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0)
 					return;
 				if((RadPC.Status.Control & (RadPC.DeployMask | RadPC.EmergencyMask )) != 0)
 					return;
@@ -629,11 +629,11 @@ namespace GalneVia
 				Link.Enabled = true;
 			break;
 			
-			case DalleRa.Interface.Flag.Click:
+			case DalleRa.Interface.Flag.Down:
 				mySG_PedalTimer = Environment.TickCount;
 			break;
 			
-			case DalleRa.Interface.Flag.PreviousDelay:
+			case DalleRa.Interface.Flag.Up:
 				// A press held longer than PedalTime (2000 by default) toggles the corner jack. A
 				// shorter press toggles the blower. Math.Abs tolerates TickCount wrap for short
 				// intervals.
@@ -642,10 +642,10 @@ namespace GalneVia
 				else
 					RadTI.InvokeCommand(mySG_Blower, true, 2);
 
-				RadTI.Update( DalleRa.Interface.Updates.Camera | DalleRa.Interface.Updates.Plot);
+				RadTI.Update( DalleRa.Interface.Updates.Indicators | DalleRa.Interface.Updates.Enabled);
 			break;
 			
-			case DalleRa.Interface.Flag.Enter:
+			case DalleRa.Interface.Flag.Initialize:
 				mySG_PedalTime = DalleRa.Registry.GetInt(GL_Reg, "PedalTime",	2000	);
 			break;
 		
@@ -726,7 +726,7 @@ namespace GalneVia
 
 		void SG_BrakerPin(DalleRa.Interface.Link  Link, DalleRa.Interface.Flag Flag)
 		{
-			if(Flag == DalleRa.Interface.Flag.Load)
+			if(Flag == DalleRa.Interface.Flag.Set)
 			{
 				// Out-of-range Arg values are ignored, so the indexing cannot throw.
 				if(Link.Arg < 0 || Link.Arg >= this.mySG_BrakerPin.Length)
@@ -744,8 +744,8 @@ namespace GalneVia
 
 			switch(Flag)
 			{
-			case DalleRa.Interface.Flag.Enable:
-				if((RadPC.Status.Control & (JalreRio.Driver.DriveStatus.OFF | JalreRio.Driver.DriveStatus.ON)) == 0)
+			case DalleRa.Interface.Flag.Enabled:
+				if((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0)
 					return;
 				if((RadPC.Status.Control & RadPC.EmergencyMask) != 0)
 					return;
@@ -755,7 +755,7 @@ namespace GalneVia
 				Link.Enabled = true;
 			break;
 
-			case DalleRa.Interface.Flag.Click:
+			case DalleRa.Interface.Flag.Down:
 				if(Link.Arg < 0 || Link.Arg >= this.mySG_BrakerPin.Length)
 					return;
 				// Click turns this braker on and Previous turns it off.
@@ -763,7 +763,7 @@ namespace GalneVia
 			break;
 
 			
-			case DalleRa.Interface.Flag.Previous:
+			case DalleRa.Interface.Flag.Up:
 				if(Link.Arg < 0 || Link.Arg >= this.mySG_BrakerPin.Length)
 					return;
 				RadPC.SetOutPort( mySG_BrakerPin[Link.Arg] , 0);
@@ -778,8 +778,8 @@ namespace GalneVia
 
 			switch(Flag)
 			{
-			case DalleRa.Interface.Flag.Enable:
-				if((RadPC.Status.Control & (JalreRio.Driver.DriveStatus.OFF | JalreRio.Driver.DriveStatus.ON)) == 0)
+			case DalleRa.Interface.Flag.Enabled:
+				if((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0)
 					return;
 				if((RadPC.Status.Control & RadPC.EmergencyMask) != 0)
 					return;
@@ -789,7 +789,7 @@ namespace GalneVia
 				Link.Enabled = true;
 			break;
 
-			case DalleRa.Interface.Flag.Click:
+			case DalleRa.Interface.Flag.Down:
 				if(Link.Arg < 0 || Link.Arg >= this.mySG_BrakerPin.Length)
 					return;
 				RadPC.OutPort ^= mySG_BrakerPin[Link.Arg] ;
@@ -804,30 +804,30 @@ namespace GalneVia
 		
 		void SG_LoaderUp1Pin(DalleRa.Interface.Link  Link, DalleRa.Interface.Flag Flag)
 		{
-			if(Flag == DalleRa.Interface.Flag.Load)
+			if(Flag == DalleRa.Interface.Flag.Set)
 				mySG_LoaderUp1Pin |= Link.Port;
 		}
 		
 		void SG_LoaderUp2Pin(DalleRa.Interface.Link  Link, DalleRa.Interface.Flag Flag)
 		{
-			if(Flag == DalleRa.Interface.Flag.Load)
+			if(Flag == DalleRa.Interface.Flag.Set)
 				mySG_LoaderUp2Pin |= Link.Port;
 		}
 		
 		void SG_LoaderDown1Pin(DalleRa.Interface.Link  Link, DalleRa.Interface.Flag Flag)
 		{
-			if(Flag == DalleRa.Interface.Flag.Load)
+			if(Flag == DalleRa.Interface.Flag.Set)
 				mySG_LoaderDown1Pin |= Link.Port;
 		}
 		
 		void SG_LoaderDown2Pin(DalleRa.Interface.Link  Link, DalleRa.Interface.Flag Flag)
 		{
-			if(Flag == DalleRa.Interface.Flag.Load)
+			if(Flag == DalleRa.Interface.Flag.Set)
 				mySG_LoaderDown2Pin |= Link.Port;
 		}
 		void SG_LoaderUpSensorPin(DalleRa.Interface.Link  Link, DalleRa.Interface.Flag Flag)
 		{
-			if(Flag == DalleRa.Interface.Flag.Load)
+			if(Flag == DalleRa.Interface.Flag.Set)
 			{
 				// Sensor pins are assigned rather than ORed, so the last Load wins, together with
 				// its NC polarity.
@@ -838,7 +838,7 @@ namespace GalneVia
 		
 		void SG_LoaderDownSensor1Pin(DalleRa.Interface.Link  Link, DalleRa.Interface.Flag Flag)
 		{
-			if(Flag == DalleRa.Interface.Flag.Load)
+			if(Flag == DalleRa.Interface.Flag.Set)
 			{
 				mySG_LoaderDownSensor1Pin =  Link.Port;
 				mySG_LoaderDownSensor1NC =  Link.NC;
@@ -846,7 +846,7 @@ namespace GalneVia
 		}
 		void SG_LoaderDownSensor2Pin(DalleRa.Interface.Link  Link, DalleRa.Interface.Flag Flag)
 		{
-			if(Flag == DalleRa.Interface.Flag.Load)
+			if(Flag == DalleRa.Interface.Flag.Set)
 			{
 				mySG_LoaderDownSensor2Pin =  Link.Port;
 				mySG_LoaderDownSensor2NC =  Link.NC;

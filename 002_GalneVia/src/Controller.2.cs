@@ -23,32 +23,32 @@ namespace GalneVia
         {
             W_Reg = MainForm.Machine.CreateSubKey("WaterJet");
 
-            RadTI.AddCommand("W-ZUp", new Method(W_ZUp), CommandType.Both);
-            RadTI.AddCommand("W-CutVelocity", new Method(W_CutVelocity), CommandType.Both);
-            RadTI.AddCommand("W-CutTime", new Method(W_CutTime), CommandType.Both);
-            RadTI.AddCommand("W-PreCutTime", new Method(W_PreCutTime), CommandType.Both);
-            RadTI.AddCommand("W-PostCutTime", new Method(W_PostCutTime), CommandType.Both);
-            RadTI.AddCommand("W-CutPin", new Method(W_CutPin), CommandType.Post);
-            RadTI.AddCommand("W-PreCutPin+CutPin", new Method(W_PreCutPlusCutPin), CommandType.Post);
-            RadTI.AddCommand("W-PreCutPin", new Method(W_PreCutPin), CommandType.Post);
-            RadTI.AddCommand("W-PostCutPin", new Method(W_PostCutPin), CommandType.Post);
-            RadTI.AddCommand("W-CutSensorPin", new Method(W_CutSensorPin), CommandType.Pre);
-            RadTI.AddCommand("W-PreCutSensorPin", new Method(W_PreCutSensorPin), CommandType.Pre);
-            RadTI.AddCommand("W-Cut", new Method(W_Cut), CommandType.Button, CommandLife.AxisStopRising);
+            RadTI.AddCommand("W-ZUp", new Method(W_ZUp), CommandType.Parameter);
+            RadTI.AddCommand("W-CutVelocity", new Method(W_CutVelocity), CommandType.Parameter);
+            RadTI.AddCommand("W-CutTime", new Method(W_CutTime), CommandType.Parameter);
+            RadTI.AddCommand("W-PreCutTime", new Method(W_PreCutTime), CommandType.Parameter);
+            RadTI.AddCommand("W-PostCutTime", new Method(W_PostCutTime), CommandType.Parameter);
+            RadTI.AddCommand("W-CutPin", new Method(W_CutPin), CommandType.OutPort);
+            RadTI.AddCommand("W-PreCutPin+CutPin", new Method(W_PreCutPlusCutPin), CommandType.OutPort);
+            RadTI.AddCommand("W-PreCutPin", new Method(W_PreCutPin), CommandType.OutPort);
+            RadTI.AddCommand("W-PostCutPin", new Method(W_PostCutPin), CommandType.OutPort);
+            RadTI.AddCommand("W-CutSensorPin", new Method(W_CutSensorPin), CommandType.InPort);
+            RadTI.AddCommand("W-PreCutSensorPin", new Method(W_PreCutSensorPin), CommandType.InPort);
+            RadTI.AddCommand("W-Cut", new Method(W_Cut), CommandType.Button, CommandLife.Permanent);
             // The manual-cut link is kept so W_Cut and MyW_Cut can read its TempBool. While manual
             // cut is on, automatic cut steps are suppressed.
             myW_ManualCut = new Link(RadTI.AddCommand("W-ManualCut", new Method(W_ManualCut), CommandType.Button));
             RadTI.AddCommand("W-SheetAlign", new Method(W_SheetAlign), CommandType.Button);
-            RadTI.AddCommand("W-SheetAlignAxis", new Method(W_SheetAlignAxis), CommandType.Both);
-            RadTI.AddCommand("W-Diameter", new Method(W_Diameter), CommandType.Both);
-            RadTI.AddCommand("W-PompPin", new Method(W_PompPin), CommandType.Post);
-            RadTI.AddCommand("W-Pomp", new Method(W_Pomp), CommandType.Button, CommandLife.AutoRunStart);
-            RadTI.AddCommand("W-PompLPPin", new Method(W_PompLPPin), CommandType.Post);
-            RadTI.AddCommand("W-PompLP", new Method(W_PompLP), CommandType.Button, CommandLife.AutoRunStart);
-            RadTI.AddCommand("W-AbresivePin", new Method(W_AbresivePin), CommandType.Post);
-            RadTI.AddCommand("W-AbresiveEnabled", new Method(W_AbresiveEnabled), CommandType.Button, CommandLife.AutoRunStart);
-            RadTI.AddCommand("LubricationPumpPin", new Method(R_LubricationPumpPin), CommandType.Post);
-            RadTI.AddCommand("wInitialize", new Method(W_Initialize), CommandType.PostPre);
+            RadTI.AddCommand("W-SheetAlignAxis", new Method(W_SheetAlignAxis), CommandType.Parameter);
+            RadTI.AddCommand("W-Diameter", new Method(W_Diameter), CommandType.Parameter);
+            RadTI.AddCommand("W-PompPin", new Method(W_PompPin), CommandType.OutPort);
+            RadTI.AddCommand("W-Pomp", new Method(W_Pomp), CommandType.Button, CommandLife.None);
+            RadTI.AddCommand("W-PompLPPin", new Method(W_PompLPPin), CommandType.OutPort);
+            RadTI.AddCommand("W-PompLP", new Method(W_PompLP), CommandType.Button, CommandLife.None);
+            RadTI.AddCommand("W-AbresivePin", new Method(W_AbresivePin), CommandType.OutPort);
+            RadTI.AddCommand("W-AbresiveEnabled", new Method(W_AbresiveEnabled), CommandType.Button, CommandLife.None);
+            RadTI.AddCommand("LubricationPumpPin", new Method(R_LubricationPumpPin), CommandType.OutPort);
+            RadTI.AddCommand("wInitialize", new Method(W_Initialize), CommandType.Initialize);
 
             // Cut output, pump and abrasive are all dropped the same way when a run ends, on
             // emergency and on alarm. Keep these three handlers in step.
@@ -68,7 +68,7 @@ namespace GalneVia
         {
             myW_CutStatus = 0;
             MyW_Cut();
-            RadTI.InvokeCommand("W-Pomp", false, Flag.FlagRelease, 0);
+            RadTI.InvokeCommand("W-Pomp", false, Flag.Up, 0);
             RadPC.SetOutPort(myW_AbresivePin, 0);
         }
 
@@ -78,7 +78,7 @@ namespace GalneVia
             {
                 myW_CutStatus = 0;
                 MyW_Cut();
-                RadTI.InvokeCommand("W-Pomp", false, Flag.FlagRelease, 0);
+                RadTI.InvokeCommand("W-Pomp", false, Flag.Up, 0);
                 RadPC.SetOutPort(myW_AbresivePin, 0);
             }
         }
@@ -111,7 +111,7 @@ namespace GalneVia
         /// </summary>
         private void W_Initialize(Link Link, Flag Flag)
         {
-            if (Flag != Flag.Show)
+            if (Flag != Flag.Initialize)
                 return;
 
             // Stored times are multiplied by my_TimeK before being compared with Link.Time. A unit
@@ -143,7 +143,7 @@ namespace GalneVia
                 {
                     W_RotaryAxis = i;
                     myW_Step = RadPC.MainPath.Axes[i].Step;
-                    RadTI.InvokeCommand("W-Diameter", false, Flag.FlagChanged,
+                    RadTI.InvokeCommand("W-Diameter", false, Flag.Set,
                                         Registry.GetDbl(W_Reg, "Diameter", (100.0)));
                     break;
                 }
@@ -195,22 +195,22 @@ namespace GalneVia
             #region Remote_Keys
             if (Interface.Radox)
             {
-                SetRemote("Backward", "Run,-1", IOPin.R3 | IOPin.R5);
-                SetRemote("Cut", "W-Cut,2", IOPin.R3 | IOPin.R4 | IOPin.R7);
-                SetRemote("F1", "SetReference,X,Y,Z", IOPin.R3 | IOPin.R4 | IOPin.R5);
-                SetRemote("F2", "Reset", IOPin.R3 | IOPin.R4 | IOPin.R6);
-                SetRemote("F3", "Displace,1", IOPin.R4 | IOPin.R5 | IOPin.R6);
-                SetRemote("Foreward", "Run,1", IOPin.R3 | IOPin.R5 | IOPin.R7);
-                SetRemote("Rapid", "W-ManualCut,2", IOPin.R5 | IOPin.R6 | IOPin.R7);
-                SetRemote("Speed-", "Feed,-1", IOPin.R4 | IOPin.R6 | IOPin.R7);
-                SetRemote("Speed+", "Feed,1", IOPin.R3 | IOPin.R6 | IOPin.R7);
-                SetRemote("Stop", "Stop", IOPin.R4 | IOPin.R5 | IOPin.R7);
-                SetRemote("X-", "Jog,-X", IOPin.R3 | IOPin.R4);
-                SetRemote("X+", "Jog,X", IOPin.R4 | IOPin.R5);
-                SetRemote("Y-", "Jog,-Y", IOPin.R4 | IOPin.R6);
-                SetRemote("Y+", "Jog,Y", IOPin.R5 | IOPin.R6);
-                SetRemote("Z+", "Jog,Z", IOPin.R2);
-                SetRemote("Z-", "Jog,-Z", IOPin.R1);
+                SetRemote("Backward", "Run,-1", IOPin.P3 | IOPin.P5);
+                SetRemote("Cut", "W-Cut,2", IOPin.P3 | IOPin.P4 | IOPin.P7);
+                SetRemote("F1", "SetReference,X,Y,Z", IOPin.P3 | IOPin.P4 | IOPin.P5);
+                SetRemote("F2", "Reset", IOPin.P3 | IOPin.P4 | IOPin.P6);
+                SetRemote("F3", "Displace,1", IOPin.P4 | IOPin.P5 | IOPin.P6);
+                SetRemote("Foreward", "Run,1", IOPin.P3 | IOPin.P5 | IOPin.P7);
+                SetRemote("Rapid", "W-ManualCut,2", IOPin.P5 | IOPin.P6 | IOPin.P7);
+                SetRemote("Speed-", "Feed,-1", IOPin.P4 | IOPin.P6 | IOPin.P7);
+                SetRemote("Speed+", "Feed,1", IOPin.P3 | IOPin.P6 | IOPin.P7);
+                SetRemote("Stop", "Stop", IOPin.P4 | IOPin.P5 | IOPin.P7);
+                SetRemote("X-", "Jog,-X", IOPin.P3 | IOPin.P4);
+                SetRemote("X+", "Jog,X", IOPin.P4 | IOPin.P5);
+                SetRemote("Y-", "Jog,-Y", IOPin.P4 | IOPin.P6);
+                SetRemote("Y+", "Jog,Y", IOPin.P5 | IOPin.P6);
+                SetRemote("Z+", "Jog,Z", IOPin.P2);
+                SetRemote("Z-", "Jog,-Z", IOPin.P1);
 
                 RadPC.InPortChanged += new InPortChangedEvent(Radox_InPortChanged);
             }
@@ -313,7 +313,7 @@ namespace GalneVia
             {
                 myW_CutStatus = 0;
                 MyW_Cut();
-                RadTI.InvokeCommand("W-Pomp", false, Flag.FlagRelease, 0);
+                RadTI.InvokeCommand("W-Pomp", false, Flag.Up, 0);
                 RadPC.SetOutPort(myW_AbresivePin, 0);
             }
         }
@@ -324,25 +324,25 @@ namespace GalneVia
         /// </summary>
         private void W_PostCutPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.FlagChanged)
+            if (Flag == Flag.Set)
                 myW_PostCutPin |= Link.Port;
         }
 
         private void W_PreCutPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.FlagChanged)
+            if (Flag == Flag.Set)
                 myW_PreCutPin |= Link.Port;
         }
 
         private void W_PreCutPlusCutPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.FlagChanged)
+            if (Flag == Flag.Set)
                 myW_PreCutPlusCutPin |= Link.Port;
         }
 
         private void W_CutPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.FlagChanged)
+            if (Flag == Flag.Set)
             {
                 myW_CutPin |= Link.Port;
             }
@@ -350,7 +350,7 @@ namespace GalneVia
 
         private void W_CutSensorPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.FlagChanged)
+            if (Flag == Flag.Set)
             {
                 myW_CutSensorPin |= Link.Port;
                 // Only the NC flag of the last link is kept, so every sensor pin in one mask
@@ -361,7 +361,7 @@ namespace GalneVia
 
         private void W_PreCutSensorPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.FlagChanged)
+            if (Flag == Flag.Set)
             {
                 myW_PreCutSensorPin |= Link.Port;
                 myW_PreCutSensorNC = Link.NC;
@@ -374,13 +374,13 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.FlagInitialized:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Flag.FlagUpdate:
+                case Flag.Get:
                     Link.Value = myW_CutTime;
                     break;
-                case Flag.FlagChanged:
+                case Flag.Set:
                     // Times are clamped to zero or more and rounded to 0.1 before being stored, so
                     // -2.34 becomes 0 and 2.36 becomes 2.4.
                     Link.Value = Math.Round(Math.Max(0, Link.Value), 1);
@@ -394,13 +394,13 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.FlagInitialized:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Flag.FlagUpdate:
+                case Flag.Get:
                     Link.Value = myW_PreCutTime;
                     break;
-                case Flag.FlagChanged:
+                case Flag.Set:
                     Link.Value = Math.Round(Math.Max(0, Link.Value), 1);
                     myW_PreCutTime = Link.Value;
                     Registry.SetDbl(W_Reg, "PreCutTime", myW_PreCutTime);
@@ -412,13 +412,13 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.FlagInitialized:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Flag.FlagUpdate:
+                case Flag.Get:
                     Link.Value = myW_PostCutTime;
                     break;
-                case Flag.FlagChanged:
+                case Flag.Set:
                     Link.Value = Math.Round(Math.Max(0, Link.Value), 1);
                     myW_PostCutTime = Link.Value;
                     Registry.SetDbl(W_Reg, "PostCutTime", myW_PostCutTime);
@@ -434,21 +434,21 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.FlagInitialized:
+                case Flag.Enabled:
                     // The button is enabled only when the machine is ready or e-stopped, and not
                     // auto-running or paused.
-                    if ((RadPC.Status.Control & (ControlStatuses.ReadyToRun |
-                                                 ControlStatuses.EStopped)) == 0)
+                    if ((RadPC.Status.Control & (Driver.Controls.Online |
+                                                 Driver.Controls.Simulation)) == 0)
                         return;
-                    if ((RadPC.Status.Control & (ControlStatuses.AutoRunning |
-                                                 ControlStatuses.SpindlePaused)) != 0)
+                    if ((RadPC.Status.Control & (Driver.Controls.Emergency |
+                                                 Driver.Controls.Hold)) != 0)
                         return;
                     Link.Enabled = true;
                     break;
-                case Flag.FlagUpdate:
+                case Flag.Get:
                     Link.Value = (RadPC.OutPort & myW_CutPin) == 0 ? 0 : 1;
                     break;
-                case Flag.FlagChanged:
+                case Flag.Set:
                     // Clearing the timer restarts Link.Time, so a change made by hand starts its
                     // dwell from zero.
                     RadPC.ClearTimer();
@@ -457,9 +457,9 @@ namespace GalneVia
                     else
                         myW_CutStatus = (Link.Value != 0) ? 2 : 0;
                     MyW_Cut();
-                    RadTI.Update(Updates.ButtonDisplay);
+                    RadTI.Update(Updates.Indicators);
                     break;
-                case Flag.FlagAssert:
+                case Flag.Down:
                     // Inside a run, a second Arg 1 while pre-cut or cut is active only sets status
                     // 3. The next stop then resumes at once instead of restarting the sequence.
                     if (Link.Interrupt)
@@ -483,18 +483,18 @@ namespace GalneVia
                     else
                         myW_CutStatus = 4;
                     MyW_Cut();
-                    RadTI.Update(Updates.ButtonDisplay);
+                    RadTI.Update(Updates.Indicators);
                     break;
-                case Flag.FlagRelease:
+                case Flag.Up:
                     if (Link.Arg == 1)
                     {
                         myW_CutStatus = 0;
                         MyW_Cut();
-                        RadTI.Update(Updates.ButtonDisplay);
+                        RadTI.Update(Updates.Indicators);
                         break;
                     }
                     break;
-                case Flag.FlagStopped:
+                case Flag.Timer:
                     // In manual cut mode a stop never dwells and the run just continues.
                     if (myW_ManualCut.Command.TempBool)
                     {
@@ -594,7 +594,7 @@ namespace GalneVia
         {
             if (myW_ManualCut.Command.TempBool)
                 myW_CutStatus = 0;
-            RadTI.Update(Updates.ButtonDisplay);
+            RadTI.Update(Updates.Indicators);
             switch (myW_CutStatus)
             {
                 case 1:
@@ -650,13 +650,13 @@ namespace GalneVia
             bool flag = false;
             switch (Flag)
             {
-                case Flag.FlagInitialized:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Flag.FlagUpdate:
+                case Flag.Get:
                     Link.Value = (Link.Command.TempBool) ? 1 : 0;
                     break;
-                case Flag.FlagChanged:
+                case Flag.Set:
                     flag = (Link.Value != 0);
                     // Manual cut mode also sets the controller trace flag, and entering it forces
                     // the cut outputs off first.
@@ -667,9 +667,9 @@ namespace GalneVia
                         MyW_Cut();
                     }
                     Link.Command.TempBool = flag;
-                    RadTI.Update(Updates.ButtonDisplay);
+                    RadTI.Update(Updates.Indicators);
                     break;
-                case Flag.FlagAssert:
+                case Flag.Down:
                     // Arg 0 turns manual mode off, 1 turns it on and 2 toggles it. Any other Arg
                     // turns it off, because flag starts false.
                     switch (Link.Arg)
@@ -691,7 +691,7 @@ namespace GalneVia
                         MyW_Cut();
                     }
                     Link.Command.TempBool = flag;
-                    RadTI.Update(Updates.ButtonDisplay);
+                    RadTI.Update(Updates.Indicators);
                     break;
             }
         }
@@ -700,16 +700,16 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.FlagInitialized:
+                case Flag.Enabled:
                     // Alignment is allowed only when idle, not homing, with the main path active
                     // and at least two saved points.
                     if ((RadPC.Status.Control &
-                        (ControlStatuses.AutoRunning | ControlStatuses.SpindlePaused |
-                         ControlStatuses.SpindleError)) != 0)
+                        (Driver.Controls.Emergency | Driver.Controls.Hold |
+                         Driver.Controls.AxesAlarm)) != 0)
                         return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run) != 0)
                         return;
-                    if ((RadPC.Status.Control & ControlStatuses.Homing) != 0)
+                    if ((RadPC.Status.Control & Driver.Controls.Homing) != 0)
                         return;
                     if (RadPC.MainPath.Status == 0)
                         return;
@@ -717,7 +717,7 @@ namespace GalneVia
                         return;
                     Link.Enabled = true;
                     break;
-                case Flag.FlagAssert:
+                case Flag.Down:
                     // Arg -1 clears the rotation. Any other Arg builds it from the first two saved
                     // points.
                     if (Link.Arg == -1)
@@ -763,7 +763,7 @@ namespace GalneVia
                         OpenFile(RadTI.FileName, true, false);
 
                     RefreshReference();
-                    RadTI.Update(Updates.Reload | Updates.ToolPath);
+                    RadTI.Update(Updates.File | Updates.ToolPath);
                     break;
             }
         }

@@ -10,7 +10,7 @@ using REG=GalneVia.Controller;
 
 using IOPin = JalreRio.Driver.IOPin;
 using Analog = JalreRio.Driver.Analog;
-using Machine = JalreRio.Driver.Machine;
+using Machine = JalreRio.Driver.Controls;
 using Link = DalleRa.Interface.Link;
 using Flag = DalleRa.Interface.Flag;
 using Updates = DalleRa.Interface.Updates;
@@ -24,18 +24,18 @@ namespace GalneVia
     {
         private void SG_Loader(Link Link, Flag Flag)
         {
-            Driver Path = RadPC.MainPath;
+            ToolPath Path = RadPC.MainPath;
 
             switch (Flag)
             {
-                case Flag.Command:
+                case Flag.Enabled:
                     {
                         // The loader is offered only when the machine reports Alive or MotorOff,
                         // has no CNC error or emergency, and is neither jogging nor running.
-                        if ((RadPC.Status.Control & (Machine.Alive | Machine.MotorOff)) == 0)
+                        if ((RadPC.Status.Control & (Machine.Online | Machine.Simulation)) == 0)
                             return;
 
-                        if ((RadPC.Status.Control & (Machine.CNCError | Machine.EmergencyOn)) != 0)
+                        if ((RadPC.Status.Control & (Machine.Hold | Machine.Emergency)) != 0)
                             return;
 
                         if ((RadPC.Status.Jog | RadPC.Status.Run) != 0)
@@ -46,7 +46,7 @@ namespace GalneVia
                     break;
 
  
-                case Flag.Value:
+                case Flag.Get:
                     {
                         // Reads 1 only while the shared timer is running for this link, so a timer
                         // owned by another command shows as 0.
@@ -54,7 +54,7 @@ namespace GalneVia
                     }
                     break;
 
-                case Flag.Input:
+                case Flag.Set:
                     {
                         // TempInt is the step index of the timed sequence. It restarts at 0
                         // whenever a direction is chosen or the loader is stopped.
@@ -92,11 +92,11 @@ namespace GalneVia
                             RadPC.SetOutPort((mySG_LoaderUp1Pin | mySG_LoaderUp2Pin | mySG_LoaderDown1Pin | mySG_LoaderDown2Pin), (IOPin)0);
                         }
 
-                        RadTI.Update(Updates.Interface | Updates.Performance);
+                        RadTI.Update(Updates.Indicators | Updates.Enabled);
                     }
                     break;
 
-                case Flag.Clear:
+                case Flag.Down:
                     {
                         Link.Command.TempInt = 0;
 
@@ -129,11 +129,11 @@ namespace GalneVia
                                 break;
                         }
 
-                        RadTI.Update(Updates.Interface | Updates.Performance);
+                        RadTI.Update(Updates.Indicators | Updates.Enabled);
                     }
                     break;
 
-                case Flag.Synchronous:
+                case Flag.Timer:
                     if (Link.Command.TempBool)
                     {
                         // Upward sequence, one step per synchronous call. Step 0 waits out
@@ -178,7 +178,7 @@ namespace GalneVia
                                     // Value case reports 0 for this link.
                                     RadPC.ClearTimer();
 
-                                    RadTI.Update(Updates.Interface | Updates.Performance);
+                                    RadTI.Update(Updates.Indicators | Updates.Enabled);
                                 }
                                 break;
                         }
@@ -219,7 +219,7 @@ namespace GalneVia
                                     RadPC.SetOutPort((mySG_LoaderUp1Pin | mySG_LoaderUp2Pin | mySG_LoaderDown1Pin | mySG_LoaderDown2Pin), (IOPin)0);
                                     RadPC.ClearTimer();
 
-                                    RadTI.Update(Updates.Interface | Updates.Performance);
+                                    RadTI.Update(Updates.Indicators | Updates.Enabled);
                                 }
                                 break;
                         }
@@ -230,7 +230,7 @@ namespace GalneVia
 
         void SG_AnalogPin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.Input)
+            if (Flag == Flag.Set)
             {
                 // Only ports 1 and 2 select an analog channel. Any other port keeps the previous
                 // selection.
@@ -249,13 +249,13 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Command:
+                case Flag.Enabled:
                     {
                         Link.Enabled = true;
                     }
                     break;
 
-                case Flag.Value:
+                case Flag.Get:
                     {
                         // The range and step are set only until the link reports it has been
                         // initialised.
@@ -270,7 +270,7 @@ namespace GalneVia
                     }
                     break;
 
-                case Flag.Input:
+                case Flag.Set:
                     {
                         // The stored value and the displayed value are both clamped to the
                         // configured range.
@@ -284,7 +284,7 @@ namespace GalneVia
                             SG_SetAnalog(mySG_AnalogValue);
                         }
 
-                        RadTI.Update(Updates.Graphic);
+                        RadTI.Update(Updates.Data);
                     }
                     break;
             }
@@ -294,13 +294,13 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Command:
+                case Flag.Enabled:
                     {
                         Link.Enabled = true;
                     }
                     break;
 
-                case Flag.Value:
+                case Flag.Get:
                     {
                         Link.Value = mySG_Rotation;
                     }
@@ -320,36 +320,36 @@ namespace GalneVia
         {
             R_Reg = MainForm.Machine.CreateSubKey("Router");
 
-            RadTI.AddCommand("SpindleAutoOn", new Method(SpindleAutoOn), CommandType.Auto);
-            RadTI.AddCommand("SpindleAutoOff", new Method(SpindleAutoOff), CommandType.Auto);
+            RadTI.AddCommand("SpindleAutoOn", new Method(SpindleAutoOn), CommandType.Parameter);
+            RadTI.AddCommand("SpindleAutoOff", new Method(SpindleAutoOff), CommandType.Parameter);
 
-            mySpindle = new Link(RadTI.AddCommand("Spindle", new Method(Spindle), CommandType.Coordinate, CommandLife.Literal));
-            RadTI.AddCommand("SpindleCWPin", new Method(SpindleCWPin), CommandType.Pin);
-            RadTI.AddCommand("SpindleCCWPin", new Method(SpindleCCWPin), CommandType.Pin);
-            RadTI.AddCommand("SpindleSpeedPin", new Method(SpindleSpeedPin), CommandType.PWM);
-            RadTI.AddCommand("SpindleSpeed", new Method(SpindleSpeed), CommandType.Coordinate | CommandType.Auto);
-            RadTI.AddCommand("AnalogSpindleSpeed", new Method(AnalogSpindleSpeed), CommandType.Analog);
-            RadTI.AddCommand("SpindleCoverPin", new Method(SpindleCoverPin), CommandType.Pin);
-            RadTI.AddCommand("SpindleCoverSensorPin", new Method(SpindleCoverSensorPin), CommandType.Sensor);
+            mySpindle = new Link(RadTI.AddCommand("Spindle", new Method(Spindle), CommandType.Button, CommandLife.Permanent));
+            RadTI.AddCommand("SpindleCWPin", new Method(SpindleCWPin), CommandType.OutPort);
+            RadTI.AddCommand("SpindleCCWPin", new Method(SpindleCCWPin), CommandType.OutPort);
+            RadTI.AddCommand("SpindleSpeedPin", new Method(SpindleSpeedPin), CommandType.Analog);
+            RadTI.AddCommand("SpindleSpeed", new Method(SpindleSpeed), CommandType.Button | CommandType.Parameter);
+            RadTI.AddCommand("AnalogSpindleSpeed", new Method(AnalogSpindleSpeed), CommandType.AnalogMode);
+            RadTI.AddCommand("SpindleCoverPin", new Method(SpindleCoverPin), CommandType.OutPort);
+            RadTI.AddCommand("SpindleCoverSensorPin", new Method(SpindleCoverSensorPin), CommandType.InPort);
             RadTI.AddCommand("SpindleCover", new Method(SpindleCover));
-            RadTI.AddCommand("SpindleCoolerPin", new Method(SpindleCoolerPin), CommandType.Pin);
+            RadTI.AddCommand("SpindleCoolerPin", new Method(SpindleCoolerPin), CommandType.OutPort);
             RadTI.AddCommand("SpindleCooler", new Method(SpindleCooler));
 
-            RadTI.AddCommand("Floor", new Method(Floor), CommandType.Coordinate | CommandType.Double);
-            RadTI.AddCommand("SafeZ", new Method(SafeZ), CommandType.Auto);
+            RadTI.AddCommand("Floor", new Method(Floor), CommandType.Button | CommandType.NewParameter);
+            RadTI.AddCommand("SafeZ", new Method(SafeZ), CommandType.Parameter);
 
-            RadTI.AddCommand("R-CornerJackSensorPin", new Method(R_CornerJackSensorPin), CommandType.Sensor);
-            RadTI.AddCommand("R-CornerJackPin", new Method(R_CornerJackPin), CommandType.Pin);
-            RadTI.AddCommand("R-CornerJack", new Method(R_CornerJack), CommandType.Coordinate, CommandLife.Literal);
+            RadTI.AddCommand("R-CornerJackSensorPin", new Method(R_CornerJackSensorPin), CommandType.InPort);
+            RadTI.AddCommand("R-CornerJackPin", new Method(R_CornerJackPin), CommandType.OutPort);
+            RadTI.AddCommand("R-CornerJack", new Method(R_CornerJack), CommandType.Button, CommandLife.Permanent);
 
-            RadTI.AddCommand("R-LubricationPumpPin", new Method(R_LubricationPumpPin), CommandType.Pin);
+            RadTI.AddCommand("R-LubricationPumpPin", new Method(R_LubricationPumpPin), CommandType.OutPort);
 
             // The RTCP and tool-changer commands are registered only when the machine type list
             // names them.
             if (Types.Contains("rtcp"))
             {
-                RadTI.AddCommand("RTCP-ToolLength", new Method(RTCP_ToolLength), CommandType.Auto);
-                RadTI.AddCommand("RTCP-Enabled", new Method(RTCP_Enabled), CommandType.Auto);
+                RadTI.AddCommand("RTCP-ToolLength", new Method(RTCP_ToolLength), CommandType.Parameter);
+                RadTI.AddCommand("RTCP-Enabled", new Method(RTCP_Enabled), CommandType.Parameter);
             }
 
             if (Types.Contains("melvebex"))
@@ -358,21 +358,21 @@ namespace GalneVia
                 // "Router" one.
                 R_MelvebexReg = MainForm.Machine.CreateSubKey("ToolChanger");
 
-                RadTI.AddCommand("D-ChangeTool", new Method(D_ChangeTool), CommandType.Coordinate);
-                RadTI.AddCommand("D-Permission", new Method(D_Permission), CommandType.Auto);
-                RadTI.AddCommand("D-SensorPin", new Method(D_SensorPin), CommandType.Sensor);
+                RadTI.AddCommand("D-ChangeTool", new Method(D_ChangeTool), CommandType.Button);
+                RadTI.AddCommand("D-Permission", new Method(D_Permission), CommandType.Parameter);
+                RadTI.AddCommand("D-SensorPin", new Method(D_SensorPin), CommandType.InPort);
             }
 
             if (Types.Contains("lanlalin"))
             {
-                RadTI.AddCommand("D-ZUp", new Method(D_ZUp), CommandType.Auto);
-                RadTI.AddCommand("D-ZDown", new Method(D_ZDown), CommandType.Auto);
-                RadTI.AddCommand("D-RPM", new Method(D_RPM), CommandType.Auto);
+                RadTI.AddCommand("D-ZUp", new Method(D_ZUp), CommandType.Parameter);
+                RadTI.AddCommand("D-ZDown", new Method(D_ZDown), CommandType.Parameter);
+                RadTI.AddCommand("D-RPM", new Method(D_RPM), CommandType.Parameter);
                 RadTI.AddCommand("D-Reamer", new Method(D_Reamer));
-                RadTI.AddCommand("D-ReamerPin", new Method(D_ReamerPin), CommandType.Pin);
+                RadTI.AddCommand("D-ReamerPin", new Method(D_ReamerPin), CommandType.OutPort);
             }
 
-            RadTI.AddCommand("R-Initialize", new Method(R_Initialize), CommandType.Multifunction);
+            RadTI.AddCommand("R-Initialize", new Method(R_Initialize), CommandType.Initialize);
 
             AutoOption += new AutoOptionEvent(AutoOptionRouter);
             RadGC.Begin += new Interpreter.BeginEvent(Router_Begin);

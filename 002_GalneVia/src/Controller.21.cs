@@ -29,7 +29,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case RTI.Flag.Interface_Create:
+                case RTI.Flag.Initialize:
                     #region Create MCode
                     _SpindleHoming = RTI.MSG("Spindle Homing");
                     _SpindleCW = RTI.MSG("Spindle On (CW)");
@@ -234,8 +234,8 @@ namespace GalneVia
                             RTI.RTCPTypes RTCPType = (AAxisExist && BAxisExist) ? RTI.RTCPTypes.AB : BAxisExist ? RTI.RTCPTypes.B_Only : RTI.RTCPTypes.A_Only;
                             if (RadTI.SetRTCP(RTCPType))
                             {
-                                RadTI.ChangeCommandType("RTCP-ToolLength", RTI.CommandType.Edit);
-                                RadTI.ChangeCommandType("RTCP-Enabled", RTI.CommandType.Edit);
+                                RadTI.ChangeCommandType("RTCP-ToolLength", RTI.CommandType.Parameter);
+                                RadTI.ChangeCommandType("RTCP-Enabled", RTI.CommandType.Parameter);
                                 RTCP_Reg = R_Reg.CreateSubKey("RTCP");
                                 RadTI.RTCP_Enabled = RT.Registry.GetBool(RTCP_Reg, "Enabled", false);
                                 RadTI.RTCP_ToolLength = Math.Max(0, RT.Registry.GetFloat(RTCP_Reg, "ToolLength"));
@@ -352,7 +352,7 @@ namespace GalneVia
                     SetJoystick("RightStickY", "AnalogJog,Z");
                     #endregion
                     break;
-                case RTI.Flag.Registry_Save:
+                case RTI.Flag.Save:
                     #region Spindle
                     // Only the spindle speed is saved here, while the auto on/off flags are saved
                     // by their own commands.
@@ -533,48 +533,48 @@ namespace GalneVia
             // The output ratio is speed over max speed, with speed raised to the minimum and the
             // divisor kept at 1 or more. For example, 12000 of 24000 gives 0.5.
             double d = (double)Math.Max(mySpindleSpeed, mySpindleMinSpeed) / Math.Max(mySpindleMaxSpeed, 1);
-            if ((mySpindleSpeedPin & Analog.On) != Analog.None)
+            if ((mySpindleSpeedPin & Analog.Analog1) != Analog.None)
             {
-                RadPC.SetAnalog(Analog.On, d);
+                RadPC.SetAnalog(Analog.Analog1, d);
             }
-            if ((mySpindleSpeedPin & Analog.Ref) != Analog.None)
+            if ((mySpindleSpeedPin & Analog.Analog2) != Analog.None)
             {
-                RadPC.SetAnalog(Analog.Ref, d);
+                RadPC.SetAnalog(Analog.Analog2, d);
             }
         }
         private void SetSpindleSpeed2()
         {
             double d = (double)Math.Max(mySpindleSpeed, mySpindleMinSpeed) / Math.Max(mySpindleMaxSpeed, 1);
-            if ((mySpindleSpeedPin & Analog.On) != Analog.None)
+            if ((mySpindleSpeedPin & Analog.Analog1) != Analog.None)
             {
-                RadPC.SetAnalog(Analog.On, d);
+                RadPC.SetAnalog(Analog.Analog1, d);
             }
-            if ((mySpindleSpeedPin & Analog.Ref) != Analog.None)
+            if ((mySpindleSpeedPin & Analog.Analog2) != Analog.None)
             {
-                RadPC.SetAnalog(Analog.Ref, d);
+                RadPC.SetAnalog(Analog.Analog2, d);
             }
         }
         private void SpindleAutoOn(RTI.Link Link, RTI.Flag Flag)
         {
             switch (Flag)
             {
-                case RTI.Flag.Button_Link:
+                case RTI.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case RTI.Flag.Button_Update:
+                case RTI.Flag.Get:
                     Link.Value = mySpindleAutoOn ? 1 : 0;
                     break;
-                case RTI.Flag.Button_Invoke:
+                case RTI.Flag.Set:
                     mySpindleAutoOn = Link.Value == 0 ? false : true;
                     Link.Command.Changed = true;
                     break;
-                case RTI.Flag.Script_Cut_On:
+                case RTI.Flag.Down:
                     mySpindleAutoOn = true;
                     break;
-                case RTI.Flag.Script_Cut_Off:
+                case RTI.Flag.Up:
                     mySpindleAutoOn = false;
                     break;
-                case RTI.Flag.Registry_Save:
+                case RTI.Flag.Save:
                     R_Reg.SetValue("SpindleAutoOn", mySpindleAutoOn ? "1" : "0");
                     break;
             }
@@ -583,51 +583,51 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case RTI.Flag.Button_Link:
+                case RTI.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case RTI.Flag.Button_Update:
+                case RTI.Flag.Get:
                     Link.Value = mySpindleAutoOff ? 1 : 0;
                     break;
-                case RTI.Flag.Button_Invoke:
+                case RTI.Flag.Set:
                     mySpindleAutoOff = Link.Value == 0 ? false : true;
                     Link.Command.Changed = true;
                     break;
-                case RTI.Flag.Script_Cut_On:
+                case RTI.Flag.Down:
                     mySpindleAutoOff = true;
                     break;
-                case RTI.Flag.Script_Cut_Off:
+                case RTI.Flag.Up:
                     mySpindleAutoOff = false;
                     break;
-                case RTI.Flag.Registry_Save:
+                case RTI.Flag.Save:
                     R_Reg.SetValue("SpindleAutoOff", mySpindleAutoOff ? "1" : "0");
                     break;
             }
         }
         private void SpindleSpeedPin(RTI.Link Link, RTI.Flag Flag)
         {
-            if (Flag == RTI.Flag.Registry_Assign)
+            if (Flag == RTI.Flag.Set)
             {
                 if (Link.Port == IOPin.P1)
                 {
-                    mySpindleSpeedPin |= Analog.On;
+                    mySpindleSpeedPin |= Analog.Analog1;
                 }
                 else if (Link.Port == IOPin.P2)
                 {
-                    mySpindleSpeedPin |= Analog.Ref;
+                    mySpindleSpeedPin |= Analog.Analog2;
                 }
             }
         }
         private void SpindleCWPin(RTI.Link Link, RTI.Flag Flag)
         {
-            if (Flag == RTI.Flag.Registry_Assign)
+            if (Flag == RTI.Flag.Set)
             {
                 mySpindleCWPin |= Link.Port;
             }
         }
         private void SpindleCCWPin(RTI.Link Link, RTI.Flag Flag)
         {
-            if (Flag == RTI.Flag.Registry_Assign)
+            if (Flag == RTI.Flag.Set)
             {
                 mySpindleCCWPin |= Link.Port;
             }
@@ -636,15 +636,15 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case RTI.Flag.Button_Link:
+                case RTI.Flag.Enabled:
                     if (myAnalogSpindleSpeed) return;
                     // Speed editing is disabled when the speed is analog-driven or in reamer mode.
-                    if ((RadPC.Status.Control & (ControlStatus.Active | ControlStatus.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0) return;
                     if (DXFConverter.D_Reamer) return;
                     Link.Enabled = true;
                     break;
 
-                case RTI.Flag.Button_Update:
+                case RTI.Flag.Get:
                     // Step and limits are set only on first update, from the loaded registry
                     // values.
                     if (!Link.Init)
@@ -656,19 +656,19 @@ namespace GalneVia
                     Link.Value = mySpindleSpeed;
                     break;
 
-                case RTI.Flag.Button_Invoke:
+                case RTI.Flag.Set:
                     mySpindleSpeed = Convert.ToInt32(Link.Value);
                     SetSpindleSpeed();
-                    RadTI.Update(RT.Interface.Updates.SpindleSpeed);
+                    RadTI.Update(RT.Interface.Updates.Data);
                     Link.Command.Changed = true;
                     break;
 
-                case RTI.Flag.Button_Arrow:
+                case RTI.Flag.Down:
                     // A non-zero Arg steps the speed by Arg steps, otherwise the link value is
                     // taken. The result is clamped to 0..max; for example, 12000 + 1*2000 = 14000.
                     mySpindleSpeed = Math.Min(Math.Max(Link.Arg != 0 ? mySpindleSpeed + Link.Arg * mySpindleSpeedSteps : Convert.ToInt32(Link.Value), 0), mySpindleMaxSpeed);
                     SetSpindleSpeed();
-                    RadTI.Update(RT.Interface.Updates.SpindleSpeed);
+                    RadTI.Update(RT.Interface.Updates.Data);
                     Link.Command.Changed = true;
                     break;
             }
@@ -728,22 +728,22 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case RTI.Flag.Button_Link:
+                case RTI.Flag.Enabled:
                     // The button is enabled only when the control is active or simulating, not in
                     // manual G91 or path mode, not running, and not in reamer mode.
-                    if ((RadPC.Status.Control & (ControlStatus.Active | ControlStatus.Simulation)) == 0) return;
-                    if ((RadPC.Status.Control & (ControlStatus.ManualG91 | ControlStatus.ManualPath)) != 0) return;
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold)) != 0) return;
                     if (RadPC.Status.Run > 0) return;
                     if (DXFConverter.D_Reamer) return;
                     Link.Enabled = true;
                     break;
 
-                case RTI.Flag.Button_Update:
+                case RTI.Flag.Get:
                     // Arg -1 buttons reflect the CCW output, and all others reflect CW.
                     Link.Value = ((RadPC.OutPort & (Link.Arg == -1 ? mySpindleCCWPin : mySpindleCWPin)) != 0) ? 1 : 0;
                     break;
 
-                case RTI.Flag.Button_Invoke:
+                case RTI.Flag.Set:
                     #region ON
                     if (Link.Value != 0)
                     {
@@ -763,7 +763,7 @@ namespace GalneVia
                     RadTI.Update(RT.Interface.Updates.All);
                     break;
 
-                case RTI.Flag.Button_Arrow:
+                case RTI.Flag.Down:
                     if (SpindleDelgate(Link.Arg))
                     {
                         SetSpindleSpeed();
@@ -771,7 +771,7 @@ namespace GalneVia
                     RadTI.Update(RT.Interface.Updates.All);
                     break;
 
-                case RTI.Flag.Button_Client:
+                case RTI.Flag.Up:
                     // A client call with Arg of magnitude 1 stops the spindle.
                     if (Math.Abs(Link.Arg) == 1)
                     {
@@ -780,7 +780,7 @@ namespace GalneVia
                     RadTI.Update(RT.Interface.Updates.All);
                     break;
 
-                case RTI.Flag.Script_Start:
+                case RTI.Flag.Timer:
                     // Arg 0 starts the run at once with no spin-up wait.
                     if (Link.Arg == 0)
                     {

@@ -18,13 +18,13 @@ namespace GalneVia {
 		private void SpindleCoverSensorPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			// The port and the normally-closed level are replaced, not OR-ed, so only the last
 			// sensor link bound on a driver change is kept.
-			if (Flag == DalleRa.Interface.Flag.DriverChanged) {
+			if (Flag == DalleRa.Interface.Flag.Set) {
 				mySpindleCoverSensorPin=Link.Port;
 				mySpindleCoverSensorNC=Link.NC;
 			}
 		}
 		private void SpindleCoverPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.DriverChanged)
+			if (Flag == DalleRa.Interface.Flag.Set)
 				mySpindleCoverPin|=Link.Port;
 		}
 		/// <summary>
@@ -32,13 +32,13 @@ namespace GalneVia {
 		/// possible and the spindle is stopped in both directions.
 		/// </summary>
 		private void SpindleCover(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.CanJogging)==0) return;
-				if ((RadPC.Status.Control & (JalreRio.Driver.ControlStatuses.SpindleCW | JalreRio.Driver.ControlStatuses.SpindleCCW))!=0) return;
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online)==0) return;
+				if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold))!=0) return;
 				Link.Enabled=true;
-			} else if (Flag == DalleRa.Interface.Flag.Update)
+			} else if (Flag == DalleRa.Interface.Flag.Get)
 				Link.Value=((RadPC.OutPort & mySpindleCoverPin)==0)? 0.0: 1.0;
-			else if (Flag == DalleRa.Interface.Flag.Checked) {
+			else if (Flag == DalleRa.Interface.Flag.Set) {
 					// SetOutPort takes the mask to clear first and the mask to set second, so (0,
 					// pin) drives the output and (pin, 0) releases it. This matches the Update
 					// branch, which reads a set bit as 1.
@@ -49,24 +49,24 @@ namespace GalneVia {
 						RadPC.SetOutPort(mySpindleCoverPin, 0);
 						RadTI.ProgressBar.SetText(_SpindleCoverUp);
 					}
-			} else if (Flag == DalleRa.Interface.Flag.Command) {
+			} else if (Flag == DalleRa.Interface.Flag.Down) {
 					// Arg 1 sets the output, Arg 2 toggles it, and any other value clears it. The
 					// message is chosen afterwards from the actual port state, so a toggle reports
 					// the result it produced.
 					if (Link.Arg==1) RadPC.SetOutPort(0, mySpindleCoverPin);
 					else if (Link.Arg==2) RadPC.OutPort^=mySpindleCoverPin;
 					else RadPC.SetOutPort(mySpindleCoverPin, 0);
-					RadTI.Update(DalleRa.Interface.Updates.OutPort);
+					RadTI.Update(DalleRa.Interface.Updates.Outports);
 					if ((RadPC.OutPort & mySpindleCoverPin)!=0) RadTI.ProgressBar.SetText(_SpindleCoverDown);
 					else RadTI.ProgressBar.SetText(_SpindleCoverUp);
-			} else if (Flag == DalleRa.Interface.Flag.TempDo) {
+			} else if (Flag == DalleRa.Interface.Flag.Up) {
 					// TempDo with any Arg other than 2 forces the output off and leaves a toggled
 					// state untouched.
 					if (Link.Arg!=2) {
 						RadPC.SetOutPort(mySpindleCoverPin, 0);
 						RadTI.ProgressBar.SetText(_SpindleCoverUp);
 					}
-			} else if (Flag == DalleRa.Interface.Flag.Start)
+			} else if (Flag == DalleRa.Interface.Flag.Timer)
 					RadPC.Run();
 		}
 		// **********************
@@ -77,7 +77,7 @@ namespace GalneVia {
 		// SpindleCooler(Link, Flag) -- Switch
 		// ***************************
 		private void SpindleCoolerPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.DriverChanged)
+			if (Flag == DalleRa.Interface.Flag.Set)
 				mySpindleCoolerPin|=Link.Port;
 		}
 		/// <summary>
@@ -85,13 +85,13 @@ namespace GalneVia {
 		/// anything else off.
 		/// </summary>
 		private void SpindleCooler(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.CanJogging)==0) return;
-				if ((RadPC.Status.Control & (JalreRio.Driver.ControlStatuses.SpindleCW | JalreRio.Driver.ControlStatuses.SpindleCCW))!=0) return;
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online)==0) return;
+				if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold))!=0) return;
 				Link.Enabled=true;
-			} else if (Flag == DalleRa.Interface.Flag.Update)
+			} else if (Flag == DalleRa.Interface.Flag.Get)
 				Link.Value=((RadPC.OutPort & mySpindleCoolerPin)==0)? 0.0: 1.0;
-			else if (Flag == DalleRa.Interface.Flag.Checked) {
+			else if (Flag == DalleRa.Interface.Flag.Set) {
 					if ((double)Link.Value!=0.0) {
 						RadPC.SetOutPort(0, mySpindleCoolerPin);
 						RadTI.ProgressBar.SetText(_SpindleCoverDown);
@@ -99,19 +99,19 @@ namespace GalneVia {
 						RadPC.SetOutPort(mySpindleCoolerPin, 0);
 						RadTI.ProgressBar.SetText(_SpindleCoverUp);
 					}
-			} else if (Flag == DalleRa.Interface.Flag.Command) {
+			} else if (Flag == DalleRa.Interface.Flag.Down) {
 					if (Link.Arg==1) RadPC.SetOutPort(0, mySpindleCoolerPin);
 					else if (Link.Arg==2) RadPC.OutPort^=mySpindleCoolerPin;
 					else RadPC.SetOutPort(mySpindleCoolerPin, 0);
-					RadTI.Update(DalleRa.Interface.Updates.OutPort);
+					RadTI.Update(DalleRa.Interface.Updates.Outports);
 					if ((RadPC.OutPort & mySpindleCoolerPin)!=0) RadTI.ProgressBar.SetText(_SpindleCoverDown);
 					else RadTI.ProgressBar.SetText(_SpindleCoverUp);
-			} else if (Flag == DalleRa.Interface.Flag.TempDo) {
+			} else if (Flag == DalleRa.Interface.Flag.Up) {
 					if (Link.Arg!=2) {
 						RadPC.SetOutPort(mySpindleCoolerPin, 0);
 						RadTI.ProgressBar.SetText(_SpindleCoverUp);
 					}
-			} else if (Flag == DalleRa.Interface.Flag.Start)
+			} else if (Flag == DalleRa.Interface.Flag.Timer)
 					RadPC.Run();
 		}
 		// **********************
@@ -125,15 +125,15 @@ namespace GalneVia {
 			// A floor can be set only when the machine is idle, not homing, probing or touching
 			// off, with the spindle stopped. When homing is required, the position axes must be
 			// homed first.
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
 				if (RadPC.Status.Run!=0 || RadPC.Status.Jog!=0) return;
-				if ((RadPC.Status.Control & (JalreRio.Driver.ControlStatuses.Homing | JalreRio.Driver.ControlStatuses.Contacting | JalreRio.Driver.ControlStatuses.Probing | JalreRio.Driver.ControlStatuses.SpindleCW | JalreRio.Driver.ControlStatuses.SpindleCCW))!=0) return;
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.CanJogging)==0) return;
-				if (myHomeNecessary>0 && (RadPC.Status.Control & JalreRio.Driver.ControlStatuses.PAxesHome)==0) return;
+				if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Homing | JalreRio.Driver.Controls.Running | JalreRio.Driver.Controls.AxesAlarm | JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold))!=0) return;
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online)==0) return;
+				if (myHomeNecessary>0 && (RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone)==0) return;
 				Link.Enabled=true;
-			} else if (Flag == DalleRa.Interface.Flag.Update)
+			} else if (Flag == DalleRa.Interface.Flag.Get)
 				Link.Text=(Double.IsNaN(myFloor))? "":  myFloor.ToString("0.##", DalleRa.Registry.Culture);
-			else if (Flag == DalleRa.Interface.Flag.Checked) {
+			else if (Flag == DalleRa.Interface.Flag.Set) {
 					int Axis=DalleRa.Interface.GetPAxisIndex("Z");
 					if (Axis<0) return;
 					// Empty text clears the floor to NaN, and any other text is parsed as a
@@ -148,7 +148,7 @@ namespace GalneVia {
 					RadPC.MainPath.Axes[Axis].MinCourse=Math.Max(ZMinCourse, F);
 					// The table limit is redrawn because the Z travel it shows has just changed.
 					RadTI.ToolPathBox.SetTableLimit();
-			} else if (Flag == DalleRa.Interface.Flag.Command) {
+			} else if (Flag == DalleRa.Interface.Flag.Down) {
 					int Axis=DalleRa.Interface.GetPAxisIndex("Z");
 					if (Axis<0) return;
 					// Arg 0 clears the floor, and any other Arg takes the current Z location as
@@ -158,21 +158,21 @@ namespace GalneVia {
 					Link.Command.Changed=true;
 					RadPC.MainPath.Axes[Axis].MinCourse=Math.Max(ZMinCourse, F);
 					RadTI.ToolPathBox.SetTableLimit();
-			} else if (Flag == DalleRa.Interface.Flag.GlobalParameter)
+			} else if (Flag == DalleRa.Interface.Flag.Initialize)
 					myFloor=MelneNex.Function.GetDbl(R_Reg, "Floor", Double.NaN, true);
-			else if (Flag == DalleRa.Interface.Flag.Store)
+			else if (Flag == DalleRa.Interface.Flag.Save)
 					R_Reg.SetValue("Floor", (Double.IsNaN(myFloor))? "": myFloor.ToString("0.00", DalleRa.Registry.Culture));
 		}
 		private void SafeZ(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.Postponement)
+			if (Flag == DalleRa.Interface.Flag.Enabled)
 				Link.Enabled=true;
-			else if (Flag == DalleRa.Interface.Flag.Update)
+			else if (Flag == DalleRa.Interface.Flag.Get)
 				Link.Value=mySafeZ;
-			else if (Flag == DalleRa.Interface.Flag.Changed) {
+			else if (Flag == DalleRa.Interface.Flag.Set) {
 				// Negative safe heights are raised to 0, and both the field and the editor show
 				// the clamped value.
 				mySafeZ=Link.Value=Math.Max(Link.Value, 0.0);
-				RadTI.Update(DalleRa.Interface.Updates.Editor);
+				RadTI.Update(DalleRa.Interface.Updates.Data);
 			}
 		}
 		// **************
@@ -185,11 +185,11 @@ namespace GalneVia {
 		// R_LubricationPumpPin(Link, Flag) -- Control pin setting
 		// ***************************
 		private void R_CornerJackPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.DriverChanged)
+			if (Flag == DalleRa.Interface.Flag.Set)
 				myR_CornerJackPin|=Link.Port;
 		}
 		private void R_CornerJackSensorPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.DriverChanged) {
+			if (Flag == DalleRa.Interface.Flag.Set) {
 				myR_CornerJackSensorPin=Link.Port;
 				myR_CornerJackSensorNC=Link.NC;
 			}
@@ -199,12 +199,12 @@ namespace GalneVia {
 		/// clockwise, or when jogging is not allowed.
 		/// </summary>
 		private void R_CornerJack(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.CanJogging)==0) return;
-				if ((RadPC.Status.Control & (JalreRio.Driver.ControlStatuses.Homing | JalreRio.Driver.ControlStatuses.Contacting | JalreRio.Driver.ControlStatuses.SpindleCW))!=0) return;
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online)==0) return;
+				if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Homing | JalreRio.Driver.Controls.Running | JalreRio.Driver.Controls.Emergency))!=0) return;
 				if (RadPC.Status.Jog>0) return;
 				Link.Enabled=true;
-			} else if (Flag == DalleRa.Interface.Flag.Update) {
+			} else if (Flag == DalleRa.Interface.Flag.Get) {
 					// With a sensor bound, the displayed state follows the sensor: a reading equal
 					// to the NC level shows 0. Without one, it falls back to the commanded output
 					// bit.
@@ -212,12 +212,12 @@ namespace GalneVia {
 						Link.Value=(RadPC.GetInPort(myR_CornerJackSensorPin)==myR_CornerJackSensorNC)? 0.0: 1.0;
 					else
 						Link.Value=(RadPC.OutPort & myR_CornerJackPin)==0? 0.0: 1.0;
-			} else if (Flag == DalleRa.Interface.Flag.Checked) {
+			} else if (Flag == DalleRa.Interface.Flag.Set) {
 					if ((double)Link.Value!=0.0)						
 						RadPC.SetOutPort(0, myR_CornerJackPin);
 					else
 						RadPC.SetOutPort(myR_CornerJackPin, 0);
-			} else if (Flag == DalleRa.Interface.Flag.Command) {
+			} else if (Flag == DalleRa.Interface.Flag.Down) {
 					if (Link.Arg==1) RadPC.SetOutPort(0, myR_CornerJackPin);
 					else if (Link.Arg==2) {
 							// The toggle reads the output bit and writes the opposite state
@@ -227,15 +227,15 @@ namespace GalneVia {
 							else
 								RadPC.SetOutPort(0, myR_CornerJackPin);
 					}else RadPC.SetOutPort(myR_CornerJackPin, 0);
-					RadTI.Update(DalleRa.Interface.Updates.PenStatus);
-			} else if (Flag == DalleRa.Interface.Flag.TempDo && Link.Arg==1) {
+					RadTI.Update(DalleRa.Interface.Updates.Indicators);
+			} else if (Flag == DalleRa.Interface.Flag.Up && Link.Arg==1) {
 					Link.Command.TempInt=0;
 					RadPC.SetOutPort(myR_CornerJackPin, 0);
-					RadTI.Update(DalleRa.Interface.Updates.PenStatus);
+					RadTI.Update(DalleRa.Interface.Updates.Indicators);
 			}
 		}
 		private void R_LubricationPumpPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.DriverChanged)
+			if (Flag == DalleRa.Interface.Flag.Set)
 				myR_LubricatePumpPin|=Link.Port;
 		}
 		// **********************
@@ -248,14 +248,14 @@ namespace GalneVia {
 		private void RTCP_Enabled(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			// RTCP can be changed only when a type is configured and no touch-off is running.
 			// Outside simulation, RegisterLevel must be exactly 3.
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
 				if (RadTI.RTCP_Type == DalleRa.Interface.RTCPTypes.None) return;
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.Contacting)!=0) return;
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running)!=0) return;
 				if (!Simulation && RadPC.RegisterLevel!=3) return;
 				Link.Enabled=true;
-			} else if (Flag == DalleRa.Interface.Flag.Update)
+			} else if (Flag == DalleRa.Interface.Flag.Get)
 				Link.Value=RadTI.RTCP_Enabled? 1.0: 0.0;
-			else if (Flag == DalleRa.Interface.Flag.Checked) {
+			else if (Flag == DalleRa.Interface.Flag.Set) {
 					RadTI.RTCP_Enabled=(double)Link.Value!=0.0;
 					if (RadTI.RTCP_Enabled) RadTI.ProgressBar.SetText("RTCP-Enabled");
 					else RadTI.ProgressBar.SetText("RTCP-Disabled");
@@ -263,19 +263,19 @@ namespace GalneVia {
 					// tool path depends on it.
 					DalleRa.Registry.SetBool(RTCP_Reg, "Enabled", RadTI.RTCP_Enabled);
 					RTCP_Update();
-					RadTI.Update(DalleRa.Interface.Updates.MDI);
+					RadTI.Update(DalleRa.Interface.Updates.File);
 			}
 		}
 		private void RTCP_ToolLength(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
 				if (RadTI.RTCP_Type == DalleRa.Interface.RTCPTypes.None) return;
 				if (!RadTI.RTCP_Enabled) return;
 				if (!Simulation && RadPC.RegisterLevel!=3) return;
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.Contacting)!=0) return;
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running)!=0) return;
 				Link.Enabled=true;
-			} else if (Flag == DalleRa.Interface.Flag.Update)
+			} else if (Flag == DalleRa.Interface.Flag.Get)
 				Link.Value=RadTI.RTCP_ToolLength;
-			else if (Flag == DalleRa.Interface.Flag.Changed) {
+			else if (Flag == DalleRa.Interface.Flag.Set) {
 					// Tool length is clamped to 0 or more. The file is reloaded only when the
 					// value actually changes, which avoids a rebuild on every edit event.
 					Link.Value=Math.Max(Link.Value, 0.0);
@@ -285,8 +285,8 @@ namespace GalneVia {
 						RTCP_Update();
 					}
 					Link.Command.Changed=true;
-					RadTI.Update(DalleRa.Interface.Updates.Editor);
-			} else if (Flag == DalleRa.Interface.Flag.Store)
+					RadTI.Update(DalleRa.Interface.Updates.Data);
+			} else if (Flag == DalleRa.Interface.Flag.Save)
 					DalleRa.Registry.SetDbl(RTCP_Reg, "ToolLength", RadTI.RTCP_ToolLength);
 		}
 		/// <summary>
@@ -311,25 +311,25 @@ namespace GalneVia {
 		// D_ChangeTool(Link, Flag) -- Editor
 		// ***************************
 		private void D_SensorPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.DriverChanged)
+			if (Flag == DalleRa.Interface.Flag.Set)
 				myD_SensorPin|=Link.Port;
 		}
 		private void D_ChangeTool(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			// Tool change is offered only when the machine is homed, idle, free of limit hits and
 			// tool errors, and has a sensor bound. myD_Permission must be 0, meaning no change is
 			// in progress.
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.CanJogging)==0) return;
-				if ((RadPC.Status.Control & (JalreRio.Driver.ControlStatuses.SpindleCW | JalreRio.Driver.ControlStatuses.SpindleCCW | JalreRio.Driver.ControlStatuses.Probing))!=0) return;
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.PAxesHome)==0) return;				
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online)==0) return;
+				if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.AxesAlarm))!=0) return;
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone)==0) return;				
 				if ((RadPC.Status.Run | RadPC.Status.Jog | RadPC.Status.LimitN | RadPC.Status.LimitP)!=0) return;
 				if (myD_ToolError) return;
 				if (myD_SensorPin==0) return;
 				if (myD_Permission!=0) return;
 				Link.Enabled=true;
-			} else if (Flag == DalleRa.Interface.Flag.Update)
+			} else if (Flag == DalleRa.Interface.Flag.Get)
 				Link.Value=(myD_CurrectTool==Link.Arg)? 1.0: 0.0;
-			else if (Flag == DalleRa.Interface.Flag.Changed) {
+			else if (Flag == DalleRa.Interface.Flag.Set) {
 					// When Arg is 0, the requested tool comes from the value. Only tools 1 and 2
 					// are accepted, and any other request snaps the field back to the current
 					// tool.
@@ -339,11 +339,11 @@ namespace GalneVia {
 						return;
 					}
 					if (myD_CurrectTool!=Link.Arg) D_ChangeTool(Link.Arg);
-					RadTI.Update(DalleRa.Interface.Updates.Editor);
-			} else if (Flag == DalleRa.Interface.Flag.Command) {
+					RadTI.Update(DalleRa.Interface.Updates.Data);
+			} else if (Flag == DalleRa.Interface.Flag.Down) {
 					if (Link.Arg<1 || Link.Arg>2) return;
 					if (myD_CurrectTool!=Link.Arg) D_ChangeTool(Link.Arg);
-					RadTI.Update(DalleRa.Interface.Updates.Editor);
+					RadTI.Update(DalleRa.Interface.Updates.Data);
 			}
 		}
 		/// <summary>
@@ -390,7 +390,7 @@ namespace GalneVia {
 			D_TP.AddLine(Vector, true);
 			D_TP.AddInterrupt(D_T_Get);
 			D_TP.End();
-			RadPC.Run(D_TP, JalreRio.Driver.PathDirections.Initial);
+			RadPC.Run(D_TP, JalreRio.Driver.PathDirections.Forward);
 		}
 		/// <summary>
 		/// Interrupt handler for the change. It compares the holder sensor with the expected state.
@@ -399,12 +399,12 @@ namespace GalneVia {
 		/// permission is reset to 0 and the timer is cleared.
 		/// </summary>
 		public void D_CheckSensors(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.Postponement)
+			if (Flag == DalleRa.Interface.Flag.Enabled)
 				Link.Enabled=true;
-			else if (Flag == DalleRa.Interface.Flag.Command) {
+			else if (Flag == DalleRa.Interface.Flag.Down) {
 					RadTI.ProgressBar.SetText((Link.Arg==1)? "Put tool "+myD_CurrectTool: "Gut tool "+myD_CurrectTool);
 					RadTI.ProgressBar.SetText("Check tool holder sensors");
-			} else if (Flag == DalleRa.Interface.Flag.TempDi) {
+			} else if (Flag == DalleRa.Interface.Flag.Timer) {
 					// The sensor mask counts as active only when all of its bits are set, and as
 					// clear only when none of them are.
 					JalreRio.Driver.IOPin Temp=RadPC.InPort;
@@ -473,13 +473,13 @@ namespace GalneVia {
 		/// switch records the confirmation as state 5.
 		/// </summary>
 		public void D_Permission(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
 				if (myD_CurrectTool==0) return;
 				if (myD_Permission<2) return;
 				Link.Enabled=true;
-			} else if (Flag == DalleRa.Interface.Flag.Update)
+			} else if (Flag == DalleRa.Interface.Flag.Get)
 				Link.Value=(myD_Permission<2)? 0: 1;
-			else if (Flag == DalleRa.Interface.Flag.Changed) {
+			else if (Flag == DalleRa.Interface.Flag.Set) {
 					if ((double)Link.Value==0.0)						
 						myD_Permission=5;
 			}
@@ -521,11 +521,11 @@ namespace GalneVia {
 
 		#region Cry specific
 		public void GlassEngraving(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.Contacting)!=0) return;
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running)!=0) return;
 				if (RadPC.ActivePath!=RadPC.MainPath) return;
 				Link.Enabled=true; return;
-			} else if (Flag == DalleRa.Interface.Flag.Changed)
+			} else if (Flag == DalleRa.Interface.Flag.Set)
 				myTools[myD_CurrectTool].ToolHeight=Link.Value;
 		}
 		#endregion	//Cry specific
@@ -533,75 +533,75 @@ namespace GalneVia {
 
 		#region DXF Specific
 		private void D_ZUp(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.Contacting)!=0) return;
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running)!=0) return;
 				if ((RadPC.Status.Run | RadPC.Status.Jog)!=0) return;
 				Link.Enabled=true; return;
-			} else if (Flag == DalleRa.Interface.Flag.Update)
+			} else if (Flag == DalleRa.Interface.Flag.Get)
 				Link.Value=DXFConverter.ZUp;
-			else if (Flag == DalleRa.Interface.Flag.Changed) {
+			else if (Flag == DalleRa.Interface.Flag.Set) {
 					// Depth, step and speed values are clamped to 0 or more, rounded to two
 					// decimals, and stored as float.
 					Link.Value=Math.Round(Math.Max(0, Link.Value), 2);
 					DXFConverter.ZUp=(float)Link.Value;
 					Link.Command.Changed=true;
-			} else if (Flag == DalleRa.Interface.Flag.Store) {
+			} else if (Flag == DalleRa.Interface.Flag.Save) {
 					DalleRa.Registry.SetDbl(DalleRa.Interface.DXFReg, "ZUp", (double)DXFConverter.ZUp);
 			}
 		}
 		private void D_ZDown(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.Contacting)!=0) return;
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running)!=0) return;
 				if ((RadPC.Status.Run | RadPC.Status.Jog)!=0) return;
 				Link.Enabled=true; return;
-			} else if (Flag == DalleRa.Interface.Flag.Update)
+			} else if (Flag == DalleRa.Interface.Flag.Get)
 				Link.Value=DXFConverter.ZDown;
-			else if (Flag == DalleRa.Interface.Flag.Changed) {
+			else if (Flag == DalleRa.Interface.Flag.Set) {
 					Link.Value=Math.Round(Math.Max(0, Link.Value), 2);
 					DXFConverter.ZDown=(float)Link.Value;
 					Link.Command.Changed=true;
-			} else if (Flag == DalleRa.Interface.Flag.Store) {
+			} else if (Flag == DalleRa.Interface.Flag.Save) {
 					DalleRa.Registry.SetDbl(DalleRa.Interface.DXFReg, "ZDown", (double)DXFConverter.ZDown);
 			}
 		}
 		private void D_ZStep(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.Contacting)!=0) return;
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running)!=0) return;
 				if ((RadPC.Status.Run | RadPC.Status.Jog)!=0) return;
 				Link.Enabled=true; return;
-			} else if (Flag == DalleRa.Interface.Flag.Update)
+			} else if (Flag == DalleRa.Interface.Flag.Get)
 				Link.Value=DXFConverter.Step;
-			else if (Flag == DalleRa.Interface.Flag.Changed) {
+			else if (Flag == DalleRa.Interface.Flag.Set) {
 					Link.Value=Math.Round(Math.Max(0, Link.Value), 2);
 					DXFConverter.Step=(float)Link.Value;
 					Link.Command.Changed=true;
-			} else if (Flag == DalleRa.Interface.Flag.Store) {
+			} else if (Flag == DalleRa.Interface.Flag.Save) {
 					DalleRa.Registry.SetDbl(DalleRa.Interface.DXFReg, "ZStep", (double)DXFConverter.Step);
 			}
 		}
 		private void D_RPM(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.Contacting)!=0) return;
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running)!=0) return;
 				if ((RadPC.Status.Run | RadPC.Status.Jog)!=0) return;
 				Link.Enabled=true; return;
-			} else if (Flag == DalleRa.Interface.Flag.Update)
+			} else if (Flag == DalleRa.Interface.Flag.Get)
 				Link.Value=DXFConverter.D_RPM;
-			else if (Flag == DalleRa.Interface.Flag.Changed) {
+			else if (Flag == DalleRa.Interface.Flag.Set) {
 					Link.Value=Math.Round(Math.Max(0, Link.Value), 2);
 					DXFConverter.D_RPM=(float)Link.Value;
 					Link.Command.Changed=true;
-			} else if (Flag == DalleRa.Interface.Flag.Store) {
+			} else if (Flag == DalleRa.Interface.Flag.Save) {
 					DalleRa.Registry.SetDbl(DalleRa.Interface.DXFReg, "RPM", (double)DXFConverter.D_RPM);
 			}
 		}
 		private void D_Reamer(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.Postponement) {
-				if ((RadPC.Status.Control & JalreRio.Driver.ControlStatuses.Contacting)!=0) return;
+			if (Flag == DalleRa.Interface.Flag.Enabled) {
+				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running)!=0) return;
 				if ((RadPC.Status.Run | RadPC.Status.Jog)!=0) return;
 				Link.Enabled=true; return;
-			} else if (Flag == DalleRa.Interface.Flag.Update)
+			} else if (Flag == DalleRa.Interface.Flag.Get)
 				Link.Value=(DXFConverter.D_Reamer)?1:0;
-			else if (Flag == DalleRa.Interface.Flag.Checked) {
+			else if (Flag == DalleRa.Interface.Flag.Set) {
 					if ((double)Link.Value==0.0) {
 						DXFConverter.D_Reamer=false;
 						// On the reamer outputs, off clears ReamerPin0 and sets ReamerPin1. On
@@ -611,8 +611,8 @@ namespace GalneVia {
 						DXFConverter.D_Reamer=true;
 						RadPC.SetOutPort(myD_ReamerPin1|mySpindleCWPin|mySpindleCCWPin, myD_ReamerPin0);
 					}
-					RadTI.Update(DalleRa.Interface.Updates.PenStatus);
-			} else if (Flag == DalleRa.Interface.Flag.Command) {
+					RadTI.Update(DalleRa.Interface.Updates.Indicators);
+			} else if (Flag == DalleRa.Interface.Flag.Down) {
 					if (Link.Arg==0) {
 						DXFConverter.D_Reamer=false;
 						RadPC.SetOutPort(myD_ReamerPin0, myD_ReamerPin1);
@@ -629,11 +629,11 @@ namespace GalneVia {
 						DXFConverter.D_Reamer=true;
 						RadPC.SetOutPort(myD_ReamerPin1|mySpindleCWPin|mySpindleCCWPin, myD_ReamerPin0);
 					}
-					RadTI.Update(DalleRa.Interface.Updates.PenStatus);
-			} else if (Flag == DalleRa.Interface.Flag.TempDo && Link.Arg!=2) {
+					RadTI.Update(DalleRa.Interface.Updates.Indicators);
+			} else if (Flag == DalleRa.Interface.Flag.Up && Link.Arg!=2) {
 					DXFConverter.D_Reamer=false;
 					RadPC.SetOutPort(myD_ReamerPin0, myD_ReamerPin1);
-					RadTI.Update(DalleRa.Interface.Updates.PenStatus);
+					RadTI.Update(DalleRa.Interface.Updates.Indicators);
 			}
 		}
 		#endregion	//DXF Specific

@@ -12,74 +12,74 @@ namespace GalneVia
 		private void											InitToolChanger()
 		{
 
-			RadTI.AddCommand("T-ToolNo", new DalleRa.Interface.Method(T_ToolNo), DalleRa.Interface.CommandType.Update | DalleRa.Interface.CommandType.Edit, DalleRa.Interface.CommandLife.Visible);
-			RadTI.AddCommand("T-SelectTool", new DalleRa.Interface.Method(T_ToolNo), DalleRa.Interface.CommandType.Update | DalleRa.Interface.CommandType.Edit, DalleRa.Interface.CommandLife.Visible);
-			RadTI.AddCommand("T-SetTool", new DalleRa.Interface.Method(T_SetTool), DalleRa.Interface.CommandType.Frame);
+			RadTI.AddCommand("T-ToolNo", new DalleRa.Interface.Method(T_ToolNo), DalleRa.Interface.CommandType.Button | DalleRa.Interface.CommandType.Parameter, DalleRa.Interface.CommandLife.Permanent);
+			RadTI.AddCommand("T-SelectTool", new DalleRa.Interface.Method(T_ToolNo), DalleRa.Interface.CommandType.Button | DalleRa.Interface.CommandType.Parameter, DalleRa.Interface.CommandLife.Permanent);
+			RadTI.AddCommand("T-SetTool", new DalleRa.Interface.Method(T_SetTool), DalleRa.Interface.CommandType.Parameter);
 			RadTI.AddCommand("T-Tool", new DalleRa.Interface.Method(T_ChangeTool));
 			RadTI.AddCommand("T-Spindle", new DalleRa.Interface.Method(T_Spindle));
-			RadTI.AddCommand("T-SpindleFinished", new DalleRa.Interface.Method(T_SpindleFinished), default(DalleRa.Interface.CommandType), DalleRa.Interface.CommandLife.Visible);	// spindle code
-			RadTI.AddCommand("T-SpindleStoped", new DalleRa.Interface.Method(T_SpindleStoped), default(DalleRa.Interface.CommandType), DalleRa.Interface.CommandLife.Visible);	// spindle code
-			RadTI.AddCommand("T-ToolCleanerPin", new DalleRa.Interface.Method(T_ToolCleanerPin), DalleRa.Interface.CommandType.Token);
+			RadTI.AddCommand("T-SpindleFinished", new DalleRa.Interface.Method(T_SpindleFinished), default(DalleRa.Interface.CommandType), DalleRa.Interface.CommandLife.Permanent);	// spindle code
+			RadTI.AddCommand("T-SpindleStoped", new DalleRa.Interface.Method(T_SpindleStoped), default(DalleRa.Interface.CommandType), DalleRa.Interface.CommandLife.Permanent);	// spindle code
+			RadTI.AddCommand("T-ToolCleanerPin", new DalleRa.Interface.Method(T_ToolCleanerPin), DalleRa.Interface.CommandType.OutPort);
 			RadTI.AddCommand("T-ToolCleaner", new DalleRa.Interface.Method(T_ToolCleaner));
-			RadTI.AddCommand("T-ToolLockPin", new DalleRa.Interface.Method(T_ToolLockPin), DalleRa.Interface.CommandType.Token);
-			RadTI.AddCommand("T-ToolHolderPin", new DalleRa.Interface.Method(T_ToolHolderPin), DalleRa.Interface.CommandType.Token);
-			RadTI.AddCommand("T-ToolHolder", new DalleRa.Interface.Method(T_ToolHolder), DalleRa.Interface.CommandType.Background, DalleRa.Interface.CommandLife.Visible);
+			RadTI.AddCommand("T-ToolLockPin", new DalleRa.Interface.Method(T_ToolLockPin), DalleRa.Interface.CommandType.OutPort);
+			RadTI.AddCommand("T-ToolHolderPin", new DalleRa.Interface.Method(T_ToolHolderPin), DalleRa.Interface.CommandType.OutPort);
+			RadTI.AddCommand("T-ToolHolder", new DalleRa.Interface.Method(T_ToolHolder), DalleRa.Interface.CommandType.Button, DalleRa.Interface.CommandLife.Permanent);
 			RadTI.AddCommand("T-ToolHolderI", new DalleRa.Interface.Method(T_ToolHolderI));
-			RadTI.AddCommand("T-NormalToolChangingPin", new DalleRa.Interface.Method(T_NormalToolChangingPin), DalleRa.Interface.CommandType.Token);
+			RadTI.AddCommand("T-NormalToolChangingPin", new DalleRa.Interface.Method(T_NormalToolChangingPin), DalleRa.Interface.CommandType.OutPort);
 			RadTI.AddCommand("T-NormalToolChanging", new DalleRa.Interface.Method(T_NormalToolChanging));
-			RadTI.AddCommand("T-ToolHolderSensorPin", new DalleRa.Interface.Method(T_ToolHolderSensorPin), DalleRa.Interface.CommandType.Event);
-			RadTI.AddCommand("T-HSD-S2Pin", new DalleRa.Interface.Method(T_ToolHolderSensorPin), DalleRa.Interface.CommandType.Event);
-			RadTI.AddCommand("T-CC-S2Pin", new DalleRa.Interface.Method(T_ToolHolderSensorPin), DalleRa.Interface.CommandType.Event);
-			RadTI.AddCommand("T-TEKNO-S1Pin", new DalleRa.Interface.Method(T_ToolHolderSensorPin), DalleRa.Interface.CommandType.Event);
-			RadTI.AddCommand("T-ToolSensorPin", new DalleRa.Interface.Method(T_ToolSensorPin), DalleRa.Interface.CommandType.Event);			// input monitoring tool has been hopped into position
+			RadTI.AddCommand("T-ToolHolderSensorPin", new DalleRa.Interface.Method(T_ToolHolderSensorPin), DalleRa.Interface.CommandType.InPort);
+			RadTI.AddCommand("T-HSD-S2Pin", new DalleRa.Interface.Method(T_ToolHolderSensorPin), DalleRa.Interface.CommandType.InPort);
+			RadTI.AddCommand("T-CC-S2Pin", new DalleRa.Interface.Method(T_ToolHolderSensorPin), DalleRa.Interface.CommandType.InPort);
+			RadTI.AddCommand("T-TEKNO-S1Pin", new DalleRa.Interface.Method(T_ToolHolderSensorPin), DalleRa.Interface.CommandType.InPort);
+			RadTI.AddCommand("T-ToolSensorPin", new DalleRa.Interface.Method(T_ToolSensorPin), DalleRa.Interface.CommandType.InPort);			// input monitoring tool has been hopped into position
 			RadTI.AddCommand("T-SpindleSensorPin", new DalleRa.Interface.Method(T_ToolSensorPin));			// incase of misnaming
-			RadTI.AddCommand("T-HSD-S1Pin", new DalleRa.Interface.Method(T_ToolSensorPin), DalleRa.Interface.CommandType.Event);
-			RadTI.AddCommand("T-CC-S1Pin", new DalleRa.Interface.Method(T_ToolSensorPin), DalleRa.Interface.CommandType.Event);
-			RadTI.AddCommand("T-TEKNO-S2Pin", new DalleRa.Interface.Method(T_ToolSensorPin), DalleRa.Interface.CommandType.Event);
+			RadTI.AddCommand("T-HSD-S1Pin", new DalleRa.Interface.Method(T_ToolSensorPin), DalleRa.Interface.CommandType.InPort);
+			RadTI.AddCommand("T-CC-S1Pin", new DalleRa.Interface.Method(T_ToolSensorPin), DalleRa.Interface.CommandType.InPort);
+			RadTI.AddCommand("T-TEKNO-S2Pin", new DalleRa.Interface.Method(T_ToolSensorPin), DalleRa.Interface.CommandType.InPort);
 
-			RadTI.AddCommand("T-SpindleHomePin", new DalleRa.Interface.Method(T_SpindleHomePin), DalleRa.Interface.CommandType.Event);			// input monitoring spindle returned to home position
+			RadTI.AddCommand("T-SpindleHomePin", new DalleRa.Interface.Method(T_SpindleHomePin), DalleRa.Interface.CommandType.InPort);			// input monitoring spindle returned to home position
 			RadTI.AddCommand("T-SpindleHome", new DalleRa.Interface.Method(T_SpindleHome));
 
 			RadTI.AddCommand("T-ToolChanged", new DalleRa.Interface.Method(T_ToolChanged));
-			RadTI.AddCommand("T-ToolPin", new DalleRa.Interface.Method(T_ToolPin), DalleRa.Interface.CommandType.Token);
-			RadTI.AddCommand("T-InverterStopPin", new DalleRa.Interface.Method(T_InverterStopPin), DalleRa.Interface.CommandType.Event);
-			RadTI.AddCommand("T-SpindleRotationSensorPin", new DalleRa.Interface.Method(T_SpindleRotationSensorPin), DalleRa.Interface.CommandType.Event);
-			RadTI.AddCommand("T-HSD-S3Pin", new DalleRa.Interface.Method(T_SpindleRotationSensorPin), DalleRa.Interface.CommandType.Event);
-			RadTI.AddCommand("T-CC-S3Pin", new DalleRa.Interface.Method(T_SpindleRotationSensorPin), DalleRa.Interface.CommandType.Event);
-			RadTI.AddCommand("T-TEKNO-S3Pin", new DalleRa.Interface.Method(T_SpindleRotationSensorPin), DalleRa.Interface.CommandType.Event);
+			RadTI.AddCommand("T-ToolPin", new DalleRa.Interface.Method(T_ToolPin), DalleRa.Interface.CommandType.OutPort);
+			RadTI.AddCommand("T-InverterStopPin", new DalleRa.Interface.Method(T_InverterStopPin), DalleRa.Interface.CommandType.InPort);
+			RadTI.AddCommand("T-SpindleRotationSensorPin", new DalleRa.Interface.Method(T_SpindleRotationSensorPin), DalleRa.Interface.CommandType.InPort);
+			RadTI.AddCommand("T-HSD-S3Pin", new DalleRa.Interface.Method(T_SpindleRotationSensorPin), DalleRa.Interface.CommandType.InPort);
+			RadTI.AddCommand("T-CC-S3Pin", new DalleRa.Interface.Method(T_SpindleRotationSensorPin), DalleRa.Interface.CommandType.InPort);
+			RadTI.AddCommand("T-TEKNO-S3Pin", new DalleRa.Interface.Method(T_SpindleRotationSensorPin), DalleRa.Interface.CommandType.InPort);
 
-			RadTI.AddCommand("T-JackPin", new DalleRa.Interface.Method(T_JackPin), DalleRa.Interface.CommandType.Token);
+			RadTI.AddCommand("T-JackPin", new DalleRa.Interface.Method(T_JackPin), DalleRa.Interface.CommandType.OutPort);
 			RadTI.AddCommand("T-Jack", new DalleRa.Interface.Method(T_Jack));
-			RadTI.AddCommand("T-JackSensorPin", new DalleRa.Interface.Method(T_JackSensorPin), DalleRa.Interface.CommandType.Event);
+			RadTI.AddCommand("T-JackSensorPin", new DalleRa.Interface.Method(T_JackSensorPin), DalleRa.Interface.CommandType.InPort);
 
-			RadTI.AddCommand("T-Jack2Pin", new DalleRa.Interface.Method(T_Jack2Pin), DalleRa.Interface.CommandType.Token);
+			RadTI.AddCommand("T-Jack2Pin", new DalleRa.Interface.Method(T_Jack2Pin), DalleRa.Interface.CommandType.OutPort);
 			RadTI.AddCommand("T-Jack2", new DalleRa.Interface.Method(T_Jack2));
-			RadTI.AddCommand("T-Jack2SensorPin", new DalleRa.Interface.Method(T_Jack2SensorPin), DalleRa.Interface.CommandType.Event);
-			RadTI.AddCommand("T-Jack3Pin", new DalleRa.Interface.Method(T_Jack3Pin), DalleRa.Interface.CommandType.Token);
+			RadTI.AddCommand("T-Jack2SensorPin", new DalleRa.Interface.Method(T_Jack2SensorPin), DalleRa.Interface.CommandType.InPort);
+			RadTI.AddCommand("T-Jack3Pin", new DalleRa.Interface.Method(T_Jack3Pin), DalleRa.Interface.CommandType.OutPort);
 			RadTI.AddCommand("T-Jack3", new DalleRa.Interface.Method(T_Jack3));
-			RadTI.AddCommand("T-Jack3SensorPin", new DalleRa.Interface.Method(T_Jack3SensorPin), DalleRa.Interface.CommandType.Event);
+			RadTI.AddCommand("T-Jack3SensorPin", new DalleRa.Interface.Method(T_Jack3SensorPin), DalleRa.Interface.CommandType.InPort);
 
 
 			RadTI.AddCommand("T-SpindleCover", new DalleRa.Interface.Method(T_SpindleCover));
-			RadTI.AddCommand("T-SetToolHeight", new DalleRa.Interface.Method(T_SetToolHeight), DalleRa.Interface.CommandType.Background);		 // touches sensor from high above to determine tool height	
-			RadTI.AddCommand("T-ToolHeightSensorPin", new DalleRa.Interface.Method(T_ToolHeightSensorPin), DalleRa.Interface.CommandType.Event);
+			RadTI.AddCommand("T-SetToolHeight", new DalleRa.Interface.Method(T_SetToolHeight), DalleRa.Interface.CommandType.Button);		 // touches sensor from high above to determine tool height	
+			RadTI.AddCommand("T-ToolHeightSensorPin", new DalleRa.Interface.Method(T_ToolHeightSensorPin), DalleRa.Interface.CommandType.InPort);
 			RadTI.AddCommand("T-ToolChanging", new DalleRa.Interface.Method(T_ToolChanging));	// command for sending tool changing signal
-			RadTI.AddCommand("T-ToolChangingPin", new DalleRa.Interface.Method(T_ToolChangingPin), DalleRa.Interface.CommandType.Token);
+			RadTI.AddCommand("T-ToolChangingPin", new DalleRa.Interface.Method(T_ToolChangingPin), DalleRa.Interface.CommandType.OutPort);
 			RadTI.AddCommand("T-ExtraPermition", new DalleRa.Interface.Method(T_ExtraPermition));	// command for sending Extra signal
-			RadTI.AddCommand("T-ExtraPermitionPin", new DalleRa.Interface.Method(T_ExtraPermitionPin), DalleRa.Interface.CommandType.Event);
-			RadTI.AddCommand("T-PutPermissionPin", new DalleRa.Interface.Method(T_PutPermissionPin), DalleRa.Interface.CommandType.Event);
+			RadTI.AddCommand("T-ExtraPermitionPin", new DalleRa.Interface.Method(T_ExtraPermitionPin), DalleRa.Interface.CommandType.InPort);
+			RadTI.AddCommand("T-PutPermissionPin", new DalleRa.Interface.Method(T_PutPermissionPin), DalleRa.Interface.CommandType.InPort);
 
 			if (Types.Contains("glassengraver"))
 			{
-				RadTI.AddCommand("T-FadeNumber", new DalleRa.Interface.Method(T_FadeNumber), DalleRa.Interface.CommandType.Event);
-				RadTI.AddCommand("T-ToolDiameter", new DalleRa.Interface.Method(T_ToolDiameter), DalleRa.Interface.CommandType.Frame);
+				RadTI.AddCommand("T-FadeNumber", new DalleRa.Interface.Method(T_FadeNumber), DalleRa.Interface.CommandType.InPort);
+				RadTI.AddCommand("T-ToolDiameter", new DalleRa.Interface.Method(T_ToolDiameter), DalleRa.Interface.CommandType.Parameter);
 			}
 			else
 			{
-				RadTI.AddCommand("T-ToolHeight", new DalleRa.Interface.Method(T_ToolHeight), DalleRa.Interface.CommandType.Frame);
+				RadTI.AddCommand("T-ToolHeight", new DalleRa.Interface.Method(T_ToolHeight), DalleRa.Interface.CommandType.Parameter);
 			}
 
-			RadTI.AddCommand("T-Initialize", new DalleRa.Interface.Method(TInitialize), DalleRa.Interface.CommandType.Startup);
+			RadTI.AddCommand("T-Initialize", new DalleRa.Interface.Method(TInitialize), DalleRa.Interface.CommandType.Initialize);
 		}
 
 		private void										TInitialize(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
@@ -91,7 +91,7 @@ namespace GalneVia
 
 			switch (Flag)
 			{
-				case DalleRa.Interface.Flag.Startup:
+				case DalleRa.Interface.Flag.Initialize:
 					_ToolChanged = DalleRa.Interface.MSG("Tool Changed");
 					_ToolChanging = DalleRa.Interface.MSG("Tool Changing");
 					_HeadChanged = DalleRa.Interface.MSG("Head Changed");
@@ -513,7 +513,7 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case DalleRa.Interface.Flag.Configure:
+				case DalleRa.Interface.Flag.Set:
 					// Several configured links are combined into one mask, so multiple physical
 					// pins switch together.
 					myToolCleanerPin |= Link.Port;
@@ -524,10 +524,10 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case DalleRa.Interface.Flag.Init:
+				case DalleRa.Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Set:
+				case DalleRa.Interface.Flag.Down:
 					// Any positive argument turns the cleaner on; zero or a negative value turns
 					// it off.
 					if (Link.Arg > 0)
@@ -537,8 +537,8 @@ namespace GalneVia
 					}
 					RadPC.SetOutPort(myToolCleanerPin, 0);
 					break;
-				case DalleRa.Interface.Flag.Run:		// Run toolchanger
-					RadPC.Run(ToolTP, JalreRio.Driver.PathDirections.Forwards);
+				case DalleRa.Interface.Flag.Timer:		// Run toolchanger
+					RadPC.Run(ToolTP, JalreRio.Driver.PathDirections.Forward);
 					break;
 			}
 		}
@@ -547,7 +547,7 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case DalleRa.Interface.Flag.Configure:
+				case DalleRa.Interface.Flag.Set:
 					myToolHolderPin |= Link.Port;
 					break;
 			}
@@ -556,7 +556,7 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case DalleRa.Interface.Flag.Configure:
+				case DalleRa.Interface.Flag.Set:
 					myToolLockPin |= Link.Port;
 					break;
 			}
@@ -567,7 +567,7 @@ namespace GalneVia
 			switch (Flag)
 			{
 
-				case DalleRa.Interface.Flag.Configure:
+				case DalleRa.Interface.Flag.Set:
 					if (Link.Arg == 0)
 					{
 						myD_ReamerPin0 = Link.Port;
@@ -585,16 +585,16 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case DalleRa.Interface.Flag.Init:
+				case DalleRa.Interface.Flag.Enabled:
 					// While the active path is running, the link is left disabled, so a bookmark
 					// cannot change mid-run.
-					if (RadPC.ActivePath.Status == ToolPath.Statuses.Running)
+					if (RadPC.ActivePath.Status == ToolPath.Statuses.Middle)
 					{
 						return;
 					}
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Set:
+				case DalleRa.Interface.Flag.Down:
 					if (Link.Arg == 0)
 					{
 						BookmarkLocation = null;

@@ -813,7 +813,7 @@ void T_SetTool(bool Interrupt)
 	// made active and does not start from here.
 	if (!Interrupt)
 	{
-		RadPC.Run(ToolTP, JalreRio.Driver.PathDirections.Движение_вперед);
+		RadPC.Run(ToolTP, JalreRio.Driver.PathDirections.Forward);
 	} else
 	{
 		RadPC.ActivePath = ToolTP;

@@ -46,13 +46,13 @@ namespace GalneVia
 				else if (this.myHandWheelA == -1)
 				{
 					this.RadPC.VelocityFactor = Math.Min(this.MaxFeed, (this.RadPC.VelocityFactor + (((float)Value) * this.FeedStep)));
-					this.RadTI.Update(Interface.Updates.Display);
+					this.RadTI.Update(Interface.Updates.Data);
 				}
 				else if (this.myHandWheelA == -2)
 				{
 					this.mySpindleSpeed = Math.Min(Math.Max((this.mySpindleSpeed + (Value * this.mySpindleSpeedSteps)), 0), this.mySpindleMaxSpeed);
 					this.SetSpindleSpeed();
-					this.RadTI.Update(Interface.Updates.Display);
+					this.RadTI.Update(Interface.Updates.Data);
 				}
 			}
 		}
@@ -548,7 +548,7 @@ namespace GalneVia
 					if ((this.RadTI.DXFViewer != null))
 					{
 						RadDXF.PolylineOnly = false;
-						RadDXF.StartPoint = MidaRo.Interpreter.StartPoints.Nearest;
+						RadDXF.StartPoint = MidaRo.Interpreter.StartPoints.FirstPoint;
 						RadDXF.MultiColor = false;
 						if (!RadDXF.Open(FileName))
 						{
@@ -574,8 +574,8 @@ namespace GalneVia
 						}
 						this.RadTI.DXFViewer.DrawTraverse = true;
 						this.RadTI.DXFViewer.Part = Part.ToArray();
-						this.RadTI.DXFViewer.EditMode = DXFView.EditModes.MoveObject;
-						this.RadTI.DXFViewer.StartPoint = DXFView.StartPoints.Auto;
+						this.RadTI.DXFViewer.EditMode = DXFView.EditModes.Select;
+						this.RadTI.DXFViewer.StartPoint = DXFView.StartPoints.FirstPoint;
 						this.RadTI.DXFViewer.SetLimit();
 					}
 					else

@@ -15,10 +15,10 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Interface.Flag.Init:
+				case Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Refresh:
+				case Interface.Flag.Get:
 					if (Link.Args == null) {
 						return;
 					}
@@ -34,7 +34,7 @@ namespace GalneVia
 					}
 					Link.Value = 0.0;
 					break;
-				case Interface.Flag.Change:
+				case Interface.Flag.Set:
 					if (Link.Args == null) {
 						return;
 					}
@@ -51,12 +51,12 @@ namespace GalneVia
 						}
 					}
 					Link.Command.Changed = true;
-					RadTI.Update(Interface.Updates.Form);
+					RadTI.Update(Interface.Updates.ProgressBar);
 					break;
-				case Interface.Flag.Read:
+				case Interface.Flag.Initialize:
 					myW_SAY = Registry.GetBool(RadTI.FormsReg, "SheetAlignAxis", false);
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Save:
 					Registry.SetBool(RadTI.FormsReg, "SheetAlignAxis", myW_SAY);
 					break;
 			}
@@ -69,20 +69,20 @@ namespace GalneVia
 			}
 			switch (Flag)
 			{
-				case Interface.Flag.Init:
-					if ((RadPC.Status.Control & JalreRio.Driver.ControlFlag.Power) == 0) {
+				case Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online) == 0) {
 						return;
 					}
-					if ((RadPC.Status.Control & (JalreRio.Driver.ControlFlag.Interlock | JalreRio.Driver.ControlFlag.Run | JalreRio.Driver.ControlFlag.Error)) != 0) {
+					if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.AxesAlarm | JalreRio.Driver.Controls.Emergency)) != 0) {
 						return;
 					}
-					if ((RadPC.Status.Control & JalreRio.Driver.ControlFlag.E) != 0 && (Link.Mask & RadPC.MainPath.AxesMask) != 0) {
+					if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0 && (Link.Mask & RadPC.MainPath.AxesMask) != 0) {
 						return;
 					}
 					if ((RadPC.Status.Enabled & Link.Mask) != Link.Mask) {
 						return;
 					}
-					if (myHomeNecessary > 1 && (RadPC.Status.Control & JalreRio.Driver.ControlFlag.Homed) == 0) {
+					if (myHomeNecessary > 1 && (RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone) == 0) {
 						return;
 					}
 					if (Link.Axis == null) {
@@ -109,7 +109,7 @@ namespace GalneVia
 					}
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Start:
+				case Interface.Flag.Down:
 					// Nonzero when a pre-cut or cut output is on; while cutting every jog runs at
 					// the cut speed instead of the jog speed.
 					JalreRio.Driver.IOPin LV = (JalreRio.Driver.IOPin)((RadPC.OutPort & (myW_PreCutPin | myW_CutPin)));
@@ -154,14 +154,14 @@ namespace GalneVia
 							break;
 					}
 					break;
-				case Interface.Flag.Clear:
+				case Interface.Flag.Up:
 					if (W_myJogMode != JogModes.Step) {
 						foreach (DalleRa.Interface.LAxis A in Link.Axis) {
 							RadPC.Stop(A.Index);
 						}
 					}
 					break;
-				case Interface.Flag.Action:
+				case Interface.Flag.Timer:
 					RadPC.Run();
 					break;
 			}
@@ -171,14 +171,14 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Interface.Flag.Init:
+				case Interface.Flag.Enabled:
 					Link.Enabled = true;
 					if (Link == null) {
 						return;
 					}
 					W_RefreshJogMode(Link);
 					break;
-				case Interface.Flag.Change:
+				case Interface.Flag.Set:
 					// Arg 10 forces Radox mode, after which each change only toggles fast and slow
 					// jog.
 					if (Link.Arg == 10) {
@@ -217,10 +217,10 @@ namespace GalneVia
 					}
 					W_RefreshJogMode(Link);
 					RadTI.ProgressBar.SetText(Interface.MSG(U));
-					RadTI.Update(Interface.Updates.Form);
+					RadTI.Update(Interface.Updates.ProgressBar);
 					Link.Command.Changed = true;
 					break;
-				case Interface.Flag.Start:
+				case Interface.Flag.Down:
 					switch (W_myJogMode)
 					{
 						case JogModes.Continuous:
@@ -251,10 +251,10 @@ namespace GalneVia
 					}
 					W_RefreshJogMode(Link);
 					RadTI.ProgressBar.SetText(Interface.MSG(U));
-					RadTI.Update(Interface.Updates.Form);
+					RadTI.Update(Interface.Updates.ProgressBar);
 					Link.Command.Changed = true;
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Save:
 					// The jog mode is not saved in Radox mode, so Radox never becomes the stored
 					// startup mode.
 					if (Interface.Radox == false) {
@@ -289,8 +289,8 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Interface.Flag.Init:
-					if ((RadPC.Status.Control & JalreRio.Driver.ControlFlag.E) != 0) {
+				case Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0) {
 						return;
 					}
 					if ((RadPC.Status.Run | RadPC.Status.Jog) != 0) {
@@ -298,17 +298,17 @@ namespace GalneVia
 					}
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Refresh:
+				case Interface.Flag.Get:
 					Link.Value = myW_CutVelocity;
 					break;
-				case Interface.Flag.Change:
+				case Interface.Flag.Set:
 					// Clamped to 0.01..MainPath.MaxVelocity and rounded to two decimals, so zero
 					// or negative input still gives a moving cut speed.
 					Link.Value = System.Math.Round(System.Math.Min(System.Math.Max(0.01, Link.Value), (double)RadPC.MainPath.MaxVelocity), 2);
 					myW_CutVelocity = (float)Link.Value;
 					Link.Command.Changed = true;
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Save:
 					Registry.SetDbl(W_Reg, "CutVelocity", myW_CutVelocity);
 					break;
 			}
@@ -318,8 +318,8 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Interface.Flag.Init:
-					if ((RadPC.Status.Control & JalreRio.Driver.ControlFlag.E) != 0) {
+				case Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0) {
 						return;
 					}
 					if ((RadPC.Status.Run | RadPC.Status.Jog) != 0) {
@@ -327,17 +327,17 @@ namespace GalneVia
 					}
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Refresh:
+				case Interface.Flag.Get:
 					Link.Value = DXFConverter.ZUp;
 					break;
-				case Interface.Flag.Change:
+				case Interface.Flag.Set:
 					// Negative lift heights become 0; the value is stored in DXFConverter and used
 					// from there.
 					Link.Value = System.Math.Round(System.Math.Max(0, Link.Value), 2);
 					DXFConverter.ZUp = (float)Link.Value;
 					Link.Command.Changed = true;
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Save:
 					Registry.SetDbl(W_Reg, "ZUp", DXFConverter.ZUp);
 					break;
 			}
@@ -347,11 +347,11 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Interface.Flag.Init:
+				case Interface.Flag.Enabled:
 					if (W_RotaryAxis < 0) {
 						return;
 					}
-					if ((RadPC.Status.Control & JalreRio.Driver.ControlFlag.E) != 0) {
+					if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0) {
 						return;
 					}
 					if ((RadPC.Status.Run | RadPC.Status.Jog)!= 0) {
@@ -359,10 +359,10 @@ namespace GalneVia
 					}
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Refresh:
+				case Interface.Flag.Get:
 					Link.Value = myW_Diameter;
 					break;
-				case Interface.Flag.Change:
+				case Interface.Flag.Set:
 					// Clamped to 1..5000 and rounded to 0.1, so 0 becomes 1 and 7000 becomes 5000.
 					Link.Value = System.Math.Round(System.Math.Min(System.Math.Max(1, Link.Value), 5000), 1);
 					// Axis geometry and table limits are only rebuilt when the rounded diameter
@@ -381,7 +381,7 @@ namespace GalneVia
 						Link.Command.Changed = true;
 					}
 					break;
-				case Interface.Flag.Write:
+				case Interface.Flag.Save:
 					Registry.SetDbl(W_Reg, "Diameter", myW_Diameter);
 					break;
 			}
@@ -389,7 +389,7 @@ namespace GalneVia
 		
 		private void W_PompPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
 		{
-			if (Flag== Interface.Flag.Change) {
+			if (Flag== Interface.Flag.Set) {
 				// Pins are ORed in, so several configured ports all drive the same pump output.
 				myW_PompPin = (JalreRio.Driver.IOPin)(myW_PompPin | Link.Port);
 			}
@@ -397,14 +397,14 @@ namespace GalneVia
 		
 		private void W_PompLPPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
 		{
-			if (Flag== Interface.Flag.Change) {
+			if (Flag== Interface.Flag.Set) {
 				myW_PompLPPin = (JalreRio.Driver.IOPin)(myW_PompLPPin | Link.Port);
 			}
 		}
 		
 		private void W_AbresivePin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
 		{
-			if (Flag== Interface.Flag.Change) {
+			if (Flag== Interface.Flag.Set) {
 				myW_AbresivePin = (JalreRio.Driver.IOPin)(myW_AbresivePin | Link.Port);
 			}
 		}
@@ -413,13 +413,13 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Interface.Flag.Init:
+				case Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Refresh:
+				case Interface.Flag.Get:
 					Link.Value = ((RadPC.OutPort & myW_PompPin) != 0) ? 1 : 0;
 					break;
-				case Interface.Flag.Change:
+				case Interface.Flag.Set:
 					if ((RadPC.OutPort & myW_PompPin) != 0) {
 						W_Pomp(false);
 					} else {
@@ -427,7 +427,7 @@ namespace GalneVia
 					}
 					Link.Command.Changed = true;
 					break;
-				case Interface.Flag.Start:
+				case Interface.Flag.Down:
 					// Arg 1 turns on, Arg 2 toggles, anything else turns off; for Arg 1 and 0
 					// Clear turns the output off on release, so it acts as a momentary key.
 					if (Link.Arg == 1) {
@@ -443,7 +443,7 @@ namespace GalneVia
 					}
 					Link.Command.Changed = true;
 					break;
-				case Interface.Flag.Clear:
+				case Interface.Flag.Up:
 					// Toggle links keep their state when the key is released.
 					if (Link.Arg != 2) {
 						W_Pomp(false);
@@ -456,13 +456,13 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Interface.Flag.Init:
+				case Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Refresh:
+				case Interface.Flag.Get:
 					Link.Value = ((RadPC.OutPort & myW_PompLPPin) != 0) ? 1.0 : 0.0;
 					break;
-				case Interface.Flag.Change:
+				case Interface.Flag.Set:
 					if ((RadPC.OutPort & myW_PompLPPin) != 0) {
 						W_PompLP(false);
 					} else {
@@ -470,7 +470,7 @@ namespace GalneVia
 					}
 					Link.Command.Changed = true;
 					break;
-				case Interface.Flag.Start:
+				case Interface.Flag.Down:
 					if (Link.Arg == 1) {
 						W_PompLP(true);
 					} else if (Link.Arg == 2) {
@@ -484,7 +484,7 @@ namespace GalneVia
 					}
 					Link.Command.Changed = true;
 					break;
-				case Interface.Flag.Clear:
+				case Interface.Flag.Up:
 					if (Link.Arg != 2) {
 						W_PompLP(false);
 					}
@@ -501,7 +501,7 @@ namespace GalneVia
 				RadPC.SetOutPort(myW_PompLPPin, 0);
 				RadTI.ProgressBar.SetText(W_PompLPOff);
 			}
-			RadTI.Update(Interface.Updates.Form);
+			RadTI.Update(Interface.Updates.ProgressBar);
 		}
 		
 		private void W_Pomp(bool Value)
@@ -513,23 +513,23 @@ namespace GalneVia
 				RadPC.SetOutPort(myW_PompPin, 0);
 				RadTI.ProgressBar.SetText(W_PompOff);
 			}
-			RadTI.Update(Interface.Updates.Form);
+			RadTI.Update(Interface.Updates.ProgressBar);
 		}
 		
 		private void W_AbresiveEnabled(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
 		{
 			switch (Flag)
 			{
-				case Interface.Flag.Init:
+				case Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case Interface.Flag.Refresh:
+				case Interface.Flag.Get:
 					Link.Value = myW_AbresiveEnabled ? 1.0 : 0.0;
 					break;
-				case Interface.Flag.Change:
+				case Interface.Flag.Set:
 					MyW_Abresive(!(Link.Value == 0.0));
 					break;
-				case Interface.Flag.Start:
+				case Interface.Flag.Down:
 					if (Link.Arg == 1) {
 						MyW_Abresive(true);
 					} else if (Link.Arg == 2) {
@@ -538,7 +538,7 @@ namespace GalneVia
 						MyW_Abresive(false);
 					}
 					break;
-				case Interface.Flag.Clear:
+				case Interface.Flag.Up:
 					if (Link.Arg != 2) {
 						MyW_Abresive(false);
 					}
@@ -563,30 +563,30 @@ namespace GalneVia
 					RadPC.SetOutPort(myW_AbresivePin, 0);
 					RadTI.ProgressBar.SetText(W_AbresiveD);
 				}
-				RadTI.Update(Interface.Updates.Form | Interface.Updates.Status);
+				RadTI.Update(Interface.Updates.ProgressBar | Interface.Updates.Status);
 			}
 		}
 
 		#region "Euro CNC"
 		private void InitEurocnc()
 		{
-			RadTI.AddCommand("eurocncJog", new DalleRa.Interface.Method(eurocncJog), Interface.CommandType.Uint);
-			RadTI.AddCommand("eurocncJogMode", new DalleRa.Interface.Method(eurocncJogMode), Interface.CommandType.Update);
-			RadTI.AddCommand("eurocncJogVelocity", new DalleRa.Interface.Method(eurocncJogVelocity), Interface.CommandType.Update);
-			RadTI.AddCommand("eurocncJogStep", new DalleRa.Interface.Method(eurocncJogStep), Interface.CommandType.Update);
-			RadTI.AddCommand("KeyPadInPin", new DalleRa.Interface.Method(KeyPadInPin), Interface.CommandType.Port);
-			RadTI.AddCommand("KeyPadOutPin", new DalleRa.Interface.Method(KeyPadOutPin), Interface.CommandType.Out);
+			RadTI.AddCommand("eurocncJog", new DalleRa.Interface.Method(eurocncJog), Interface.CommandType.Button);
+			RadTI.AddCommand("eurocncJogMode", new DalleRa.Interface.Method(eurocncJogMode), Interface.CommandType.Parameter);
+			RadTI.AddCommand("eurocncJogVelocity", new DalleRa.Interface.Method(eurocncJogVelocity), Interface.CommandType.Parameter);
+			RadTI.AddCommand("eurocncJogStep", new DalleRa.Interface.Method(eurocncJogStep), Interface.CommandType.Parameter);
+			RadTI.AddCommand("KeyPadInPin", new DalleRa.Interface.Method(KeyPadInPin), Interface.CommandType.InPort);
+			RadTI.AddCommand("KeyPadOutPin", new DalleRa.Interface.Method(KeyPadOutPin), Interface.CommandType.OutPort);
 			RadTI.T100ms += new DalleRa.Interface.T100msEvent(eurocnc_T100ms);
 			eurocncTimer = new Timer();
 			eurocncTimer.Interval = 10;
 			eurocncTimer.Tick += new EventHandler(eurocncTimer_Tick);
 
-			RadTI.AddCommand("ECNC-Initialize", new DalleRa.Interface.Method(ECNC_Initialize), Interface.CommandType.Control);
+			RadTI.AddCommand("ECNC-Initialize", new DalleRa.Interface.Method(ECNC_Initialize), Interface.CommandType.Initialize);
 		}
 
 		private void ECNC_Initialize(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
 		{
-			if (Flag== Interface.Flag.Read) {
+			if (Flag== Interface.Flag.Initialize) {
 				euroCNC = true;
 				eurocncLink[0] = RadTI.GetLink("Feed,-1");
 				eurocncLink[1] = RadTI.GetLink("SpindleSpeed,1");
@@ -622,7 +622,7 @@ namespace GalneVia
 				return;
 			}
 			eurocncH = tick;
-			if ((RadPC.Status.Control & JalreRio.Driver.ControlFlag.Power) == 0) {
+			if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online) == 0) {
 				return;
 			}
 			// Sampled before the row changes below, so these inputs belong to the row selected
@@ -647,7 +647,7 @@ namespace GalneVia
 					eurocncKeys[I] = V;
 					// Entries not filled in ECNC_Initialize stay null, and their keys are still
 					// passed to InvokeCommand.
-					RadTI.InvokeCommand(eurocncLink[I], true, (V ? Interface.Flag.Start : Interface.Flag.Clear));
+					RadTI.InvokeCommand(eurocncLink[I], true, (V ? Interface.Flag.Down : Interface.Flag.Up));
 				}
 			}
 		}
@@ -677,18 +677,18 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case DalleRa.Interface.Flag.Init:
+				case DalleRa.Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Refresh:
+				case DalleRa.Interface.Flag.Get:
 					Link.Value = myeurocncJogMode;
 					break;
-				case DalleRa.Interface.Flag.Change:
+				case DalleRa.Interface.Flag.Set:
 					myeurocncJogMode = (int)Link.Value;
 					Link.Command.Changed = true;
 					break;
-				case DalleRa.Interface.Flag.Start:
-				case DalleRa.Interface.Flag.Clear:
+				case DalleRa.Interface.Flag.Down:
+				case DalleRa.Interface.Flag.Up:
 					// Both press and release flip the mode bit between continuous (0) and step
 					// (1).
 					myeurocncJogMode = myeurocncJogMode ^ 1;
@@ -702,20 +702,20 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case DalleRa.Interface.Flag.Init:
+				case DalleRa.Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Refresh:
+				case DalleRa.Interface.Flag.Get:
 					Link.Value = myeurocncJogStep;
 					break;
-				case DalleRa.Interface.Flag.Change:
+				case DalleRa.Interface.Flag.Set:
 					myeurocncJogStep = Link.Value;
 					Link.Command.Changed = true;
 					break;
-				case DalleRa.Interface.Flag.Read:
+				case DalleRa.Interface.Flag.Initialize:
 					myeurocncJogStep = Registry.GetDbl(RadTI.Parameters, "eurocncJogStep", 1.0);
 					break;
-				case DalleRa.Interface.Flag.Write:
+				case DalleRa.Interface.Flag.Save:
 					RadTI.Parameters.SetValue("eurocncJogStep", myeurocncJogStep);
 					break;
 			}
@@ -725,24 +725,24 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case DalleRa.Interface.Flag.Init:
+				case DalleRa.Interface.Flag.Enabled:
 					Link.Enabled = false;
 					JalreRio.Axis A = RadPC.Axes[Link.Index];
-					if ((RadPC.Status.Control & JalreRio.Driver.ControlFlag.Power) == 0) {
+					if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online) == 0) {
 						return;
 					}
 					if ((RadPC.Status.Control & (
-						JalreRio.Driver.ControlFlag.E | 
-						JalreRio.Driver.ControlFlag.Interlock | 
-						JalreRio.Driver.ControlFlag.Run | 
-						JalreRio.Driver.ControlFlag.Error
+						JalreRio.Driver.Controls.Running | 
+						JalreRio.Driver.Controls.Hold | 
+						JalreRio.Driver.Controls.AxesAlarm | 
+						JalreRio.Driver.Controls.Emergency
 					)) != 0) {
 						return;
 					}
 					if ((RadPC.Status.Enabled & A.Mask) != A.Mask) {
 						return;
 					}
-					if (myHomeNecessary > 1 && (RadPC.Status.Control & JalreRio.Driver.ControlFlag.Homed) == 0) {
+					if (myHomeNecessary > 1 && (RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone) == 0) {
 						return;
 					} else if ((RadPC.Status.Run & A.Mask) != 0) {
 						return;
@@ -755,7 +755,7 @@ namespace GalneVia
 					}
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Start:
+				case DalleRa.Interface.Flag.Down:
 					// Mode 0 jogs toward the travel end until the key is released; mode 1 moves
 					// one myeurocncJogStep per press.
 					if (myeurocncJogMode == 0) {
@@ -766,12 +766,12 @@ namespace GalneVia
 						RadPC.Jog(Link.Index, System.Math.Sign(Link.Arg) * myeurocncJogStep, (Link.Index == 2) ? myeurocncJogVelocityZ : myeurocncJogVelocityXY);
 					}
 					break;
-				case DalleRa.Interface.Flag.Clear:
+				case DalleRa.Interface.Flag.Up:
 					if (myeurocncJogMode == 0) {
 						RadPC.Stop(Link.Index);
 					}
 					break;
-				case DalleRa.Interface.Flag.Action:
+				case DalleRa.Interface.Flag.Timer:
 					RadPC.Run();
 					break;
 			}
@@ -781,13 +781,13 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case DalleRa.Interface.Flag.Init:
+				case DalleRa.Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Refresh:
+				case DalleRa.Interface.Flag.Get:
 					Link.Value = (Link.Index == 2) ? myeurocncJogVelocityZ : myeurocncJogVelocityXY;
 					break;
-				case DalleRa.Interface.Flag.Change:
+				case DalleRa.Interface.Flag.Set:
 					JalreRio.Axis A = RadPC.Axes[Link.Index];
 					// Jog speed is held between the axis Step and its LimitVelocity.
 					Link.Value = System.Math.Max(A.Step, System.Math.Min(A.LimitVelocity, Link.Value));
@@ -798,11 +798,11 @@ namespace GalneVia
 					}
 					Link.Command.Changed = true;
 					break;
-				case DalleRa.Interface.Flag.Read:
+				case DalleRa.Interface.Flag.Initialize:
 					myeurocncJogVelocityXY = Registry.GetFloat(RadTI.Parameters, "eurocncJogVelocityXY", 100f);
 					myeurocncJogVelocityZ = Registry.GetFloat(RadTI.Parameters, "eurocncJogVelocityZ", 10f);
 					break;
-				case DalleRa.Interface.Flag.Write:
+				case DalleRa.Interface.Flag.Save:
 					RadTI.Parameters.SetValue("eurocncJogVelocityXY", myeurocncJogVelocityXY);
 					RadTI.Parameters.SetValue("eurocncJogVelocityZ", myeurocncJogVelocityZ);
 					break;
@@ -812,14 +812,14 @@ namespace GalneVia
 		private void KeyPadInPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
 		{
 			// Pin numbers are 1-based; values out of range are ignored.
-			if (Flag== Interface.Flag.Change && Link.Arg > 0 && Link.Arg <= myKeyPadInPin.Length) {
+			if (Flag== Interface.Flag.Set && Link.Arg > 0 && Link.Arg <= myKeyPadInPin.Length) {
 				myKeyPadInPin[Link.Arg - 1] = Link.Port;
 			}
 		}
 
 		private void KeyPadOutPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
 		{
-			if (Flag== Interface.Flag.Change && Link.Arg > 0 && Link.Arg <= myKeyPadOutPin.Length) {
+			if (Flag== Interface.Flag.Set && Link.Arg > 0 && Link.Arg <= myKeyPadOutPin.Length) {
 				myKeyPadOutPin[Link.Arg - 1] = Link.Port;
 				// The union of all row pins is kept so the scan can clear every row before driving
 				// one.

@@ -16,15 +16,15 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Flag.Enable:
+				case Flag.Enabled:
 					if (!RadTI.Safty) return;
 					Link.Enabled = true;
 					break;
-				case Flag.Visual:
+				case Flag.Get:
 					// The button shows 1 while the hold is active.
 					Link.Value = Link.Command.TempBool ? 1 : 0;
 					break;
-				case Flag.Abort:
+				case Flag.Set:
 					// A non-zero value starts the hold and stops motion. Zero clears it. In both
 					// cases every link in the group is updated together.
 					if (Link.Value != 0)
@@ -38,18 +38,18 @@ namespace GalneVia
 						SeveralLink(Link, myHoldRunLinks, true);
 						RadTI.ProgressBar.SetText(MSG("Hold Run") + " " + MSG("Cleared") + " " + Link.Text);
 					}
-					RadTI.Update(Updates.ObjectPerform);
+					RadTI.Update(Updates.Status);
 					break;
-				case Flag.CommandBegin:
+				case Flag.Down:
 					RadPC.Stop();
 					SeveralLink(Link, myHoldRunLinks, false);
 					RadTI.ProgressBar.SetText(MSG("Hold Run") + " " + Link.Text);
-					RadTI.Update(Updates.ObjectPerform);
+					RadTI.Update(Updates.Status);
 					break;
-				case Flag.CommandEnd:
+				case Flag.Up:
 					SeveralLink(Link, myHoldRunLinks, true);
 					RadTI.ProgressBar.SetText(MSG("Hold Run") + " " + MSG("Cleared") + " " + Link.Text);
-					RadTI.Update(Updates.ObjectPerform);
+					RadTI.Update(Updates.Status);
 					break;
 			}
 		}
@@ -57,14 +57,14 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Flag.Enable:
+				case Flag.Enabled:
 					if (!RadTI.Safty) return;
 					Link.Enabled = true;
 					break;
-				case Flag.Visual:
+				case Flag.Get:
 					Link.Value = Link.Command.TempBool ? 1 : 0;
 					break;
-				case Flag.Abort:
+				case Flag.Set:
 					if (Link.Value != 0)
 					{
 						RadPC.Stop();
@@ -76,22 +76,22 @@ namespace GalneVia
 						SeveralLink(Link, myHoldPreRunLinks, true);
 						RadTI.ProgressBar.SetText(MSG("Hold PreRun") + " " + MSG("Cleared") + " " + Link.Text);
 					}
-					RadTI.Update(Updates.ObjectPerform);
+					RadTI.Update(Updates.Status);
 					break;
-				case Flag.CommandBegin:
+				case Flag.Down:
 					// PreRun hold reacts only while the main path is in the Ready state. Otherwise
 					// begin and end do nothing.
-					if (RadPC.MainPath.Status != ToolPath.Statuses.Ready) return;
+					if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
 					RadPC.Stop();
 					SeveralLink(Link, myHoldPreRunLinks, false);
 					RadTI.ProgressBar.SetText(MSG("Hold PreRun") + " " + Link.Text);
-					RadTI.Update(Updates.ObjectPerform);
+					RadTI.Update(Updates.Status);
 					break;
-				case Flag.CommandEnd:
-					if (RadPC.MainPath.Status != ToolPath.Statuses.Ready) return;
+				case Flag.Up:
+					if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
 					SeveralLink(Link, myHoldPreRunLinks, true);
 					RadTI.ProgressBar.SetText(MSG("Hold PreRun") + " " + MSG("Cleared") + " " + Link.Text);
-					RadTI.Update(Updates.ObjectPerform);
+					RadTI.Update(Updates.Status);
 					break;
 			}
 		}
@@ -104,17 +104,17 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Flag.Enable:
+				case Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case Flag.Visual:
+				case Flag.Get:
 					// Tab indices are 0-based, while the link value is 1-based.
 					Link.Value = RadTI.ActiveTab + 1;
 					break;
-				case Flag.Abort:
+				case Flag.Set:
 					RadTI.ActiveTab = (int)Link.Value - 1;
 					break;
-				case Flag.CommandBegin:
+				case Flag.Down:
 					RadTI.ActiveTab = Link.Arg - 1;
 					break;
 			}
@@ -124,12 +124,12 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Flag.Enable:
+				case Flag.Enabled:
 					if (myOpenProgramName.Length == 0) return;
 					if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
 					Link.Enabled = true;
 					break;
-				case Flag.CommandBegin:
+				case Flag.Down:
                     // The main window is disabled while the process is being started.
                     Platform.Enabled = false;
                     System.Diagnostics.Process p = new System.Diagnostics.Process();
@@ -155,7 +155,7 @@ namespace GalneVia
 
         private void ReadyPin(Link Link, Flag Flag)
         {
-            if (Flag != Flag.Abort) return;
+            if (Flag != Flag.Set) return;
 			// Pins are ORed together, so every ready link adds its port to one mask. The mask only
 			// grows.
 			myReadyPin |= Link.Port;
@@ -165,10 +165,10 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Flag.CommandBegin:
+                case Flag.Down:
 					// As Brake's Abort case shows, the second argument sets bits and the first
 					// clears them. Here the ready and brake outputs are switched on.
 					RadPC.SetOutPort(0, myReadyPin | myBrakePin);
@@ -213,20 +213,20 @@ namespace GalneVia
                         }
                         // The automatic homing at start-up is queued only when every licence and
                         // clock check passed.
-                        if (FirstGoHome && ConditionOK) RadTI.InvokeCommand("Home", Flag.CommandBegin, 1000);
+                        if (FirstGoHome && ConditionOK) RadTI.InvokeCommand("Home", Flag.Down, 1000);
                     }
-                    RadTI.Update(Updates.Input);
+                    RadTI.Update(Updates.Status);
                     break;
-                case Flag.CommandEnd:
+                case Flag.Up:
 					// Clears the ready and brake outputs set at CommandBegin.
 					RadPC.SetOutPort(myReadyPin | myBrakePin, 0);
-                    RadTI.Update(Updates.Input);
+                    RadTI.Update(Updates.Status);
                     break;
             }
         }
 		private void BrakePin(Link Link, Flag Flag)
 		{
-			if (Flag != Flag.Abort) return;
+			if (Flag != Flag.Set) return;
 			// As with the ready pins, all brake links combine into one mask.
 			myBrakePin |= Link.Port;
 		}
@@ -234,24 +234,24 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Flag.Enable:
+				case Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case Flag.Visual:
+				case Flag.Get:
 					Link.Value = ((RadPC.OutPort & myBrakePin) == 0) ? 0 : 1;
 					break;
-				case Flag.Abort:
+				case Flag.Set:
 					// A value of 0 releases the brake output, and any other value engages it.
 					if (Link.Value == 0) RadPC.SetOutPort(myBrakePin, 0); else RadPC.SetOutPort(0, myBrakePin);
 					break;
-				case Flag.CommandBegin:
+				case Flag.Down:
 					// Arg 1 engages and Arg 2 toggles. Any other Arg releases on press.
 					if (Link.Arg == 1) RadPC.SetOutPort(0, myBrakePin);
 					else if (Link.Arg == 2) RadPC.OutPort ^= myBrakePin;
 					else RadPC.SetOutPort(myBrakePin, 0);
 					RadTI.Update(Updates.All);
 					break;
-				case Flag.CommandEnd:
+				case Flag.Up:
 					// Except in toggle mode, the brake output is cleared again when the button is
 					// released.
 					if (Link.Arg != 2) RadPC.SetOutPort(myBrakePin, 0);
@@ -261,7 +261,7 @@ namespace GalneVia
 		}
 		private void LimitPin(Link Link, Flag Flag)
 		{
-			if (Flag != Flag.Abort) return;
+			if (Flag != Flag.Set) return;
             if (!RadTI.Safty) return;
 			if (Link.Index < 0) return;
 			Axis A = RadPC.Axes[Link.Index];
@@ -283,10 +283,10 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Flag.Enable:
+				case Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case Flag.CommandBegin:
+				case Flag.Down:
 					if (Platform.WindowState == FormWindowState.Minimized)
 						Platform.WindowState = FormWindowState.Maximized;
 					else
@@ -300,15 +300,15 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Flag.Enable:
+				case Flag.Enabled:
 					if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
-					if ((RadPC.Status.Control & (ControlStatus.Homing | ControlStatus.RunSingleBlock)) != 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Homing | Driver.Controls.Running)) != 0) return;
 					Link.Enabled = true;
 					break;
-				case Flag.CommandBegin:
+				case Flag.Down:
 					// Pending UI events are processed before the confirmation dialog is shown.
 					Application.DoEvents();
-					if ((RadPC.Status.Control & ControlStatus.Simulation) == 0)
+					if ((RadPC.Status.Control & Driver.Controls.Simulation) == 0)
 					{
                         if (_ExitMessage != null && _ExitMessage.Length > 0)
                             if (MessageBox.Show(_ExitMessage, MainForm.MachineName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
@@ -321,7 +321,7 @@ namespace GalneVia
 					}
 					// While power is on, closing waits for the timer, which closes once Link.Time
 					// exceeds 100.
-					if ((RadPC.Status.Control & ControlStatus.PowerOn) != 0)
+					if ((RadPC.Status.Control & Driver.Controls.Online) != 0)
 					{
 						RadPC.SetTimer(Link);
 						return;
@@ -357,10 +357,10 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Flag.Enable:
+				case Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case Flag.CommandBegin:
+				case Flag.Down:
 					// Re-arms the saved link's timer every 100 ms with the saved flag as its
 					// command.
 					RadPC.SetTimer(myDisplaceAndInvokeLink, 100, (int)myDisplaceAndInvokeFlag);
@@ -377,14 +377,14 @@ namespace GalneVia
 
             switch (Flag)
             {
-                case Flag.Enable:
+                case Flag.Enabled:
 					#region Ability To Displacing
-					if ((RadPC.Status.Control & (ControlStatus.PowerOn | ControlStatus.Simulation)) == 0) return;
-                    if ((RadPC.Status.Control & (ControlStatus.ProcessLock | ControlStatus.Setup | ControlStatus.MotorStop)) != 0) return;
-                    if (myHomeNecessary != 0 && (RadPC.Status.Control & ControlStatus.Homed) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.AxesAlarm | Driver.Controls.Hold)) != 0) return;
+                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
                     // A command invoked through DisplaceAndInvoke sets Interrupt, so it may still
                     // run while single-block running is active.
-                    if (!Link.Interrupt && (RadPC.Status.Control & ControlStatus.RunSingleBlock) != 0) return;
+                    if (!Link.Interrupt && (RadPC.Status.Control & Driver.Controls.Running) != 0) return;
 					if ((RadPC.Status.Jog | RadPC.Status.Run | RadPC.Status.LimitN | RadPC.Status.LimitP) != 0) return;
 					if ((RadPC.Status.Enabled & DisplaceTP.AxesMask) != DisplaceTP.AxesMask) return;
 					Link.Enabled = true;
@@ -480,7 +480,7 @@ namespace GalneVia
 					// already within one step of this destination.
 					Link.Enabled = false;
 					break;
-				case Flag.CommandBegin:
+				case Flag.Down:
 					#region Displacing
                     DoAfterDisplaceEvent = false;
 					switch (Link.Arg)
@@ -653,7 +653,7 @@ namespace GalneVia
 					DisplaceTP.End();
 					RadPC.MinLineLength = OldMinLineLength;
 
-					RadPC.Run(DisplaceTP, Driver.PathDirections.RunF);
+					RadPC.Run(DisplaceTP, Driver.PathDirections.Forward);
 					#endregion
 					#endregion
 					break;
@@ -669,17 +669,17 @@ namespace GalneVia
 
 			switch (Flag)
 			{
-				case Flag.Enable:
+				case Flag.Enabled:
 					#region Ability To Running
-					if ((RadPC.Status.Control & (ControlStatus.PowerOn | ControlStatus.Simulation)) == 0) return;
-					if ((RadPC.Status.Control & (ControlStatus.ProcessLock | ControlStatus.Setup | ControlStatus.MotorStop)) != 0) return;
-                    if (myHomeNecessary != 0 && (RadPC.Status.Control & ControlStatus.Homed) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.AxesAlarm | Driver.Controls.Hold)) != 0) return;
+                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
                     if ((((Math.Abs(Link.Arg) == 2) ? RadPC.Status.Jog | RadPC.Status.LimitN | RadPC.Status.LimitP : RadPC.Status.Jog | RadPC.Status.Run | RadPC.Status.LimitN | RadPC.Status.LimitP) 
                         														& P.AxesMask) != 0) return;
 					if ((RadPC.Status.Enabled & P.AxesMask) != P.AxesMask) return;
 					if (IsRun)
 					{// 檢查是否是可用模式(Can be entered Run or RunB mode or not)
-                        if ((RadPC.Status.Control & ControlStatus.RunScript) == 0) return;
+                        if ((RadPC.Status.Control & Driver.Controls.PathExist) == 0) return;
 						if (!RadPC.ActivePath.GetRunAbility((Driver.PathDirections)Math.Sign(Link.Arg))) return;
                     }
                     if (RunExtraCondition != null && !RunExtraCondition())
@@ -691,7 +691,7 @@ namespace GalneVia
 					Link.Enabled = true;
 					#endregion
 					break;
-				case Flag.CommandBegin:
+				case Flag.Down:
 					#region Run
 					if (!ConditionOK || myHoldRun.Command.TempBool || myHoldPreRun.Command.TempBool) return;
 					if (InitRun != null) InitRun();
@@ -701,7 +701,7 @@ namespace GalneVia
 						if (RadPC.MainPath.BlockCount == 0) return;
 						if (!RadPC.ActivePath.GetRunAbility((Driver.PathDirections)Link.Arg)) return;
 					}
-					if ((RadPC.Status.Control & ControlStatus.Homed) != 0)
+					if ((RadPC.Status.Control & Driver.Controls.HomeDone) != 0)
 					{// 檢查可動範圍(check travel limits) : (若尚未Homing就不需要做這項檢查)
 						string s = " ";
 						for(int I = 0; I<P.AxisCount; I++)
@@ -722,7 +722,7 @@ namespace GalneVia
 
 							// In simulation the range error is shown and then cleared, and the run
 							// goes on. On the real machine the run is refused.
-							if ((RadPC.Status.Control & ControlStatus.Simulation) != 0)
+							if ((RadPC.Status.Control & Driver.Controls.Simulation) != 0)
 								RadTI.ProgressBar.ClearError(_Simulation, ProgBar.Errors.Any);
 							else return;
 						}
@@ -743,7 +743,7 @@ namespace GalneVia
                             // directly.
                             if (RadPC.TimerAlive && RadPC.TimerObject != myDisplace && RadPC.TimerObject != myRun)
                             {
-                                RadPC.SetRunDirection(Driver.PathDirections.RunF);
+                                RadPC.SetRunDirection(Driver.PathDirections.Forward);
                                 RadPC.TimerJump(3600000);
                                 ((Link)RadPC.TimerObject).Command.TimerJump();
                                 return;
@@ -754,7 +754,7 @@ namespace GalneVia
 							DoShortcut();
 							
 							RadTI.DoInterrupts(RadTI.RunMCodes);
-							RadPC.Run(P, Driver.PathDirections.RunF);
+							RadPC.Run(P, Driver.PathDirections.Forward);
 							#endregion
 							break;
 						case -1:
@@ -765,7 +765,7 @@ namespace GalneVia
 
                             if (RadPC.TimerAlive && RadPC.TimerObject != myDisplace && RadPC.TimerObject != myRun)
                             {
-                                RadPC.SetRunDirection(Driver.PathDirections.RunB);
+                                RadPC.SetRunDirection(Driver.PathDirections.Backward);
                                 RadPC.TimerJump(3600000);
                                 ((Link)RadPC.TimerObject).Command.TimerJump();
                                 return;
@@ -773,7 +773,7 @@ namespace GalneVia
 
                             if (AutoOption != null) AutoOption(true);
                             SetRunningProgress(RadTI.RunTitle, true);
-							RadPC.Run(P, Driver.PathDirections.RunB);
+							RadPC.Run(P, Driver.PathDirections.Backward);
 							#endregion
 							break;
 						case 2:
@@ -781,7 +781,7 @@ namespace GalneVia
 							RunDirection = 1;
 							// A second single-block press while single-block running is active
 							// stops the run instead of starting another block.
-							if ((RadPC.Status.Control & ControlStatus.RunSingleBlock) != 0)
+							if ((RadPC.Status.Control & Driver.Controls.Running) != 0)
 							{
 								RadPC.Stop();
 								break;
@@ -789,14 +789,14 @@ namespace GalneVia
 							else
 							{
                                 SetRunningProgress(RadTI.RunTitle, true);
-								RadPC.Run(P, Driver.PathDirections.RunF);
+								RadPC.Run(P, Driver.PathDirections.Forward);
 							}
 							#endregion
 							break;
 						case -2:
 							#region Single Run
 							RunDirection = -1;
-							if ((RadPC.Status.Control & ControlStatus.RunSingleBlock) != 0)
+							if ((RadPC.Status.Control & Driver.Controls.Running) != 0)
 							{
 								RadPC.Stop();
 								break;
@@ -804,7 +804,7 @@ namespace GalneVia
 							else
 							{
                                 SetRunningProgress(RadTI.RunTitle, true);
-                                RadPC.Run(P, Driver.PathDirections.RunB);
+                                RadPC.Run(P, Driver.PathDirections.Backward);
 							}
 							#endregion
 							break;
@@ -815,13 +815,13 @@ namespace GalneVia
 							#endregion
 							break;
 					}
-					RadTI.Update(Updates.Control);
+					RadTI.Update(Updates.Status);
 					#endregion
 					break;
 				case Flag.Timer:
 					// The timer retries the run every 200 ms in the last direction used.
 					myRun.Arg = RunDirection;
-					RadPC.SetTimer(myRun, 200, (int)Flag.CommandBegin);
+					RadPC.SetTimer(myRun, 200, (int)Flag.Down);
 					break;
 			}
 		}
@@ -829,7 +829,7 @@ namespace GalneVia
 		{
 			switch (Flag)
 			{
-				case Flag.Enable:
+				case Flag.Enabled:
 					Link.Enabled = true;
 					break;
 				case Flag.Timer:
@@ -837,7 +837,7 @@ namespace GalneVia
 					// on MainPath.
 					RadPC.ActivePath = RadPC.MainPath;
 					myRun.Arg = RunDirection;
-					RadPC.SetTimer(myRun, 50, (int)Flag.CommandBegin);
+					RadPC.SetTimer(myRun, 50, (int)Flag.Down);
 					break;
 			}
 		}

@@ -16,13 +16,13 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.ReadBlocksFromFile | JalreRio.Driver.ToolPathStatus.Ready)) != 0 && (RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.Timer | JalreRio.Driver.ToolPathStatus.Busy | JalreRio.Driver.ToolPathStatus.Hold)) == 0 && (RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.Simulate) != 0 && (RadPC.Status.Jog & RadPC.MainPath.AxesMask) == 0)
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) != 0 && (RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.AxesAlarm)) == 0 && (RadPC.Status.Control & JalreRio.Driver.Controls.PathExist) != 0 && (RadPC.Status.Jog & RadPC.MainPath.AxesMask) == 0)
                     {
                         Link.Enabled = true;
                     }
                     break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     // Remember whether this stop came from an interrupt, so the Timer phase knows
                     // to resume automatically.
                     Link.Command.TempBool = Link.Interrupt;
@@ -48,7 +48,7 @@ namespace GalneVia
                         // stale value.
                         Link.Command.TempInt = n;
                     }
-                    RadTI.Update(DalleRa.Interface.Updates.FreeState);
+                    RadTI.Update(DalleRa.Interface.Updates.Status);
                     break;
             }
         }
@@ -60,15 +60,15 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.ReadBlocksFromFile | JalreRio.Driver.ToolPathStatus.Ready)) != 0 && (RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.Timer | JalreRio.Driver.ToolPathStatus.Busy)) == 0)
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) != 0 && (RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold)) == 0)
                     {
                         Link.Enabled = true;
                     }
                     break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     RadPC.Stop();
-                    if ((RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.Simulate) != 0)
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.PathExist) != 0)
                     {
                         if (AutoOption != null) AutoOption(false);
                         // Reset M-codes run before the timer is armed, so their effects apply
@@ -85,7 +85,7 @@ namespace GalneVia
                         RadPC.ClearTimer();
                         RadPC.MainPath.Reset();
                         RadTI.ProgressBar.SetTextClearProgress(_Stop + " & " + _Reset);
-                        RadTI.Update(DalleRa.Interface.Updates.RunState);
+                        RadTI.Update(DalleRa.Interface.Updates.Status);
                     }
                     break;
             }
@@ -106,7 +106,7 @@ namespace GalneVia
                 // Arg -1 is passed to the displace command, which is invoked directly with an
                 // Event flag.
                 myDisplace.Arg = -1;
-                myDisplace.Command.Method(myDisplace, DalleRa.Interface.Flag.Event);
+                myDisplace.Command.Method(myDisplace, DalleRa.Interface.Flag.Down);
                 return false;
             }
             return true;
@@ -115,13 +115,13 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.ReadBlocksFromFile | JalreRio.Driver.ToolPathStatus.Ready)) != 0 && (RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.Timer | JalreRio.Driver.ToolPathStatus.Busy)) == 0)
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) != 0 && (RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold)) == 0)
                     {
                         Link.Enabled = true;
                     }
                     break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     // Saved for the Timer phase. An interrupt-driven stop does not halt anything
                     // here, so the Timer phase can resume it.
                     StopInterrupt = Link.Interrupt;
@@ -165,7 +165,7 @@ namespace GalneVia
             else
             {
                 myDisplace.Arg = -1;
-                myDisplace.Command.Method(myDisplace, DalleRa.Interface.Flag.Event);
+                myDisplace.Command.Method(myDisplace, DalleRa.Interface.Flag.Down);
             }
         }
         /// <summary>
@@ -255,16 +255,16 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.Timer | JalreRio.Driver.ToolPathStatus.Busy | JalreRio.Driver.ToolPathStatus.Hold)) == 0 && ((Link.Interrupt || (RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.ExecutingPath) == 0)) && ((RadPC.Status.Jog | RadPC.Status.Run) & RadPC.MainPath.AxesMask) == 0)
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.AxesAlarm)) == 0 && ((Link.Interrupt || (RadPC.Status.Control & JalreRio.Driver.Controls.Running) == 0)) && ((RadPC.Status.Jog | RadPC.Status.Run) & RadPC.MainPath.AxesMask) == 0)
                     {
                         Link.Enabled = true;
                     }
                     break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     // TempBool set means interrupt-only handling: the reset is skipped here, and
                     // the Timer phase calls Run instead of cleanup.
-                    Link.Command.TempBool = (Link.Interrupt && (RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.Interrupted) != 0);
+                    Link.Command.TempBool = (Link.Interrupt && (RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0);
                     if (!Link.Command.TempBool)
                     {
                         if (AutoOption != null) AutoOption(false);
@@ -299,7 +299,7 @@ namespace GalneVia
                             // Substring gets a negative length.
                             RadTI.ProgressBar.SetTextClearProgress(_ResetToolPath + " & " + s.Substring(0, s.Length - 1));
                         }
-                        RadTI.Update(DalleRa.Interface.Updates.FreeState);
+                        RadTI.Update(DalleRa.Interface.Updates.Status);
                     }
                     break;
                 case DalleRa.Interface.Flag.Timer:
@@ -315,7 +315,7 @@ namespace GalneVia
                         RadPC.SpecialFunction(11);
                         RadPC_ToolPathStoped(RadPC.MainPath, false, true);
                         RadTI.ProgressBar.SetProgressAndRefresh(0f);
-                        RadTI.Update(DalleRa.Interface.Updates.FreeState);
+                        RadTI.Update(DalleRa.Interface.Updates.Status);
                     }
                     break;
             }
@@ -328,13 +328,13 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
-                    if ((RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.Simulate) != 0 && (RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.Timer | JalreRio.Driver.ToolPathStatus.Busy | JalreRio.Driver.ToolPathStatus.Hold)) == 0 && ((Link.Interrupt || (RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.ExecutingPath) == 0)) && ((RadPC.Status.Jog | RadPC.Status.Run) & RadPC.MainPath.AxesMask) == 0)
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.PathExist) != 0 && (RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.AxesAlarm)) == 0 && ((Link.Interrupt || (RadPC.Status.Control & JalreRio.Driver.Controls.Running) == 0)) && ((RadPC.Status.Jog | RadPC.Status.Run) & RadPC.MainPath.AxesMask) == 0)
                     {
                         Link.Enabled = true;
                     }
                     break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     // An interrupt-driven Event does nothing. Only a direct command arms the
                     // timer.
                     if (!Link.Interrupt) RadPC.SetTimer(Link);
@@ -344,8 +344,8 @@ namespace GalneVia
                     RadPC.MainPath.Reset();
                     // Index below 0 skips homing, and all axes keep their position.
                     if (Link.Index >= 0) RadPC.Axes[Link.Index].Location = RadPC.Axes[Link.Index].HomeLocation;
-                    RadTI.Update(DalleRa.Interface.Updates.FreeState);
-                    InvokeTimer(myRun, 100, 1, 0.0, DalleRa.Interface.Flag.Event);
+                    RadTI.Update(DalleRa.Interface.Updates.Status);
+                    InvokeTimer(myRun, 100, 1, 0.0, DalleRa.Interface.Flag.Down);
                     break;
             }
         }
@@ -354,23 +354,23 @@ namespace GalneVia
             int i;
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
+                case DalleRa.Interface.Flag.Enabled:
                     // Park is offered when homing is not required, or when the machine is already
                     // homed.
-                    if (myHomeNecessary == 0 || (RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.Home) != 0)
+                    if (myHomeNecessary == 0 || (RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone) != 0)
                         Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.GetValue:
+                case DalleRa.Interface.Flag.Get:
                     if (Link.Index < 0) return;
                     Link.Value = myPark[Link.Index];
                     break;
-                case DalleRa.Interface.Flag.SetValue:
+                case DalleRa.Interface.Flag.Set:
                     // SetValue does not check Index, unlike GetValue, so a negative Index would
                     // throw here.
                     myPark[Link.Index] = Link.Value;
                     Link.Command.Changed = true;
                     break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     for (i = 0; i < RadPC.MainPath.AxisCount; i++)
                     {
                         JalreRio.Axis ax = RadPC.MainPath.Axes[i];
@@ -382,7 +382,7 @@ namespace GalneVia
                     RadTI.Update(DalleRa.Interface.Updates.Locations);
                     Link.Command.Changed = true;
                     break;
-                case DalleRa.Interface.Flag.List:
+                case DalleRa.Interface.Flag.Save:
                     // List publishes values only for axes whose own Index matches their slot, so
                     // each physical axis is written once.
                     for (i = 0; i < RadPC.AxisCount; i++)
@@ -399,10 +399,10 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
+                case DalleRa.Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     RadPC.ClearTimer();
                     if (ParkDone != null) ParkDone();
                     break;
@@ -410,25 +410,25 @@ namespace GalneVia
         }
         private void JogModePin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
         {
-            if (Flag == DalleRa.Interface.Flag.SetValue)
+            if (Flag == DalleRa.Interface.Flag.Set)
                 myJogModePin |= Link.Port;
         }
         void JogMode(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag)
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
+                case DalleRa.Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.GetValue:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = (int)myJogMode;
                     break;
-                case DalleRa.Interface.Flag.SetValue:
+                case DalleRa.Interface.Flag.Set:
                     // A SetValue outside the JogModes range is stored as given, with no check.
                     myJogMode = (JogModes)(int)Link.Value;
-                    RadTI.Update(DalleRa.Interface.Updates.JogState);
+                    RadTI.Update(DalleRa.Interface.Updates.Data);
                     break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     switch ((JogModes)Link.Arg)
                     {
                         case JogModes.Continuous:
@@ -454,7 +454,7 @@ namespace GalneVia
                     RadTI.ProgressBar.SetText(DalleRa.Interface.MSG(myJogMode.ToString()));
                     // Written back so the control shows the mode that was actually chosen.
                     Link.Value = (int)myJogMode;
-                    RadTI.Update(DalleRa.Interface.Updates.JogState);
+                    RadTI.Update(DalleRa.Interface.Updates.Data);
                     break;
             }
         }
@@ -462,20 +462,20 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
+                case DalleRa.Interface.Flag.Enabled:
                     if (Link.Index < 0) return;
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.GetValue:
+                case DalleRa.Interface.Flag.Get:
                     if (Link.Index < 0) return;
                     Link.Value = myJogStep[Link.Index];
                     break;
-                case DalleRa.Interface.Flag.SetValue:
+                case DalleRa.Interface.Flag.Set:
                     // SetValue writes straight to Index with no bounds check, unlike GetValue.
                     myJogStep[Link.Index] = Link.Value;
                     Link.Command.Changed = true;
                     break;
-                case DalleRa.Interface.Flag.List:
+                case DalleRa.Interface.Flag.Save:
                     for (int i = 0; i < RadPC.AxisCount; i++)
                         if (RadPC.Axes[i].Index == i)
                             RadTI.ParametersAxis[i].SetValue("JogStep", myJogStep[i]);
@@ -486,14 +486,14 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
+                case DalleRa.Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.GetValue:
+                case DalleRa.Interface.Flag.Get:
                     if (Link.Index < 0) return;
                     Link.Value = myJogLocation[Link.Index];
                     break;
-                case DalleRa.Interface.Flag.SetValue:
+                case DalleRa.Interface.Flag.Set:
                     // Index below 0 only refreshes the location display and stores nothing.
                     if (Link.Index >= 0)
                     {
@@ -502,7 +502,7 @@ namespace GalneVia
                     }
                     RadTI.Update(DalleRa.Interface.Updates.Locations);
                     break;
-                case DalleRa.Interface.Flag.List:
+                case DalleRa.Interface.Flag.Save:
                     for (int i = 0; i < RadPC.AxisCount; i++)
                         if (RadPC.Axes[i].Index == i)
                             RadTI.ParametersAxis[i].SetValue("JogLocation", myJogLocation[i]);
@@ -513,15 +513,15 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
+                case DalleRa.Interface.Flag.Enabled:
                     if (Link.Index < 0) return;
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.GetValue:
+                case DalleRa.Interface.Flag.Get:
                     if (Link.Index < 0) return;
                     Link.Value = myJogVelocity[Link.Index];
                     break;
-                case DalleRa.Interface.Flag.SetValue:
+                case DalleRa.Interface.Flag.Set:
                     JalreRio.Axis A = RadPC.Axes[Link.Index];
                     // Clamps jog speed to [Step, LimitVelocity] and writes the clamped value back
                     // into Link.Value. For example, with Step 0.01 and LimitVelocity 50, an input
@@ -530,7 +530,7 @@ namespace GalneVia
                     myJogVelocity[Link.Index] = Convert.ToSingle(Link.Value);
                     Link.Command.Changed = true;
                     break;
-                case DalleRa.Interface.Flag.List:
+                case DalleRa.Interface.Flag.Save:
                     for (int i = 0; i < RadPC.AxisCount; i++)
                         if (RadPC.Axes[i].Index == i)
                             RadTI.ParametersAxis[i].SetValue("JogVelocity", myJogVelocity[i]);
@@ -547,13 +547,13 @@ namespace GalneVia
             if (Link == null) return;
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.ReadBlocksFromFile | JalreRio.Driver.ToolPathStatus.Ready)) == 0) break;
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.Timer | JalreRio.Driver.ToolPathStatus.Busy | JalreRio.Driver.ToolPathStatus.Hold | JalreRio.Driver.ToolPathStatus.Homing)) != 0) break;
-                    if ((RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.ExecutingPath) != 0 && (Link.Mask & RadPC.MainPath.AxesMask) != 0) break;
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0) break;
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.AxesAlarm | JalreRio.Driver.Controls.Homing)) != 0) break;
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0 && (Link.Mask & RadPC.MainPath.AxesMask) != 0) break;
                     // Every axis in Mask must be enabled, not just some of them.
                     if ((RadPC.Status.Enabled & Link.Mask) != Link.Mask) break;
-                    if (myHomeNecessary > 1 && (RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.Home) == 0) break;
+                    if (myHomeNecessary > 1 && (RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone) == 0) break;
                     if (Link.Index == RadPC.GetDirectAxis()) break;
                     foreach (DalleRa.Interface.LAxis A in Link.Axis)
                         if ((((A.Sign < 0 ? RadPC.Status.LimitN : RadPC.Status.LimitP) & Link.Mask) != 0)) goto Bye;
@@ -561,7 +561,7 @@ namespace GalneVia
                     Link.Enabled = true;
                 Bye:
                     break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     // With two arguments, the second is an explicit distance. Zero or a missing
                     // argument falls back to the stored step.
                     double dbl = Link.Args.Length == 2 ? MelneNex.Function.GetDbl(Link.Args[1]) : 0;
@@ -597,24 +597,24 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
+                case DalleRa.Interface.Flag.Enabled:
                     JalreRio.Axis A = RadPC.Axes[Link.Index];
                     if (Math.Abs(myJogLocation[Link.Index] - RadPC.Axes[Link.Index].Location) < A.Step) break;
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.ReadBlocksFromFile | JalreRio.Driver.ToolPathStatus.Ready)) == 0) break;
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0) break;
                     if ((RadPC.Status.Jog & A.Mask) != 0) break;
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.Timer | JalreRio.Driver.ToolPathStatus.Busy | JalreRio.Driver.ToolPathStatus.Hold | JalreRio.Driver.ToolPathStatus.Homing)) != 0) break;
-                    if ((RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.ExecutingPath) != 0 && (A.Mask & RadPC.MainPath.AxesMask) != 0) break;
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.AxesAlarm | JalreRio.Driver.Controls.Homing)) != 0) break;
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0 && (A.Mask & RadPC.MainPath.AxesMask) != 0) break;
                     if ((RadPC.Status.Enabled & A.Mask) != A.Mask) break;
                     // This needs myHomeNecessary > 0, unlike the other jogs, which need > 1. A
                     // target jog therefore demands homing at a lower setting.
-                    if (myHomeNecessary > 0 && (RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.Home) == 0) break;
+                    if (myHomeNecessary > 0 && (RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone) == 0) break;
                     // Arg gives the direction, and its sign picks which limit to check.
                     if ((((Link.Arg < 0 ? RadPC.Status.LimitN : RadPC.Status.LimitP) & A.Mask) != 0)) break;
                     if (Link.Command.TempBool) break;
                     if (Link.Index == RadPC.GetDirectAxis()) break;
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     // The jog distance is relative. For example, a target of 30 with the axis at
                     // 12.5 jogs by +17.5.
                     RadPC.Jog(Link.Index, myJogLocation[Link.Index] - RadPC.Axes[Link.Index].Location, myJogVelocity[Link.Index]);
@@ -632,28 +632,28 @@ namespace GalneVia
             if (Link == null) return;
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.ReadBlocksFromFile | JalreRio.Driver.ToolPathStatus.Ready)) == 0) break;
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.Timer | JalreRio.Driver.ToolPathStatus.Busy | JalreRio.Driver.ToolPathStatus.Hold | JalreRio.Driver.ToolPathStatus.Homing)) != 0) break;
-                    if ((RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.ExecutingPath) != 0 && (Link.Mask & RadPC.MainPath.AxesMask) != 0) break;
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0) break;
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.AxesAlarm | JalreRio.Driver.Controls.Homing)) != 0) break;
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0 && (Link.Mask & RadPC.MainPath.AxesMask) != 0) break;
                     if ((RadPC.Status.Enabled & Link.Mask) != Link.Mask) break;
-                    if (myHomeNecessary > 1 && (RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.Home) == 0) break;
+                    if (myHomeNecessary > 1 && (RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone) == 0) break;
                     foreach (DalleRa.Interface.LAxis A in Link.Axis)
                         if ((((A.Sign < 0 ? RadPC.Status.LimitN : RadPC.Status.LimitP) & Link.Mask) != 0)) goto Bye;
                     if (Link.Command.TempBool) break;
                     Link.Enabled = true;
                 Bye:
                     break;
-                case DalleRa.Interface.Flag.SetValue:
+                case DalleRa.Interface.Flag.Set:
                     // SetValue moves toward a distance of ±1e9 using the sign of Arg. An Arg of 0
                     // gives a zero-length jog.
                     if (Link.Index >= 0) RadPC.Jog(Link.Index, Math.Sign(Link.Arg) * 1000000000, myJogVelocity[Link.Index]);
                     break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     foreach (DalleRa.Interface.LAxis A in Link.Axis)
                         RadPC.Jog(A.Index, A.Sign * Extream, myJogVelocity[A.Index]);
                     break;
-                case DalleRa.Interface.Flag.Read:
+                case DalleRa.Interface.Flag.Up:
                     foreach (DalleRa.Interface.LAxis A in Link.Axis)
                         RadPC.Stop(A.Index);
                     break;
@@ -671,12 +671,12 @@ namespace GalneVia
             if (Link == null) return;
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.ReadBlocksFromFile | JalreRio.Driver.ToolPathStatus.Ready)) == 0) break;
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.Timer | JalreRio.Driver.ToolPathStatus.Busy | JalreRio.Driver.ToolPathStatus.Hold | JalreRio.Driver.ToolPathStatus.Homing)) != 0) break;
-                    if ((RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.ExecutingPath) != 0 && (Link.Mask & RadPC.MainPath.AxesMask) != 0) break;
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0) break;
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold | JalreRio.Driver.Controls.AxesAlarm | JalreRio.Driver.Controls.Homing)) != 0) break;
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0 && (Link.Mask & RadPC.MainPath.AxesMask) != 0) break;
                     if ((RadPC.Status.Enabled & Link.Mask) != Link.Mask) break;
-                    if (myHomeNecessary > 1 && (RadPC.Status.Control & JalreRio.Driver.ToolPathStatus.Home) == 0) break;
+                    if (myHomeNecessary > 1 && (RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone) == 0) break;
                     if (Link.Axis == null) break;
                     foreach (DalleRa.Interface.LAxis A in Link.Axis)
                     {
@@ -688,7 +688,7 @@ namespace GalneVia
                     if (Link.Index == RadPC.GetDirectAxis()) break;
                     Link.Enabled = true;
                 N: break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     switch (myJogMode)
                     {
                         case JogModes.Continuous:
@@ -720,7 +720,7 @@ namespace GalneVia
                             break;
                     }
                     break;
-                case DalleRa.Interface.Flag.Read:
+                case DalleRa.Interface.Flag.Up:
                     // In Step mode the move runs to its end when the control is released. In every
                     // other mode, release stops the axes.
                     if (myJogMode != JogModes.Step)
@@ -737,15 +737,15 @@ namespace GalneVia
             if (Link == null) return;
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.ReadBlocksFromFile | JalreRio.Driver.ToolPathStatus.Ready)) == 0) break;
-                    if ((RadPC.Status.Control & (JalreRio.Driver.ToolPathStatus.Timer | JalreRio.Driver.ToolPathStatus.Busy)) != 0) break;
+                case DalleRa.Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0) break;
+                    if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold)) != 0) break;
                     if ((RadPC.Status.Enabled & Link.Mask) != Link.Mask) break;
                     // Not offered while any of its axes is running a path.
                     if ((RadPC.Status.Run & Link.Mask) != 0) break;
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     foreach (DalleRa.Interface.LAxis A in Link.Axis)
                         RadPC.Stop(A.Index);
                     break;
@@ -758,15 +758,15 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
+                case DalleRa.Interface.Flag.Enabled:
                     // Available only while RadTI.Safty is set.
                     if (!RadTI.Safty) break;
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.GetValue:
+                case DalleRa.Interface.Flag.Get:
                     Link.Value = Link.Command.TempBool ? 1 : 0;
                     break;
-                case DalleRa.Interface.Flag.SetValue:
+                case DalleRa.Interface.Flag.Set:
                     // A nonzero value holds: it stops motion and disables the grouped hold-jog
                     // links. Zero re-enables them.
                     if (Link.Value != 0)
@@ -780,19 +780,19 @@ namespace GalneVia
                         SeveralLink(Link, myHoldJogLinks, true);
                         RadTI.ProgressBar.SetText(DalleRa.Interface.MSG("Hold Jog") + " " + DalleRa.Interface.MSG("Cleared") + " " + Link.Text);
                     }
-                    RadTI.Update(DalleRa.Interface.Updates.StopState);
+                    RadTI.Update(DalleRa.Interface.Updates.Status);
                     break;
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Down:
                     RadPC.Stop();
                     SeveralLink(Link, myHoldJogLinks, false);
                     RadTI.ProgressBar.SetText(DalleRa.Interface.MSG("Hold Jog") + " " + Link.Text);
-                    RadTI.Update(DalleRa.Interface.Updates.StopState);
+                    RadTI.Update(DalleRa.Interface.Updates.Status);
                     break;
                 // Read acts as the release of a momentary hold and clears it like SetValue 0.
-                case DalleRa.Interface.Flag.Read:
+                case DalleRa.Interface.Flag.Up:
                     SeveralLink(Link, myHoldJogLinks, true);
                     RadTI.ProgressBar.SetText(DalleRa.Interface.MSG("Hold Jog") + " " + DalleRa.Interface.MSG("Cleared") + " " + Link.Text);
-                    RadTI.Update(DalleRa.Interface.Updates.StopState);
+                    RadTI.Update(DalleRa.Interface.Updates.Status);
                     break;
             }
         }
@@ -800,11 +800,11 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
+                case DalleRa.Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.SetValue:
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Set:
+                case DalleRa.Interface.Flag.Down:
                     // Arg is an exponent of ten. For example, Arg -2 sets every axis step to 0.01,
                     // and the value is saved to each axis's parameters.
                     double dbl = Math.Pow(10, Link.Arg);
@@ -813,7 +813,7 @@ namespace GalneVia
                         myJogStep[i] = dbl;
                         DalleRa.Registry.SetDbl(RadTI.ParametersAxis[i], "JogStep", dbl);
                     }
-                    RadTI.Update(DalleRa.Interface.Updates.JogState);
+                    RadTI.Update(DalleRa.Interface.Updates.Data);
                     break;
             }
         }
@@ -821,11 +821,11 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.AfterEnabled:
+                case DalleRa.Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.SetValue:
-                case DalleRa.Interface.Flag.Event:
+                case DalleRa.Interface.Flag.Set:
+                case DalleRa.Interface.Flag.Down:
                     // Same exponent rule for velocity, stored as float. This bypasses the [Step,
                     // LimitVelocity] clamp used in JogVelocity.
                     float flt = Convert.ToSingle(Math.Pow(10, Link.Arg));
@@ -834,7 +834,7 @@ namespace GalneVia
                         myJogVelocity[i] = flt;
                         DalleRa.Registry.SetDbl(RadTI.ParametersAxis[i], "JogVelocity", flt);
                     }
-                    RadTI.Update(DalleRa.Interface.Updates.JogState);
+                    RadTI.Update(DalleRa.Interface.Updates.Data);
                     break;
             }
         }

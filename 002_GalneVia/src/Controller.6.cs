@@ -15,18 +15,18 @@ namespace GalneVia {
 
 		private void AnalogJog(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
-					if ((RadPC.Status.Control & (Driver.Controls.Connect | Driver.Controls.Opened)) == 0) return;
-					if ((RadPC.Status.Control & (Driver.Controls.TransferFailed | Driver.Controls.NotFound | Driver.Controls.Unknown | Driver.Controls.CheckSum)) != 0) return;
-					if ((RadPC.Status.Control & Driver.Controls.Reset) != 0 && (Link.Mask & RadPC.MainPath.AxesMask) != 0) return;
+				case DalleRa.Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & (Driver.Controls.Simulation | Driver.Controls.Online)) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold | Driver.Controls.Homing | Driver.Controls.AxesAlarm)) != 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.Running) != 0 && (Link.Mask & RadPC.MainPath.AxesMask) != 0) return;
 					if ((RadPC.Status.Enabled & Link.Mask) != Link.Mask) return;
 					if (Link.Index < 0 || Link.Index >= RadPC.AxisCount) return;
 					// Analog jogging is blocked before homing only above the Hard mode, while
 					// reference commands below use the lower Soft threshold.
-					if (myHomeNecessary > (int)Driver.HomeModes.Hard && (RadPC.Status.Control & Driver.Controls.Home) == 0) return;
+					if (myHomeNecessary > (int)Driver.HomeModes.Hard && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.LArg: {
+				case DalleRa.Interface.Flag.Set: {
 						// The magnitude is rounded to one decimal and the direction comes from
 						// Arg. A Value of 0.47 with Arg -1 gives -0.5. Comparing with the stored
 						// value sends a new jog only when the rounded value changes.
@@ -42,14 +42,14 @@ namespace GalneVia {
 
 		private void AnalogJogPedal(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
-					if ((RadPC.Status.Control & (Driver.Controls.Connect | Driver.Controls.Opened)) == 0) return;
-					if ((RadPC.Status.Control & (Driver.Controls.TransferFailed | Driver.Controls.NotFound | Driver.Controls.Unknown | Driver.Controls.CheckSum)) != 0) return;
-					if ((RadPC.Status.Control & Driver.Controls.Reset) != 0 && (Link.Mask & RadPC.MainPath.AxesMask) != 0) return;
-					if (myHomeNecessary > (int)Driver.HomeModes.Hard && (RadPC.Status.Control & Driver.Controls.Home) == 0) return;
+				case DalleRa.Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & (Driver.Controls.Simulation | Driver.Controls.Online)) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold | Driver.Controls.Homing | Driver.Controls.AxesAlarm)) != 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.Running) != 0 && (Link.Mask & RadPC.MainPath.AxesMask) != 0) return;
+					if (myHomeNecessary > (int)Driver.HomeModes.Hard && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.LArg: {
+				case DalleRa.Interface.Flag.Set: {
 						// The floor of 0.1 keeps a released pedal from multiplying the jog
 						// velocity down to zero.
 						float value = Math.Max(0.1f, (float)Math.Round(Link.Value, 1));
@@ -105,27 +105,27 @@ namespace GalneVia {
 
 		private void SetOutPort(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
-					if ((RadPC.Status.Control & Driver.Controls.Opened) == 0) return;
-					if ((RadPC.Status.Control & (Driver.Controls.TransferFailed | Driver.Controls.NotFound)) != 0) return;
+				case DalleRa.Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Value:
+				case DalleRa.Interface.Flag.Get:
 					// The output reads as on only when every Port bit is set and no MPort bit is
 					// set.
 					Link.Value = ((RadPC.OutPort & Link.Port) == Link.Port && (RadPC.OutPort & Link.MPort) == IOPin.None) ? 1 : 0;
 					break;
-				case DalleRa.Interface.Flag.LArg:
+				case DalleRa.Interface.Flag.Set:
 					// Like Coolant, the first argument names pins to clear and the second pins to
 					// set. This handler only ever sets, so a zero value leaves the port unchanged.
 					if (Link.Value != 0) RadPC.SetOutPort(Link.MPort, Link.Port);
 					RadTI.Update(DalleRa.Interface.Updates.Outports);
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					RadPC.SetOutPort(Link.MPort, Link.Port);
 					RadTI.Update(DalleRa.Interface.Updates.Outports);
 					break;
-				case DalleRa.Interface.Flag.MArg:
+				case DalleRa.Interface.Flag.Timer:
 					RadPC.Run();
 					break;
 			}
@@ -133,28 +133,28 @@ namespace GalneVia {
 
 		private void OutPort(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
-					if ((RadPC.Status.Control & Driver.Controls.Opened) == 0) return;
-					if ((RadPC.Status.Control & (Driver.Controls.TransferFailed | Driver.Controls.NotFound)) != 0) return;
+				case DalleRa.Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Value:
+				case DalleRa.Interface.Flag.Get:
 					Link.Value = ((RadPC.OutPort & Link.Port) == Link.Port && (RadPC.OutPort & Link.MPort) == IOPin.None) ? 1 : 0;
 					break;
-				case DalleRa.Interface.Flag.LArg:
+				case DalleRa.Interface.Flag.Set:
 					if (Link.Value != 0) RadPC.SetOutPort(Link.MPort, Link.Port);
 					else RadPC.SetOutPort(Link.Port, Link.MPort);
 					RadTI.Update(DalleRa.Interface.Updates.Outports);
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					RadPC.SetOutPort(Link.MPort, Link.Port);
 					RadTI.Update(DalleRa.Interface.Updates.Outports);
 					break;
-				case DalleRa.Interface.Flag.CArg:
+				case DalleRa.Interface.Flag.Up:
 					RadPC.SetOutPort(Link.Port, Link.MPort);
 					RadTI.Update(DalleRa.Interface.Updates.Outports);
 					break;
-				case DalleRa.Interface.Flag.MArg:
+				case DalleRa.Interface.Flag.Timer:
 					RadPC.Run();
 					break;
 			}
@@ -162,11 +162,11 @@ namespace GalneVia {
 
 		private void ToggleOutPort(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
-					if ((RadPC.Status.Control & (Driver.Controls.TransferFailed | Driver.Controls.NotFound)) != 0) return;
+				case DalleRa.Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					// Temp holds the toggle state in the link, so the port is not read back. An
 					// outside change to the port is not seen by the next press.
 					Link.Temp ^= 1;
@@ -184,17 +184,17 @@ namespace GalneVia {
 			// Callers pass the G number itself, 54 to 59, as the index into myG5459.
 			double[] @double = myG5459[G];
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
+				case DalleRa.Interface.Flag.Enabled:
 					// Offsets cannot be edited while any axis is running or jogging.
 					if ((RadPC.Status.Run | RadPC.Status.Jog) != 0) return;
-					if (myHomeNecessary > (int)Driver.HomeModes.Soft && (RadPC.Status.Control & Driver.Controls.Home) == 0) return;
+					if (myHomeNecessary > (int)Driver.HomeModes.Soft && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Value:
+				case DalleRa.Interface.Flag.Get:
 					if (Link.PIndex < 0) return;
 					Link.Value = @double[Link.PIndex];
 					break;
-				case DalleRa.Interface.Flag.LArg:
+				case DalleRa.Interface.Flag.Set:
 					if (Link.PIndex < 0) return;
 					// Only the active offset is pushed to the path reference. An inactive one is
 					// stored in memory and the registry and takes effect when it is selected.
@@ -205,10 +205,10 @@ namespace GalneVia {
 						Axis Axis = RadPC.MainPath.Axes[Link.PIndex];
 						@double[Link.PIndex] = Link.Value;
 						Registry.SetDbl(RadTI.RefsReg[G], Axis.Name, Link.Value);
-						RadTI.Update(DalleRa.Interface.Updates.Registry);
+						RadTI.Update(DalleRa.Interface.Updates.Data);
 					}
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					for (int I = 0; I < RadPC.MainPath.AxisCount; I++)
 						Registry.SetDbl(RadTI.RefsReg[G], RadPC.MainPath.Axes[I].Name, @double[I] = RadPC.MainPath.Axes[I].Location);
 					if (RadTI.CurrentReference == G) {
@@ -247,18 +247,18 @@ namespace GalneVia {
 
 		private void SelectReference(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
+				case DalleRa.Interface.Flag.Enabled:
 					if ((RadPC.Status.Run | RadPC.Status.Jog) != 0) return;
-					if (myHomeNecessary > (int)Driver.HomeModes.Soft && (RadPC.Status.Control & Driver.Controls.Home) == 0) return;
+					if (myHomeNecessary > (int)Driver.HomeModes.Soft && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Value:
+				case DalleRa.Interface.Flag.Get:
 					// A check box shows whether its own Arg is the active reference, while any
 					// other control shows the reference number.
 					if (Link.Parent != null && Link.Parent.GetType() == typeof(System.Windows.Forms.CheckBox)) Link.Value = Link.Arg == RadTI.CurrentReference ? 1 : 0;
 					else Link.Value = RadTI.CurrentReference;
 					break;
-				case DalleRa.Interface.Flag.LArg:
+				case DalleRa.Interface.Flag.Set:
 					if (Link.Parent != null && Link.Parent.GetType() == typeof(System.Windows.Forms.CheckBox)) {
 						//CheckBox
 						if (Link.Value != 0 && Link.Arg > 0 && Link.Arg < 100) {
@@ -279,7 +279,7 @@ namespace GalneVia {
 					}
 					RadTI.Update(DalleRa.Interface.Updates.Outports);
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					int n = Link.Arg;
 					if (n != RadTI.CurrentReference && n > 0 && n < 100) {
 						RadTI.CurrentReference = n;
@@ -287,10 +287,10 @@ namespace GalneVia {
 						RefreshReference();
 					}
 					break;
-				case DalleRa.Interface.Flag.MArg:
+				case DalleRa.Interface.Flag.Timer:
 					// Arg -1 is set before calling the myDisplace command with RArg.
 					myDisplace.Arg = -1;
-					myDisplace.Command.Method(myDisplace, DalleRa.Interface.Flag.RArg);
+					myDisplace.Command.Method(myDisplace, DalleRa.Interface.Flag.Down);
 					break;
 			}
 		}
@@ -325,23 +325,23 @@ namespace GalneVia {
 		
 		private void Reference(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
+				case DalleRa.Interface.Flag.Enabled:
 					if ((RadPC.Status.Run | RadPC.Status.Jog) != 0) return;
-					if ((RadPC.Status.Control & (Driver.Controls.TransferFailed | Driver.Controls.NotFound | Driver.Controls.Unknown | Driver.Controls.CheckSum | Driver.Controls.Reset)) != 0) return;
-					if ((RadPC.Status.Control & (Driver.Controls.Connect | Driver.Controls.Opened)) == 0) return;
-					if (myHomeNecessary > (int)Driver.HomeModes.Soft && (RadPC.Status.Control & Driver.Controls.Home) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold | Driver.Controls.Homing | Driver.Controls.AxesAlarm | Driver.Controls.Running)) != 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Simulation | Driver.Controls.Online)) == 0) return;
+					if (myHomeNecessary > (int)Driver.HomeModes.Soft && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Value:
+				case DalleRa.Interface.Flag.Get:
 					if (Link.PIndex < 0) return;
 					Link.Value = GetReference(Link.PIndex);
 					break;
-				case DalleRa.Interface.Flag.LArg:
+				case DalleRa.Interface.Flag.Set:
 					if (Link.PIndex < 0) return;
 					SetReference(Link.PIndex, Link.Value);
 					RefreshReference();
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					string axes = "";
 					// With no axis list and no Args, every path axis is referenced. With an axis
 					// list, only the listed axes are referenced. Otherwise the single PIndex axis
@@ -381,12 +381,12 @@ namespace GalneVia {
 
 		private void ReferenceAll(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
+				case DalleRa.Interface.Flag.Enabled:
 					if ((RadPC.Status.Run | RadPC.Status.Jog) != 0) return;
-					if ((RadPC.Status.Control & (Driver.Controls.TransferFailed | Driver.Controls.NotFound)) != 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					for (int I = 0; I < RadPC.MainPath.AxisCount; I++) SetReference(I, RadPC.MainPath.Axes[I].Location);
 					RadTI.ProgressBar.SetText(_SetReferenceAll);
 					break;
@@ -395,31 +395,31 @@ namespace GalneVia {
 
 		private void DisplaceReference(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
+				case DalleRa.Interface.Flag.Enabled:
 					// With realtime displacement enabled, shifting is allowed while axes move or
 					// the controller is in reset.
 					if (!myRealtimeReferenceDisplace) {
 						if ((RadPC.Status.Run | RadPC.Status.Jog) != 0) return;
-						if ((RadPC.Status.Control & Driver.Controls.Reset) != 0) return;
+						if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
 					}
-					if ((RadPC.Status.Control & (Driver.Controls.TransferFailed | Driver.Controls.NotFound | Driver.Controls.Unknown | Driver.Controls.CheckSum)) != 0) return;
-					if ((RadPC.Status.Control & (Driver.Controls.Connect | Driver.Controls.Opened)) == 0) return;
-					if (myHomeNecessary > (int)Driver.HomeModes.Soft && (RadPC.Status.Control & Driver.Controls.Home) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold | Driver.Controls.Homing | Driver.Controls.AxesAlarm)) != 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Simulation | Driver.Controls.Online)) == 0) return;
+					if (myHomeNecessary > (int)Driver.HomeModes.Soft && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Value:
+				case DalleRa.Interface.Flag.Get:
 					if (Link.PIndex < 0) return;
 					Link.Value = myDisplaceReference[Link.PIndex];
 					break;
-				case DalleRa.Interface.Flag.LArg:
+				case DalleRa.Interface.Flag.Set:
 					if (Link.PIndex < 0) return;
 					myDisplaceReference[Link.PIndex] = Link.Value;
 					// Marking the command as changed lets the new displacement be saved with the
 					// parameters.
 					Link.Command.Changed = true;
-					RadTI.Update(DalleRa.Interface.Updates.Registry);
+					RadTI.Update(DalleRa.Interface.Updates.Data);
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					if (Link.PIndex < 0) return;
 					// The displacement is applied on top of the current reference, and the sign of
 					// Arg picks the direction. With a reference of 10, a displacement of 0.5 and
@@ -431,7 +431,7 @@ namespace GalneVia {
 					RadTI.ProgressBar.SetText(_DisplaceReference + " " + RadPC.MainPath.Axes[Link.PIndex].Name);
 					RefreshReference();
 					break;
-				case DalleRa.Interface.Flag.Load:
+				case DalleRa.Interface.Flag.Initialize:
 					// A missing registry value defaults each axis displacement to 0.
 					for (int I = 0; I < RadPC.MainPath.AxisCount; I++) myDisplaceReference[I] = Registry.GetDbl(RadTI.ParametersPathAxis[I], "ReferenceDisplace", 0);
 					myRealtimeReferenceDisplace = Registry.GetBool(RadTI.Parameters, "RealTimeReferenceDisplace", false);
@@ -444,22 +444,22 @@ namespace GalneVia {
 
 		private void ReplaceLocation(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
+				case DalleRa.Interface.Flag.Enabled:
 					if ((RadPC.Status.Run | RadPC.Status.Jog) != 0) return;
-					if ((RadPC.Status.Control & (Driver.Controls.TransferFailed | Driver.Controls.NotFound | Driver.Controls.Unknown | Driver.Controls.CheckSum | Driver.Controls.Reset)) != 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold | Driver.Controls.Homing | Driver.Controls.AxesAlarm | Driver.Controls.Running)) != 0) return;
 					// Preplay also counts as a usable connection state here.
-					if ((RadPC.Status.Control & (Driver.Controls.Connect | Driver.Controls.Opened | Driver.Controls.Preplay)) == 0) return;
-					if (myHomeNecessary > (int)Driver.HomeModes.Soft && (RadPC.Status.Control & Driver.Controls.Home) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Simulation | Driver.Controls.Online | Driver.Controls.Remote)) == 0) return;
+					if (myHomeNecessary > (int)Driver.HomeModes.Soft && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					double[] workLocation = RadPC.MainPath.Location;
 					// Subtracting the difference leaves each axis Location equal to the work
 					// location on the main path. For example, 120 with a work location of 20
 					// becomes 120 - 100 = 20.
 					for (int I = 0; I < RadPC.MainPath.AxisCount; I++) RadPC.MainPath.Axes[I].Location -= RadPC.MainPath.Axes[I].Location - workLocation[I];
 					RadTI.ProgressBar.SetText(_ReplaceLocation);
-					RadTI.Update(DalleRa.Interface.Updates.Registry);
+					RadTI.Update(DalleRa.Interface.Updates.Data);
 					break;
 			}
 		}
@@ -468,36 +468,36 @@ namespace GalneVia {
 		#region  In Port Simulator
 		private void InPortSimulator(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
+				case DalleRa.Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Value:
+				case DalleRa.Interface.Flag.Get:
 					Link.Value = (RadPC.InPortSimulator & Link.Port) == IOPin.None ? 0 : 1;
 					break;
-				case DalleRa.Interface.Flag.LArg:
+				case DalleRa.Interface.Flag.Set:
 					// Each state sets one mask and clears the other, so Port and MPort are never
 					// both set by this handler.
 					if (Link.Value == 0) RadPC.InPortSimulator = RadPC.InPortSimulator & ~Link.Port | Link.MPort;
 					else RadPC.InPortSimulator = RadPC.InPortSimulator & ~Link.MPort | Link.Port;
-					RadTI.Update(DalleRa.Interface.Updates.Ports);
+					RadTI.Update(DalleRa.Interface.Updates.Outports);
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					RadPC.InPortSimulator = RadPC.InPortSimulator & ~Link.MPort | Link.Port;
-					RadTI.Update(DalleRa.Interface.Updates.Ports);
+					RadTI.Update(DalleRa.Interface.Updates.Outports);
 					break;
-				case DalleRa.Interface.Flag.CArg:
+				case DalleRa.Interface.Flag.Up:
 					RadPC.InPortSimulator = RadPC.InPortSimulator & ~Link.Port | Link.MPort;
-					RadTI.Update(DalleRa.Interface.Updates.Ports);
+					RadTI.Update(DalleRa.Interface.Updates.Outports);
 					break;
 			}
 		}
 
 		private void CaptureSimulator(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
+				case DalleRa.Interface.Flag.Enabled:
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					RadPC.CaptureSimulator();
 					break;
 			}
@@ -507,13 +507,13 @@ namespace GalneVia {
 		#region  Feed
 		private void Feed(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
+				case DalleRa.Interface.Flag.Enabled:
 					// Manual feed is locked while an analog feed source or a feed selection is
 					// active.
 					if (myAnalogFeedForward || mySelectFeedActive) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Value:
+				case DalleRa.Interface.Flag.Get:
 					if (!Link.Init) {
 						Link.Min = 0;
 						Link.Max = MaxFeed;
@@ -521,17 +521,17 @@ namespace GalneVia {
 					}
 					Link.Value = RadPC.VelocityFactor;
 					break;
-				case DalleRa.Interface.Flag.LArg:
+				case DalleRa.Interface.Flag.Set:
 					RadPC.VelocityFactor = (float)Link.Value;
-					RadTI.Update(DalleRa.Interface.Updates.Registry);
+					RadTI.Update(DalleRa.Interface.Updates.Data);
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					// Only the upper bound is enforced, so repeated steps down can pass below the
 					// Min of 0 shown on the control.
 					RadPC.VelocityFactor = Math.Min(MaxFeed, RadPC.VelocityFactor + Link.Arg * FeedStep);
-					RadTI.Update(DalleRa.Interface.Updates.Registry);
+					RadTI.Update(DalleRa.Interface.Updates.Data);
 					break;
-				case DalleRa.Interface.Flag.Load:
+				case DalleRa.Interface.Flag.Initialize:
 					// The registry holds percent: 150 becomes a factor of 1.5 and a step of 10
 					// becomes 0.1.
 					MaxFeed = 0.01f * Registry.GetInt(RadTI.Parameters, "MaxFeed", 150);
@@ -542,13 +542,13 @@ namespace GalneVia {
 
 		private void JogFeed(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
+				case DalleRa.Interface.Flag.Enabled:
 					// Jog speed is set by the analog input only in velocity mode. In step mode
 					// this control stays enabled.
 					if (myAnalogJogFeed && myJogMode == JogModes.Velocity) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Value:
+				case DalleRa.Interface.Flag.Get:
 					if (!Link.Init) {
 						Link.Min = JogFeedStep;
 						Link.Max = MaxJogFeed;
@@ -558,20 +558,20 @@ namespace GalneVia {
 					// which one is shown and edited.
 					Link.Value = myJogMode == JogModes.Step ? myJogFeedS : myJogFeedV;
 					break;
-				case DalleRa.Interface.Flag.LArg:
+				case DalleRa.Interface.Flag.Set:
 					// The value is clamped to the range from JogFeedStep to MaxJogFeed, so it
 					// never reaches zero. A step of 0.1 and a maximum of 1.5 keep it within 0.1 to
 					// 1.5.
 					if (myJogMode == JogModes.Step) myJogFeedS = Math.Max(Math.Min(Link.Value, MaxJogFeed), JogFeedStep);
 					else myJogFeedV = Math.Max(Math.Min((float)Link.Value, MaxJogFeed), JogFeedStep);
-					RadTI.Update(DalleRa.Interface.Updates.Registry);
+					RadTI.Update(DalleRa.Interface.Updates.Data);
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					if ((myJogMode == JogModes.Step)) myJogFeedS = Math.Max(Math.Min(myJogFeedS + Link.Arg * JogFeedStep, MaxJogFeed), JogFeedStep);
 					else myJogFeedV = Math.Max(Math.Min(myJogFeedV + Link.Arg * JogFeedStep, MaxJogFeed), JogFeedStep);
-					RadTI.Update(DalleRa.Interface.Updates.Registry);
+					RadTI.Update(DalleRa.Interface.Updates.Data);
 					break;
-				case DalleRa.Interface.Flag.Load:
+				case DalleRa.Interface.Flag.Initialize:
 					MaxJogFeed = 0.01f * Registry.GetInt(RadTI.Parameters, "MaxJogFeed", 150);
 					JogFeedStep = 0.01f * Registry.GetInt(RadTI.Parameters, "JogFeedStep", 10);
 					break;
@@ -581,7 +581,7 @@ namespace GalneVia {
 
 		#region  SurfaceDetector
 		private void SurfaceDetectorPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
-			if (Flag == DalleRa.Interface.Flag.LArg) {
+			if (Flag == DalleRa.Interface.Flag.Set) {
 				mySurfaceDetectorPin = Link.Port;
 				mySurfaceDetectorPinNC = Link.NC;
 			}
@@ -589,33 +589,33 @@ namespace GalneVia {
 
 		private void SurfaceDetector(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
+				case DalleRa.Interface.Flag.Enabled:
 
 					if (Link.Index < 0) return;
 					Axis Axis = RadPC.Axes[Link.Index];
 
-					if ((RadPC.Status.Control & (Driver.Controls.Connect | Driver.Controls.Opened)) == 0) return;
-					if ((RadPC.Status.Control & (Driver.Controls.TransferFailed | Driver.Controls.NotFound | Driver.Controls.Unknown | Driver.Controls.CheckSum | Driver.Controls.Reset)) != 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Simulation | Driver.Controls.Online)) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold | Driver.Controls.Homing | Driver.Controls.AxesAlarm | Driver.Controls.Running)) != 0) return;
 					if ((RadPC.Status.Enabled & Axis.Mask) != Axis.Mask) return;
 					if ((RadPC.Status.Run & Axis.Mask) != 0) return;
 					// Probing is refused when the axis already sits on the limit in the direction
 					// given by Arg.
 					if (((Link.Arg < 0 ? RadPC.Status.LimitN : RadPC.Status.LimitP) & Axis.Mask) != 0) return;
-					if (myHomeNecessary > (int)Driver.HomeModes.Soft && (RadPC.Status.Control & Driver.Controls.Home) == 0) return;
+					if (myHomeNecessary > (int)Driver.HomeModes.Soft && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
 					// The pin must be configured first through SurfaceDetectorPin.
 					if (mySurfaceDetectorPin == IOPin.None) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					RadTI.Capture(Link.Index, mySurfaceDetectorDisplace, mySurfaceDetectorVelocity, -1, Link, mySurfaceDetectorPinNC, mySurfaceDetectorPin);
 					break;
-				case DalleRa.Interface.Flag.CArg:
+				case DalleRa.Interface.Flag.Up:
 					// A stop request is ignored once the surface has been hit, so the capture
 					// handling below runs.
 					if (RadTI.Captured) return;
 					RadPC.Stop(Link.Index);
 					break;
-				case DalleRa.Interface.Flag.MArg:
+				case DalleRa.Interface.Flag.Timer:
 					// This runs only after a capture, and clears the timer before the reference
 					// changes.
 					if (!RadTI.Captured) return;
@@ -629,7 +629,7 @@ namespace GalneVia {
 					RadPC.Jog(Link.Index, mySurfaceDetectorBack, RadTI.myTraverseVelocity);
 					RefreshReference();
 					break;
-				case DalleRa.Interface.Flag.Load:
+				case DalleRa.Interface.Flag.Initialize:
 					mySurfaceDetectorVelocity = Registry.GetFloat(RadTI.Parameters, "SurfaceDetectorVelocity", 10);
 					mySurfaceDetectorBack = Registry.GetDbl(RadTI.Parameters, "SurfaceDetectorBack", 10);
 					// The default search travel of -200 is the distance passed to Capture.
@@ -644,21 +644,21 @@ namespace GalneVia {
 		private void CoolantPin(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			// Pins are ORed together, so several coolant pins switch as one group and are never
 			// removed here.
-			if (Flag == DalleRa.Interface.Flag.LArg) myCoolantPin |= Link.Port;
+			if (Flag == DalleRa.Interface.Flag.Set) myCoolantPin |= Link.Port;
 		}
 
 		private void Coolant(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			switch (Flag) {
-				case DalleRa.Interface.Flag.Update:
-					if ((RadPC.Status.Control & (Driver.Controls.Connect | Driver.Controls.Opened)) == 0) return;
-					if ((RadPC.Status.Control & (Driver.Controls.TransferFailed | Driver.Controls.NotFound)) != 0) return;
+				case DalleRa.Interface.Flag.Enabled:
+					if ((RadPC.Status.Control & (Driver.Controls.Simulation | Driver.Controls.Online)) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) return;
 					if (myCoolantPin == IOPin.None) return;
 					Link.Enabled = true;
 					break;
-				case DalleRa.Interface.Flag.Value:
+				case DalleRa.Interface.Flag.Get:
 					Link.Value = (RadPC.OutPort & myCoolantPin) == IOPin.None ? 0 : 1;
 					break;
-				case DalleRa.Interface.Flag.LArg:
+				case DalleRa.Interface.Flag.Set:
 					if (Link.Value != 0) {
 						// Clearing nothing and setting the pins turns coolant on. Swapping the
 						// arguments turns it off.
@@ -669,7 +669,7 @@ namespace GalneVia {
 						RadTI.ProgressBar.SetText(_CoolantOff);
 					}
 					break;
-				case DalleRa.Interface.Flag.RArg:
+				case DalleRa.Interface.Flag.Down:
 					// Arg 1 turns coolant on, Arg 2 toggles it, and any other value turns it off.
 					switch (Link.Arg) {
 						case 1:
@@ -685,13 +685,13 @@ namespace GalneVia {
 							break;
 					}
 
-					RadTI.Update(DalleRa.Interface.Updates.Ports);
+					RadTI.Update(DalleRa.Interface.Updates.Outports);
 					// The message reads the port after the change, so it shows on when any coolant
 					// pin is set.
 					if ((RadPC.OutPort & myCoolantPin) != 0) RadTI.ProgressBar.SetText(_CoolantOn);
 					else RadTI.ProgressBar.SetText(_CoolantOff);
 					break;
-				case DalleRa.Interface.Flag.MArg:
+				case DalleRa.Interface.Flag.Timer:
 					RadPC.Run();
 					break;
 			}

@@ -21,7 +21,7 @@ namespace GalneVia
         /// </summary>
         private void VaccumPin( Link Link , Flag Flag )
         {
-        	if ( Flag != Flag.Close ) return;
+        	if ( Flag != Flag.Set ) return;
         	
 			myVaccumPin |= Link.Port;
         }
@@ -30,12 +30,12 @@ namespace GalneVia
         {
             switch ( Flag )
             {
-                case Flag.Open:
+                case Flag.Enabled:
                 {
                 	// Vacuum control is offered only with a file loaded, not during a data run,
                 	// and only if some pin was set up.
-                	if ( ( RadPC.Status.Control & Controls.File ) == 0 ) return;
-                	if ( ( RadPC.Status.Control & Controls.RunData ) != 0 ) return;
+                	if ( ( RadPC.Status.Control & Driver.Controls.Online ) == 0 ) return;
+                	if ( ( RadPC.Status.Control & Driver.Controls.Emergency ) != 0 ) return;
                 	
                 	if ( myVaccumPin == 0 ) return;
                 	
@@ -43,13 +43,13 @@ namespace GalneVia
                 	
                 	return;
                 }
-                case Flag.Update:
+                case Flag.Get:
                 {
                     Link.Value = ( RadPC.OutPort & myVaccumPin ) == 0 ? 0 : 1 ;
 
                     return;
                 }
-                case Flag.Close:
+                case Flag.Set:
                 {
                     if ( Link.Value != 0 )
                     {
@@ -66,7 +66,7 @@ namespace GalneVia
 
                     return;
                 }
-                case Flag.Click:
+                case Flag.Down:
                 {
                     switch ( Link.Arg )
                     {
@@ -92,7 +92,7 @@ namespace GalneVia
                         }
                     }
 
-                    RadTI.Update(Updates.Value);
+                    RadTI.Update(Updates.Indicators);
 
                     if ( ( RadPC.OutPort & myVaccumPin ) != 0 )
                     {
@@ -105,7 +105,7 @@ namespace GalneVia
 
                     return;
                 }
-                case Flag.Activate :
+                case Flag.Timer :
                 {
 					RadPC.Run();
                 	
@@ -124,7 +124,7 @@ namespace GalneVia
     		
     		DelayTimerLink.Arg = DelayTimerArg;
     		DelayTimerLink.Enabled = false;
-    		DelayTimerLink.Command.Method( DelayTimerLink , Flag.Open );
+    		DelayTimerLink.Command.Method( DelayTimerLink , Flag.Enabled );
     		
     		if ( ! DelayTimerLink.Enabled ) return;
     		
@@ -140,9 +140,9 @@ namespace GalneVia
     	{
             switch ( Flag )
             {
-                case Flag.Open:
+                case Flag.Enabled:
                 {
-                    if ( ( RadPC.Status.Control & ( Controls.Data |  Controls.RunData ) ) != 0 ) return;
+                    if ( ( RadPC.Status.Control & ( Driver.Controls.Homing |  Driver.Controls.Emergency ) ) != 0 ) return;
                     if ( ( RadPC.Status.Jog | RadPC.Status.Run ) != 0 ) return;
                     if ( Link.Args.Length == 0 ) return;
 					
@@ -150,7 +150,7 @@ namespace GalneVia
                     
                     return;
                 }
-                case Flag.Click:
+                case Flag.Down:
                 {
                     if ( ! System.IO.File.Exists( Link.Args[ 0 ] ) ) return;
                     	                    RadTI.Brineto.SetValue( "Share" , "" );
@@ -198,13 +198,13 @@ namespace GalneVia
         {
             switch ( Flag )
             {
-                case Flag.Open:
+                case Flag.Enabled:
                 {
                     Link.Enabled = true;
 
                     return;
                 }
-                case Flag.Update:
+                case Flag.Get:
                 {
                     if ( mySelectBinaryFeed )
                     {
@@ -221,7 +221,7 @@ namespace GalneVia
 
                     return;
                 }
-                case Flag.Close:
+                case Flag.Set:
                 {
                 	if ( mySelectBinaryFeed )
                 	{
@@ -245,11 +245,11 @@ namespace GalneVia
                         RadPC.VelocityFactor = 0.01f * Link.Arg;
                 	}
 
-                    RadTI.Update( Updates.Speed );
+                    RadTI.Update( Updates.Data );
                     
                     return;
                 }
-                case Flag.Click:
+                case Flag.Down:
                 {
                 	if ( mySelectBinaryFeed )
                     {
@@ -264,12 +264,12 @@ namespace GalneVia
                         RadPC.VelocityFactor = 0.01f * Link.Arg;
                     }
 
-                     RadTI.Update( Updates.Speed );
+                     RadTI.Update( Updates.Data );
                     
                     return;
                 }
                 // Stop releases only a binary bit; in percentage mode the last chosen value stays.
-                case Flag.Stop:
+                case Flag.Up:
                 {
                 	if ( mySelectBinaryFeed )
                     {
@@ -278,11 +278,11 @@ namespace GalneVia
                         RadPC.VelocityFactor = 0.1f * Math.Max( Math.Min( mySelectFeed , 31 ) , 0 );
                     }
 
-                     RadTI.Update( Updates.Speed );
+                     RadTI.Update( Updates.Data );
                     
                     return;
                 }
-                case Flag.PowerUp :
+                case Flag.Initialize :
                 {
                     mySelectFeedActive = true;
                     
@@ -297,11 +297,11 @@ namespace GalneVia
         {
             switch ( Flag )
             {
-                case Flag.Open:
+                case Flag.Enabled:
                 {
-                    if ( ( RadPC.Status.Control & ( Controls.Data |  Controls.RunData ) ) != 0 ) return;
+                    if ( ( RadPC.Status.Control & ( Driver.Controls.Homing |  Driver.Controls.Emergency ) ) != 0 ) return;
                     if ( ( RadPC.Status.Jog | RadPC.Status.Run ) != 0 ) return;
-	                if ( ( RadPC.Status.Control & Controls.FileData ) != 0 ) return;
+	                if ( ( RadPC.Status.Control & Driver.Controls.Running ) != 0 ) return;
                     
                     if ( RadPC.MainPath.Status == JalreRio.ToolPath.Statuses.Empty ) return;
                     
@@ -309,7 +309,7 @@ namespace GalneVia
 
 					return;
                 }
-                case Flag.Click :
+                case Flag.Down :
                 {
                     // The transform is reset before the dialog so that cancelling leaves the path
                     // unrotated.
@@ -323,7 +323,7 @@ namespace GalneVia
                     
 					// Reloads the file so the new rotation is applied to the toolpath.
 					if ( RadTI.FileName.Length > 0 ) OpenFile( RadTI.FileName , true );
-                    RadTI.Update( Updates.Info );
+                    RadTI.Update( Updates.All );
                     
                     return;
                 }
@@ -336,7 +336,7 @@ namespace GalneVia
         /// </summary>
         private void ExtraAxisSensorPin( Link Link , Flag Flag )
         {
-            if ( Flag != Flag.Close ) return;
+            if ( Flag != Flag.Set ) return;
             
             if ( Math.Abs( Link.Arg ) > 4 ) return ;
 
@@ -348,7 +348,7 @@ namespace GalneVia
 		
 		private void ExtraAxisPin( Link Link , Flag Flag )
         {
-            if ( Flag != Flag.Close ) return;
+            if ( Flag != Flag.Set ) return;
             
             if ( Math.Abs( Link.Arg ) > 4 ) return ;
 
@@ -359,19 +359,19 @@ namespace GalneVia
 		{
 			switch( Flag )
 			{
-				case Flag.Open :
+				case Flag.Enabled :
 				{
 					Link.Enabled = true ;
 					
 					return ;
 				}
-				case Flag.Click :
+				case Flag.Down :
 				{
 					SetExtraAxis( 0 );
 
 					return ;
 				}
-				case Flag.Stop :
+				case Flag.Up :
 				{
 					SetExtraAxis( 0 );
 					
@@ -385,7 +385,7 @@ namespace GalneVia
 		{
 			switch( Flag )
 			{
-				case Flag.Open :
+				case Flag.Enabled :
 				{
 					int Index = 4 + Link.Arg ;
 
@@ -397,25 +397,25 @@ namespace GalneVia
 					
 					return ;
 				}
-				case Flag.Update :
+				case Flag.Get :
 				{
 					Link.Value = ( ( RadPC.OutPort & myExtraAxisPin[ 4 + Link.Arg ] ) != 0 ) ? 1 : 0 ;
 					
 					return ;
 				}
-				case Flag.Close :
+				case Flag.Set :
 				{
 					SetExtraAxis( Link.Value == 0 ? 0 : Link.Arg );
 
 					return ;
 				}
-				case Flag.Click :
+				case Flag.Down :
 				{
 					SetExtraAxis( Link.Arg );
 
 					return ;
 				}
-				case Flag.Stop :
+				case Flag.Up :
 				{
 					SetExtraAxis( 0 );
 					
@@ -423,7 +423,7 @@ namespace GalneVia
 				}
 				// myExraAxisPins is the union of all direction masks and must be rebuilt after pin
 				// setup, or SetExtraAxis(0) will not clear every output.
-				case Flag.PowerUp :
+				case Flag.Initialize :
 				{
 					myExraAxisPins = 0 ;
 					
@@ -459,17 +459,17 @@ namespace GalneVia
         {
             switch ( Flag )
             {
-                case Flag.Open:
+                case Flag.Enabled:
                 {
-                    if ( ( RadPC.Status.Control & ( Controls.Data |  Controls.RunData ) ) != 0 ) return;
+                    if ( ( RadPC.Status.Control & ( Driver.Controls.Homing |  Driver.Controls.Emergency ) ) != 0 ) return;
                     if ( ( RadPC.Status.Jog | RadPC.Status.Run ) != 0 ) return;
-	                if ( ( RadPC.Status.Control & Controls.FileData ) != 0 ) return;
+	                if ( ( RadPC.Status.Control & Driver.Controls.Running ) != 0 ) return;
                 	
 					Link.Enabled = true;
 					
 					return;
                 }
-                case Flag.Click :
+                case Flag.Down :
                 {
 					Platform.Cursor = Cursors.WaitCursor;
                 	
@@ -512,16 +512,16 @@ namespace GalneVia
         {
             switch ( Flag )
             {
-                case Flag.Open:
+                case Flag.Enabled:
                 {
-	                if ( ( RadPC.Status.Control & Controls.Load ) != 0 ) return;
+	                if ( ( RadPC.Status.Control & Driver.Controls.Running ) != 0 ) return;
                     if ( RadPC.MainPath.Status == JalreRio.ToolPath.Statuses.Empty ) return;
                     
                     Link.Enabled = true;
                     
                     return;
                 }
-                case Flag.Click:
+                case Flag.Down:
                 {
                     if ( RPTForm ==  null || ! RPTForm.Created ) RPTForm = new ReportForm();
 
@@ -537,18 +537,18 @@ namespace GalneVia
         {
             switch ( Flag )
             {
-                case Flag.Open:
+                case Flag.Enabled:
                 {
-                    if ( ( RadPC.Status.Control & ( Controls.Data |  Controls.RunData ) ) != 0 ) return;
+                    if ( ( RadPC.Status.Control & ( Driver.Controls.Homing |  Driver.Controls.Emergency ) ) != 0 ) return;
                     if ( ( RadPC.Status.Jog | RadPC.Status.Run ) != 0 ) return;
-	                if ( ( RadPC.Status.Control & Controls.FileData ) != 0 ) return;
+	                if ( ( RadPC.Status.Control & Driver.Controls.Running ) != 0 ) return;
                     if ( RadPC.MainPath.BlockCount == 0 ) return;
 
                     Link.Enabled = true;
                     
                     return;
                 }
-                case Flag.Click:
+                case Flag.Down:
                 {
                     if ( mySaveFileDialog.ShowDialog() != DialogResult.OK ) return ;
                     
@@ -572,18 +572,18 @@ namespace GalneVia
         {
             switch ( Flag )
             {
-                case Flag.Open:
+                case Flag.Enabled:
                 {
-                    if ( ( RadPC.Status.Control & ( Controls.Data |  Controls.RunData ) ) != 0 ) return;
+                    if ( ( RadPC.Status.Control & ( Driver.Controls.Homing |  Driver.Controls.Emergency ) ) != 0 ) return;
                     if ( ( RadPC.Status.Jog | RadPC.Status.Run ) != 0 ) return;
-	                if ( ( RadPC.Status.Control & Controls.FileData ) != 0 ) return;
+	                if ( ( RadPC.Status.Control & Driver.Controls.Running ) != 0 ) return;
                     if ( RadPC.MainPath.BlockCount == 0 ) return;
 
                     Link.Enabled = true;
                     
                     return;
                 }
-                case Flag.Click:
+                case Flag.Down:
                 {
 					ushort ControllerSerial = StaticController.RadPC.Serial ;
 					
@@ -619,7 +619,7 @@ namespace GalneVia
         /// </summary>
         private void InterruptPin( Link Link , Flag Flag )
         {
-            if ( Flag != Flag.Close ) return;
+            if ( Flag != Flag.Set ) return;
 
 			int Index = Math.Abs( Link.Arg ) ;
 			
@@ -630,7 +630,7 @@ namespace GalneVia
 
 		private void InterruptStartPin( Link Link , Flag Flag )
         {
-            if ( Flag != Flag.Close ) return;
+            if ( Flag != Flag.Set ) return;
 
 			int Index = Math.Abs( Link.Arg ) ;
 			
@@ -641,7 +641,7 @@ namespace GalneVia
 
         private void InterruptStartSensorPin( Link Link , Flag Flag )
         {
-            if ( Flag != Flag.Close ) return;
+            if ( Flag != Flag.Set ) return;
 
 			int Index = Math.Abs( Link.Arg ) ;
 			
@@ -653,7 +653,7 @@ namespace GalneVia
 
 		private void InterruptEndPin( Link Link , Flag Flag )
         {
-            if ( Flag != Flag.Close ) return;
+            if ( Flag != Flag.Set ) return;
 
 			int Index = Math.Abs( Link.Arg ) ;
 			
@@ -664,7 +664,7 @@ namespace GalneVia
 
         private void InterruptEndSensorPin( Link Link , Flag Flag )
         {
-            if ( Flag != Flag.Close ) return;
+            if ( Flag != Flag.Set ) return;
 
 			int Index = Math.Abs( Link.Arg ) ;
 			
@@ -688,13 +688,13 @@ namespace GalneVia
 			
             switch ( Flag )
             {
-                case Flag.Open :
+                case Flag.Enabled :
                 {
                     Link.Enabled = true ;
 
                     return ;
                 }
-                case Flag.Close :
+                case Flag.Set :
                 {
                     myInterruptManual = Link.Value == 0 ? false : true ;
 					
@@ -702,13 +702,13 @@ namespace GalneVia
 
                     return ;
                 }
-                case Flag.Update :
+                case Flag.Get :
                 {
                     Link.Value = myInterruptManual ? 1 : 0 ;
                     
                     return ;
                 }
-                case Flag.Click :
+                case Flag.Down :
                 {
                     myInterruptManual = true ;
                     
@@ -718,7 +718,7 @@ namespace GalneVia
                     
                     return ;
                 }
-                case Flag.Stop :
+                case Flag.Up :
                 {
                     myInterruptManual = false ;
                     
@@ -726,7 +726,7 @@ namespace GalneVia
 
                     SetInterrupt( Index ) ;
                     
-					RadTI.Update( Updates.Value ) ;
+					RadTI.Update( Updates.Indicators ) ;
                     
                     return ;
                 }
@@ -750,22 +750,22 @@ namespace GalneVia
 			
             switch ( Flag )
             {
-                case Flag.Open:
+                case Flag.Enabled:
                 {
-                	if ( ( RadPC.Status.Control & Controls.File ) == 0 ) return;
-                	if ( ( RadPC.Status.Control & ( Controls.Run | Controls.RunData ) ) != 0 )   return;
+                	if ( ( RadPC.Status.Control & Driver.Controls.Online ) == 0 ) return;
+                	if ( ( RadPC.Status.Control & ( Driver.Controls.Hold | Driver.Controls.Emergency ) ) != 0 )   return;
                 	
                 	Link.Enabled = true;
 
                     return;
                 }
-                case Flag.Update :
+                case Flag.Get :
                 {
                     Link.Value = ( RadPC.OutPort & myInterruptPin[ Index ] ) != 0 ? 1 : 0 ;
 
                     return;
                 }
-                case Flag.Close:
+                case Flag.Set:
                 {
                     myInterruptInterrupt = false;
                     
@@ -777,7 +777,7 @@ namespace GalneVia
 
                     return;
                 }
-                case Flag.Click:
+                case Flag.Down:
                 {
                     myInterruptInterrupt = Link.Interrupt ;
 
@@ -792,7 +792,7 @@ namespace GalneVia
 
                     return;
                 }
-                case Flag.Activate :
+                case Flag.Timer :
                 {
 					// In manual mode outputs are left to the operator; the tick only stops the
 					// timer and resumes the run if the click asked for an interrupt.
@@ -844,7 +844,7 @@ namespace GalneVia
 								 RadPC.Axes[ 0 ].Location = 0 ;
 							}
 							
-							RadTI.Update( Updates.Value ) ;
+							RadTI.Update( Updates.Indicators ) ;
 						}
 					}
 					
@@ -865,17 +865,17 @@ namespace GalneVia
 			
             switch ( Flag )
             {
-                case Flag.Open :
+                case Flag.Enabled :
                 {
-                    if ( ( RadPC.Status.Control & Controls.File ) == 0 ) return;
-                    if ( ( RadPC.Status.Control & ( Controls.Run | Controls.RunData ) ) != 0 )   return;
+                    if ( ( RadPC.Status.Control & Driver.Controls.Online ) == 0 ) return;
+                    if ( ( RadPC.Status.Control & ( Driver.Controls.Hold | Driver.Controls.Emergency ) ) != 0 )   return;
                     if ( ( RadPC.Status.Run | RadPC.Status.Jog ) != 0 ) return ;
                     
 					Link.Enabled = true;
 
                     return;
                 }
-                case Flag.Update :
+                case Flag.Get :
                 {
                     Link.Value = ( RadPC.OutPort & ( myInterruptStartPin[ Index ] | myInterruptPin[ Index ] ) ) != 0
                     	? 1
@@ -883,7 +883,7 @@ namespace GalneVia
 
                     return;
                 }
-                case Flag.Close :
+                case Flag.Set :
                 {
                     myInterruptInterrupt = false;
 					
@@ -893,11 +893,11 @@ namespace GalneVia
                     
                     RadPC.SetTimer( Link ) ;
 
-					RadTI.Update(Updates.Info) ;
+					RadTI.Update(Updates.All) ;
 
                     return ;
                 }
-                case Flag.Click:
+                case Flag.Down:
                 {
                 	if ( Link.Arg < 0 )
                 	{
@@ -926,11 +926,11 @@ namespace GalneVia
 
                     RadPC.SetTimer( Link ) ;
 					
-					RadTI.Update(Updates.Info) ;
+					RadTI.Update(Updates.All) ;
 
                     return;
                 }
-                case Flag.Stop :
+                case Flag.Up :
                 {
 					RadPC.ClearTimer();
 					
@@ -940,7 +940,7 @@ namespace GalneVia
 
 					return ;
 				}
-                case Flag.Activate :
+                case Flag.Timer :
                 {
                 	if ( Link.Arg < 0 )
                 	{
@@ -994,17 +994,17 @@ namespace GalneVia
 
             switch ( Flag )
             {
-                case Flag.Open :
+                case Flag.Enabled :
                 {
-                    if ( ( RadPC.Status.Control & Controls.File ) == 0 ) return;
-                    if ( ( RadPC.Status.Control & ( Controls.Run | Controls.RunData ) ) != 0 )   return;
+                    if ( ( RadPC.Status.Control & Driver.Controls.Online ) == 0 ) return;
+                    if ( ( RadPC.Status.Control & ( Driver.Controls.Hold | Driver.Controls.Emergency ) ) != 0 )   return;
                     if ( ( RadPC.Status.Run | RadPC.Status.Jog ) != 0 ) return ;
 
 					Link.Enabled = true;
 
                     return;
                 }
-                case Flag.Update :
+                case Flag.Get :
                 {
                     Link.Value = ( RadPC.OutPort & ( myInterruptEndPin[ Index ] | myInterruptPin[ Index ] ) ) != 0
                     	? 1
@@ -1012,7 +1012,7 @@ namespace GalneVia
 
                     return;
                 }
-                case Flag.Close:
+                case Flag.Set:
                 {
                     myInterruptInterrupt = false;
                     
@@ -1024,11 +1024,11 @@ namespace GalneVia
                     
                     RadPC.SetTimer( Link );
                     
-					RadTI.Update(Updates.Info) ;
+					RadTI.Update(Updates.All) ;
 
                     return;
                 }
-                case Flag.Click:
+                case Flag.Down:
                 {
                 	if ( Link.Arg < 0 )
                 	{
@@ -1056,11 +1056,11 @@ namespace GalneVia
 
                     RadPC.SetTimer( Link );
                     
-					RadTI.Update(Updates.Info) ;
+					RadTI.Update(Updates.All) ;
 					
                     return;
                 }
-                case Flag.Stop :
+                case Flag.Up :
                 {
 					RadPC.ClearTimer();
 					
@@ -1070,7 +1070,7 @@ namespace GalneVia
 					
 					return;
                 }
-                case Flag.Activate :
+                case Flag.Timer :
                 {
                     if ( Link.Arg < 0 )
                     {
@@ -1102,7 +1102,7 @@ namespace GalneVia
 
 						if ( myInterruptInterrupt ) RadPC.Run() ;
 
-                    	RadTI.Update( Updates.Value ) ;
+                    	RadTI.Update( Updates.Indicators ) ;
                     }
 
                     return;
@@ -1122,7 +1122,7 @@ namespace GalneVia
         	{
 	            RadPC.SetOutPort( myInterruptEndPin[ Index ] | myInterruptStartPin[ Index ] | myInterruptPin[ Index ] , 0 );
 	            
-	            RadTI.Update( Updates.Value ) ;
+	            RadTI.Update( Updates.Indicators ) ;
         		
         		return ;
         	}
@@ -1160,7 +1160,7 @@ namespace GalneVia
         			break ;
         	}
         	
-        	RadTI.Update( Updates.Value ) ;
+        	RadTI.Update( Updates.Indicators ) ;
         }
 
         
@@ -1168,13 +1168,13 @@ namespace GalneVia
         {
             switch ( Flag )
             {
-                case Flag.Open :
+                case Flag.Enabled :
                 {
                     Link.Enabled = true;
 
                     return;
                 }
-                case Flag.Update :
+                case Flag.Get :
                 {
                     if ( Link.Parent == null ) return;
                     
@@ -1196,7 +1196,7 @@ namespace GalneVia
         {
             switch ( Flag )
             {
-                case Flag.PowerUp :
+                case Flag.Initialize :
                 {
                 	File_Reg = RadTI.Machine.CreateSubKey( "File" );
 					
@@ -1208,19 +1208,19 @@ namespace GalneVia
 
 					return;
                 }
-                case Flag.Update :
+                case Flag.Get :
                 {
                     Link.Value = Link.Arg == myActiveFile ? 1 : 0;
 
                     return;
                 }
-                case Flag.Open:
+                case Flag.Enabled:
                 {
                     Link.Enabled = false;
 
                     return;
                 }
-                case Flag.Close:
+                case Flag.Set:
                 {
                     // Saves the current record before the index changes, so edits go to the record
                     // they were made in.
@@ -1239,7 +1239,7 @@ namespace GalneVia
                     return;
                 }
                 // Stores the active index and the current record on shutdown.
-                case Flag.Deactivate :
+                case Flag.Save :
                 {
                     DalleRa.Registry.SetInt( File_Reg , "ActiveFile" , myActiveFile );
 

@@ -18,32 +18,32 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.Update:
+                case Interface.Flag.Enabled:
                     // Framing is offered only when the machine is connected or simulating, has no
                     // error, test or feed-forward state, and is homed if homing is required. It
                     // must also be idle, not jogging, not running, off all limits, have every
                     // displace axis enabled, and have both X and Y plane indexes.
-                    if ((RadPC.Status.Control & (Driver.StatusMask.Connected | Driver.StatusMask.Simulation)) == 0)
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0)
                         return;
-                    if ((RadPC.Status.Control & (Driver.StatusMask.Error | Driver.StatusMask.Test | Driver.StatusMask.FeedForward)) != 0)
+                    if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.AxesAlarm | Driver.Controls.Hold)) != 0)
                         return;
-                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.StatusMask.Zerod) == 0)
+                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0)
                         return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run | RadPC.Status.LimitN | RadPC.Status.LimitP) != 0)
                         return;
                     if ((RadPC.Status.Enabled & DisplaceTP.AxesMask) != DisplaceTP.AxesMask)
                         return;
-                    if ((RadPC.Status.Control & Driver.StatusMask.Idle) == 0)
+                    if ((RadPC.Status.Control & Driver.Controls.PathExist) == 0)
                         return;
                     if (RadTI.PXIndex < 0 || RadTI.PYIndex < 0)
                         return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Op:
+                case Interface.Flag.Down:
                     {
                         ToolPath TP = RadPC.MainPath;
 
-                        if ((RadPC.Status.Control & Driver.StatusMask.Zerod) != 0)
+                        if ((RadPC.Status.Control & Driver.Controls.HomeDone) != 0)
                         {
                             string Err = " ";
                             for (int I = 0; I < TP.AxisCount; I++)
@@ -70,7 +70,7 @@ namespace GalneVia
                                     System.Windows.Forms.MessageBox.Show(Msg + Err, MainForm.MachineName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                                 // In simulation the range error is shown and then cleared, and
                                 // framing continues. On the machine it aborts.
-                                if ((RadPC.Status.Control & Driver.StatusMask.Simulation) != 0)
+                                if ((RadPC.Status.Control & Driver.Controls.Simulation) != 0)
                                     RadTI.ProgressBar.ClearError(_Simulation, DalleRa.Tools.ProgBar.Errors.All);
                                 else
                                     return;
@@ -184,7 +184,7 @@ namespace GalneVia
                         RadPC.Run(DisplaceTP, Driver.PathDirections.Forward);
                     }
                     break;
-                case Interface.Flag.Parameter:
+                case Interface.Flag.Initialize:
                     myBorderOverReference = Registry.GetDbl(RadTI.Parameters, "FrameOverReference", 1000.0);
                     break;
             }
@@ -194,10 +194,10 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.Update:
+                case Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Op:
+                case Interface.Flag.Set:
                     float FVOld = RadPC.VelocityFactor;
                     float FVNew = (float)Link.Value * MaxFeed;
                     // Hysteresis of three quarters of a step stops input noise from changing the
@@ -207,14 +207,14 @@ namespace GalneVia
                         // Rounded to the nearest multiple of FeedStep. Convert.ToInt32 rounds
                         // exact halves to the even integer.
                         RadPC.VelocityFactor = Convert.ToInt32(FVNew / FeedStep) * FeedStep;
-                        RadTI.Update(Interface.Updates.Message);
+                        RadTI.Update(Interface.Updates.Data);
                     }
                     break;
-                case Interface.Flag.Parameter:
+                case Interface.Flag.Initialize:
                     // Analog feed mode starts at zero velocity until the first input arrives.
                     myAnalogFeedForward = true;
                     RadPC.VelocityFactor = 0.0f;
-                    RadTI.Update(Interface.Updates.Motion);
+                    RadTI.Update(Interface.Updates.Enabled);
                     break;
             }
         }
@@ -222,10 +222,10 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.Update:
+                case Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Op:
+                case Interface.Flag.Set:
                     // Ignored unless jogging is continuous.
                     if (myJogMode != JogModes.Continuous)
                         return;
@@ -236,13 +236,13 @@ namespace GalneVia
                     if (Math.Abs(myJogFeedNew - myJogFeedOld) >= JogFeedStep * 0.75f)
                     {
                         myJogFeedV = Convert.ToInt32(myJogFeedNew / JogFeedStep) * JogFeedStep;
-                        RadTI.Update(Interface.Updates.Message);
+                        RadTI.Update(Interface.Updates.Data);
                     }
                     break;
-                case Interface.Flag.Parameter:
+                case Interface.Flag.Initialize:
                     myAnalogJogFeed = true;
                     myJogFeedV = JogFeedStep;
-                    RadTI.Update(Interface.Updates.Motion);
+                    RadTI.Update(Interface.Updates.Enabled);
                     break;
             }
         }
@@ -250,10 +250,10 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.Update:
+                case Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Op:
+                case Interface.Flag.Set:
                     int mySpindleSpeedOld = mySpindleSpeed;
                     int mySpindleSpeedNew = Convert.ToInt32(Link.Value * (mySpindleMaxSpeed - mySpindleMinSpeed) + mySpindleMinSpeed);
                     // Integer form of the three-quarter-step hysteresis: |diff|·4 ≥ steps·3.
@@ -261,22 +261,22 @@ namespace GalneVia
                     {
                         mySpindleSpeed = Convert.ToInt32(mySpindleSpeedNew / mySpindleSpeedSteps) * mySpindleSpeedSteps;
                         SetSpindleSpeed2();
-                        RadTI.Update(Interface.Updates.Message);
+                        RadTI.Update(Interface.Updates.Data);
                     }
                     break;
-                case Interface.Flag.Parameter:
+                case Interface.Flag.Initialize:
                     myAnalogSpindleSpeed = true;
                     // Analog spindle mode starts at the minimum speed.
                     mySpindleSpeed = mySpindleMinSpeed;
                     SetSpindleSpeed2();
-                    RadTI.Update(Interface.Updates.Motion);
+                    RadTI.Update(Interface.Updates.Enabled);
                     break;
             }
         }
 
         private void ShapeScannerSensorPin(Interface.Link Link, Interface.Flag Flag)
         {
-            if (Flag == Interface.Flag.SensorPin)
+            if (Flag == Interface.Flag.Set)
             {
                 RadPC.CapturePin = Link.Port;
                 RadPC.CapturePinNC = Link.NC;
@@ -286,7 +286,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.Update:
+                case Interface.Flag.Enabled:
                     if (MyShapeScannerTP == null)
                         return;
                     if (RadPC.CapturePin == 0)
@@ -297,7 +297,7 @@ namespace GalneVia
                         return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Op:
+                case Interface.Flag.Down:
                     DoAfterDisplaceEvent = false;
 
                     if (Link.Arg == -1)  // Tuning
@@ -452,7 +452,7 @@ namespace GalneVia
                     }
 
                     break;
-                case Interface.Flag.Parameter:
+                case Interface.Flag.Initialize:
                     int XIndex = Interface.GetAxisIndex("X");
                     int YIndex = Interface.GetAxisIndex("Y");
                     int ZIndex = Interface.GetAxisIndex("Z");
@@ -646,21 +646,21 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.Update:
-                    if ((RadPC.Status.Control & (Driver.StatusMask.Connected | Driver.StatusMask.Simulation)) == 0)
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0)
                         return;
-                    if ((RadPC.Status.Control & (Driver.StatusMask.Error | Driver.StatusMask.Test | Driver.StatusMask.FeedForward)) != 0)
+                    if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.AxesAlarm | Driver.Controls.Hold)) != 0)
                         return;
-                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.StatusMask.Zerod) == 0)
+                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0)
                         return;
                     // Interrupt links may act while the controller is busy.
-                    if (!Link.Interrupt && (RadPC.Status.Control & Driver.StatusMask.Busy) != 0)
+                    if (!Link.Interrupt && (RadPC.Status.Control & Driver.Controls.Running) != 0)
                         return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run | RadPC.Status.LimitN | RadPC.Status.LimitP) != 0)
                         return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Op:
+                case Interface.Flag.Down:
                     Link.Command.TempBool = false;
                     if (Link.Index < 0)
                         break;
@@ -675,7 +675,7 @@ namespace GalneVia
                         break;
                     RadPC.Jog(Link.Index, Delta, RadTI.myTraverseVelocity);
                     break;
-                case Interface.Flag.Stop:
+                case Interface.Flag.Up:
                     // If no jog was started, Stop instead advances the block number and resumes
                     // the run.
                     if (Link.Command.TempBool)
@@ -692,20 +692,20 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.Update:
-                    if ((RadPC.Status.Control & (Driver.StatusMask.Connected | Driver.StatusMask.Simulation)) == 0)
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0)
                         return;
-                    if ((RadPC.Status.Control & (Driver.StatusMask.Error | Driver.StatusMask.Test | Driver.StatusMask.FeedForward)) != 0)
+                    if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.AxesAlarm | Driver.Controls.Hold)) != 0)
                         return;
-                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.StatusMask.Zerod) == 0)
+                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0)
                         return;
-                    if (!Link.Interrupt && (RadPC.Status.Control & Driver.StatusMask.Busy) != 0)
+                    if (!Link.Interrupt && (RadPC.Status.Control & Driver.Controls.Running) != 0)
                         return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run | RadPC.Status.LimitN | RadPC.Status.LimitP) != 0)
                         return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Op:
+                case Interface.Flag.Down:
                     Link.Command.TempBool = false;
                     if (Link.Index < 0)
                         break;
@@ -717,7 +717,7 @@ namespace GalneVia
                         break;
                     RadPC.Jog(Link.Index, Delta, RadTI.myTraverseVelocity);
                     break;
-                case Interface.Flag.Stop:
+                case Interface.Flag.Up:
                     if (Link.Command.TempBool)
                     {
                         RadPC.Stop();
@@ -733,14 +733,14 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.Update:
-                    if ((RadPC.Status.Control & Driver.StatusMask.Busy) != 0)
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & Driver.Controls.Running) != 0)
                         return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run) != 0)
                         return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Op:
+                case Interface.Flag.Down:
                     string MyMachine = MainForm.Machine.ToString();
                     // The date part of the file name is two-digit year, month and day.
                     string MyDate = DateTime.Now.Year.ToString().Substring(2) + "-" + DateTime.Now.Month.ToString("00") + "-" + DateTime.Now.Day.ToString("00");
@@ -783,12 +783,12 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.Update:
+                case Interface.Flag.Enabled:
                     if (RadTI.DXFViewer.Part == null)
                         return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Op:
+                case Interface.Flag.Down:
                     // Only the sign of Arg matters, giving zoom in, zoom out or nothing for 0.
                     RadTI.DXFViewer.Zoom(Math.Sign(Link.Arg));
                     break;
@@ -798,12 +798,12 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.Update:
+                case Interface.Flag.Enabled:
                     if (RadTI.DXFViewer.Part == null)
                         return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Op:
+                case Interface.Flag.Down:
                     if (Link.Arg == 1)
                         RadTI.DXFViewer.RotateCW();
                     else if (Link.Arg == -1)
@@ -815,12 +815,12 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.Update:
+                case Interface.Flag.Enabled:
                     if (RadTI.DXFViewer.Part == null)
                         return;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Op:
+                case Interface.Flag.Down:
                     // Without arguments the flip does nothing. "X" mirrors vertically and "Y"
                     // mirrors horizontally.
                     string MyDir = Link.Args != null ? Link.Args[0].ToUpper() : "";

@@ -28,24 +28,24 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Initialize:
+                case Flag.Enabled:
                     if (RadTI.DXFViewer.Part != null) Link.Enabled = true;
                     break;
-                case Flag.Execute:
+                case Flag.Down:
                     // Each press moves to the next start point. The counter runs from 0 up to the
                     // numeric value of SelectedPart, then wraps back to 0.
                     DXFStartPoint++;
-                    if (DXFStartPoint > (int)RadDXFView.StartPoints.SelectedPart) DXFStartPoint = 0;
+                    if (DXFStartPoint > (int)RadDXFView.StartPoints.FirstPoint) DXFStartPoint = 0;
                     
                     // Values 1 to 4 select the four corners. Any other value, including 0 after a
                     // wrap, selects the first enabled part.
                     switch (DXFStartPoint)
                     {
-                        case 1: RadTI.DXFViewer.StartPoint = RadDXFView.StartPoints.TopLeftPoint; break;
-                        case 2: RadTI.DXFViewer.StartPoint = RadDXFView.StartPoints.TopRightPoint; break;
-                        case 3: RadTI.DXFViewer.StartPoint = RadDXFView.StartPoints.BottomRightPoint; break;
-                        case 4: RadTI.DXFViewer.StartPoint = RadDXFView.StartPoints.BottomLeftPoint; break;
-                        default: RadTI.DXFViewer.StartPoint = RadDXFView.StartPoints.SelectedPart; break;
+                        case 1: RadTI.DXFViewer.StartPoint = RadDXFView.StartPoints.LeftBottom; break;
+                        case 2: RadTI.DXFViewer.StartPoint = RadDXFView.StartPoints.LeftTop; break;
+                        case 3: RadTI.DXFViewer.StartPoint = RadDXFView.StartPoints.RightTop; break;
+                        case 4: RadTI.DXFViewer.StartPoint = RadDXFView.StartPoints.RightBottom; break;
+                        default: RadTI.DXFViewer.StartPoint = RadDXFView.StartPoints.FirstPoint; break;
                     }
                     // The limits are recomputed before repainting so the view shows the new origin
                     // marker.
@@ -53,7 +53,7 @@ namespace GalneVia
                     RadTI.DXFViewer.Invalidate();
                     Link.Command.Changed = true;
                     break;
-                case Flag.Statement:
+                case Flag.Initialize:
                     // If nothing is stored yet, the start point defaults to 1, the top-left
                     // corner.
                     DXFStartPoint = DalleRa.Registry.GetInt(DalleRa.Interface.DXFReg, "StartPoint", 1);
@@ -69,10 +69,10 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Initialize:
+                case Flag.Enabled:
                     if (RadTI.DXFViewer.Part != null) Link.Enabled = true;
                     break;
-                case Flag.Execute:
+                case Flag.Down:
                     RadTI.DXFViewer.Invert();
                     break;
                 default:
@@ -83,10 +83,10 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Initialize:
+                case Flag.Enabled:
                     if (RadTI.DXFViewer.Part != null) Link.Enabled = true;
                     break;
-                case Flag.Execute:
+                case Flag.Down:
                     RadTI.DXFViewer.Optimize();
                     break;
                 default:
@@ -97,25 +97,25 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Initialize:
+                case Flag.Enabled:
                     if (RadTI.DXFViewer.Part != null) Link.Enabled = true;
                     break;
-                case Flag.Feedback:
+                case Flag.Get:
                     // The button whose argument matches the current mode reports 1, so only one
                     // mode button shows as pressed.
                     Link.Value = (Link.Arg == this.myDXFMode) ? 1 : 0;
                     break;
-                case Flag.Answering:
+                case Flag.Set:
                     // An argument of 1 selects Add, 2 selects Concat, and any other value falls
                     // back to Select and mode 0.
                     switch (Link.Arg)
                     {
                         case 1:
-                            RadTI.DXFViewer.EditMode = RadDXFView.EditModes.Add;
+                            RadTI.DXFViewer.EditMode = RadDXFView.EditModes.ManualArrange;
                             this.myDXFMode = 1;
                             break;
                         case 2:
-                            RadTI.DXFViewer.EditMode = RadDXFView.EditModes.Concat;
+                            RadTI.DXFViewer.EditMode = RadDXFView.EditModes.None;
                             this.myDXFMode = 2;
                             break;
                         default:
@@ -123,7 +123,7 @@ namespace GalneVia
                             this.myDXFMode = 0;
                             break;
                     }
-                    RadTI.Update(Updates.Body);
+                    RadTI.Update(Updates.ToolPath);
                     break;
                 default:
                     break;
@@ -133,16 +133,16 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Initialize:
+                case Flag.Enabled:
                     if (RadTI.DXFViewer.Part != null) Link.Enabled = true;
                     break;
-                case Flag.Feedback:
+                case Flag.Get:
                     Link.Value = RadTI.DXFViewer.OveralBorder ? 1 : 0;
                     break;
-                case Flag.Answering:
+                case Flag.Set:
                     // Any non-zero value turns the overall border on.
                     RadTI.DXFViewer.OveralBorder = !(Link.Value == 0.0);
-                    RadTI.Update(Updates.Body);
+                    RadTI.Update(Updates.ToolPath);
                     break;
                 default:
                     break;
@@ -156,12 +156,12 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Initialize:
+                case Flag.Enabled:
                     // The command stays disabled while the port is busy, so no new program is
                     // loaded during output.
-                    if (RadTI.DXFViewer.Part != null && (RadPC.Status.Control & JalreRio.Control.LPTBusy) == 0) Link.Enabled = true;
+                    if (RadTI.DXFViewer.Part != null && (RadPC.Status.Control & JalreRio.Driver.Controls.Running) == 0) Link.Enabled = true;
                     break;
-                case Flag.Execute:
+                case Flag.Down:
                     {
                         List<PointD[]> partPoints = new List<PointD[]>();
                         // With an empty part list, no offset is applied and the converter receives
@@ -197,19 +197,19 @@ namespace GalneVia
                             // 5..30 gives an origin of (10, 5).
                             switch (RadTI.DXFViewer.StartPoint)
                             {
-                                case RadDXFView.StartPoints.BottomLeftPoint:
+                                case RadDXFView.StartPoints.RightBottom:
                                     origin = new PointD(maxX, minY);
                                     break;
-                                case RadDXFView.StartPoints.BottomRightPoint:
+                                case RadDXFView.StartPoints.RightTop:
                                     origin = new PointD(maxX, maxY);
                                     break;
-                                case RadDXFView.StartPoints.TopRightPoint:
+                                case RadDXFView.StartPoints.LeftTop:
                                     origin = new PointD(minX, maxY);
                                     break;
-                                case RadDXFView.StartPoints.TopLeftPoint:
+                                case RadDXFView.StartPoints.LeftBottom:
                                     origin = new PointD(minX, minY);
                                     break;
-                                case RadDXFView.StartPoints.SelectedPart:
+                                case RadDXFView.StartPoints.FirstPoint:
                                     // The first enabled part's first point becomes the origin, and
                                     // the loop stops there.
                                     foreach (RadDXFView.Parts part in RadTI.DXFViewer.Part)
@@ -288,7 +288,7 @@ namespace GalneVia
                             Application.DoEvents();
                             Link link = RadTI.GetLink("OpenTab");
                             link.Arg = 1;
-                            RadTI.InvokeCommand(link, false, Flag.Execute);
+                            RadTI.InvokeCommand(link, false, Flag.Down);
                             break;
                         }
                     }
@@ -301,19 +301,19 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Initialize:
+                case Flag.Enabled:
                     if (RadTI.DXFViewer.Part != null) Link.Enabled = true;
                     break;
-                case Flag.Feedback:
+                case Flag.Get:
                     Link.Value = this.myDXFVelocity;
                     break;
-                case Flag.Answering:
+                case Flag.Set:
                     // The velocity is kept at 0.01 or more, so zero or negative input cannot
                     // become the feed.
                     this.myDXFVelocity = (float)Math.Max(0.01, Link.Value);
                     Link.Command.Changed = true;
                     break;
-                case Flag.Statement:
+                case Flag.Initialize:
                     // The registry key is spelled "Velociy". Reading and saving must use the same
                     // name, or the stored value will not be found.
                     this.myDXFVelocity = DalleRa.Registry.GetFloat(DalleRa.Interface.DXFReg, "Velociy", 10f);
@@ -329,10 +329,10 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Initialize:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Flag.Execute:
+                case Flag.Down:
                     RadTI.ToolPathBox.Zoom((float)Link.Arg);
                     break;
                 default:
@@ -343,26 +343,26 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Initialize:
+                case Flag.Enabled:
                     Link.Enabled = true;
                     break;
-                case Flag.Feedback:
+                case Flag.Get:
                     // A group button reports pressed only while its argument equals the active
                     // group.
                     Link.Value = RadTI.Group == (int)Link.Arg ? 1 : 0;
                     break;
-                case Flag.Answering:
+                case Flag.Set:
                     // Releasing a button leaves the current group unchanged. Only pressing one
                     // switches groups.
                     if (Link.Value != 0.0)
                     {
                         RadTI.Group = (int)Link.Arg;
                         RadTI.UpdateGroup();
-                        RadTI.Update(Updates.Group);
+                        RadTI.Update(Updates.Indicators);
                     }
                     Link.Command.Changed = true;
                     break;
-                case Flag.Statement:
+                case Flag.Initialize:
                     // The group is stored under the same "Velociy" name inside the forms registry
                     // key.
                     RadTI.Group = DalleRa.Registry.GetInt(RadTI.FormsReg, "Velociy", 1);
@@ -376,7 +376,7 @@ namespace GalneVia
         }
         private void RadoxRemotePin(Link Link, Flag Flag)
         {
-            if (Flag == Flag.Answering)
+            if (Flag == Flag.Set)
             {
                 // Only arguments 1 to 7 are accepted, and they map to slots 0 to 6. The port is
                 // also added to the combined pin mask.
@@ -399,38 +399,38 @@ namespace GalneVia
                     Heads[c] = new HeadClass();
                     Heads[c].Reg = C_Reg.CreateSubKey("Head" + c);
                 }
-                RadTI.AddCommand("C-HeadPin", C_HeadPin, DalleRa.Interface.CommandType.PinOut);
-                RadTI.AddCommand("C-HeadDownSensorPin", C_HeadDownSensorPin, DalleRa.Interface.CommandType.PinIn);
+                RadTI.AddCommand("C-HeadPin", C_HeadPin, DalleRa.Interface.CommandType.OutPort);
+                RadTI.AddCommand("C-HeadDownSensorPin", C_HeadDownSensorPin, DalleRa.Interface.CommandType.InPort);
                 RadTI.AddCommand("C-SelectHead", C_SelectHead, DalleRa.Interface.CommandType.Button, DalleRa.Interface.CommandLife.Permanent);
             }
-            RadTI.AddCommand("C-CutVelocity", C_CutVelocity, DalleRa.Interface.CommandType.Value);
-            RadTI.AddCommand("C-CutTime", C_CutTime, DalleRa.Interface.CommandType.Value);
-            RadTI.AddCommand("C-PreCutTime", C_PreCutTime, DalleRa.Interface.CommandType.Value);
-            RadTI.AddCommand("C-PostCutTime", C_PostCutTime, DalleRa.Interface.CommandType.Value);
-            RadTI.AddCommand("C-CutPin", C_CutPin, DalleRa.Interface.CommandType.PinOut);
-            RadTI.AddCommand("C-PreCutPin+CutPin", C_PreCutPlusCutPin, DalleRa.Interface.CommandType.PinOut);
-            RadTI.AddCommand("C-PreCutPin", C_PreCutPin, DalleRa.Interface.CommandType.PinOut);
-            RadTI.AddCommand("C-PostCutPin", C_PostCutPin, DalleRa.Interface.CommandType.PinOut);
-            RadTI.AddCommand("C-CutSensorPin", C_CutSensorPin, DalleRa.Interface.CommandType.PinIn);
-            RadTI.AddCommand("C-PreCutSensorPin", C_PreCutSensorPin, DalleRa.Interface.CommandType.PinIn);
+            RadTI.AddCommand("C-CutVelocity", C_CutVelocity, DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("C-CutTime", C_CutTime, DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("C-PreCutTime", C_PreCutTime, DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("C-PostCutTime", C_PostCutTime, DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("C-CutPin", C_CutPin, DalleRa.Interface.CommandType.OutPort);
+            RadTI.AddCommand("C-PreCutPin+CutPin", C_PreCutPlusCutPin, DalleRa.Interface.CommandType.OutPort);
+            RadTI.AddCommand("C-PreCutPin", C_PreCutPin, DalleRa.Interface.CommandType.OutPort);
+            RadTI.AddCommand("C-PostCutPin", C_PostCutPin, DalleRa.Interface.CommandType.OutPort);
+            RadTI.AddCommand("C-CutSensorPin", C_CutSensorPin, DalleRa.Interface.CommandType.InPort);
+            RadTI.AddCommand("C-PreCutSensorPin", C_PreCutSensorPin, DalleRa.Interface.CommandType.InPort);
             RadTI.AddCommand("C-Cut", C_Cut, DalleRa.Interface.CommandType.Button, DalleRa.Interface.CommandLife.Permanent);
-            RadTI.AddCommand("C-AutoCut", C_AutoCut, DalleRa.Interface.CommandType.Value);
+            RadTI.AddCommand("C-AutoCut", C_AutoCut, DalleRa.Interface.CommandType.Parameter);
             myManualCut = new Link(RadTI.AddCommand("C-ManualCut", C_ManualCut, DalleRa.Interface.CommandType.Button));
             
-            RadTI.AddCommand("C-ZFree", C_ZFree, DalleRa.Interface.CommandType.Button | DalleRa.Interface.CommandType.Value);
-            RadTI.AddCommand("C-ZFreePin", C_ZFreePin, DalleRa.Interface.CommandType.PinOut | DalleRa.Interface.CommandType.Value);
-            RadTI.AddCommand("C-ZFreeSensorPin", C_ZFreeSensorPin, DalleRa.Interface.CommandType.PinIn);
+            RadTI.AddCommand("C-ZFree", C_ZFree, DalleRa.Interface.CommandType.Button | DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("C-ZFreePin", C_ZFreePin, DalleRa.Interface.CommandType.OutPort | DalleRa.Interface.CommandType.Parameter);
+            RadTI.AddCommand("C-ZFreeSensorPin", C_ZFreeSensorPin, DalleRa.Interface.CommandType.InPort);
             
             RadTI.AddCommand("C-SheetAlign", C_SheetAlign, DalleRa.Interface.CommandType.Button);
-            RadTI.AddCommand("C-Diameter", C_Diameter, DalleRa.Interface.CommandType.Value);
+            RadTI.AddCommand("C-Diameter", C_Diameter, DalleRa.Interface.CommandType.Parameter);
 
-            RadTI.AddCommand("LubricationPumpPin", R_LubricationPumpPin, DalleRa.Interface.CommandType.PinOut);
+            RadTI.AddCommand("LubricationPumpPin", R_LubricationPumpPin, DalleRa.Interface.CommandType.OutPort);
 
             // Radox machines get the torch-angle command and an extra run condition. Other
             // machines have their jog commands redirected to the cutter handlers.
             if (Types.Contains("radox"))
             {
-                 RadTI.AddCommand("C-TorchAngle", C_TorchAngle, DalleRa.Interface.CommandType.Value);
+                 RadTI.AddCommand("C-TorchAngle", C_TorchAngle, DalleRa.Interface.CommandType.Parameter);
                  RunExtraCondition += C_RunExtraCondition;
                  // The base torch angle defaults to 28 when nothing is stored.
                  DXFConverter.C_TorchBaseAngle = DalleRa.Registry.GetDbl(C_Reg, "TorchBaseAngle", 28);
@@ -439,9 +439,9 @@ namespace GalneVia
             {
                 RadTI.ChangeCommandMethod("Jog", C_Jog);
                 RadTI.ChangeCommandMethod("JogMode", C_JogMode);
-                RadTI.ChangeCommandType("JogMode", DalleRa.Interface.CommandType.CascadeOptionUp);
+                RadTI.ChangeCommandType("JogMode", DalleRa.Interface.CommandType.TempSaveOff);
             }
-            RadTI.AddCommand("cInitialize", C__Initialize, DalleRa.Interface.CommandType.Startup);
+            RadTI.AddCommand("cInitialize", C__Initialize, DalleRa.Interface.CommandType.Initialize);
             AutoOption += AutoOptionCutter;
             RadPC.AxisStoped += C_Cutter_AxisStoped;
             EmergencyOption += C_EmergencyOption;
@@ -510,7 +510,7 @@ namespace GalneVia
         void SimpleDelayPin(Link Link, Flag Flag)
         {
             // Each answered port is added to the mask, so several pins switch together.
-            if (Flag == Flag.Answering) this.mySimpleDelayPin |= Link.Port;
+            if (Flag == Flag.Set) this.mySimpleDelayPin |= Link.Port;
         }
         /// <summary>
         /// This delay has two phases. The pins stay on for the delay value, then off for the same
@@ -520,23 +520,23 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case DalleRa.Interface.Flag.Initialize:
+                case DalleRa.Interface.Flag.Enabled:
                     // It is enabled only while running, and only when it is an interrupt or the
                     // I/O port state check allows it.
-                    if ((RadPC.Status.Control & JalreRio.Control.Run) != 0 && (Link.Interrupt || (RadPC.Status.Control & JalreRio.Control.NotIOPortState) == 0))                    
+                    if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online) != 0 && (Link.Interrupt || (RadPC.Status.Control & JalreRio.Driver.Controls.Running) == 0))                    
                         Link.Enabled = true;
                     break;
-                case DalleRa.Interface.Flag.Execute:
+                case DalleRa.Interface.Flag.Down:
                     Link.Command.TempBool = false;
                     RadTI.ProgressBar.SetText("Simple Delay");
-                    RadPC.SetOutPort(JalreRio.Driver.IOPin.NullPort, this.mySimpleDelayPin);
-                    RadTI.Update(Updates.Group);
+                    RadPC.SetOutPort(JalreRio.Driver.IOPin.None, this.mySimpleDelayPin);
+                    RadTI.Update(Updates.Indicators);
                     break;
-                case DalleRa.Interface.Flag.Pause:
-                    RadPC.SetOutPort(this.mySimpleDelayPin, JalreRio.Driver.IOPin.NullPort);
-                    RadTI.Update(Updates.Group);
+                case DalleRa.Interface.Flag.Up:
+                    RadPC.SetOutPort(this.mySimpleDelayPin, JalreRio.Driver.IOPin.None);
+                    RadTI.Update(Updates.Indicators);
                     break;
-                case DalleRa.Interface.Flag.TimeOut:
+                case DalleRa.Interface.Flag.Timer:
                     if (Link.Command.TempBool == true)
                     {
                         // The shift doubles the delay, so the run resumes after twice the delay
@@ -545,14 +545,14 @@ namespace GalneVia
                         {
                             Link.Command.TempBool = false;
                             RadPC.Run();
-                            RadTI.Update(Updates.Group);
+                            RadTI.Update(Updates.Indicators);
                         }
                         else
                             RadTI.ProgressBar.SetSubProgress((float)(Link.Time * 0.5 / this.mySimpleDelayValue));
                     }
                     else if (Link.Time >= this.mySimpleDelayValue)
                     {
-                        RadPC.SetOutPort(this.mySimpleDelayPin, JalreRio.Driver.IOPin.NullPort);
+                        RadPC.SetOutPort(this.mySimpleDelayPin, JalreRio.Driver.IOPin.None);
                         Link.Command.TempBool = true;
                     }
                     else
@@ -571,13 +571,13 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Flag.Initialize:
+                case Flag.Enabled:
                     {
-                        if (mySavePoint.Count >= 2 && (RadPC.Status.Run | RadPC.Status.Jog) == 0 && ((RadPC.Status.Control & (JalreRio.Control.LPTBusy | JalreRio.Control.ReadingInterfaces)) == 0))
+                        if (mySavePoint.Count >= 2 && (RadPC.Status.Run | RadPC.Status.Jog) == 0 && ((RadPC.Status.Control & (JalreRio.Driver.Controls.Running | JalreRio.Driver.Controls.Homing)) == 0))
                             Link.Enabled = true;
                         break;
                     }
-                case Flag.Execute:
+                case Flag.Down:
                 if (mySaveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     Platform.Cursor = Cursors.WaitCursor;

@@ -14,17 +14,17 @@ namespace GalneVia
         private void InitLaserX()
         {
             RadTI.AddCommand("LX-Power"				,new Interface.Method(LX_Power)				,Interface.CommandType.Button);
-            RadTI.AddCommand("LX-PowerPin"			,new Interface.Method(LX_PowerPin)			,Interface.CommandType.Output);
-            RadTI.AddCommand("LX-PowerFeed"			,new Interface.Method(LX_PowerFeed)			,Interface.CommandType.Analog);
-            RadTI.AddCommand("LX-PowerFeedPin"		,new Interface.Method(LX_PowerFeedPin)		,Interface.CommandType.Output | Interface.CommandType.Output1);
+            RadTI.AddCommand("LX-PowerPin"			,new Interface.Method(LX_PowerPin)			,Interface.CommandType.OutPort);
+            RadTI.AddCommand("LX-PowerFeed"			,new Interface.Method(LX_PowerFeed)			,Interface.CommandType.SaveOff);
+            RadTI.AddCommand("LX-PowerFeedPin"		,new Interface.Method(LX_PowerFeedPin)		,Interface.CommandType.OutPort | Interface.CommandType.Analog);
             RadTI.AddCommand("LX-Cut"				,new Interface.Method(LX_Cut)				,Interface.CommandType.Button);
-            RadTI.AddCommand("LX-CutPin"			,new Interface.Method(LX_CutPin)			,Interface.CommandType.Output);
-            RadTI.AddCommand("LX-CutFeedPin"		,new Interface.Method(LX_CutFeedPin)		,Interface.CommandType.Output1);
+            RadTI.AddCommand("LX-CutPin"			,new Interface.Method(LX_CutPin)			,Interface.CommandType.OutPort);
+            RadTI.AddCommand("LX-CutFeedPin"		,new Interface.Method(LX_CutFeedPin)		,Interface.CommandType.Analog);
             RadTI.AddCommand("LX-Pulse"				,new Interface.Method(LX_Pulse)				,Interface.CommandType.Button);
-            RadTI.AddCommand("LX-ZFree"    		,new Interface.Method(C_ZFree)             ,Interface.CommandType.Analog);
-            RadTI.AddCommand("LX-ZFreePin"  		,new Interface.Method(C_ZFreePin)          ,Interface.CommandType.Output);
-            RadTI.AddCommand("LX-ZFreeSensorPin",new Interface.Method(C_ZFreeSensorPin)     ,Interface.CommandType.Input);
-            RadTI.AddCommand("LX-Initialize"     	,new Interface.Method(LX_Initialize)       ,Interface.CommandType.Access);
+            RadTI.AddCommand("LX-ZFree"    		,new Interface.Method(C_ZFree)             ,Interface.CommandType.SaveOff);
+            RadTI.AddCommand("LX-ZFreePin"  		,new Interface.Method(C_ZFreePin)          ,Interface.CommandType.OutPort);
+            RadTI.AddCommand("LX-ZFreeSensorPin",new Interface.Method(C_ZFreeSensorPin)     ,Interface.CommandType.InPort);
+            RadTI.AddCommand("LX-Initialize"     	,new Interface.Method(LX_Initialize)       ,Interface.CommandType.Initialize);
             LX_Reg = MainForm.Machine.CreateSubKey("Laser");
         }
 
@@ -54,21 +54,21 @@ namespace GalneVia
             {
                 #region Normal Operation
                 case Interface.Flag.Enabled:
-                    if ((RadPC.Status.Control & (DriverControl.InitDone | DriverControl.Online )) == 0) break;
-                    if ((RadPC.Status.Control & (DriverControl.Pause | DriverControl.Run)) !=0 ) break;
+                    if ((RadPC.Status.Control & (Driver.Controls.Simulation | Driver.Controls.Online )) == 0) break;
+                    if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold)) !=0 ) break;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Read:
+                case Interface.Flag.Get:
                     Link.Value = (myLX_Power ? 1.0 : 0.0);
                     break;
 
-                case Interface.Flag.Write:
+                case Interface.Flag.Set:
                     myLX_Power = Link.Value != 0.0;
                     LX_SetPower();
                     RadTI.Update(Interface.Updates.Enabled | Interface.Updates.Indicators);
                     break;
 
-                case Interface.Flag.ExecRead:
+                case Interface.Flag.Down:
                     myLX_Power = (Link.Arg != 0);
                     LX_SetPower();
                     RadTI.Update(Interface.Updates.Enabled | Interface.Updates.Indicators);
@@ -76,7 +76,7 @@ namespace GalneVia
 
                 // Stopping a run zeroes the analog power. It leaves the binary and enable pins as
                 // they are.
-                case Interface.Flag.RunStop:
+                case Interface.Flag.Up:
                     myLX_Power = false;
                     RadPC.SetAnalog(myLX_PowerFeedPin, 0.0);
                     RadTI.Update(Interface.Updates.Enabled | Interface.Updates.Indicators);
@@ -87,11 +87,11 @@ namespace GalneVia
 
         private void LX_PowerFeedPin(Interface.Link Link, Interface.Flag Flag)
         {
-            if (Flag == Interface.Flag.Write)
+            if (Flag == Interface.Flag.Set)
             {
                 // The same command carries two kinds of assignment. Output links assign binary
                 // weight bits, and Output1 links pick the analog output.
-                if (Link.Type == Interface.CommandType.Output)
+                if (Link.Type == Interface.CommandType.OutPort)
                 {
                     // Arg is the 1-based bit number, 1..32. Anything else is ignored.
                     if (Link.Arg < 1 || Link.Arg > 32) return;
@@ -109,15 +109,15 @@ namespace GalneVia
                     }
 
                 }
-                else if (Link.Type == Interface.CommandType.Output1)
+                else if (Link.Type == Interface.CommandType.Analog)
                 {
                     if (Link.Port == (IOPin)1)
                     {
-                        myLX_PowerFeedPin = Analog.Out1;
+                        myLX_PowerFeedPin = Analog.Analog1;
                     }
                     else if (Link.Port == (IOPin)2)
                     {
-                        myLX_PowerFeedPin = Analog.Out2;
+                        myLX_PowerFeedPin = Analog.Analog2;
                     }
                 }
             }
@@ -125,7 +125,7 @@ namespace GalneVia
 
         private void LX_PowerPin(Interface.Link Link, Interface.Flag Flag)
         {
-            if (Flag == Interface.Flag.Write)
+            if (Flag == Interface.Flag.Set)
             {
                 myLX_PowerPin = Link.Port;
             }
@@ -137,11 +137,11 @@ namespace GalneVia
             {
                 #region Normal Operation
                 case Interface.Flag.Enabled:
-                    if ((RadPC.Status.Control & (DriverControl.InitDone | DriverControl.Online)) == 0) break;
+                    if ((RadPC.Status.Control & (Driver.Controls.Simulation | Driver.Controls.Online)) == 0) break;
                     if (myLX_PowerFeedPin == 0) break;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Read:
+                case Interface.Flag.Get:
                     // The range and step are set only on the first read, while Link.Init is still
                     // false.
                     if (!Link.Init)
@@ -153,7 +153,7 @@ namespace GalneVia
                     Link.Value = myLX_PowerFeed;
                     break;
 
-                case Interface.Flag.Write:
+                case Interface.Flag.Set:
                     Link.Command.Changed = true;
                     // Level is a fraction 0..1 and clamped here.
                     myLX_PowerFeed = Math.Max(Math.Min(Link.Value, 1.0), 0.0);
@@ -161,7 +161,7 @@ namespace GalneVia
                     RadTI.Update(Interface.Updates.Data);
                     break;
 
-                case Interface.Flag.ExecRead:
+                case Interface.Flag.Down:
                     Link.Command.Changed = true;
                     myLX_PowerFeed = Math.Max(Math.Min((double)Link.Arg, 1.0), 0.0);
                     LX_SetPower();
@@ -176,7 +176,7 @@ namespace GalneVia
                     myLX_PowerFeed = Registry.GetDbl(LX_Reg, "PowerFeed", 0.0) * 0.01; // from % to 0.x
                     break;
 
-                case Interface.Flag.Exit:
+                case Interface.Flag.Save:
                     // Saved back as percent to match Initialize.
                     Registry.SetDbl(LX_Reg, "PowerFeed", (myLX_PowerFeed * 100.0));
                     break;
@@ -232,7 +232,7 @@ namespace GalneVia
 
         private void LX_CutSensorPin(Interface.Link Link, Interface.Flag Flag)
         {
-            if (Flag == Interface.Flag.Write)
+            if (Flag == Interface.Flag.Set)
             {
                 myLX_CutSensorPin = Link.Port;
             }
@@ -240,15 +240,15 @@ namespace GalneVia
 
         private void LX_CutFeedPin(Interface.Link Link, Interface.Flag Flag)
         {
-            if (Flag == Interface.Flag.Write)
+            if (Flag == Interface.Flag.Set)
             {
                 if (Link.Port == (IOPin)1)
                 {
-                    myLX_CutFeedPin = Analog.Out1;
+                    myLX_CutFeedPin = Analog.Analog1;
                 }
                 else if (Link.Port == (IOPin)2)
                 {
-                    myLX_CutFeedPin = Analog.Out2;
+                    myLX_CutFeedPin = Analog.Analog2;
                 }
             }
 
@@ -256,7 +256,7 @@ namespace GalneVia
 
         private void LX_CutPin(Interface.Link Link, Interface.Flag Flag)
         {
-            if (Flag == Interface.Flag.Write)
+            if (Flag == Interface.Flag.Set)
             {
                 myLX_CutPin |= Link.Port;
             }
@@ -269,20 +269,20 @@ namespace GalneVia
             {
                 #region Normal mode
                 case Interface.Flag.Enabled:
-                    if ((RadPC.Status.Control & (DriverControl.InitDone | DriverControl.Online)) == 0) break;
-                    if ((RadPC.Status.Control & (DriverControl.Run|DriverControl.Pause)) != 0) break;
+                    if ((RadPC.Status.Control & (Driver.Controls.Simulation | Driver.Controls.Online)) == 0) break;
+                    if ((RadPC.Status.Control & (Driver.Controls.Hold|Driver.Controls.Emergency)) != 0) break;
                     if (!myLX_Power) break;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Read:
+                case Interface.Flag.Get:
                     Link.Value = (myLX_Cut ? 1.0 : 0.0);
                     break;
-                case Interface.Flag.Write:
+                case Interface.Flag.Set:
                     myLX_Cut = Link.Value != 0.0;
                     LX_DoCut();
                     RadTI.Update(Interface.Updates.Indicators);
                     break;
-                case Interface.Flag.ExecRead:
+                case Interface.Flag.Down:
                     myLX_Cut = Link.Arg != 0;
                     // TempBool marks whether the delayed cut has already been switched on. It is
                     // reset on every new command.
@@ -295,14 +295,14 @@ namespace GalneVia
                     }
                     RadTI.Update(Interface.Updates.Indicators);
                     break;
-                case Interface.Flag.RunStop:
+                case Interface.Flag.Up:
                     myLX_Cut = false;
                     LX_DoCut();
                     RadTI.Update(Interface.Updates.Indicators);
                     break;
                 #endregion
                 #region Synch
-                case Interface.Flag.Synch:
+                case Interface.Flag.Timer:
                     if (myLX_Cut)
                     {
                         // With a pre-cut delay, the first Synch only switches the cut on. Later
@@ -370,22 +370,22 @@ namespace GalneVia
             {
                 #region Normal Mode
                 case Interface.Flag.Enabled:
-                    if ((RadPC.Status.Control & (DriverControl.InitDone | DriverControl.Online)) == 0) break;
+                    if ((RadPC.Status.Control & (Driver.Controls.Simulation | Driver.Controls.Online)) == 0) break;
                     // Test pulses are refused during Run, Pause and Free.
-                    if ((RadPC.Status.Control & (DriverControl.Run | DriverControl.Pause|DriverControl.Free)) != 0) break;
+                    if ((RadPC.Status.Control & (Driver.Controls.Hold | Driver.Controls.Emergency|Driver.Controls.Running)) != 0) break;
                     if (!myLX_Power) break;
                     Link.Enabled = true;
                     break;
-                case Interface.Flag.Read:
+                case Interface.Flag.Get:
                     Link.Value = (myLX_Pulse ? 1.0 : 0.0);
                     break;
-                case Interface.Flag.Write:
+                case Interface.Flag.Set:
                     myLX_Pulse = Link.Value != 0.0;
                     RadPC.SetOutPort(0, myLX_CutPin);
                     RadPC.SetAnalog(myLX_CutFeedPin, 1.0);
                     RadPC.SetTimer(Link);
                     break;
-                case Interface.Flag.ExecRead:
+                case Interface.Flag.Down:
                     myLX_Pulse = true;
                     RadPC.SetOutPort(0, myLX_CutPin);
                     RadPC.SetAnalog(myLX_CutFeedPin, 1.0);
@@ -393,7 +393,7 @@ namespace GalneVia
                     break;
                 #endregion
                 #region Synch
-                case Interface.Flag.Synch:
+                case Interface.Flag.Timer:
                     // Holds the pulse until myLX_PulsePeriod has elapsed, then clears the outputs
                     // and the timer.
                     if (Link.Time < myLX_PulsePeriod)

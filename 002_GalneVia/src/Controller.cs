@@ -15,19 +15,19 @@ namespace GalneVia
             RadTI.AddCommand("C-FeederHolderPin", C_FeederHolderPin);
             RadTI.AddCommand("C-FeederFixerPin", C_FeederFixerPin);
             RadTI.AddCommand("C-FeederMotorPin", C_FeederMotorPin);
-            RadTI.AddCommand("C-FeederHolder", C_FeederHolder, Interface.CommandType.Button, Interface.CommandLife.Undoable);
-            RadTI.AddCommand("C-Holder", C_Holder, Interface.CommandType.Button, Interface.CommandLife.Undoable);
+            RadTI.AddCommand("C-FeederHolder", C_FeederHolder, Interface.CommandType.Button, Interface.CommandLife.Permanent);
+            RadTI.AddCommand("C-Holder", C_Holder, Interface.CommandType.Button, Interface.CommandLife.Permanent);
             RadTI.AddCommand("C-FeederFixer", C_FeederFixer, Interface.CommandType.Button);
             RadTI.AddCommand("C-FeederMotor", C_FeederMotor, Interface.CommandType.Button);
-            RadTI.AddCommand("C-Feeder", C_Feeder, Interface.CommandType.Button, Interface.CommandLife.Undoable);
+            RadTI.AddCommand("C-Feeder", C_Feeder, Interface.CommandType.Button, Interface.CommandLife.Permanent);
             RadTI.AddCommand("C-Cutter", C_Cutter, Interface.CommandType.Button);
-            RadTI.AddCommand("C-ZSensorPin", C_ZSensorPin, Interface.CommandType.Integer);
+            RadTI.AddCommand("C-ZSensorPin", C_ZSensorPin, Interface.CommandType.InPort);
             RadTI.AddCommand("C-ZPin", C_ZPin);
-            RadTI.AddCommand("C-ZManual", C_ZManual, Interface.CommandType.Check);
-            RadTI.AddCommand("C-Z", C_Z, Interface.CommandType.Button, Interface.CommandLife.Undoable);
+            RadTI.AddCommand("C-ZManual", C_ZManual, Interface.CommandType.Parameter);
+            RadTI.AddCommand("C-Z", C_Z, Interface.CommandType.Button, Interface.CommandLife.Permanent);
             AutoOption += AutoOptionCloth;
             HomeOption += C_HomeOption;
-            RadTI.AddCommand("C-Initialize", C_Initialize, Interface.CommandType.Alias);
+            RadTI.AddCommand("C-Initialize", C_Initialize, Interface.CommandType.Initialize);
         }
 
         private void C_Initialize(Interface.Link Link, Interface.Flag Flag)
@@ -79,7 +79,7 @@ namespace GalneVia
             // When an automatic run stops, the feeder holder and the feeder motor are cleared so
             // the cloth is not left gripped or pulled.
             if (!Run) RadPC.SetOutPort(myC_FeederHolderPin | myC_FeederMotorPin, 0);
-            RadTI.Update(Interface.Updates.ToolPaths | Interface.Updates.SubPrograms);
+            RadTI.Update(Interface.Updates.Enabled | Interface.Updates.Indicators);
         }
 
         #region Options
@@ -90,22 +90,22 @@ namespace GalneVia
         /// </summary>
         private void C_HolderPin(Interface.Link Link, Interface.Flag Flag)
         {
-            if (Flag == Interface.Flag.Execute) myC_HolderPin |= Link.Port;
+            if (Flag == Interface.Flag.Set) myC_HolderPin |= Link.Port;
         }
 
         private void C_FeederHolderPin(Interface.Link Link, Interface.Flag Flag)
         {
-            if (Flag == Interface.Flag.Execute) myC_FeederHolderPin |= Link.Port;
+            if (Flag == Interface.Flag.Set) myC_FeederHolderPin |= Link.Port;
         }
 
         private void C_FeederFixerPin(Interface.Link Link, Interface.Flag Flag)
         {
-            if (Flag == Interface.Flag.Execute) myC_FeederFixerPin |= Link.Port;
+            if (Flag == Interface.Flag.Set) myC_FeederFixerPin |= Link.Port;
         }
 
         private void C_FeederMotorPin(Interface.Link Link, Interface.Flag Flag)
         {
-            if (Flag == Interface.Flag.Execute) myC_FeederMotorPin |= Link.Port;
+            if (Flag == Interface.Flag.Set) myC_FeederMotorPin |= Link.Port;
         }
 
         #endregion Options
@@ -121,17 +121,17 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.State:
-                    if ((RadPC.Status.Control & (uint)(Driver.ControlStates.CONTROL_READY | Driver.ControlStates.CONTROL_INIT)) == 0) return;
-                    if ((RadPC.Status.Control & (uint)(Driver.ControlStates.CONTROL_SETUP | Driver.ControlStates.CONTROL_ERROR)) != 0) return;
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Hold | Driver.Controls.Emergency)) != 0) return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
                     Link.Enabled = true; return;
 
-                case Interface.Flag.Update:
+                case Interface.Flag.Get:
                     Link.Value = (RadPC.OutPort & myC_HolderPin) == 0 ? 0 : 1;
                     break;
 
-                case Interface.Flag.Execute:
+                case Interface.Flag.Set:
                     if (Link.Value != 0)
                     {
                         RadPC.SetOutPort(0, myC_HolderPin);
@@ -142,10 +142,10 @@ namespace GalneVia
                         RadPC.SetOutPort(myC_HolderPin, 0);
                         JogMask |= Driver.AxisFlag.X;
                     }
-                    RadTI.Update(Interface.Updates.ToolPaths | Interface.Updates.SubPrograms);
+                    RadTI.Update(Interface.Updates.Enabled | Interface.Updates.Indicators);
                     break;
 
-                case Interface.Flag.NewParameter:
+                case Interface.Flag.Down:
                     if (Link.Arg != 0)
                     {
                         RadPC.SetOutPort(0, myC_HolderPin);
@@ -156,18 +156,18 @@ namespace GalneVia
                         RadPC.SetOutPort(myC_HolderPin, 0);
                         JogMask |= Driver.AxisFlag.X;
                     }
-                    RadTI.Update(Interface.Updates.ToolPaths | Interface.Updates.SubPrograms);
+                    RadTI.Update(Interface.Updates.Enabled | Interface.Updates.Indicators);
                     break;
 
                 // On interrupt, the clamp is released and X jogging is restored, the same as an
                 // explicit off.
-                case Interface.Flag.Interrupt:
+                case Interface.Flag.Up:
                     RadPC.SetOutPort(myC_HolderPin, 0);
                     JogMask |= Driver.AxisFlag.X;
-                    RadTI.Update(Interface.Updates.ToolPaths | Interface.Updates.SubPrograms);
+                    RadTI.Update(Interface.Updates.Enabled | Interface.Updates.Indicators);
                     break;
 
-                case Interface.Flag.Idle:
+                case Interface.Flag.Timer:
                     // Idle holds the running program until the clamp has had myC_HolderDelay ms to
                     // act. The other outputs use their own delays, and the feeder motor resumes at
                     // once.
@@ -188,34 +188,34 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.State:
-                    if ((RadPC.Status.Control & (uint)(Driver.ControlStates.CONTROL_READY | Driver.ControlStates.CONTROL_INIT)) == 0) return;
-                    if ((RadPC.Status.Control & (uint)(Driver.ControlStates.CONTROL_SETUP | Driver.ControlStates.CONTROL_ERROR)) != 0) return;
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Hold | Driver.Controls.Emergency)) != 0) return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
                     Link.Enabled = true; return;
 
-                case Interface.Flag.Update:
+                case Interface.Flag.Get:
                     Link.Value = (RadPC.OutPort & myC_FeederHolderPin) == 0 ? 0 : 1;
                     break;
 
-                case Interface.Flag.Execute:
+                case Interface.Flag.Set:
                     if (Link.Value != 0) RadPC.SetOutPort(0, myC_FeederHolderPin);
                     else RadPC.SetOutPort(myC_FeederHolderPin, 0);
-                    RadTI.Update(Interface.Updates.SubPrograms);
+                    RadTI.Update(Interface.Updates.Indicators);
                     break;
 
-                case Interface.Flag.NewParameter:
+                case Interface.Flag.Down:
                     if (Link.Arg != 0) RadPC.SetOutPort(0, myC_FeederHolderPin);
                     else RadPC.SetOutPort(myC_FeederHolderPin, 0);
-                    RadTI.Update(Interface.Updates.SubPrograms);
+                    RadTI.Update(Interface.Updates.Indicators);
                     break;
 
-                case Interface.Flag.Interrupt:
+                case Interface.Flag.Up:
                     RadPC.SetOutPort(myC_FeederHolderPin, 0);
-                    RadTI.Update(Interface.Updates.SubPrograms);
+                    RadTI.Update(Interface.Updates.Indicators);
                     break;
 
-                case Interface.Flag.Idle:
+                case Interface.Flag.Timer:
                     if (Link.Time >= myC_FeederDelay) RadPC.Run();
                     break;
             }
@@ -229,34 +229,34 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.State:
-                    if ((RadPC.Status.Control & (uint)(Driver.ControlStates.CONTROL_READY | Driver.ControlStates.CONTROL_INIT)) == 0) return;
-                    if ((RadPC.Status.Control & (uint)(Driver.ControlStates.CONTROL_SETUP | Driver.ControlStates.CONTROL_ERROR)) != 0) return;
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Hold | Driver.Controls.Emergency)) != 0) return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
                     Link.Enabled = true; return;
 
-                case Interface.Flag.Update:
+                case Interface.Flag.Get:
                     Link.Value = (RadPC.OutPort & myC_FeederFixerPin) == 0 ? 0 : 1;
                     break;
 
-                case Interface.Flag.Execute:
+                case Interface.Flag.Set:
                     if (Link.Value != 0) RadPC.SetOutPort(0, myC_FeederFixerPin);
                     else RadPC.SetOutPort(myC_FeederFixerPin, 0);
-                    RadTI.Update(Interface.Updates.SubPrograms);
+                    RadTI.Update(Interface.Updates.Indicators);
                     break;
 
-                case Interface.Flag.NewParameter:
+                case Interface.Flag.Down:
                     if (Link.Arg != 0) RadPC.SetOutPort(0, myC_FeederFixerPin);
                     else RadPC.SetOutPort(myC_FeederFixerPin, 0);
-                    RadTI.Update(Interface.Updates.SubPrograms);
+                    RadTI.Update(Interface.Updates.Indicators);
                     break;
 
-                case Interface.Flag.Interrupt:
+                case Interface.Flag.Up:
                     RadPC.SetOutPort(myC_FeederFixerPin, 0);
-                    RadTI.Update(Interface.Updates.SubPrograms);
+                    RadTI.Update(Interface.Updates.Indicators);
                     break;
 
-                case Interface.Flag.Idle:
+                case Interface.Flag.Timer:
                     if (Link.Time >= myC_FeederFixerDelay) RadPC.Run();
                     break;
             }
@@ -270,34 +270,34 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.State:
-                    if ((RadPC.Status.Control & (uint)(Driver.ControlStates.CONTROL_READY | Driver.ControlStates.CONTROL_INIT)) == 0) return;
-                    if ((RadPC.Status.Control & (uint)(Driver.ControlStates.CONTROL_SETUP | Driver.ControlStates.CONTROL_ERROR)) != 0) return;
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Hold | Driver.Controls.Emergency)) != 0) return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
                     Link.Enabled = true; return;
 
-                case Interface.Flag.Update:
+                case Interface.Flag.Get:
                     Link.Value = (RadPC.OutPort & myC_FeederMotorPin) == 0 ? 0 : 1;
                     break;
 
-                case Interface.Flag.Execute:
+                case Interface.Flag.Set:
                     if (Link.Value != 0) RadPC.SetOutPort(0, myC_FeederMotorPin);
                     else RadPC.SetOutPort(myC_FeederMotorPin, 0);
-                    RadTI.Update(Interface.Updates.SubPrograms);
+                    RadTI.Update(Interface.Updates.Indicators);
                     break;
 
-                case Interface.Flag.NewParameter:
+                case Interface.Flag.Down:
                     if (Link.Arg != 0) RadPC.SetOutPort(0, myC_FeederMotorPin);
                     else RadPC.SetOutPort(myC_FeederMotorPin, 0);
-                    RadTI.Update(Interface.Updates.SubPrograms);
+                    RadTI.Update(Interface.Updates.Indicators);
                     break;
 
-                case Interface.Flag.Interrupt:
+                case Interface.Flag.Up:
                     RadPC.SetOutPort(myC_FeederMotorPin, 0);
-                    RadTI.Update(Interface.Updates.SubPrograms);
+                    RadTI.Update(Interface.Updates.Indicators);
                     break;
 
-                case Interface.Flag.Idle:
+                case Interface.Flag.Timer:
                     RadPC.Run();
                     break;
             }
@@ -317,18 +317,18 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.State:
-                    if ((RadPC.Status.Control & (uint)(Driver.ControlStates.CONTROL_READY | Driver.ControlStates.CONTROL_INIT)) == 0) return;
-                    if ((RadPC.Status.Control & (uint)(Driver.ControlStates.CONTROL_SETUP | Driver.ControlStates.CONTROL_ERROR)) != 0) return;
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Hold | Driver.Controls.Emergency)) != 0) return;
                     // Feeding needs a homed machine when homing is required, servo power, and
                     // every DisplaceTP axis enabled, because it runs a real motion path.
-                    if (myHomeNecessary != 0 && (RadPC.Status.Control & (uint)Driver.ControlStates.CONTROL_HOMED) == 0) return;
+                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
-                    if ((RadPC.Status.Control & (uint)Driver.ControlStates.CONTROL_SERVO) == 0) return;
+                    if ((RadPC.Status.Control & Driver.Controls.Register) == 0) return;
                     if ((RadPC.Status.Enabled & DisplaceTP.AxesMask) != DisplaceTP.AxesMask) return;
                     Link.Enabled = true; return;
 
-                case Interface.Flag.NewParameter:
+                case Interface.Flag.Down:
                     DisplaceTP.Traverse = RadPC.MainPath.Traverse;
                     DisplaceTP.Feed = myC_FeederVelocity;
                     DisplaceTP.Acceleration = RadTI.myTraverseAcceleration;
@@ -427,15 +427,15 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.State:
-                    if ((RadPC.Status.Control & (uint)(Driver.ControlStates.CONTROL_READY | Driver.ControlStates.CONTROL_INIT)) == 0) return;
-                    if ((RadPC.Status.Control & (uint)(Driver.ControlStates.CONTROL_SETUP | Driver.ControlStates.CONTROL_ERROR)) != 0) return;
-                    if (myHomeNecessary != 0 && (RadPC.Status.Control & (uint)Driver.ControlStates.CONTROL_HOMED) == 0) return;
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Hold | Driver.Controls.Emergency)) != 0) return;
+                    if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
                     if ((RadPC.Status.Enabled & DisplaceTP.AxesMask) != DisplaceTP.AxesMask) return;
                     Link.Enabled = true; return;
 
-                case Interface.Flag.NewParameter:
+                case Interface.Flag.Down:
                     DisplaceTP.Traverse = RadPC.MainPath.Traverse;
                     DisplaceTP.Feed = myC_FeederVelocity;
                     DisplaceTP.Acceleration = RadTI.myTraverseAcceleration;
@@ -481,7 +481,7 @@ namespace GalneVia
         /// </summary>
         private void C_ZSensorPin(Interface.Link Link, Interface.Flag Flag)
         {
-            if (Flag == Interface.Flag.Execute)
+            if (Flag == Interface.Flag.Set)
             {
                 if (Link.Arg == 0)
                 {
@@ -504,15 +504,15 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.State:
+                case Interface.Flag.Enabled:
                     Link.Enabled = true;
                     break;
 
-                case Interface.Flag.Update:
+                case Interface.Flag.Get:
                     Link.Value = myC_ZManual ? 1 : 0;
                     break;
 
-                case Interface.Flag.Execute:
+                case Interface.Flag.Set:
                     myC_ZManual = Link.Value == 0 ? false : true;
                     break;
             }
@@ -524,7 +524,7 @@ namespace GalneVia
 
         private void C_ZPin(Interface.Link Link, Interface.Flag Flag)
         {
-            if (Flag == Interface.Flag.Execute) myC_ZPin |= Link.Port;
+            if (Flag == Interface.Flag.Set) myC_ZPin |= Link.Port;
         }
 
         #endregion ZPin
@@ -539,22 +539,22 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case Interface.Flag.State:
-                    if ((RadPC.Status.Control & (uint)(Driver.ControlStates.CONTROL_READY | Driver.ControlStates.CONTROL_INIT)) == 0) return;
-                    if ((RadPC.Status.Control & (uint)Driver.ControlStates.CONTROL_ERROR) != 0) return;
+                case Interface.Flag.Enabled:
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
+                    if ((RadPC.Status.Control & Driver.Controls.Emergency) != 0) return;
                     Link.Enabled = true; return;
 
-                case Interface.Flag.Update:
+                case Interface.Flag.Get:
                     Link.Value = (RadPC.OutPort & myC_ZPin) == 0 ? 0 : 1;
                     break;
 
-                case Interface.Flag.Execute:
+                case Interface.Flag.Set:
                     if (Link.Value == 0) RadPC.SetOutPort(myC_ZPin, 0);
                     else RadPC.SetOutPort(0, myC_ZPin);
-                    RadTI.Update(Interface.Updates.SubPrograms | Interface.Updates.StateChanged);
+                    RadTI.Update(Interface.Updates.Indicators | Interface.Updates.Outports);
                     break;
 
-                case Interface.Flag.NewParameter:
+                case Interface.Flag.Down:
                     // When called from a path interrupt in manual Z mode, the output is left
                     // unchanged and the path resumes at once.
                     if (Link.Interrupt)
@@ -564,28 +564,28 @@ namespace GalneVia
                         {
                             if (Link.Arg == 0) RadPC.SetOutPort(myC_ZPin, 0);
                             else RadPC.SetOutPort(0, myC_ZPin);
-                            RadTI.Update(Interface.Updates.SubPrograms | Interface.Updates.StateChanged);
+                            RadTI.Update(Interface.Updates.Indicators | Interface.Updates.Outports);
                         }
                     }
                     else
                     {
                         if (Link.Arg == 0) RadPC.SetOutPort(myC_ZPin, 0);
                         else RadPC.SetOutPort(0, myC_ZPin);
-                        RadTI.Update(Interface.Updates.SubPrograms | Interface.Updates.StateChanged);
+                        RadTI.Update(Interface.Updates.Indicators | Interface.Updates.Outports);
                     }
                     break;
 
-                case Interface.Flag.Interrupt:
+                case Interface.Flag.Up:
                     // On interrupt, Z is left down, which is the opposite of the other outputs.
                     RadPC.SetOutPort(0, myC_ZPin);
-                    RadTI.Update(Interface.Updates.SubPrograms | Interface.Updates.StateChanged);
+                    RadTI.Update(Interface.Updates.Indicators | Interface.Updates.Outports);
                     break;
 
                 // Idle resumes when the target Z position is confirmed. With a sensor for the
                 // target end, it waits until that sensor is active and the opposite sensor, if
                 // present, is inactive. With no sensor for the target end, it waits past
                 // myC_ZDelay ms and for the opposite sensor to clear.
-                case Interface.Flag.Idle:
+                case Interface.Flag.Timer:
                     if (Link.Arg == 0)
                     {
                         if (myC_ZSensorPin0 == 0)

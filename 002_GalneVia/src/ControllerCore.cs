@@ -130,8 +130,8 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview: if (((int)RadPC.Status.Control & 0x81) == 0) return; Link.Enabled = true; return;
-                case CmdFlags.Update: Link.Value = myBinaryValye; return;
+                case CmdFlags.Enabled: if (((int)RadPC.Status.Control & 0x81) == 0) return; Link.Enabled = true; return;
+                case CmdFlags.Get: Link.Value = myBinaryValye; return;
                 case CmdFlags.Set: myBinaryValye = Link.Value; return;
             }
         }
@@ -165,9 +165,9 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview: if (((int)RadPC.Status.Control & 0xC) != 0) return; if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return; Link.Enabled = true; return;
+                case CmdFlags.Enabled: if (((int)RadPC.Status.Control & 0xC) != 0) return; if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return; Link.Enabled = true; return;
                 case CmdFlags.Set:
-                case CmdFlags.Jog:
+                case CmdFlags.Down:
                     RestoreRegistry(StaticController.RadTI.Machine.CreateSubKey("Backup")); break;
                 default: break;
             }
@@ -181,9 +181,9 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview: Link.Enabled = true; return;
-                case CmdFlags.Update: Link.Value = Link.Command.TempBool ? 1 : 0; return;
-                case CmdFlags.Set: Link.Command.TempBool = Link.Value != 0; RadTI.Update(DalleRa.Interface.Updates.Buttons); return;
+                case CmdFlags.Enabled: Link.Enabled = true; return;
+                case CmdFlags.Get: Link.Value = Link.Command.TempBool ? 1 : 0; return;
+                case CmdFlags.Set: Link.Command.TempBool = Link.Value != 0; RadTI.Update(DalleRa.Interface.Updates.Indicators); return;
             }
         }
 
@@ -223,16 +223,16 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview:
+                case CmdFlags.Enabled:
                     if (((int)RadPC.Status.Control & 0x0081) == 0) return;
                     if (((int)RadPC.Status.Control & 0x0814) != 0) return;
                     Link.Enabled = true;
                     return;
-                case CmdFlags.Update: Link.Value = Link.Command.TempInt & 1; return;
+                case CmdFlags.Get: Link.Value = Link.Command.TempInt & 1; return;
                 // The +2 marks a timed command, handled by the first branch of the Timer case;
                 // Math.Sign maps the value to -1, 0 or 1 before the shift.
                 case CmdFlags.Set: Link.Command.TempInt = Math.Sign((int)Link.Value) + 2; RadPC.SetTimer(Link); return;
-                case CmdFlags.Jog:
+                case CmdFlags.Down:
                     // An interrupt jog stores the bare sign with no timer. Only the non-interrupt
                     // path arms the timer.
                     if (Link.Interrupt)
@@ -243,11 +243,11 @@ namespace GalneVia
                         RadPC.SetTimer(Link);
                     }
                     SetSimpleCommand(Link);
-                    RadTI.Update(DalleRa.Interface.Updates.Buttons); return;
-                case CmdFlags.Clear:
+                    RadTI.Update(DalleRa.Interface.Updates.Indicators); return;
+                case CmdFlags.Up:
                     Link.Command.TempInt = 0;
                     SetSimpleCommand(Link);
-                    RadTI.Update(DalleRa.Interface.Updates.Buttons);
+                    RadTI.Update(DalleRa.Interface.Updates.Indicators);
                     return;
                 case CmdFlags.Timer:
                     // Timed commands stop the timer when the sensor trips. Untimed ones instead
@@ -260,7 +260,7 @@ namespace GalneVia
                         {
                             Link.Command.TempInt = 0;
                             SetSimpleCommand(Link);
-                            RadTI.Update(DalleRa.Interface.Updates.Buttons);
+                            RadTI.Update(DalleRa.Interface.Updates.Indicators);
                             RadPC.ClearTimer();
                         }
                     }
@@ -269,7 +269,7 @@ namespace GalneVia
                         {
                             Link.Command.TempInt = 0;
                             SetSimpleCommand(Link);
-                            RadTI.Update(DalleRa.Interface.Updates.Buttons);
+                            RadTI.Update(DalleRa.Interface.Updates.Indicators);
                             RadPC.Run();
                         }
                     return;
@@ -282,8 +282,8 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview: Link.Enabled = true; return;
-                case CmdFlags.Jog:
+                case CmdFlags.Enabled: Link.Enabled = true; return;
+                case CmdFlags.Down:
                     for (int i = 0; i < RadPC.AxisCount; i++)
                     {
                         Axis Axis = RadPC.AxesBase[i];
@@ -324,8 +324,8 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview: Link.Enabled = true; return;
-                case CmdFlags.Jog:
+                case CmdFlags.Enabled: Link.Enabled = true; return;
+                case CmdFlags.Down:
                     string s = RadPC.ActivePath.CurrentBlock.Text + "Q";
 
                     string[] v = new string[6];
@@ -388,13 +388,13 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview:
+                case CmdFlags.Enabled:
                     if (((int)RadPC.Status.Control & 0x834) != 0) return;
                     if ((RadPC.Status.Run | RadPC.Status.Jog) != 0) return;
                     if (((int)RadPC.Status.Control & 8) != 0) return;
-                    if (RadPC.MainPath.Status != ToolPath.Statuses.Updated) return;
+                    if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
                     Link.Enabled = true; return;
-                case CmdFlags.Jog:
+                case CmdFlags.Down:
                     // The transform is reset to identity before the dialog. On OK it is enabled,
                     // and the file is reopened so the path is rebuilt with it.
                     RadTI.TransformXYEnable = false;
@@ -406,7 +406,7 @@ namespace GalneVia
                         RadTI.TransformXYEnable = true;
                         if (RadTI.FileName.Length > 0)
                             OpenFile(RadTI.FileName, true, false);
-                        RadTI.Update(DalleRa.Interface.Updates.Refresh);
+                        RadTI.Update(DalleRa.Interface.Updates.All);
                     }
 
                     return;
@@ -416,13 +416,13 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview:
+                case CmdFlags.Enabled:
                     if (((int)RadPC.Status.Control & 0x834) != 0) return;
                     if ((RadPC.Status.Run | RadPC.Status.Jog) != 0) return;
                     if (((int)RadPC.Status.Control & 8) != 0) return;
-                    if (RadPC.MainPath.Status != ToolPath.Statuses.Updated) return;
+                    if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
                     Link.Enabled = true; return;
-                case CmdFlags.Jog:
+                case CmdFlags.Down:
                     RadTI.TransformXYEnable = false;
                     RadTI.TransformXYAngle = 0;
                     RadTI.TransformXYScale = new PointF(1, 1);
@@ -431,7 +431,7 @@ namespace GalneVia
                         RadTI.TransformXYEnable = true;
                         if (RadTI.FileName.Length > 0)
                             OpenFile(RadTI.FileName, true, false);
-                        RadTI.Update(DalleRa.Interface.Updates.Refresh);
+                        RadTI.Update(DalleRa.Interface.Updates.All);
                     }
                     return;
             }
@@ -444,12 +444,12 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview: Link.Enabled = true; return;
-                case CmdFlags.Update: Link.Value = RadPC.Smoothness; return;
+                case CmdFlags.Enabled: Link.Enabled = true; return;
+                case CmdFlags.Get: Link.Value = RadPC.Smoothness; return;
                 // Clamped to 1..250. Changed marks the command dirty, and the value is saved to
                 // the registry on Exit.
                 case CmdFlags.Set: RadPC.Smoothness = Math.Min(Math.Max(1, (int)Link.Value), 250); Link.Command.Changed = true; return;
-                case CmdFlags.Exit: Ini.SetDbl(RadTI.ToolPath, "Smoothness", RadPC.Smoothness); return;
+                case CmdFlags.Save: Ini.SetDbl(RadTI.ToolPath, "Smoothness", RadPC.Smoothness); return;
             }
         }
         #endregion Smoothness
@@ -460,9 +460,9 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview: if (mySavePoint.Count == 0) return; Link.Enabled = true; return;
+                case CmdFlags.Enabled: if (mySavePoint.Count == 0) return; Link.Enabled = true; return;
                 case CmdFlags.Set:
-                case CmdFlags.Jog: mySavePoint.Clear(); RadTI.Update(DalleRa.Interface.Updates.A); return;
+                case CmdFlags.Down: mySavePoint.Clear(); RadTI.Update(DalleRa.Interface.Updates.Enabled); return;
             }
         }
 
@@ -470,8 +470,8 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview: if (myHomeNecessary > 0 && ((int)RadPC.Status.Control & 0x100) == 0) return; Link.Enabled = true; return;
-                case CmdFlags.Jog:
+                case CmdFlags.Enabled: if (myHomeNecessary > 0 && ((int)RadPC.Status.Control & 0x100) == 0) return; Link.Enabled = true; return;
+                case CmdFlags.Down:
                     if (Link.Args == null || Link.Args.Length == 0)
                     {
                         mySavePoint.Add((double[])RadPC.Location.Clone());
@@ -530,7 +530,7 @@ namespace GalneVia
 
                     RadTI.ToolPathBox.AddMarker(Value);
                     RadTI.ToolPathBox.Invalidate();
-                    RadTI.Update(DalleRa.Interface.Updates.A);
+                    RadTI.Update(DalleRa.Interface.Updates.Enabled);
                     return;
             }
         }
@@ -541,14 +541,14 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview:
+                case CmdFlags.Enabled:
                     if ((RadPC.Status.Run | RadPC.Status.Jog) != 0) return;
                     if (((int)RadPC.Status.Control & 0x83C) != 0) return;
                     if (((int)RadPC.Status.Control & 0x81) == 0) return;
                     if (myHomeNecessary > 0 && ((int)RadPC.Status.Control & 0x100) == 0) return;
                     if (myPointAIndex < 0 || myPointBIndex < 0) return;
                     Link.Enabled = true; return;
-                case CmdFlags.Jog:
+                case CmdFlags.Down:
                     string s = "";
                     if (Link.Axis != null && Link.Axis.Length != 0)
                     {
@@ -585,7 +585,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview:
+                case CmdFlags.Enabled:
                     if (TimerArray == null) return;
                     if (Link.Args == null) return;
                     if (Link.Args.Length == 0) return;
@@ -593,7 +593,7 @@ namespace GalneVia
                     if (((int)RadPC.Status.Control & 0x2834) != 0) return;
                     if (((byte)RadPC.Status.Jog | (byte)RadPC.Status.Run | (byte)RadPC.Status.LimitN | (byte)RadPC.Status.LimitP) != 0) return;
                     Link.Enabled = true; return;
-                case CmdFlags.Update: Link.Value = Link.Temp; return;
+                case CmdFlags.Get: Link.Value = Link.Temp; return;
                 case CmdFlags.Set:
                     {
                         Link.Temp = (int)Link.Value;
@@ -611,13 +611,13 @@ namespace GalneVia
                                 else
                                     Timer.Active = Timer.Auto = false;
 
-                                RadTI.Update(DalleRa.Interface.Updates.Refresh);
+                                RadTI.Update(DalleRa.Interface.Updates.All);
                                 return;
                             }
                         }
                         return;
                     }
-                case CmdFlags.Jog:
+                case CmdFlags.Down:
                     {
                         string Name = Link.Args[0].ToLower();
                         foreach (TimerClass Timer in TimerArray)
@@ -625,7 +625,7 @@ namespace GalneVia
                             if (Timer.Name == Name)
                             {
                                 Timer.Active = true;
-                                RadTI.Update(DalleRa.Interface.Updates.Refresh);
+                                RadTI.Update(DalleRa.Interface.Updates.All);
                                 return;
                             }
                         }
@@ -638,8 +638,8 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview: if (TimerArray == null) return; if (Link.Args == null) return; if (Link.Args.Length == 0) return; Link.Enabled = true; return;
-                case CmdFlags.Jog:
+                case CmdFlags.Enabled: if (TimerArray == null) return; if (Link.Args == null) return; if (Link.Args.Length == 0) return; Link.Enabled = true; return;
+                case CmdFlags.Down:
                     {
                         string Name = Link.Args[0].ToLower();
                         foreach (TimerClass Timer in TimerArray)
@@ -674,7 +674,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview:
+                case CmdFlags.Enabled:
                     if (((int)RadPC.Status.Control & 0x81) == 0) return;
                     if (((int)RadPC.Status.Control & 0x834) != 0) return;
                     if (myHomeNecessary != 0 && ((int)RadPC.Status.Control & 0x100) == 0) return;
@@ -689,12 +689,12 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview: if (RadPC.MainPath.BlockCount == 0) return; Link.Enabled = true; return;
-                case CmdFlags.Update: Link.Value = RadTI.GCodeBox.BlockNumber; return;
+                case CmdFlags.Enabled: if (RadPC.MainPath.BlockCount == 0) return; Link.Enabled = true; return;
+                case CmdFlags.Get: Link.Value = RadTI.GCodeBox.BlockNumber; return;
                 // The upper bound is one past the last block, allowing the cursor to sit after the
                 // end.
                 case CmdFlags.Set: RadTI.GCodeBox.BlockNumber = Math.Min(Math.Max(1, (int)Link.Value), RadPC.MainPath.BlockCount + 1); RadTI.Update(DalleRa.Interface.Updates.File); return;
-                case CmdFlags.Jog: BlockNumberForm.BlockNumber = RadPC.MainPath.BlockNumber; BlockNumberForm.BlockCount = RadPC.MainPath.BlockCount + 1; BlockNumberForm F = new BlockNumberForm(); if (F.ShowDialog() == DialogResult.OK) { RadTI.GCodeBox.BlockNumber = Math.Min(Math.Max(1, BlockNumberForm.BlockNumber), RadPC.MainPath.BlockCount + 1); RadTI.GCodeBox.Focus(); RadTI.Update(DalleRa.Interface.Updates.File); } return;
+                case CmdFlags.Down: BlockNumberForm.BlockNumber = RadPC.MainPath.BlockNumber; BlockNumberForm.BlockCount = RadPC.MainPath.BlockCount + 1; BlockNumberForm F = new BlockNumberForm(); if (F.ShowDialog() == DialogResult.OK) { RadTI.GCodeBox.BlockNumber = Math.Min(Math.Max(1, BlockNumberForm.BlockNumber), RadPC.MainPath.BlockCount + 1); RadTI.GCodeBox.Focus(); RadTI.Update(DalleRa.Interface.Updates.File); } return;
             }
         }
         #endregion block form
@@ -823,7 +823,7 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview: if ((RadPC.Status.Run | RadPC.Status.Jog) != 0) return; Link.Enabled = true; return;
+                case CmdFlags.Enabled: if ((RadPC.Status.Run | RadPC.Status.Jog) != 0) return; Link.Enabled = true; return;
                 case CmdFlags.Set:
                     int rn = (int)Link.Value;
                     if (rn != RadTI.CurrentReference)
@@ -844,8 +844,8 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview: if (((int)RadPC.Status.Control & 8) != 0) return; if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return; if (RadPC.MainPath.Status == 0) return; Link.Enabled = true; return;
-                case CmdFlags.Jog:
+                case CmdFlags.Enabled: if (((int)RadPC.Status.Control & 8) != 0) return; if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return; if (RadPC.MainPath.Status == 0) return; Link.Enabled = true; return;
+                case CmdFlags.Down:
                     // Clearing also resets the rotation and the find position, so the next search
                     // starts near the top.
                     if (RadPC.MainPath.Status != 0)
@@ -856,7 +856,7 @@ namespace GalneVia
                         RadTI.GCodeBox.Initialize();
                         if (RadTI.ToolPathBox != null) RadTI.ToolPathBox.Clear();
                         RadTI.ProgressBar.SetTextClearProgress(DalleRa.Interface.MSG("ToolPath Cleared"));
-                        RadTI.Update(DalleRa.Interface.Updates.Refresh);
+                        RadTI.Update(DalleRa.Interface.Updates.All);
                     }
                     return;
             }
@@ -865,8 +865,8 @@ namespace GalneVia
         {
             switch (Flag)
             {
-                case CmdFlags.Preview: if (RadPC.MainPath.BlockCount == 0) return; Link.Enabled = true; return;
-                case CmdFlags.Jog:
+                case CmdFlags.Enabled: if (RadPC.MainPath.BlockCount == 0) return; Link.Enabled = true; return;
+                case CmdFlags.Down:
                     if (RadPC.MainPath.BlockCount == 0) return;
                     string s = "";
                     // Arg 1 repeats the previous search text without a dialog; any other Arg, or

@@ -159,7 +159,7 @@ namespace GalneVia
                 if (ShareType.Contains(Path.GetExtension(ShareFile).ToLower()))
                 {
                     // Not Online
-                    if (0 == (Controller.RadPC.Status.Control & JalreRio.Interface.Status2.Online))
+                    if (0 == (Controller.RadPC.Status.Control & JalreRio.Driver.Controls.Online))
                     {
                         Controller.OpenFile(ShareFile, true, false);
                     }
@@ -226,7 +226,7 @@ namespace GalneVia
             // OK only when no axis is running or jogging and the controller is not online.
             bool OK =
                 ((Controller.RadPC.Status.Run | Controller.RadPC.Status.Jog) == 0) &&
-                ((Controller.RadPC.Status.Control & JalreRio.Interface.Status2.Online) == 0);
+                ((Controller.RadPC.Status.Control & JalreRio.Driver.Controls.Online) == 0);
 
             if (e.Shift && e.Alt && e.Control)
             {
@@ -338,7 +338,7 @@ namespace GalneVia
                                 Controller.RadTI.ProgressBar.SetText(Interface.MSG("Recover Interface"));
                                 // These checks run after confirmation, so a refused recovery still
                                 // leaves the "Recover Interface" message in the log.
-                                if ((Controller.RadPC.Status.Control & (JalreRio.Interface.Status2.Machining | JalreRio.Interface.Status2.Simulate)) != 0)
+                                if ((Controller.RadPC.Status.Control & (JalreRio.Driver.Controls.Running | JalreRio.Driver.Controls.Homing)) != 0)
                                     return;
                                 if ((Controller.RadPC.Status.Jog | Controller.RadPC.Status.Run) != 0)
                                     return;
@@ -381,7 +381,7 @@ namespace GalneVia
                         break;
                     case Keys.D0:
                         // Motor alarms are cleared only while the emergency status bit is set.
-                        if ((Controller.RadPC.Status.Control & JalreRio.Interface.Status2.EMG) != 0)
+                        if ((Controller.RadPC.Status.Control & JalreRio.Driver.Controls.AxesAlarm) != 0)
                         {
                             Controller.RadTI.ProgressBar.SetText(Interface.MSG("Clear Motor Alarm"));
                             Controller.RadPC.AxesResetAlarm();
@@ -404,10 +404,10 @@ namespace GalneVia
                         MessageBox.Show(T, "Location");
                         break;
                     case Keys.N:
-                        Controller.RadTI.InvokeCommand("BlockNumber", true, Interface.Flag.RemoveUnused);
+                        Controller.RadTI.InvokeCommand("BlockNumber", true, Interface.Flag.Down);
                         break;
                     case Keys.T:
-                        Controller.RadTI.InvokeCommand("TransformXY", true, Interface.Flag.RemoveUnused);
+                        Controller.RadTI.InvokeCommand("TransformXY", true, Interface.Flag.Down);
                         break;
                     case Keys.F4:
                         // Needs an enabled tool changer and a current tool number other than 0;
@@ -425,25 +425,25 @@ namespace GalneVia
                         }
                         break;
                     case Keys.OemQuestion:
-                        Controller.RadTI.InvokeCommand("OpenReport", true, Interface.Flag.RemoveUnused);
+                        Controller.RadTI.InvokeCommand("OpenReport", true, Interface.Flag.Down);
                         break;
                     case Keys.C:
-                        Controller.RadTI.InvokeCommand("ClearToolPath", true, Interface.Flag.RemoveUnused);
+                        Controller.RadTI.InvokeCommand("ClearToolPath", true, Interface.Flag.Down);
                         break;
 
                     case Keys.X:
 
-                        Controller.RadTI.InvokeCommand("SaveSecureFile", true, Interface.Flag.RemoveUnused);
+                        Controller.RadTI.InvokeCommand("SaveSecureFile", true, Interface.Flag.Down);
 
                         break;
 
                     case Keys.F:
-                        Controller.RadTI.InvokeCommand("FindCode", true, Interface.Flag.RemoveUnused);
+                        Controller.RadTI.InvokeCommand("FindCode", true, Interface.Flag.Down);
                         break;
                     case Keys.F3:
                         if (FindCodeForm.TextToFind.Length > 0)
                         {
-                            Controller.RadTI.InvokeCommand("FindCode,1", true, Interface.Flag.RemoveUnused);
+                            Controller.RadTI.InvokeCommand("FindCode,1", true, Interface.Flag.Down);
                         }
                         break;
                     case Keys.K:
@@ -462,7 +462,7 @@ namespace GalneVia
                 KeyValue[e.KeyValue] = 0;
                 if (L.Enabled)
                 {
-                    L.Command.Method.Invoke(L, Interface.Flag.NormalKeyboard);
+                    L.Command.Method.Invoke(L, Interface.Flag.Up);
                     L.Enabled = false;
                 }
             }
@@ -541,10 +541,10 @@ namespace GalneVia
                 // The link starts disabled; the PreKeyboard call decides whether it becomes
                 // enabled, and only then is it invoked again with RemoveUnused.
                 L.Enabled = false;
-                L.Command.Method.Invoke(L, Interface.Flag.PreKeyboard);
+                L.Command.Method.Invoke(L, Interface.Flag.Enabled);
                 if (L.Enabled)
                 {
-                    L.Command.Method.Invoke(L, Interface.Flag.RemoveUnused);
+                    L.Command.Method.Invoke(L, Interface.Flag.Down);
                 }
             }
             else
@@ -558,7 +558,7 @@ namespace GalneVia
                         // Puts the timestamp far in the past, so later H presses stay eligible
                         // until another key resets it.
                         myHomeKeepTime = -1000000;
-                        Controller.RadTI.InvokeCommand("Home", true, Interface.Flag.Home);
+                        Controller.RadTI.InvokeCommand("Home", true, Interface.Flag.Down);
                     }
                 }
                 else
