@@ -1,7 +1,7 @@
-using RadGCPro;
-using JalreRio.Driver;
+
+using static JalreRio.Driver;
 using DalleRa;
-using DalleRa.Interface;
+using static DalleRa.Interface;
 using System.Windows.Forms;
 
 namespace GalneVia
@@ -29,9 +29,9 @@ namespace GalneVia
                         {
                             // Heads is indexed 1..4, so slot 0 is never read here.
                             HeadClass Head = Heads[i];
-                            Head.PostCutTime = Registry.GetDbl(Head.Reg, "PostCutTime");
-                            Head.PreCutTime = Registry.GetDbl(Head.Reg, "PreCutTime");
-                            Head.CutTime = Registry.GetDbl(Head.Reg, "CutTime");
+                            Head.PostCutTime = Registry.GetDbl(Head.Reg, "PostCutTime", 0);
+                            Head.PreCutTime = Registry.GetDbl(Head.Reg, "PreCutTime", 0);
+                            Head.CutTime = Registry.GetDbl(Head.Reg, "CutTime", 0);
                             // Delay has a floor of 100 whatever the registry holds. The default is
                             // 2000.
                             Head.Delay = System.Math.Max(100, Registry.GetInt(Head.Reg, "Delay", 2000));
@@ -41,21 +41,21 @@ namespace GalneVia
                                 JalreRio.Axis a = RadPC.Axes[k];
                                 if (a.Index == k)
                                 {
-                                    Head.Offset[k] = Registry.GetDbl(Head.Reg, a.Name);
+                                    Head.Offset[k] = Registry.GetDbl(Head.Reg, a.Name, 0);
                                 }
                             }
                         }
                     }
                     else
                     {
-                        myC_PostCutTime = Registry.GetDbl(C_Reg, "PostCutTime");
-                        myC_PreCutTime = Registry.GetDbl(C_Reg, "PreCutTime");
-                        myC_CutTime = Registry.GetDbl(C_Reg, "CutTime");
+                        myC_PostCutTime = Registry.GetDbl(C_Reg, "PostCutTime", 0);
+                        myC_PreCutTime = Registry.GetDbl(C_Reg, "PreCutTime", 0);
+                        myC_CutTime = Registry.GetDbl(C_Reg, "CutTime", 0);
                     }
                     DXFConverter.CutOn = Registry.GetStr(DXFReg, "CutOnMCodes", "M4");
                     DXFConverter.CutOff = Registry.GetStr(DXFReg, "CutOffMCodes", "M3");
                     myC_CutVelocity = Registry.GetFloat(C_Reg, "CutVelocity", 5F);
-                    C_myJogMode = (JogModes)Registry.GetInt(C_Reg, "JogMode");
+                    C_myJogMode = (JogModes)Registry.GetInt(C_Reg, "JogMode", 0);
                     myC_JogDisplace = Registry.GetBool(C_Reg, "JogDisplaceReferenceEnabled", true);
                     // An axis named C only sets CMaxCourse. The first other rotary axis becomes
                     // the rotary axis, and the break stops the scan, so a C axis listed after it
@@ -79,7 +79,7 @@ namespace GalneVia
                     // SpecialShortCut is always the opposite of auto cut at load.
                     SpecialShortCut = !myC_AutoCut;
                     C_CutStyle();
-                    my_SaveLastLocation = Registry.GetBool(C_Reg, "SaveLastLocation");
+                    my_SaveLastLocation = Registry.GetBool(C_Reg, "SaveLastLocation", false);
 
                     C_CutOn = MSG("Cut On");
                     C_PreCutOn = MSG("PreCut On");

@@ -159,7 +159,7 @@ namespace GalneVia
                             sp = myC_SPCutSensorPin[tcn];
                             if (sp == 0)
                             {
-                                i = Link.Time - myC_CT;
+                                i = (int)(Link.Time - myC_CT);
                                 // Still inside the delay: only the sub-progress is updated. For
                                 // example, 250 ms into a 1000 ms step shows 0.25.
                                 if (i < myC_SPCutOnTime[tcn])
@@ -203,7 +203,7 @@ namespace GalneVia
                             sp = myC_SPCutSensorPin[tcn];
                             if (sp == 0)
                             {
-                                i = Link.Time - myC_CT;
+                                i = (int)(Link.Time - myC_CT);
                                 if (i < myC_SPCutOffTime[tcn])
                                 {
                                     RadTI.ProgressBar.SetSubProgress((float)i / myC_SPCutOffTime[tcn]);

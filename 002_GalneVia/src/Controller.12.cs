@@ -1,5 +1,5 @@
 using MidaRo;
-using RadGCPro;
+
 using MelneNex;
 using JalreRio;
 using RadSecurity;
@@ -357,7 +357,7 @@ namespace GalneVia {
 					break;
 				case Interface.Flag.Initialize:
 					myOpenFileDialog.FileName = Registry.GetStr(MainForm.Machine, "RecentFile", "");
-					myM_RollDiameter = Registry.GetDbl(M_Reg, "RollDiameter");
+					myM_RollDiameter = Registry.GetDbl(M_Reg, "RollDiameter", 0);
 					break;
 				case Interface.Flag.Save:
 					MainForm.Machine.SetValue("RecentFile", myOpenFileDialog.FileName);
@@ -644,7 +644,7 @@ namespace GalneVia {
 				case Interface.Flag.Initialize:
 					M_RegT = M_Reg.CreateSubKey("Offset");
 					for (int i = 0; i < 100; i++) {
-						double Offset = Registry.GetDbl(M_RegT, i.ToString("00"));
+						double Offset = Registry.GetDbl(M_RegT, i.ToString("00"), 0);
 						myM_ToothOffset[i] = Offset;
 						// The tooth count becomes one more than the highest nonzero slot. This
 						// overrides the ToothCount value loaded from the registry, and it depends

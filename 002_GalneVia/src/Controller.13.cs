@@ -1,7 +1,7 @@
 using System;
 using DalleRa;
 using JalreRio;
-using RadGCPro;
+
 
 namespace GalneVia {
   public partial class Controller {

@@ -1,4 +1,4 @@
-using RadGCPro;
+
 using MidaRo;
 using JalreRio;
 using DalleRa;
@@ -8,7 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using Microsoft.Xna.Framework;
+
 using static DalleRa.Interface;
 using static JalreRio.Driver;
 
@@ -144,7 +144,7 @@ namespace GalneVia
         private void P__Initialize(Link Link, Flag Flag)
         {
             if (Flag != Flag.Initialize) return;
-            DictionaryEntry[] P = RadTI.Parameters;
+            RegistryKey P = RadTI.Parameters;
             // With "ms" the factor is 1. With "s" it is 1000, so a CutTime of 2 is compared as
             // 2000 against Link.Time.
             my_TimeK = DalleRa.Registry.GetStr(P_Reg, "TimeUnit", "ms", true, "s,ms").Trim().ToLower() == "ms" ? 1 : 1000;
@@ -200,7 +200,7 @@ namespace GalneVia
             C_CutOn = Interface.MSG("Cut On");
             C_CutOff = Interface.MSG("Cut Off");
             C_THCOn = Interface.MSG("THC On");
-            C_THCOff = Interface.MSG("Cut Off");
+            C_THCOff = Interface.MSG("THC Off");
             C_ManualCutOn = Interface.MSG("Manual On");
             C_ManualCutOff = Interface.MSG("Manual Off");
 
@@ -349,7 +349,7 @@ namespace GalneVia
                     if (myP_AntiCollision == 2)
                     {
                         // The lift waits until no Z jog is running.
-                        if ((RadPC.Status.Jog & Stat.JogAxis2) == 0)
+                        if ((RadPC.Status.Jog & AxisFlag.Z) == 0)
                         {
                             if (RadPC.Axes[2].Location < -0.1f)
                             {
@@ -368,7 +368,7 @@ namespace GalneVia
                     else if (myP_AntiCollision == 3)
                     {
                         // The watch resumes only after the lift jog has finished.
-                        if ((RadPC.Status.Jog & Stat.JogAxis2) == 0)
+                        if ((RadPC.Status.Jog & AxisFlag.Z) == 0)
                         {
                             myP_AntiCollision = 0;
                         }
@@ -380,7 +380,7 @@ namespace GalneVia
         {
             // Losing height-control feedback while a program runs and the torch is cutting counts
             // as a lost arc. It stops the run, switches the cut off and lifts the torch.
-            if (RadPC.Status.Run != Stat.Null && myP_CutStatus == 3 && !Feedback)
+            if (RadPC.Status.Run != AxisFlag.None && myP_CutStatus == 3 && !Feedback)
             {
                 RadPC.ClearTimer();
                 P_RadPC_RealTimeLocationE = 0;
@@ -619,7 +619,7 @@ namespace GalneVia
                         return;
                     }
                     // Every state waits until no jog is running.
-                    if (RadPC.Status.Jog != Stat.Null) return;
+                    if (RadPC.Status.Jog != AxisFlag.None) return;
                     switch (myP_CutStatus)
                     {
                         case 1:
@@ -637,7 +637,7 @@ namespace GalneVia
                             }
                             break;
                         case 2:
-                            if (RadPC.Status.Jog == Stat.Null)
+                            if (RadPC.Status.Jog == AxisFlag.None)
                             {
                                 if (myP_THCEnabled)
                                 {

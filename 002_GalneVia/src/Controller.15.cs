@@ -9,18 +9,18 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using Microsoft.Win32;
 
-using RadMM = RadObject.BaseFormats.RadMM;
-using RadStrap = RadObject.BaseFormats.RadStrap;
-using RadGo = RadObject.BaseFormats.RadGo;
-using RadPath = RadObject.BaseFormats.RadPath;
-using RadComp = RadObject.BaseFormats.RadComp;
-using RadScript = RadObject.BaseFormats.RadScript;
+
+
+
+
+
+
 
 using JalreRio;
 using DalleRa;
-using RadGCPro;
+
 using MidaRo;
-using RadSPro = RadObject.RadSecurity;
+
 namespace GalneVia
 {
     #region class Controller
@@ -89,7 +89,7 @@ namespace GalneVia
                 case DalleRa.Interface.Flag.Enabled:
                     // Outside simulation, only the ClassC1 and ClassD registration levels may use
                     // THC. For any other level the link stays disabled.
-                    if (!Simulation && RadPC.RegisterLevel != JalreRio.Driver.Registeration.ClassC1 && RadPC.RegisterLevel != JalreRio.Driver.Registeration.ClassD) //registration
+                    if (!Simulation && RadPC.RegisterLevel != (int)JalreRio.Driver.Registeration.ClassC1 && RadPC.RegisterLevel != (int)JalreRio.Driver.Registeration.ClassD) //registration
                         return;
                     Link.Enabled = true;
                     break;
@@ -812,7 +812,7 @@ namespace GalneVia
         bool CRing_RunExtraCondition()
         {
             // Ring runs are allowed only in simulation or at the ClassM1 registration level.
-            return ((Simulation ) || (RadPC.RegisterLevel == JalreRio.Driver.Registeration.ClassM1 ));
+            return ((Simulation ) || (RadPC.RegisterLevel == (int)JalreRio.Driver.Registeration.ClassM1 ));
         }
 
         /// <summary>

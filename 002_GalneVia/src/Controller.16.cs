@@ -58,7 +58,7 @@ namespace GalneVia
 
                 case Flag.Timer:
                     // Every phase waits until the current jog has stopped.
-                    if (RadPC.Status.Jog != JogStates.Stop) return;
+                    if (RadPC.Status.Jog != AxisFlag.None) return;
                     if (Link.Command.TempBool) RadPC.Run();
                     // Phase 0 turns the cut output on, jogs Z by one unit and arms the timer again
                     // for phase 1.

@@ -351,14 +351,14 @@ namespace GalneVia
                     GlassTP.Axes[2] = RadPC.MainPath.Axes[2];
 
                     mySG_SearchVelocity = Registry.GetFloat(GL_Reg, "SearchVelocity", 100);
-                    mySG_LaserSensorXOffset = Registry.GetDbl(GL_RegPathAxis[0], "LaserSensorOffset");
-                    mySG_LaserSensorYOffset = Registry.GetDbl(GL_RegPathAxis[1], "LaserSensorOffset");
-                    mySG_PeelingXOffset = Registry.GetDbl(GL_RegPathAxis[0], "PeelingOffset");
-                    mySG_PeelingYOffset = Registry.GetDbl(GL_RegPathAxis[1], "PeelingOffset");
-                    mySG_DefaultReference[0] = Registry.GetDbl(GL_RegPathAxis[0], "DefaultReference");
-                    mySG_DefaultReference[1] = Registry.GetDbl(GL_RegPathAxis[1], "DefaultReference");
+                    mySG_LaserSensorXOffset = Registry.GetDbl(GL_RegPathAxis[0], "LaserSensorOffset", 0);
+                    mySG_LaserSensorYOffset = Registry.GetDbl(GL_RegPathAxis[1], "LaserSensorOffset", 0);
+                    mySG_PeelingXOffset = Registry.GetDbl(GL_RegPathAxis[0], "PeelingOffset", 0);
+                    mySG_PeelingYOffset = Registry.GetDbl(GL_RegPathAxis[1], "PeelingOffset", 0);
+                    mySG_DefaultReference[0] = Registry.GetDbl(GL_RegPathAxis[0], "DefaultReference", 0);
+                    mySG_DefaultReference[1] = Registry.GetDbl(GL_RegPathAxis[1], "DefaultReference", 0);
 
-                    mySG_AnalogMinValue = Registry.GetFloat(GL_Reg, "AnalogMinValue");
+                    mySG_AnalogMinValue = Registry.GetFloat(GL_Reg, "AnalogMinValue", 0);
                     mySG_AnalogMaxValue = Registry.GetFloat(GL_Reg, "AnalogMaxValue", 100);
                     // With no stored analog value, the minimum is used. That is 0 unless
                     // AnalogMinValue is stored.

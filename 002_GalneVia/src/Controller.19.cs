@@ -4,7 +4,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using DalleRa;
 using JalreRio;
-using RadGCPro;
+
 using MidaRo;
 
 // Controller class

@@ -6,10 +6,10 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using JalreRio;
-using JalreRio.Driver;
-using JalreRio.ToolPath;
+using static JalreRio.Driver;
 
-using DalleRa.Interface;
+
+using static DalleRa.Interface;
 namespace GalneVia
 {
     public partial class Controller

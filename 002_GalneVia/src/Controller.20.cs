@@ -4,7 +4,7 @@ using Microsoft.Win32;
 
 using JalreRio;
 using DalleRa;
-using RadGCPro;
+
 using MidaRo;
 using REG=GalneVia.Controller;
 
@@ -375,7 +375,7 @@ namespace GalneVia
             RadTI.AddCommand("R-Initialize", new Method(R_Initialize), CommandType.Initialize);
 
             AutoOption += new AutoOptionEvent(AutoOptionRouter);
-            RadGC.Begin += new Interpreter.BeginEvent(Router_Begin);
+            RadGC.Begin += new DalleRa.Interpreter.BeginEvent(Router_Begin);
 
             EmergencyOption += new EmergencyEvent(Router_EmergencyOption);
 

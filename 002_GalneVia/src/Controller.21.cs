@@ -1,22 +1,22 @@
 using System;
 using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Point3DF = Microsoft.Xna.Framework.Vector3;
-using Microsoft.Xna.Framework.Graphics;
+
+
+
 using System.Windows.Forms;
 using Microsoft.Win32;
 using System.Drawing.Drawing2D;
 using System.Threading;
-using JalreRio.Driver;
+using static JalreRio.Driver;
 using MidaRo;
 using GalneVia;
 using RD = JalreRio.Driver;
 using RadDXF = MidaRo;
-using RObj = RadObject.Function;
+using RObj = MelneNex.Function;
 using RT = DalleRa;
 using RTI = DalleRa.Interface;
-using RGC = RadGCPro;
-using RGCI = RadGCPro.Interface;
+
+
 
 
 namespace GalneVia
@@ -183,7 +183,7 @@ namespace GalneVia
                         }
                         // The interval must stay 1000 ms, because the Duration conversion above
                         // assumes one pattern character per second.
-                        myR_LubTimer = new System.Windows.Forms.Timer() { Interval = 1000 }; // 1000 ms sample time
+                        myR_LubTimer = new System.Windows.Forms.Timer() { Interval = 1000, Enabled = true }; // 1000 ms sample time
                         myR_LubTimer.Tick += new EventHandler(MyR_LubTimer_Tick);
                     }
                     #endregion
@@ -193,14 +193,14 @@ namespace GalneVia
                         RadTI.AddCommand("D-CheckSensor", new RTI.Method(D_CheckSensors), RTI.CommandType.Button);
                         D_T_Put = RadTI.AddSubMCode(RadTI.GetLink("D-CheckSensor,1"));
                         D_T_Get = RadTI.AddSubMCode(RadTI.GetLink("D-CheckSensor,2"));
-                        double X = RT.Registry.GetDbl(R_MelvebexReg, "LocationX");
-                        double Y = RT.Registry.GetDbl(R_MelvebexReg, "LocationY");
-                        double Z1 = RT.Registry.GetDbl(R_MelvebexReg, "LocationZ1");
-                        double Z2 = RT.Registry.GetDbl(R_MelvebexReg, "LocationZ2");
+                        double X = RT.Registry.GetDbl(R_MelvebexReg, "LocationX", 0);
+                        double Y = RT.Registry.GetDbl(R_MelvebexReg, "LocationY", 0);
+                        double Z1 = RT.Registry.GetDbl(R_MelvebexReg, "LocationZ1", 0);
+                        double Z2 = RT.Registry.GetDbl(R_MelvebexReg, "LocationZ2", 0);
                         myD_Location = new double[] { X, Y, Z1, Z2 };
-                        double X1 = RT.Registry.GetDbl(R_MelvebexReg, "OffsetX");
-                        double Y1 = RT.Registry.GetDbl(R_MelvebexReg, "OffsetY");
-                        double Z = RT.Registry.GetDbl(R_MelvebexReg, "OffsetZ");
+                        double X1 = RT.Registry.GetDbl(R_MelvebexReg, "OffsetX", 0);
+                        double Y1 = RT.Registry.GetDbl(R_MelvebexReg, "OffsetY", 0);
+                        double Z = RT.Registry.GetDbl(R_MelvebexReg, "OffsetZ", 0);
                         myD_Offset = new double[] { X1, Y1, Z };
                         // Smooth touch speed never goes below 5.
                         myD_SmoothTouch = Math.Max(RT.Registry.GetFloat(R_MelvebexReg, "SmoothTouch", 10), 5);
@@ -238,17 +238,17 @@ namespace GalneVia
                                 RadTI.ChangeCommandType("RTCP-Enabled", RTI.CommandType.Parameter);
                                 RTCP_Reg = R_Reg.CreateSubKey("RTCP");
                                 RadTI.RTCP_Enabled = RT.Registry.GetBool(RTCP_Reg, "Enabled", false);
-                                RadTI.RTCP_ToolLength = Math.Max(0, RT.Registry.GetFloat(RTCP_Reg, "ToolLength"));
-                                RadTI.RTCP_ToolLengthOffset = RT.Registry.GetFloat(RTCP_Reg, "ToolLengthOffset");
+                                RadTI.RTCP_ToolLength = Math.Max(0, RT.Registry.GetFloat(RTCP_Reg, "ToolLength", 0));
+                                RadTI.RTCP_ToolLengthOffset = RT.Registry.GetFloat(RTCP_Reg, "ToolLengthOffset", 0);
                                 // A C axis takes a C offset, and without one a B offset is read
                                 // instead.
                                 if (RTI.GetPAxisIndex("C") >= 0)
                                 {
-                                    RadTI.RTCP_C_Offset = RT.Registry.GetFloat(RTCP_Reg, "C-Offset");
+                                    RadTI.RTCP_C_Offset = RT.Registry.GetFloat(RTCP_Reg, "C-Offset", 0);
                                 }
                                 else
                                 {
-                                    RadTI.RTCP_B_Offset = RT.Registry.GetFloat(RTCP_Reg, "B-Offset");
+                                    RadTI.RTCP_B_Offset = RT.Registry.GetFloat(RTCP_Reg, "B-Offset", 0);
                                 }
                                 RTCP_Update();
                             }

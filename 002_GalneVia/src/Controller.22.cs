@@ -371,24 +371,24 @@ namespace GalneVia {
 			// the XY move keeps that height.
 			if (Math.Abs(Temp[0]-myD_Ref[0])>D_TP.Axes[0].Step || Math.Abs(Temp[1]-myD_Ref[1])>D_TP.Axes[1].Step) {
 				Vector[2]=D_TP.Axes[2].MaxCourse-myD_Ref[2];
-				D_TP.AddLine(Vector, true);
+				D_TP.AddLine(Vector, true, "");
 				Vector[0]=Temp[0]-myD_Ref[0];
 				Vector[1]=Temp[1]-myD_Ref[1];
-				D_TP.AddLine(Vector, true);
+				D_TP.AddLine(Vector, true, "");
 			}
 			// Approach to myD_SmoothTouch above the holder. The last short segment is added with
 			// false, unlike the other moves.
 			Vector[2]=Temp[2]-myD_Ref[2]+myD_SmoothTouch;
-			D_TP.AddLine(Vector, true);
+			D_TP.AddLine(Vector, true, "");
 			Vector[2]=Temp[2]-myD_Ref[2];
-			D_TP.AddLine(Vector, false);
+			D_TP.AddLine(Vector, false, "");
 			// D_T_Put fires at the holder. Z then moves to the other tool's height, corrected by
 			// the Z shift, before D_T_Get.
-			D_TP.AddInterrupt(D_T_Put);
+			D_TP.AddInterrupt(D_T_Put, "");
 			Temp[2]=((myD_CurrectTool==1)? myD_Location[3]: myD_Location[2])-D_TP.Axes[2].ShiftValue;
 			Vector[2]=Temp[2]-myD_Ref[2];
-			D_TP.AddLine(Vector, true);
-			D_TP.AddInterrupt(D_T_Get);
+			D_TP.AddLine(Vector, true, "");
+			D_TP.AddInterrupt(D_T_Get, "");
 			D_TP.End();
 			RadPC.Run(D_TP, JalreRio.Driver.PathDirections.Forward);
 		}

@@ -444,6 +444,7 @@ namespace GalneVia
 					MC_T_Jack3On = RadTI.AddSubMCode(RadTI.GetLink("T-Jack3,1"));
 					MC_T_Jack3Off = RadTI.AddSubMCode(RadTI.GetLink("T-Jack3,0"));
 					MC_T_SpindleCoverUp = RadTI.AddSubMCode(RadTI.GetLink("T-SpindleCover"));
+					MC_T_ExtraPermition = RadTI.AddSubMCode(RadTI.GetLink("T-ExtraPermition"));
 
 					// Event Handlers
 					// do not enable unless toolchanger initialized.

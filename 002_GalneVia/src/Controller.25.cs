@@ -7,7 +7,7 @@ using MelneNex;
 using JalreRio;
 using MelneNex.Controls;
 using DalleRa;
-using RadGCPro;
+
 using MidaRo;
 using Microsoft.Win32;
 
@@ -26,7 +26,7 @@ namespace GalneVia
 			}
 			if (this.RadTI.ProgressBar != null)
 			{
-				this.RadTI.ProgressBar.ClearError(Interface.MSG("Controller Closed"), Tools.ProgBar.Errors.All);
+				this.RadTI.ProgressBar.ClearError(Interface.MSG("Controller Closed"), DalleRa.Tools.ProgBar.Errors.All);
 				this.RadTI.ProgressBar.SetText("-----------------------------------------------------------------------------");
 			}
 			this.RadTI.Close();
@@ -68,7 +68,7 @@ namespace GalneVia
 
 		internal void OpenFile(string FileName, bool NoDialog, bool Direct = false)
 		{
-			if (File.Exists(FileName))
+			if (System.IO.File.Exists(FileName))
 			{
 				this.FindCodeLineNumber = 0;
 				Platform.Cursor = Cursors.WaitCursor;
@@ -704,7 +704,7 @@ namespace GalneVia
 					}
 					else if (Controller.Types.Contains("radox5a"))
 					{
-						GalneVia.DXFConverter.Radox5A(StreamGCode);
+						GalneVia.DXFConverter.Lanlalin5A(StreamGCode);
 					}
 					else if (Controller.Types.Contains("weld") && Controller.Types.Contains("cutter"))
 					{

@@ -1,26 +1,26 @@
 using System;
-using RadGCPro;
+
 using JalreRio;
 using MelneNex;
 using DalleRa;
 using MidaRo;
-using DalleRa.Interface;
+using static DalleRa.Interface;
 using RadSecurity;
 using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
-using Microsoft.Xna.Framework;
+
 using Microsoft.Win32;
-using GalneVia.Properties;
+
 namespace GalneVia
 {
-    public class Controller
+    public partial class Controller
     {
         public static Controller StaticController = null;
         //----------------------
 
         //====================================================
-        public RadGCPro.Interpreter RadGC;
+        public DalleRa.Interpreter RadGC;
         public JalreRio.Driver RadPC;
         /// <summary>
         /// An empty name or a missing file returns silently. A null name throws at Length, before
@@ -32,7 +32,7 @@ namespace GalneVia
             {
                 return;
             }
-            if (!File.Exists(FileName))
+            if (!System.IO.File.Exists(FileName))
             {
                 return;
             }

@@ -615,7 +615,7 @@ namespace GalneVia
 							// Ln[Z] = 13 and 0 for the rest.
 							Ln[I] = myDisplaceRoundtrip[I] ? myRountTripLocation[I] - DisplaceTP.Reference[I] : 0;
 						}
-						DisplaceTP.AddRLine(Ln, true);
+						DisplaceTP.AddRLine(Ln, true, "");
 						for (int I = 0; I < DisplaceTP.AxisCount; I++)
 						{
 							// Second segment: the round-trip axes stay where they are while the
@@ -625,7 +625,7 @@ namespace GalneVia
 							else
 								Ln[I] = Location[I] - DisplaceTP.Reference[I];
 						}
-						DisplaceTP.AddRLine(Ln, true);
+						DisplaceTP.AddRLine(Ln, true, "");
 						for (int I = 0; I < DisplaceTP.AxisCount; I++)
 						{
 							// Third segment: the round-trip axes come down from the clear position
@@ -643,12 +643,12 @@ namespace GalneVia
 							Ln[I] = Location[I] - DisplaceTP.Reference[I];
 						}
 					}
-					DisplaceTP.AddRLine(Ln, true);
+					DisplaceTP.AddRLine(Ln, true, "");
 
 					// Arg 5 chains into the DisplaceAndInvoke handler once the move ends. A
 					// negative Arg (the park case -1) starts the main program afterwards.
-					if(Link.Arg == 5) DisplaceTP.AddInterrupt(MC_DisplaceAndInvoke);
-					else if (Link.Arg < 0) DisplaceTP.AddInterrupt(MC_Run);
+					if(Link.Arg == 5) DisplaceTP.AddInterrupt(MC_DisplaceAndInvoke, "");
+					else if (Link.Arg < 0) DisplaceTP.AddInterrupt(MC_Run, "");
 
 					DisplaceTP.End();
 					RadPC.MinLineLength = OldMinLineLength;

@@ -1,8 +1,8 @@
 using System;
 using System.Drawing.Design;
-using RadGCPro;
+
 using JalreRio;
-using RadSecurityPro;
+
 using DalleRa;
 using IOPin = JalreRio.Driver.IOPin;
 using Keys = System.Windows.Forms.Keys;
@@ -545,7 +545,7 @@ namespace GalneVia {
 				case DalleRa.Interface.Flag.Enabled:
 					// Jog speed is set by the analog input only in velocity mode. In step mode
 					// this control stays enabled.
-					if (myAnalogJogFeed && myJogMode == JogModes.Velocity) return;
+					if (myAnalogJogFeed && myJogMode == JogModes.Continuous) return;
 					Link.Enabled = true;
 					break;
 				case DalleRa.Interface.Flag.Get:

@@ -5,12 +5,12 @@ using System.IO;
 using System.Text;
 using System.Diagnostics;
 using System.Windows.Forms;
-using RadObject.Library;
+
 using JalreRio;
-using DalleRa.Interface;
-using DalleRa.Media.Color;
-using DalleRa.Media.Icons;
-using RadGCPro;
+using static DalleRa.Interface;
+
+
+
 
 namespace GalneVia
 {

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.IO;
 using JalreRio;
 using DalleRa;
-using RadGCPro;
+
 using MidaRo;
 
 namespace GalneVia
@@ -128,7 +128,7 @@ namespace GalneVia
                                 else
                                     Line[I] = 0.0;
                             }
-                            DisplaceTP.AddRLine(Line, true);
+                            DisplaceTP.AddRLine(Line, true, "");
                             // Stage two moves only the non-roundtrip axes to the frame start.
                             for (int I = 0; I < DisplaceTP.AxisCount; I++)
                             {
@@ -137,7 +137,7 @@ namespace GalneVia
                                 else
                                     Line[I] = CapCenter[I] - DisplaceTP.Reference[I];
                             }
-                            DisplaceTP.AddRLine(Line, true);
+                            DisplaceTP.AddRLine(Line, true, "");
                             // Stage three brings the roundtrip axes from their course end to the
                             // frame start.
                             for (int I = 0; I < DisplaceTP.AxisCount; I++)
@@ -159,9 +159,9 @@ namespace GalneVia
                             for (int I = 0; I < DisplaceTP.AxisCount; I++)
                                 Line[I] = CapCenter[I] - DisplaceTP.Reference[I];
                         }
-                        DisplaceTP.AddRLine(Line, true);
+                        DisplaceTP.AddRLine(Line, true, "");
                         // Pauses at the start before tracing the frame.
-                        DisplaceTP.AddInterrupt(MC_Delay100);
+                        DisplaceTP.AddInterrupt(MC_Delay100, "");
                         // Z stays fixed while the frame outline is traced in X and Y.
                         if (ZIndex >= 0)
                             Line[ZIndex] = 0.0;
@@ -169,16 +169,16 @@ namespace GalneVia
                         // WorkMin Y, all relative to the frame start.
                         Line[XIndex] = TP.WorkMax[XIndex];
                         Line[YIndex] = 0.0;
-                        DisplaceTP.AddRLine(Line, true);
+                        DisplaceTP.AddRLine(Line, true, "");
                         Line[XIndex] = 0.0;
                         Line[YIndex] = TP.WorkMax[YIndex];
-                        DisplaceTP.AddRLine(Line, true);
+                        DisplaceTP.AddRLine(Line, true, "");
                         Line[XIndex] = TP.WorkMin[XIndex] - TP.WorkMax[XIndex];
                         Line[YIndex] = 0.0;
-                        DisplaceTP.AddRLine(Line, true);
+                        DisplaceTP.AddRLine(Line, true, "");
                         Line[XIndex] = 0.0;
                         Line[YIndex] = TP.WorkMin[YIndex] - TP.WorkMax[YIndex];
-                        DisplaceTP.AddRLine(Line, true);
+                        DisplaceTP.AddRLine(Line, true, "");
                         DisplaceTP.End();
 
                         RadPC.Run(DisplaceTP, Driver.PathDirections.Forward);
@@ -331,15 +331,15 @@ namespace GalneVia
                         // then rapid back to the sensor centre. The same is then done in Y, and
                         // the path ends at the start point. The gain calculation expects the
                         // capture order this sequence produces.
-                        MyPoint[0] = -Movement - mySG_LaserSensorXOffset; MyShapeScannerTP.AddLine(MyPoint, true);
-                        MyPoint[0] = +Movement - mySG_LaserSensorXOffset; MyShapeScannerTP.AddLine(MyPoint, false);
-                        MyPoint[0] = -Movement - mySG_LaserSensorXOffset; MyShapeScannerTP.AddLine(MyPoint, false);
-                        MyPoint[0] = -mySG_LaserSensorXOffset; MyShapeScannerTP.AddLine(MyPoint, true);
-                        MyPoint[1] = -Movement - mySG_LaserSensorYOffset; MyShapeScannerTP.AddLine(MyPoint, true);
-                        MyPoint[1] = +Movement - mySG_LaserSensorYOffset; MyShapeScannerTP.AddLine(MyPoint, false);
-                        MyPoint[1] = -Movement - mySG_LaserSensorYOffset; MyShapeScannerTP.AddLine(MyPoint, false);
-                        MyPoint[1] = -mySG_LaserSensorYOffset; MyShapeScannerTP.AddLine(MyPoint, true);
-                        MyPoint[0] = 0.0; MyPoint[1] = 0.0; MyShapeScannerTP.AddLine(MyPoint, true);
+                        MyPoint[0] = -Movement - mySG_LaserSensorXOffset; MyShapeScannerTP.AddLine(MyPoint, true, "");
+                        MyPoint[0] = +Movement - mySG_LaserSensorXOffset; MyShapeScannerTP.AddLine(MyPoint, false, "");
+                        MyPoint[0] = -Movement - mySG_LaserSensorXOffset; MyShapeScannerTP.AddLine(MyPoint, false, "");
+                        MyPoint[0] = -mySG_LaserSensorXOffset; MyShapeScannerTP.AddLine(MyPoint, true, "");
+                        MyPoint[1] = -Movement - mySG_LaserSensorYOffset; MyShapeScannerTP.AddLine(MyPoint, true, "");
+                        MyPoint[1] = +Movement - mySG_LaserSensorYOffset; MyShapeScannerTP.AddLine(MyPoint, false, "");
+                        MyPoint[1] = -Movement - mySG_LaserSensorYOffset; MyShapeScannerTP.AddLine(MyPoint, false, "");
+                        MyPoint[1] = -mySG_LaserSensorYOffset; MyShapeScannerTP.AddLine(MyPoint, true, "");
+                        MyPoint[0] = 0.0; MyPoint[1] = 0.0; MyShapeScannerTP.AddLine(MyPoint, true, "");
                         MyShapeScannerTP.End();
 
                         RadPC.Run(MyShapeScannerTP, Driver.PathDirections.Forward);
@@ -415,36 +415,36 @@ namespace GalneVia
                         // before MinX to one step past MaxX. Each pass is a rapid move to its
                         // start followed by a feed move across. Example: width 100 and step 10
                         // give passes at -10, 0, …, 100, which is 12 passes.
-                        MyPoint[0] = Y2 + CenterX; MyPoint[1] = -Outrun + CenterY; MyShapeScannerTP.AddLine(MyPoint, true);
+                        MyPoint[0] = Y2 + CenterX; MyPoint[1] = -Outrun + CenterY; MyShapeScannerTP.AddLine(MyPoint, true, "");
                         double Step = (MaxX - MinX + MyShapeScannerStep);
                         while (Y2 < Step)
                         {
-                            MyPoint[1] = (MaxY - MinY + Outrun) + CenterY; MyShapeScannerTP.AddLine(MyPoint, false);
+                            MyPoint[1] = (MaxY - MinY + Outrun) + CenterY; MyShapeScannerTP.AddLine(MyPoint, false, "");
                             Y2 += MyShapeScannerStep;
                             // Stops before adding a rapid move to a pass that would lie past the
                             // far edge.
                             if (Y2 >= Step) break;
-                            MyPoint[0] = Y2 + CenterX; MyPoint[1] = -Outrun + CenterY; MyShapeScannerTP.AddLine(MyPoint, true);
+                            MyPoint[0] = Y2 + CenterX; MyPoint[1] = -Outrun + CenterY; MyShapeScannerTP.AddLine(MyPoint, true, "");
                         }
                         // Second raster: the same pattern along X at Y steps, so edges parallel to
                         // either axis are crossed.
                         Y2 = -MyShapeScannerStep;
                         MyPoint[0] = -Outrun + CenterX; MyPoint[1] = Y2 + CenterY;
-                        MyShapeScannerTP.AddLine(MyPoint, true);
+                        MyShapeScannerTP.AddLine(MyPoint, true, "");
                         Step = MaxY - MinY + MyShapeScannerStep;
                         while (Y2 < Step)
                         {
                             MyPoint[0] = (MaxX - MinX + Outrun) + CenterX;
-                            MyShapeScannerTP.AddLine(MyPoint, false);
+                            MyShapeScannerTP.AddLine(MyPoint, false, "");
                             Y2 += MyShapeScannerStep;
                             if (Y2 >= Step) break;
                             MyPoint[0] = -Outrun + CenterX; MyPoint[1] = Y2 + CenterY;
-                            MyShapeScannerTP.AddLine(MyPoint, true);
+                            MyShapeScannerTP.AddLine(MyPoint, true, "");
                         }
 
                         // Returns to the scan start position relative to Reference.
                         MyPoint[0] = CenterX; MyPoint[1] = CenterY;
-                        MyShapeScannerTP.AddLine(MyPoint, true);
+                        MyShapeScannerTP.AddLine(MyPoint, true, "");
                         MyShapeScannerTP.End();
 
                         RadPC.Run(MyShapeScannerTP, Driver.PathDirections.Forward);

@@ -7,9 +7,9 @@ using System.IO;
 using DalleRa;
 using MelneNex;
 using MidaRo;
-using GalneVia.Controls;
 
-using RadBitmap = MelneNex.Controls.RadBitmap;
+
+
 using RadDXFView = MelneNex.Controls.DXFView;
 using Link = DalleRa.Interface.Link;
 using Flag = DalleRa.Interface.Flag;

@@ -11,13 +11,13 @@ namespace GalneVia
 	using MelneNex;
 	using RadSecurity;
 	using MidaRo;
-	using RadGCPro;
-	using RadGCPro.Dialogs;
-	using Microsoft.Xna.Framework;
-	using Microsoft.Xna.Framework.Graphics;
+
+
+
+
 	//---Tools------------------------------------------------
     using DalleRa.Tools;
-    using DalleRa.Objects;
+
     //--------------------------------------------------------
 
     public partial class Controller
@@ -104,7 +104,7 @@ namespace GalneVia
 			RadTI.AddCommand("HandwheelA", HandWheelA, Interface.CommandType.SaveOff);
 			RadTI.AddCommand("HandwheelStep", HandWheelStep, Interface.CommandType.SaveOff);
 			//--------------------------------------------------------
-			RadTI.AddCommand("FitDimension", FitDimension, Interface.CommandType.ExecuteOnClick+Interface.CommandType.BackToolWindow);
+			RadTI.AddCommand("FitDimension", FitDimension, Interface.CommandType.ExecuteOnClick | Interface.CommandType.BackToolWindow);
 			RadTI.AddCommand("Flip", Flip, Interface.CommandType.Button);
 			//--------------------------------------------------------
 			RadTI.AddCommand("SurfaceDetector", SurfaceDetector, Interface.CommandType.Button);
@@ -143,7 +143,7 @@ namespace GalneVia
 			RadTI.AddCommand("BlockNumber", BlockNumber, Interface.CommandType.SaveOff);
 			RadTI.AddCommand("FindCode", FindCode, Interface.CommandType.Button);
 			//--------------------------------------------------------
-			RadTI.AddCommand("Analog", Analog, Interface.CommandType.SaveOff);
+			RadTI.AddCommand("Analog", AnalogOutput, Interface.CommandType.SaveOff);
 			RadTI.AddCommand("Select", Select, Interface.CommandType.Button);
 			RadTI.AddCommand("SelectPin", SelectPin, Interface.CommandType.OutPort);
 			RadTI.AddCommand("CoolantPin", CoolantPin, Interface.CommandType.OutPort);

@@ -40,8 +40,8 @@ namespace GalneVia
             myC_HolderDelay = Registry.GetInt(CL_Reg, "C-HolderDelay", 1000);
             myC_FeederFixerDelay = Registry.GetInt(CL_Reg, "C-FeederFixerDelay", 1000);
             myC_FeederVelocity = Registry.GetFloat(CL_Reg, "C-FeederVelocity", 20);
-            myC_FeederOffset = Registry.GetDbl(CL_Reg, "C-FeederOffset");
-            myC_FeederOffset = Registry.GetDbl(CL_Reg, "C-FeederOffset");
+            myC_FeederOffset = Registry.GetDbl(CL_Reg, "C-FeederOffset", 0);
+            myC_FeederOffset = Registry.GetDbl(CL_Reg, "C-FeederOffset", 0);
             myC_FeederDisplace = Registry.GetDbl(CL_Reg, "C-FeederDisplace", 200);
             // Each on/off state is registered as a sub M-code so DisplaceTP paths can switch
             // outputs between moves through AddInterrupt.
@@ -347,8 +347,8 @@ namespace GalneVia
                     double CloseTotal = myC_FeederOffset + RadPC.MainPath.WorkMax[Link.PIndex] - RadPC.MainPath.WorkMin[Link.PIndex];
                     // Both grips are released before any motion so the first move cannot drag
                     // cloth that is still held from an earlier cycle.
-                    DisplaceTP.AddInterrupt(MC_C_FeederHolderOff);
-                    DisplaceTP.AddInterrupt(MC_C_FeederFixerOff);
+                    DisplaceTP.AddInterrupt(MC_C_FeederHolderOff, "");
+                    DisplaceTP.AddInterrupt(MC_C_FeederFixerOff, "");
                     if (Link.Arg < 0)
                     {
                         // The min-side target is shifted by the main path reference on this axis.
@@ -356,28 +356,28 @@ namespace GalneVia
                         // Stop myC_FeederDisplace short of the end, then close the holder before
                         // the last approach so the grip is taken a set distance from the limit.
                         V[Link.PIndex] = ik + myC_FeederDisplace;
-                        DisplaceTP.AddLine(V);
-                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOn);
+                        DisplaceTP.AddLine(V, true, "");
+                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOn, "");
                         V[Link.PIndex] = ik;
                         // AddLine with false is used for every move after the first one in the
                         // cycle.
-                        DisplaceTP.AddLine(V, false);
-                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOff);
-                        DisplaceTP.AddInterrupt(MC_C_FeederMotorOn);
+                        DisplaceTP.AddLine(V, false, "");
+                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOff, "");
+                        DisplaceTP.AddInterrupt(MC_C_FeederMotorOn, "");
                         // The pull is clamped to the far course limit. If CloseTotal is longer
                         // than the travel, less material is fed than the work length needs.
                         V[Link.PIndex] = Math.Min(ok, ik + CloseTotal);
-                        DisplaceTP.AddLine(V, false);
+                        DisplaceTP.AddLine(V, false, "");
                         // The motor stops and the fixer closes before the holder grips again, so
                         // the cloth is held in place during the return move.
-                        DisplaceTP.AddInterrupt(MC_C_FeederMotorOff);
-                        DisplaceTP.AddInterrupt(MC_C_FeederFixerOn);
-                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOn);
+                        DisplaceTP.AddInterrupt(MC_C_FeederMotorOff, "");
+                        DisplaceTP.AddInterrupt(MC_C_FeederFixerOn, "");
+                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOn, "");
                         // Going on by myC_FeederDisplace with the holder closed takes the grip at
                         // the far side. The Math.Min keeps this inside the course too.
                         V[Link.PIndex] = Math.Min(ok, ik + CloseTotal + myC_FeederDisplace);
-                        DisplaceTP.AddLine(V, false);
-                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOff);
+                        DisplaceTP.AddLine(V, false, "");
+                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOff, "");
                         // Final target is the start end again, reached by the AddLine after the
                         // branch with the holder open.
                         V[Link.PIndex] = ik;
@@ -387,26 +387,26 @@ namespace GalneVia
                         // Mirror of the negative branch, working from the max end toward the min
                         // end, with Math.Max clamping at the min course.
                         V[Link.PIndex] = ok - myC_FeederDisplace;
-                        DisplaceTP.AddLine(V);
-                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOn);
+                        DisplaceTP.AddLine(V, true, "");
+                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOn, "");
                         V[Link.PIndex] = ok;
-                        DisplaceTP.AddLine(V, false);
-                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOff);
-                        DisplaceTP.AddInterrupt(MC_C_FeederMotorOn);
+                        DisplaceTP.AddLine(V, false, "");
+                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOff, "");
+                        DisplaceTP.AddInterrupt(MC_C_FeederMotorOn, "");
                         V[Link.PIndex] = Math.Max(ik, ok - CloseTotal);
-                        DisplaceTP.AddLine(V, false);
-                        DisplaceTP.AddInterrupt(MC_C_FeederMotorOff);
-                        DisplaceTP.AddInterrupt(MC_C_FeederFixerOn);
-                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOn);
+                        DisplaceTP.AddLine(V, false, "");
+                        DisplaceTP.AddInterrupt(MC_C_FeederMotorOff, "");
+                        DisplaceTP.AddInterrupt(MC_C_FeederFixerOn, "");
+                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOn, "");
                         V[Link.PIndex] = Math.Max(ik, ok - CloseTotal - myC_FeederDisplace);
-                        DisplaceTP.AddLine(V, false);
-                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOff);
+                        DisplaceTP.AddLine(V, false, "");
+                        DisplaceTP.AddInterrupt(MC_C_FeederHolderOff, "");
                         V[Link.PIndex] = ok;
                     }
-                    DisplaceTP.AddLine(V);
+                    DisplaceTP.AddLine(V, true, "");
                     // The fixer opens only at the very end, after the axis has returned, so the
                     // cloth stays held through the return move.
-                    DisplaceTP.AddInterrupt(MC_C_FeederFixerOff);
+                    DisplaceTP.AddInterrupt(MC_C_FeederFixerOff, "");
                     DisplaceTP.End();
                     RadPC.Run(DisplaceTP, Driver.PathDirections.Forward);
                     RadTI.Update(Interface.Updates.All);
@@ -452,17 +452,17 @@ namespace GalneVia
                     // because line targets are relative. This code assumes the path has at least
                     // three axes.
                     V[2] = 90 - DisplaceTP.Axes[2].Location;
-                    DisplaceTP.AddLine(V);
+                    DisplaceTP.AddLine(V, true, "");
                     // The clamp closes and Z goes down only after the move to the start end, so
                     // the cloth is never held or cut during the approach.
-                    DisplaceTP.AddInterrupt(MC_C_HolderOn);
-                    DisplaceTP.AddInterrupt(MC_C_ZDown);
+                    DisplaceTP.AddInterrupt(MC_C_HolderOn, "");
+                    DisplaceTP.AddInterrupt(MC_C_ZDown, "");
                     V[Link.PIndex] = (!T ? A.MaxCourse : A.MinCourse) - A.Location;
-                    DisplaceTP.AddLine(V);
+                    DisplaceTP.AddLine(V, true, "");
                     // Z lifts before the holder releases, so the cloth stays clamped until the
                     // blade is clear.
-                    DisplaceTP.AddInterrupt(MC_C_ZUp);
-                    DisplaceTP.AddInterrupt(MC_C_HolderOff);
+                    DisplaceTP.AddInterrupt(MC_C_ZUp, "");
+                    DisplaceTP.AddInterrupt(MC_C_HolderOff, "");
                     DisplaceTP.End();
                     RadPC.Run(DisplaceTP, Driver.PathDirections.Forward);
                     RadTI.Update(Interface.Updates.All);
@@ -624,11 +624,11 @@ namespace GalneVia
 
         #region Members
 
-        private short MC_C_HolderOn, MC_C_HolderOff;
-        private short MC_C_FeederHolderOn, MC_C_FeederHolderOff;
-        private short MC_C_FeederFixerOn, MC_C_FeederFixerOff;
-        private short MC_C_FeederMotorOn, MC_C_FeederMotorOff;
-        private short MC_C_ZDown, MC_C_ZUp;
+        private int MC_C_HolderOn, MC_C_HolderOff;
+        private int MC_C_FeederHolderOn, MC_C_FeederHolderOff;
+        private int MC_C_FeederFixerOn, MC_C_FeederFixerOff;
+        private int MC_C_FeederMotorOn, MC_C_FeederMotorOff;
+        private int MC_C_ZDown, MC_C_ZUp;
         private Microsoft.Win32.RegistryKey CL_Reg;
         private int myC_FeederDelay, myC_HolderDelay, myC_FeederFixerDelay;
         private float myC_FeederVelocity;
@@ -650,7 +650,6 @@ namespace GalneVia
         private Driver.AxisFlag JogMask;
 
         public Interface RadTI;
-        public Driver RadPC;
 
         #endregion Members
     }

@@ -9,29 +9,15 @@ using CmdFlags = DalleRa.Interface.Flag;
 using Driver = JalreRio.Driver;
 using Axis = JalreRio.Axis;
 using ToolPath = JalreRio.ToolPath;
-using RPResource = DalleRa.Resource;
+
 using LAxis = DalleRa.Interface.LAxis;
 using Link = DalleRa.Interface.Link;
-using Xna = Microsoft.Xna.Framework;
+using Xna = System.Numerics;
 
 namespace GalneVia
 {
     public partial class Controller
     {
-        class TimerClass
-        {
-            public string Name;
-            public Driver.Controls ControlStatusCondition;
-            public Link Link;
-            public double Interval;
-            public bool Active;
-            public bool Continuous;
-            public bool Auto;
-            public int TickCount;
-            public int Start;
-            public int End;
-
-        }
 
         #region FILE
 

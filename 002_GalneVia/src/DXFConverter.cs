@@ -5,7 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 
 using GalneVia;
-using RadGCPro;
+
 using MidaRo;
 using DalleRa;
 using JalreRio;
@@ -18,7 +18,7 @@ namespace GalneVia
         public const double R2D = 180.0 / Math.PI;
         public const double D2R = 1.0 / R2D;
 
-        public static RadGCPro.Interpreter GC;
+        public static DalleRa.Interpreter GC;
         public static DalleRa.Interface.DXFFeatures[] Features;
         public static MidaRo.Interpreter DXF;
         public static GalneVia.Controller Controller;
@@ -952,7 +952,7 @@ namespace GalneVia
         public static void HotWire(TextWriter File)
         {
             // Nothing is written unless both X and Y axes are mapped.
-            if (GalneVia.Controller.RadTI.PXIndex < 0 || GalneVia.Controller.RadTI.PYIndex < 0) return;
+            if (GalneVia.Controller.StaticController.RadTI.PXIndex < 0 || GalneVia.Controller.StaticController.RadTI.PYIndex < 0) return;
 
             double ThresholdAngle = 15 * D2R;
             File.WriteLine("G90");
@@ -984,7 +984,7 @@ namespace GalneVia
         }
         public static void Glass(TextWriter File)
         {
-            if (GalneVia.Controller.RadTI.PXIndex < 0 || GalneVia.Controller.RadTI.PYIndex < 0) return;
+            if (GalneVia.Controller.StaticController.RadTI.PXIndex < 0 || GalneVia.Controller.StaticController.RadTI.PYIndex < 0) return;
 
             File.WriteLine("G90");
             File.WriteLine(DXFConverter.GetFeed(DXFConverter.Feed));
@@ -1039,7 +1039,7 @@ namespace GalneVia
         }
         public static void Cloth(TextWriter File)
         {
-            if (GalneVia.Controller.RadTI.PXIndex < 0 || GalneVia.Controller.RadTI.PYIndex < 0) return;
+            if (GalneVia.Controller.StaticController.RadTI.PXIndex < 0 || GalneVia.Controller.StaticController.RadTI.PYIndex < 0) return;
 
             File.WriteLine("G90");
             File.WriteLine(DXFConverter.GetFeed(DXFConverter.Feed));
@@ -1064,7 +1064,7 @@ namespace GalneVia
         }
         public static void Cutter(TextWriter File, MidaRo.Interpreter.PointD[][] PPP)
         {
-            if (GalneVia.Controller.RadTI.PXIndex < 0 || GalneVia.Controller.RadTI.PYIndex < 0) return;
+            if (GalneVia.Controller.StaticController.RadTI.PXIndex < 0 || GalneVia.Controller.StaticController.RadTI.PYIndex < 0) return;
 
             File.WriteLine("G90");
             File.WriteLine(DXFConverter.GetFeed(DXFConverter.Feed));
@@ -1095,7 +1095,7 @@ namespace GalneVia
         }
         public static void Plasma(TextWriter File, MidaRo.Interpreter.PointD[][] PPP)
         {
-            if (GalneVia.Controller.RadTI.PXIndex < 0 || GalneVia.Controller.RadTI.PYIndex < 0) return;
+            if (GalneVia.Controller.StaticController.RadTI.PXIndex < 0 || GalneVia.Controller.StaticController.RadTI.PYIndex < 0) return;
 
             File.WriteLine("G90");
             File.WriteLine(GetFeed(Feed));
@@ -1213,7 +1213,7 @@ namespace GalneVia
 
         public static void WaterJet(TextWriter File, MidaRo.Interpreter.PointD[][] PPP)
         {
-            if (GalneVia.Controller.RadTI.PXIndex < 0 || GalneVia.Controller.RadTI.PYIndex < 0) return;
+            if (GalneVia.Controller.StaticController.RadTI.PXIndex < 0 || GalneVia.Controller.StaticController.RadTI.PYIndex < 0) return;
 
             File.WriteLine("G90");
             File.WriteLine(GetFeed(Feed));
@@ -1245,7 +1245,7 @@ namespace GalneVia
 
         public static void FoamInjector(TextWriter File, MidaRo.Interpreter.PointD[][] PPP)
         {
-            if (GalneVia.Controller.RadTI.PXIndex < 0 || GalneVia.Controller.RadTI.PYIndex < 0) return;
+            if (GalneVia.Controller.StaticController.RadTI.PXIndex < 0 || GalneVia.Controller.StaticController.RadTI.PYIndex < 0) return;
 
             // Distance travelled during the stop delay (feed × ms / 1000), e.g. Feed 10 with
             // StopDelay 500 gives 5.
@@ -1307,7 +1307,7 @@ namespace GalneVia
         /// </summary>
         public static void Spider(TextWriter File)
         {
-            if (GalneVia.Controller.RadTI.PXIndex < 0 || GalneVia.Controller.RadTI.PYIndex < 0) return;
+            if (GalneVia.Controller.StaticController.RadTI.PXIndex < 0 || GalneVia.Controller.StaticController.RadTI.PYIndex < 0) return;
             if (DXF.Objects.Count == 0) return;
 
             File.WriteLine("G90");
@@ -1408,7 +1408,7 @@ namespace GalneVia
         /// </summary>
         public static void Lanlalin5A(TextWriter File)
         {
-            if (GalneVia.Controller.RadTI.PXIndex < 0 || GalneVia.Controller.RadTI.PYIndex < 0) return;
+            if (GalneVia.Controller.StaticController.RadTI.PXIndex < 0 || GalneVia.Controller.StaticController.RadTI.PYIndex < 0) return;
             if (DXF.Objects.Count == 0) return;
 
             File.WriteLine("G90");
@@ -1522,7 +1522,7 @@ namespace GalneVia
         }
         public static void Cutter(TextWriter File)
         {
-            if (GalneVia.Controller.RadTI.PXIndex < 0 || GalneVia.Controller.RadTI.PYIndex < 0) return;
+            if (GalneVia.Controller.StaticController.RadTI.PXIndex < 0 || GalneVia.Controller.StaticController.RadTI.PYIndex < 0) return;
 
             File.WriteLine("G90");
             File.WriteLine(GetFeed(Feed));
@@ -1532,7 +1532,7 @@ namespace GalneVia
             bool HO = false;
             // Without a Z axis, HeadOn/HeadOff control the cut; with one, the tool plunges to
             // ZDown at each start.
-            if (GalneVia.Controller.RadTI.PZIndex < 0)
+            if (GalneVia.Controller.StaticController.RadTI.PZIndex < 0)
             {
                 for (int i = 0; i < DXF.Objects.Count; i++)
                 {
@@ -1772,10 +1772,10 @@ namespace GalneVia
         /// </summary>
         public static void Router(TextWriter File)
         {
-            if (GalneVia.Controller.RadTI.Tangent)
+            if (GalneVia.Controller.StaticController.RadTI.Tangent)
             {
-                GalneVia.Controller.RadTI.UpMCodes = "G0Z" + STR(ZUp);
-                GalneVia.Controller.RadTI.DownMCodes = "G1Z" + STR(ZDown);
+                GalneVia.Controller.StaticController.RadTI.UpMCodes = "G0Z" + STR(ZUp);
+                GalneVia.Controller.StaticController.RadTI.DownMCodes = "G1Z" + STR(ZDown);
                 // In tangential mode one pass goes straight to ZDown.
                 ZDownStep = ZDown;
                 Offset = 0;

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using System.Resources;
 using Microsoft.Win32;
 using DalleRa;
-using RadGCPro;
+
 using Registry = DalleRa.Registry;
 
 

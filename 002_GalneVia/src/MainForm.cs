@@ -295,7 +295,7 @@ namespace GalneVia
                     case Keys.Back:
                         if (OK)
                         {
-                            new MachinesForm().ShowDialog();
+                            new MelneNex.MachinesForm(MainForm.Brineto).ShowDialog();
                         }
                         break;
                     case Keys.E:

@@ -95,7 +95,7 @@ namespace GalneVia
         void MachineNotFound()
         {
             MessageBox.Show(DalleRa.Interface.MSG("Active Machine Not Found."), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-            MachinesForm M = new MachinesForm();
+            MelneNex.MachinesForm M = new MelneNex.MachinesForm(MainForm.Brineto);
             // After profiles are saved the application restarts; otherwise the dialog closes with
             // no profile and the main form exits.
             if (M.ShowDialog() == DialogResult.OK)
@@ -148,7 +148,7 @@ namespace GalneVia
             // editor returns.
             if (e.Shift && e.Alt && e.Control)
             {
-                new MachinesForm().ShowDialog();
+                new MelneNex.MachinesForm(MainForm.Brineto).ShowDialog();
                 Application.Restart();
             }
             else

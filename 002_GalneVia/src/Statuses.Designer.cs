@@ -179,7 +179,7 @@ namespace GalneVia
             this.Control2.Margin = new System.Windows.Forms.Padding(0, 0, 4, 0);
             this.Control2.Name = "Control2";
             this.Control2.Padding = new System.Windows.Forms.Padding(0);
-            this.Control2.SignalColor = MelneNex.Controls.SignalArray.SignalColors.DarkRed;
+            this.Control2.SignalColor = MelneNex.Controls.SignalArray.SignalColors.Red;
             this.Control2.Size = new System.Drawing.Size(104, 280);
             this.Control2.TabIndex = 4;
             this.Control2.TabStop = false;
@@ -194,7 +194,7 @@ namespace GalneVia
             this.Control1.Margin = new System.Windows.Forms.Padding(0, 0, 4, 0);
             this.Control1.Name = "Control1";
             this.Control1.Padding = new System.Windows.Forms.Padding(0);
-            this.Control1.SignalColor = MelneNex.Controls.SignalArray.SignalColors.DarkRed;
+            this.Control1.SignalColor = MelneNex.Controls.SignalArray.SignalColors.Red;
             this.Control1.Size = new System.Drawing.Size(104, 280);
             this.Control1.TabIndex = 3;
             this.Control1.TabStop = false;

@@ -58,6 +58,12 @@ namespace DalleRa {
 				if (RadPC.MainPath.Axes[i] != null && string.Equals(RadPC.MainPath.Axes[i].Name, Name.Trim(), StringComparison.OrdinalIgnoreCase)) return i;
 			return -1;
 		}
+		/// <summary>Position of the axis named Name in Path's axes, or -1.</summary>
+		public static int GetPAxisIndex(ToolPath Path, string Name) {
+			for (int i = 0; i < Path.AxisCount; i++)
+				if (Path.Axes[i] != null && string.Equals(Path.Axes[i].Name, Name.Trim(), StringComparison.OrdinalIgnoreCase)) return i;
+			return -1;
+		}
 		public static Axis GetAxisByName(string Name) {
 			if (RadPC == null || RadPC.Axes == null) return null;
 			for (int i = 0; i < RadPC.AxisCount; i++)

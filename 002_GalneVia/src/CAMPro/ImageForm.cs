@@ -4,9 +4,9 @@ using System.Windows.Forms;
 using System.Globalization;
 
 using JalreRio;
-using JalreRio.MotionDown;
-using JalreRio.Corrected;
-using RadGCPro;
+
+
+
 using DalleRa;
 using MelneNex;
 using GalneVia;
