@@ -147,6 +147,7 @@ namespace GalneVia
             RadPC.ToolPathStoped += RadPC_ToolPathStoped;
             RadPC.Open(Interface.Simulation, IPAddress);
             RadTI.Update(Updates.All);
+            if (MainForm.Splash != null) MainForm.Splash.Close();
         }
 
         /// <summary>

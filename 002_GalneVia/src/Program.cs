@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Windows.Forms;
 using System.Threading;
 using System.Runtime.InteropServices;
@@ -93,7 +93,8 @@ namespace GalneVia
             /// RegisterWindowMessage returns the same id in every process for the same string, so
             /// the running copy can recognise the broadcast.
             /// </summary>
-            public static readonly int WM_SHOWME = NativeMethods.RegisterWindowMessage("WM_SHOWME");
+            // user32 exists only on Windows; elsewhere no message is taken for WM_SHOWME.
+            public static readonly int WM_SHOWME = Environment.OSVersion.Platform == PlatformID.Win32NT ? NativeMethods.RegisterWindowMessage("WM_SHOWME") : -1;
             public const Int32 HWND_BROADCAST = 0xffff;
         }
         /// <summary>
