@@ -116,7 +116,11 @@ namespace GalneVia
             Interface.Simulation = DalleRa.Registry.GetBool(MainForm.Brineto, "Simulation", true);
             RadPC = new Driver(Math.Max(1, Math.Min(8, DalleRa.Registry.GetInt(RadTI.Parameters, "AxisCount", 3))));
             Interface.RadPC = RadPC;
-            foreach (Axis A in RadPC.Axes) InitAxis(A, RadTI.Parameters.CreateSubKey("Axis" + A.Index));
+            foreach (Axis A in RadPC.Axes)
+            {
+                InitAxis(A, RadTI.Parameters.CreateSubKey("Axis" + A.Index));
+                JogMask |= A.Mask;
+            }
             TL = new TimeLock(RadPC);
             RadGC = new DalleRa.Interpreter(RadTI);
             DXFConverter.Controller = this;
@@ -132,17 +136,23 @@ namespace GalneVia
             RegistryKey Pins = Machine.CreateSubKey("Pins");
             foreach (string Name in Pins.GetSubKeyNames())
             {
-                RegistryKey P = Pins.OpenSubKey(Name);
+                RegistryKey P = Pins.CreateSubKey(Name);
                 if (!DalleRa.Registry.GetBool(P, "Enabled", true)) continue;
                 Interface.Link L = RadTI.GetLink(P, "[function]");
                 if (L == null) continue;
                 L.NC = DalleRa.Registry.GetBool(P, "NC", false);
                 L.Command.Method(L, Interface.Flag.Set);
             }
-            foreach (Interface.Command C in RadTI.Commands.ToArray()) C.Method(new Interface.Link(C), Interface.Flag.Initialize);
             ReadKeyboard();
+            RadPC.MainPath.Acceleration = RadTI.myAcceleration;
+            RadPC.MainPath.Traverse = RadTI.myTraverseVelocity;
+            RadPC.MainPath.Feed = RadTI.myFeedVelocity;
 
             RadTI.SetDisplay();
+            // The settings are read by the package's own Initialize commands and by every command
+            // that the profile uses (GetLink marks a command Changed when a pin, key or element names it).
+            foreach (Interface.Command C in RadTI.Commands.ToArray())
+                if (C.Changed || (C.Type & Interface.CommandType.Initialize) != 0) C.Method(new Interface.Link(C), Interface.Flag.Initialize);
             RadPC.HomeDone += RadPC_HomeDone;
             RadPC.ToolPathStoped += RadPC_ToolPathStoped;
             RadPC.Open(Interface.Simulation, IPAddress);
@@ -207,7 +217,7 @@ namespace GalneVia
             Keyboard = new Interface.Link[2048];
             foreach (string Name in RadTI.KeyboardReg.GetSubKeyNames())
             {
-                RegistryKey K = RadTI.KeyboardReg.OpenSubKey(Name);
+                RegistryKey K = RadTI.KeyboardReg.CreateSubKey(Name);
                 if (!DalleRa.Registry.GetBool(K, "Enabled", true)) continue;
                 string Key = Name.ToUpper();
                 int Code = 0;
