@@ -456,10 +456,10 @@ namespace GalneVia
             }
             // Release of a key whose press matched a keyboard link: the link runs once more with
             // NormalKeyboard only if it is still enabled after the press handling.
-            if (KeyValue[e.KeyValue] > 0)
+            if (KeyValue[(int)e.KeyCode] > 0)
             {
-                DalleRa.Interface.Link L = Controller.Keyboard[KeyValue[e.KeyValue]];
-                KeyValue[e.KeyValue] = 0;
+                DalleRa.Interface.Link L = Controller.Keyboard[KeyValue[(int)e.KeyCode]];
+                KeyValue[(int)e.KeyCode] = 0;
                 if (L.Enabled)
                 {
                     L.Command.Method.Invoke(L, Interface.Flag.Up);
@@ -522,12 +522,13 @@ namespace GalneVia
         }
 
         /// <summary>
-        /// Encodes modifiers above the 8-bit key value: Shift 256, Ctrl 512, Alt 1024. For example
+        /// Encodes modifiers above the 8-bit key code (Mono puts the modifiers into KeyValue, so the
+        /// code is taken from KeyCode): Shift 256, Ctrl 512, Alt 1024. For example
         /// Ctrl+S gives 83|512 = 595.
         /// </summary>
         private void MainForm_KeyDown(object sender, KeyEventArgs e)
         {
-            int k = e.KeyValue;
+            int k = (int)e.KeyCode;
             if (e.Shift)
                 k |= 256;
             if (e.Control)
@@ -537,7 +538,7 @@ namespace GalneVia
             DalleRa.Interface.Link L = Controller.Keyboard[k];
             if (L != null)
             {
-                KeyValue[e.KeyValue] = k;
+                KeyValue[(int)e.KeyCode] = k;
                 // The link starts disabled; the PreKeyboard call decides whether it becomes
                 // enabled, and only then is it invoked again with RemoveUnused.
                 L.Enabled = false;
