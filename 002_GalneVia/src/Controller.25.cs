@@ -30,6 +30,8 @@ namespace GalneVia
 				this.RadTI.ProgressBar.SetText("-----------------------------------------------------------------------------");
 			}
 			this.RadTI.Close();
+			// Edit mode lasts one start: closing it brings the next start back to the normal screen.
+			if (this.RadTI.EditMode) MainForm.Brineto.SetValue("EditMode", "False");
 		}
 
 		private void RadPC_HandWheelChanged(int Value)
