@@ -78,7 +78,7 @@ namespace DalleRa {
 			GradiantShift = Registry.GetInt(Display, "GradiantShift", -30);
 			MouseOverShift = Registry.GetInt(Display, "MouseOverShift", 20);
 			MouseDownShift = Registry.GetInt(Display, "MouseDownShift", -20);
-			ShowKeypad = Registry.GetBool(Display, "Keypad", false);
+			ShowKeypad = Registry.GetBool(Parameters, "KeypadEnabled", false);
 			KeypadBackColor = Registry.GetColor(Display, "KeypadBackColor", Color.LightYellow);
 			HideTraverseLines = Registry.GetBool(GCodeReg, "HideTraverseLines", false);
 
