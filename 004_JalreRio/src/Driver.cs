@@ -216,7 +216,8 @@ namespace JalreRio
         #region Open and close
         /// <summary>
         /// Starts the link: the Simulator when Simulation is true, else LAN listening at Address
-        /// (port LAN.PortNumber) for the board. Online comes with the board's answer to a reset.
+        /// (port LAN.PortNumber) for the board. Online (the hardware is there) comes with a board's answer to a
+        /// reset; the Simulator reports Simulation instead.
         /// </summary>
         public bool Open(bool Simulation, string Address)
         {
@@ -243,7 +244,7 @@ namespace JalreRio
         {
             while (!myClosing)
             {
-                if ((myStatus.Control & Controls.Online) == 0)
+                if (Comm == null)
                 {
                     if (!Connect()) { if (!myClosing) Thread.Sleep(200); continue; }
                 }
@@ -276,7 +277,7 @@ namespace JalreRio
                 myOBuffer.Clear();
                 myQBuffer.Clear();
                 myHomed = AxisFlag.None;
-                myStatus.Control = (myStatus.Control & Controls.PathExist) | Controls.Online | (C is Simulator ? Controls.Simulation : 0);
+                myStatus.Control = (myStatus.Control & Controls.PathExist) | (C is Simulator ? Controls.Simulation : Controls.Online);
                 WriteEnable();
                 WriteOutPort();
                 ReadInfo();
@@ -291,7 +292,7 @@ namespace JalreRio
         {
             Communication C = Comm;
             Comm = null;
-            bool Was = (myStatus.Control & Controls.Online) != 0;
+            bool Was = C != null;
             myStatus.Control &= Controls.PathExist;
             if (C != null) C.Close();
             if (Was)
@@ -765,7 +766,7 @@ namespace JalreRio
         public void Wait(int Cycles)
         {
             int C = myCycles + Cycles;
-            for (int t = 0; t < 200 && myCycles < C && (myStatus.Control & Controls.Online) != 0; t++)
+            for (int t = 0; t < 200 && myCycles < C && Comm != null; t++)
                 if (Monitor.IsEntered(Sync)) Cycle(); else Thread.Sleep(10);
         }
         #endregion

@@ -23,16 +23,16 @@ namespace Tests.JalreRio
             RadPC = new Driver(3);
             foreach (Axis A in RadPC.Axes) A.HomeLocation = 0;
             RadPC.Open(true, null);
-            Assert.That(WaitFor(() => (RadPC.Status.Control & Driver.Controls.Online) != 0), "online");
+            Assert.That(WaitFor(() => (RadPC.Status.Control & Driver.Controls.Simulation) != 0), "online");
         }
 
         [TearDown]
         public void Close() { RadPC.Close(); RadPC.InPortSimulator = Driver.IOPin.None; }
 
         [Test]
-        public void OpenOnSimulator_OnlineInSimulation_RegistrationRefused()
+        public void OpenOnSimulator_SimulationNotOnline_RegistrationRefused()
         {
-            Assert.That(RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation), Is.EqualTo(Driver.Controls.Online | Driver.Controls.Simulation));
+            Assert.That(RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation), Is.EqualTo(Driver.Controls.Simulation));
             // The Simulator answers no registration: no level, no key, every code refused.
             Assert.That(RadPC.Register("ABCD-EFGH"), Is.EqualTo(0));
             Assert.That(RadPC.RegisterLevel, Is.EqualTo(0));

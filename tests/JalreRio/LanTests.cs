@@ -96,7 +96,7 @@ namespace Tests.JalreRio
         {
             RadPC.Close();
             RadPC.Open(true, null);
-            Assert.That(DriverTests.WaitFor(() => (RadPC.Status.Control & Driver.Controls.Online) != 0));
+            Assert.That(DriverTests.WaitFor(() => (RadPC.Status.Control & Driver.Controls.Simulation) != 0));
             TimeLock TL = new TimeLock(RadPC);
             Assert.That(TL.AddTimeLock("K1", new DateTime(2030, 1, 1)), Is.EqualTo(-1));
             Assert.That(TL.TimeLockActivated(), Is.False);
