@@ -275,9 +275,7 @@ namespace GalneVia
                 case Interface.Flag.Down:
                     using (Form F = new Form() { Text = MSG("Setting"), Size = new System.Drawing.Size(640, 480), StartPosition = FormStartPosition.CenterParent })
                     {
-                        MelneNex.Parameter.ParameterView V = new MelneNex.Parameter.ParameterView() { Dock = DockStyle.Fill, Manager = new MelneNex.Parameter.Manager(null, RadTI.Machine, false) };
-                        F.Controls.Add(V);
-                        V.Update(Interface.Admin ? MelneNex.AccessLevel.Admin : MelneNex.AccessLevel.Everyone);
+                        F.Controls.Add(new ParameterEditor() { Dock = DockStyle.Fill, Machine = RadTI.Machine, PartReg = RadTI.Parameters });
                         F.ShowDialog(Platform);
                     }
                     RadTI.Update(Updates.All);
