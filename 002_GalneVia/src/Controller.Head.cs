@@ -428,6 +428,19 @@ namespace GalneVia
                 if (AutoOption != null) AutoOption(false);
                 RadTI.ProgressBar.SetTextClearProgress(MSG("End of Program"));
             }
+            else if (!Manual && ToolPath.Interrupt >= 0 && ToolPath.Interrupt < RadTI.Interrupts.Count)
+            {
+                // The path stopped at a block of program codes: each code's command gets Down as an
+                // interrupt and resumes the path itself (RadPC.Run) when its work is done.
+                Interface.InterruptsClass I = RadTI.Interrupts[ToolPath.Interrupt];
+                if (I.CInt == null || I.CInt.Length == 0) RadPC.Run();
+                else foreach (Interface.IntStruct M in I.CInt)
+                {
+                    M.Link.Interrupt = true;
+                    if (!double.IsNaN(M.Value)) M.Link.Value = M.Value;
+                    RadTI.InvokeCommand(M.Link, true, Interface.Flag.Down);
+                }
+            }
             RadTI.Update(Updates.All);
         }
 

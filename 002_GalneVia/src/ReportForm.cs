@@ -251,7 +251,8 @@ namespace GalneVia
         private void InitDisplay()
         {
             // Pricing applies only to router and cutter types. For other types the price controls
-            // are hidden, and the report box grows up to the label's top to use their space.
+            // are hidden, the report box grows up to the label's top to use their space, and the
+            // report is made at once (no price selection will make it).
             if (Controller.Types.Contains("router") || Controller.Types.Contains("cutter"))
             {
                 BOP.Items.Add("Every Milimeter");
@@ -274,6 +275,7 @@ namespace GalneVia
             {
                 BOP.Visible = UP.Visible = BOPL.Visible = UPL.Visible = false;
                 RT.SetBounds(RT.Left, BOPL.Top, RT.Width, RT.Bottom - BOPL.Top);
+                Calculate();
             }
         }
 

@@ -88,6 +88,17 @@ namespace DalleRa {
 			return Interrupts.Count - 1;
 		}
 
+		/// <summary>
+		/// The program's codes: each sub-key of the profile's GCode key ("M8", "S", ...) names in its
+		/// Link value the command its code invokes (a sub-M-code command, as AddSubMCode's links).
+		/// </summary>
+		public void ReadMCodes() {
+			foreach (string N in GCodeReg.GetSubKeyNames()) {
+				Link L = GetLink(GCodeReg.CreateSubKey(N), "[function]");
+				if (L != null) { L.Text = N; InterruptCodes[N.ToLower(Registry.Culture)] = L; }
+			}
+		}
+
 		/// <summary>Forgets the codes in force and pending, so the next program starts clean.</summary>
 		public void ReInterrupt() { LInt.Clear(); CInt.Clear(); }
 

@@ -12,8 +12,9 @@ namespace DalleRa {
 	/// line n in the G-code box; a line whose codes are set with a move gets an interrupt block
 	/// without text before the move. Axis words are the path axes' names; I J K are the X Y Z offsets
 	/// of an arc centre, R its radius (when no axis is named R); F is per minute (the path's feed is
-	/// per second). Codes that the Interface lists in InterruptCodes ("m3", or "s" with its value)
-	/// go into Interface.Interrupts and the block carries that entry. A malformed line is reported
+	/// per second). Codes that the Interface lists in InterruptCodes ("m3", or "s" with its value;
+	/// read from the profile's GCode key at the first open) go into Interface.Interrupts and the
+	/// block carries that entry. A malformed line is reported
 	/// on the progress bar and kept as an empty block; reading goes on.
 	/// </summary>
 	public class Interpreter {
@@ -68,6 +69,7 @@ namespace DalleRa {
 			if (Text.Length > Length) Text = Text.Substring(0, Length);
 			List<string> Lines = new List<string>();
 			using (StringReader S = new StringReader(Text)) for (string L = S.ReadLine(); L != null; L = S.ReadLine()) Lines.Add(L);
+			if (myInterface.InterruptCodes.Count == 0) myInterface.ReadMCodes();
 			if (Begin != null) Begin();
 			ToolPath P = Interface.RadPC.MainPath;
 			double CX = 0, CY = 0;
@@ -83,6 +85,8 @@ namespace DalleRa {
 			}
 			Read(Lines, Transform, CX, CY, true);
 			myInterface.G91 = !Absolute;
+			// The G-code box shows the new blocks from the first (a box on no screen has no lines).
+			if (myInterface.GCodeBox.Parent != null) myInterface.GCodeBox.Initialize();
 		}
 
 		void Read(List<string> Lines, bool Transform, double CX, double CY, bool Report) {
