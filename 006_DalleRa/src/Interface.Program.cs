@@ -67,7 +67,7 @@ namespace DalleRa {
 		/// <summary>The conversion settings of one file type (falling back to "default").</summary>
 		public void ReadExtensions(string Ext) {
 			RegistryKey E = Machine.CreateSubKey("Extensions");
-			RegistryKey K = E.OpenSubKey(Ext.ToLower(Registry.Culture)) ?? E.CreateSubKey("default");
+			RegistryKey K = E.OpenSubKey(Ext.ToLower(Registry.Culture), true) ?? E.CreateSubKey("default");
 			ConvertFormat = Registry.GetStr(K, "Format", ConvertFormat);
 			UpMCodes = Registry.GetStr(K, "UpMCodes", "");
 			DownMCodes = Registry.GetStr(K, "DownMCodes", "");
