@@ -525,6 +525,7 @@ namespace GalneVia
 
 		private void OpenDXF(string FileName, bool NoDialog, bool SimpleDXF = false)
 		{
+			this.SetDXF();
 			if (SimpleDXF)
 			{
 				GalneVia.DXFConverter.Controller = this;

@@ -507,10 +507,10 @@ namespace GalneVia
                         {
                             double Z = 0;
                             // Pecks down in Step increments with a dwell at each; a Step of 0
-                            // never lowers Z and loops forever.
+                            // (the settings form has no field for it) goes down in one peck.
                             while (Z > ZDown)
                             {
-                                Z = Math.Max(Z - Step, ZDown);
+                                Z = Step > 0 ? Math.Max(Z - Step, ZDown) : ZDown;
                                 File.WriteLine("G1Z" + Z);
                                 File.WriteLine("G4P" + Delay);
                             }
@@ -1914,8 +1914,7 @@ namespace GalneVia
             PP = ListPP.ToArray();
             ListPP = new List<MidaRo.Interpreter.PointD>();
             // The step direction follows the profile direction, so SX is negative when X
-            // decreases; with a negative SX the while test below does not stop where it does for a
-            // positive one.
+            // decreases; the while test below measures along that direction.
             double SX = Step * Math.Sign(PP[PP.Length - 1].X - PP[0].X);
             Origin = new MidaRo.Interpreter.PointD();
             double XX = 0;
@@ -1925,7 +1924,7 @@ namespace GalneVia
                 if (P.X != Origin.X)
                 {
                     double TG = (P.Y - Origin.Y) / (P.X - Origin.X);
-                    while (P.X - XX > SX)
+                    while ((P.X - XX) * Math.Sign(SX) > Math.Abs(SX))
                     {
                         XX += SX;
                         ListPP.Add(new MidaRo.Interpreter.PointD(XX, Origin.Y + (XX - Origin.X) * TG));

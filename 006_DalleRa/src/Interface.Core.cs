@@ -93,6 +93,7 @@ namespace DalleRa {
 			Remote = Machine.CreateSubKey("Remote");
 			Laser = Machine.CreateSubKey("Laser");
 			DXFReg = Machine.CreateSubKey("DXF");
+			SetDXF();
 			Interrupts.Add(new InterruptsClass(null, null));
 			ReadProgramSettings();
 

@@ -106,18 +106,18 @@ namespace MelneNex.Controls
             catch (Exception ex)
             {
                 // This strips the last three path segments of the per-user data folder. For
-                // example, C:\x\Local\A\B\1.0 becomes C:\x\Local.
+                // example, C:\x\Local\A\B\1.0 becomes C:\x\Local (on Mono, ~/.local/share).
                 string s = Application.LocalUserAppDataPath;
-                int i = s.LastIndexOf("\\");
-                i = s.LastIndexOf("\\", i - 1);
-                i = s.LastIndexOf("\\", i - 1);
+                int i = s.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
+                i = s.LastIndexOf(System.IO.Path.DirectorySeparatorChar, i - 1);
+                i = s.LastIndexOf(System.IO.Path.DirectorySeparatorChar, i - 1);
                 s = s.Substring(0, i);
 
 
                 MessageBox.Show(ex.Message + "\n To solve this problem delete Brineto folder from this address:\n" + s, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                // The folder is opened for the user and then the whole application exits, not only
-                // this dialog.
-                Process.Start("explorer.exe", s);
+                // The folder is opened for the user (where there is an explorer.exe) and then the
+                // whole application exits, not only this dialog.
+                try { Process.Start("explorer.exe", s); } catch (Win32Exception) { }
                 Application.DoEvents();
                 Application.DoEvents();
                 Application.ExitThread();

@@ -467,9 +467,10 @@ namespace MelneNex.Controls
 				{
 					for (int j = 0; j < parts2.BasePoints.Length; j++)
 					{
-						// Every base point is offset by the lower-left corner of the bounding box
-						// (minX, minY).
-						parts2.BasePoints[j] += pointD2;
+						// Every base point is moved by the lower-left corner of the bounding box
+						// (minX, minY), so the drawing starts at the origin within Border.
+						parts2.BasePoints[j] -= pointD2;
+						parts2.DrawPoints[j] = parts2.BasePoints[j].ToPointF();
 					}
 				}
 				// Border is the bounding-box width and height; flips, rotations and the fit view
