@@ -167,12 +167,6 @@ namespace DalleRa {
 
 		#region Licence condition, clean-up, debug, close
 
-		/// <summary>
-		/// The condition-key form of the time lock. Its key check is not in the sources, so the
-		/// condition stays unmet: running under an active time lock stays refused.
-		/// </summary>
-		public bool OpenConditionKeyForm() { return false; }
-
 		/// <summary>Deletes the values of the profile that nothing read in this session (Registry.Types).</summary>
 		public void RemoveUnused(RegistryKey Key, bool DoUpgrade) {
 			foreach (string V in Key.GetValueNames())
