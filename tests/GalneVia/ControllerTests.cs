@@ -113,6 +113,9 @@ namespace Tests.GalneVia
             C.RadTI.InvokeCommand("OpenRecentFile");
             Assert.That(C.RadPC.MainPath.BlockCount, Is.GreaterThanOrEqualTo(3));
             Assert.That(Pump(() => Enabled("Run,1")), Is.True, "Run enabled");
+            Controller.ConditionOK = false;
+            Assert.That(Enabled("Run,1"), Is.False, "a condition that is not met refuses Run");
+            Controller.ConditionOK = true;
             C.RadTI.InvokeCommand("Run,1");
             Assert.That(Pump(() => Math.Abs(C.RadPC.Axes[0].Location - 30) < 0.02 && C.RadPC.Status.Run == 0, 30000), Is.True, "X " + C.RadPC.Axes[0].Location);
             Assert.That(C.RadPC.Axes[1].Location, Is.EqualTo(0).Within(0.02));
