@@ -10,48 +10,15 @@ using Flag = DalleRa.Interface.Flag;
 
 namespace Tests.GalneVia
 {
-    /// <summary>
-    /// The main program's controller opened as MainForm opens it, on a profile of its own under
-    /// HKCU\Software\BrinetoCAM-Pro (deleted after), in simulation.
-    /// </summary>
-    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
-    public class ControllerTests
+    /// <summary>The controller's start, jog, outputs, home and a G-code run, with a keyboard table in the profile.</summary>
+    [TestFixture]
+    public class ControllerTests : ControllerFixture
     {
-        RegistryKey Profile;
-        MainForm Form;
-        Controller C;
-        object OldSimulation;
-
-        [SetUp]
-        public void SetUp()
+        protected override string ProfileName { get { return "NUnitProfile"; } }
+        protected override void FillProfile()
         {
-            OldSimulation = MainForm.Brineto.GetValue("Simulation");
-            MainForm.Brineto.SetValue("Simulation", "True");
-            Profile = MainForm.Brineto.CreateSubKey("NUnitProfile");
-            RegistryKey K = Profile.CreateSubKey(@"Keyboard\[CTRL]Left");
-            K.SetValue("Link", "Jog,-X");
+            Profile.CreateSubKey(@"Keyboard\[CTRL]Left").SetValue("Link", "Jog,-X");
             Profile.CreateSubKey(@"Keyboard\F5").SetValue("Link", "Run");
-            MainForm.Machine = Profile;
-            Controller.Types = "";
-            Form = new MainForm();
-            C = new Controller();
-            C.Open(Profile, Form);
-        }
-
-        [TearDown]
-        public void TearDown()
-        {
-            C.RadPC.Close();
-            Form.Dispose();
-            MainForm.Brineto.DeleteSubKeyTree("NUnitProfile", false);
-            if (OldSimulation == null) MainForm.Brineto.DeleteValue("Simulation", false); else MainForm.Brineto.SetValue("Simulation", OldSimulation);
-        }
-
-        bool Pump(Func<bool> Done, int Ms = 5000)
-        {
-            int End = Environment.TickCount + Ms;
-            while (!Done() && Environment.TickCount < End) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
-            return Done();
         }
 
         bool Enabled(string Name)

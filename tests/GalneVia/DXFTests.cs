@@ -10,13 +10,11 @@ using GalneVia;
 namespace Tests.GalneVia
 {
     /// <summary>DXF drawings opened through the Controller and the converter routines per machine type.</summary>
-    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
-    public class DXFTests
+    [TestFixture]
+    public class DXFTests : ControllerFixture
     {
-        RegistryKey Profile;
-        MainForm Form;
-        Controller C;
-        object OldSimulation;
+        protected override string ProfileName { get { return "NUnitDXFProfile"; } }
+        protected override void FillProfile() { Profile.CreateSubKey("DXF").SetValue("Feed", "200"); }
 
         internal static string WriteDxf()
         {
@@ -29,36 +27,6 @@ namespace Tests.GalneVia
                 "0", "LINE", "8", "0", "62", "1", "10", "40", "20", "5", "11", "50", "21", "15",
                 "0", "ENDSEC", "0", "EOF", ""));
             return Name;
-        }
-
-        [SetUp]
-        public void SetUp()
-        {
-            OldSimulation = MainForm.Brineto.GetValue("Simulation");
-            MainForm.Brineto.SetValue("Simulation", "True");
-            Profile = MainForm.Brineto.CreateSubKey("NUnitDXFProfile");
-            Profile.CreateSubKey("DXF").SetValue("Feed", "200");
-            MainForm.Machine = Profile;
-            Controller.Types = "";
-            Form = new MainForm();
-            C = new Controller();
-            C.Open(Profile, Form);
-        }
-
-        [TearDown]
-        public void TearDown()
-        {
-            C.RadPC.Close();
-            Form.Dispose();
-            MainForm.Brineto.DeleteSubKeyTree("NUnitDXFProfile", false);
-            if (OldSimulation == null) MainForm.Brineto.DeleteValue("Simulation", false); else MainForm.Brineto.SetValue("Simulation", OldSimulation);
-        }
-
-        bool Pump(Func<bool> Done, int Ms = 5000)
-        {
-            int End = Environment.TickCount + Ms;
-            while (!Done() && Environment.TickCount < End) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
-            return Done();
         }
 
         [Test]

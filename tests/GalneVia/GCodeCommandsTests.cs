@@ -16,29 +16,22 @@ namespace Tests.GalneVia
     /// The G-code file commands of the main program, invoked as its keys and buttons invoke them,
     /// on a profile of its own (deleted after), in simulation. Progress-bar texts are read from its log.
     /// </summary>
-    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
-    public class GCodeCommandsTests
+    [TestFixture]
+    public class GCodeCommandsTests : ControllerFixture
     {
-        RegistryKey Profile;
-        MainForm Form;
-        Controller C;
-        object OldSimulation;
         string Log = Path.Combine(Path.GetTempPath(), "galnevia-gcode-test.log");
+
+        protected override string ProfileName { get { return "NUnitGCodeProfile"; } }
+        protected override void FillProfile()
+        {
+            RegistryKey E = Profile.CreateSubKey(@"Display\Tab1\Element1");
+            foreach (string V in new[] { "Type=GCode", "Left=1", "Top=1", "Width=6", "Height=5", "Enabled=True" })
+                E.SetValue(V.Split('=')[0], V.Split('=')[1]);
+        }
 
         [SetUp]
         public void SetUp()
         {
-            OldSimulation = MainForm.Brineto.GetValue("Simulation");
-            MainForm.Brineto.SetValue("Simulation", "True");
-            Profile = MainForm.Brineto.CreateSubKey("NUnitGCodeProfile");
-            RegistryKey E = Profile.CreateSubKey(@"Display\Tab1\Element1");
-            foreach (string V in new[] { "Type=GCode", "Left=1", "Top=1", "Width=6", "Height=5", "Enabled=True" })
-                E.SetValue(V.Split('=')[0], V.Split('=')[1]);
-            MainForm.Machine = Profile;
-            Controller.Types = "";
-            Form = new MainForm();
-            C = new Controller();
-            C.Open(Profile, Form);
             File.Delete(Log);
             global::DalleRa.Tools.ProgBar.LogFile = Log;
         }
@@ -50,10 +43,6 @@ namespace Tests.GalneVia
             Controller.SECURE = false;
             Controller.Types = "";
             foreach (Form F in Application.OpenForms.OfType<ReportForm>().ToArray()) F.Close();
-            C.RadPC.Close();
-            Form.Dispose();
-            MainForm.Brineto.DeleteSubKeyTree("NUnitGCodeProfile", false);
-            if (OldSimulation == null) MainForm.Brineto.DeleteValue("Simulation", false); else MainForm.Brineto.SetValue("Simulation", OldSimulation);
         }
 
         string Open(string Name, string Text)

@@ -1,0 +1,55 @@
+using System;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using NUnit.Framework;
+using GalneVia;
+
+namespace Tests.GalneVia
+{
+    /// <summary>
+    /// The main program's controller opened as MainForm opens it, on a profile of the test's own
+    /// under HKCU\Software\BrinetoCAM-Pro (deleted after), in simulation.
+    /// </summary>
+    [Apartment(System.Threading.ApartmentState.STA)]
+    public abstract class ControllerFixture
+    {
+        protected RegistryKey Profile;
+        protected MainForm Form;
+        protected Controller C;
+        object OldSimulation;
+
+        protected abstract string ProfileName { get; }
+        /// <summary>Writes what the test's profile holds before the controller opens it.</summary>
+        protected virtual void FillProfile() { }
+
+        [SetUp]
+        public void OpenController()
+        {
+            OldSimulation = MainForm.Brineto.GetValue("Simulation");
+            MainForm.Brineto.SetValue("Simulation", "True");
+            Profile = MainForm.Brineto.CreateSubKey(ProfileName);
+            FillProfile();
+            MainForm.Machine = Profile;
+            Controller.Types = "";
+            Form = new MainForm();
+            C = new Controller();
+            C.Open(Profile, Form);
+        }
+
+        [TearDown]
+        public void CloseController()
+        {
+            C.RadPC.Close();
+            Form.Dispose();
+            MainForm.Brineto.DeleteSubKeyTree(ProfileName, false);
+            if (OldSimulation == null) MainForm.Brineto.DeleteValue("Simulation", false); else MainForm.Brineto.SetValue("Simulation", OldSimulation);
+        }
+
+        protected bool Pump(Func<bool> Done, int Ms = 5000)
+        {
+            int End = Environment.TickCount + Ms;
+            while (!Done() && Environment.TickCount < End) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+            return Done();
+        }
+    }
+}
