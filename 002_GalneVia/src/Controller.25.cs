@@ -946,7 +946,7 @@ namespace GalneVia
 			{
 				Random R = new Random(Serial);
 				StreamWriter DestWrite = new StreamWriter(DestName);
-				for (int Block = 1; Block < this.RadPC.MainPath.BlockCount; Block++)
+				for (int Block = 1; Block <= this.RadPC.MainPath.BlockCount; Block++)
 				{
 					string Text = this.RadPC.MainPath.BlockArray[Block].Text;
 					if ((Text.Length > 1))

@@ -144,6 +144,10 @@ namespace GalneVia
                 L.Command.Method(L, Interface.Flag.Set);
             }
             ReadKeyboard();
+            SetOpenDialogFilter();
+            DisplaceTP = new ToolPath(RadPC, RadPC.MainPath.AxisCount);
+            DisplaceTP.Axes = RadPC.MainPath.Axes;
+            DisplaceTP.SetAxesMask();
             RadPC.MainPath.Acceleration = RadTI.myAcceleration;
             RadPC.MainPath.Traverse = RadTI.myTraverseVelocity;
             RadPC.MainPath.Feed = RadTI.myFeedVelocity;
@@ -155,6 +159,7 @@ namespace GalneVia
                 if (C.Changed || (C.Type & Interface.CommandType.Initialize) != 0) C.Method(new Interface.Link(C), Interface.Flag.Initialize);
             RadPC.HomeDone += RadPC_HomeDone;
             RadPC.ToolPathStoped += RadPC_ToolPathStoped;
+            RadTI.RunFromHere += RadTI_RunFromHere;
             RadPC.Open(Interface.Simulation, IPAddress);
             RadTI.Update(Updates.All);
             if (MainForm.Splash != null) MainForm.Splash.Close();
@@ -422,8 +427,16 @@ namespace GalneVia
 
         private void RadPC_ToolPathStoped(ToolPath ToolPath, bool Manual, bool Purge)
         {
-            if (ToolPath != RadPC.MainPath) return;
-            if (!Manual && ToolPath.Status == ToolPath.Statuses.End)
+            bool Main = ToolPath == RadPC.MainPath, End = ToolPath.Status == ToolPath.Statuses.End;
+            // A path of the program's own (displace, park, tool change) hands the machine back to
+            // the main path at its end; its last block may hold codes (MC_Run, MC_DisplaceAndInvoke).
+            if (!Main && End) RadPC.ActivePath = RadPC.MainPath;
+            if (!Main && End && !Manual && DoAfterDisplaceEvent && ToolPath == DisplaceTP)
+            {
+                DoAfterDisplaceEvent = false;
+                RadTI.InvokeCommand(myAfterTempDisplaceEvent, true, Interface.Flag.Down);
+            }
+            else if (!Manual && Main && End)
             {
                 if (AutoOption != null) AutoOption(false);
                 RadTI.ProgressBar.SetTextClearProgress(MSG("End of Program"));
@@ -431,9 +444,10 @@ namespace GalneVia
             else if (!Manual && ToolPath.Interrupt >= 0 && ToolPath.Interrupt < RadTI.Interrupts.Count)
             {
                 // The path stopped at a block of program codes: each code's command gets Down as an
-                // interrupt and resumes the path itself (RadPC.Run) when its work is done.
+                // interrupt and resumes the path itself (RadPC.Run) when its work is done; a block
+                // without codes resumes it here unless the path has ended.
                 Interface.InterruptsClass I = RadTI.Interrupts[ToolPath.Interrupt];
-                if (I.CInt == null || I.CInt.Length == 0) RadPC.Run();
+                if (I.CInt == null || I.CInt.Length == 0) { if (!End) RadPC.Run(); }
                 else foreach (Interface.IntStruct M in I.CInt)
                 {
                     M.Link.Interrupt = true;

@@ -1280,7 +1280,7 @@ namespace JalreRio {
 			}
 			double L0 = 0;
 			bool LastWork = true;
-			for (int i = 1; i < BlockCount; i++) {
+			for (int i = 1; i <= BlockCount; i++) {
 				Blocks B = BlockArray[i];
 				if (B.Length != L0) {
 					double P0 = B.Length - L0;

@@ -141,8 +141,9 @@ namespace DalleRa {
 		public void Update(Updates Updates) {
 			if (Platform == null) return;
 			UpdateControls(Platform.Controls);
-			if ((Updates & (Updates.File | Updates.ToolPath | Updates.Reference)) != 0) ToolPathChanged = true;
-			if ((Updates & Updates.File) != 0 && GCodeBox != null) GCodeBox.Invalidate();
+			// A new status (reset, rerun) changes which blocks are drawn as done.
+			if ((Updates & (Updates.File | Updates.ToolPath | Updates.Reference | Updates.Status)) != 0) ToolPathChanged = true;
+			if ((Updates & (Updates.File | Updates.Status)) != 0 && GCodeBox != null) GCodeBox.Invalidate();
 			if ((Updates & Updates.ProgressBar) != 0 && ProgressBar != null) ProgressBar.Invalidate();
 		}
 
@@ -186,7 +187,7 @@ namespace DalleRa {
 
 		Timer myTimer = new Timer();
 		int myTicks;
-		bool myAfter1SOnlineDone;
+		bool myAfter1SOnlineDone, myMoving;
 
 		void myTimer_Tick(object sender, EventArgs e) {
 			myTicks++;
@@ -199,7 +200,11 @@ namespace DalleRa {
 			if (myActiveTab != null) {
 				if (myActiveTab.LocationBox != null) myActiveTab.LocationBox.Invalidate();
 				if (myActiveTab.RelativeLocationBox != null) myActiveTab.RelativeLocationBox.Invalidate();
-				if (ToolPathChanged && myActiveTab.ToolPathBox != null) { ToolPathChanged = false; myActiveTab.ToolPathBox.Invalidate(); }
+				// While the axes move (and once after) the pointer and the done blocks are redrawn.
+				bool Moving = RadPC != null && (RadPC.Status.Run | RadPC.Status.Jog) != 0;
+				if ((ToolPathChanged || Moving || myMoving) && myActiveTab.ToolPathBox != null) { ToolPathChanged = false; myActiveTab.ToolPathBox.Invalidate(); }
+				if ((Moving || myMoving) && GCodeBox != null) GCodeBox.Invalidate();
+				myMoving = Moving;
 			}
 		}
 

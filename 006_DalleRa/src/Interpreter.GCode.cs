@@ -87,6 +87,8 @@ namespace DalleRa {
 			myInterface.G91 = !Absolute;
 			// The G-code box shows the new blocks from the first (a box on no screen has no lines).
 			if (myInterface.GCodeBox.Parent != null) myInterface.GCodeBox.Initialize();
+			// The view fits the new path (where FocusOnToolPath is set).
+			myInterface.ToolPathBox.SetPathLimit();
 		}
 
 		void Read(List<string> Lines, bool Transform, double CX, double CY, bool Report) {

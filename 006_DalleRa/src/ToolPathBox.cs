@@ -91,8 +91,8 @@ namespace DalleRa {
 				PointF End = new PointF((float)B.Location[0], (float)B.Location[1]);
 				int n = P.AxisCount;
 				if (i > 0 && B.Location.Length >= n + 6) {
-					// Arc: angle per length, radius, start angle and centre follow the axes.
-					double Sweep = B.Location[n + 1] * B.Length, R = B.Location[n + 2], A0 = B.Location[n + 3];
+					// Arc: angle per length (the block's own length: Length is summed along the path), radius, start angle and centre follow the axes.
+					double Sweep = B.Location[n + 1] * (B.Length - P.BlockArray[i - 1].Length), R = B.Location[n + 2], A0 = B.Location[n + 3];
 					int Steps = Math.Max(2, (int)(Math.Abs(Sweep) * 18 / Math.PI));
 					for (int k = 1; k <= Steps; k++) {
 						double A = A0 + Sweep * k / Steps;

@@ -4,6 +4,10 @@ using Microsoft.Win32;
 using NUnit.Framework;
 using GalneVia;
 
+// Every test runs on one STA thread: Mono's Windows Forms posts the Driver's events to the thread
+// that first used it, so forms of different tests must share that thread.
+[assembly: Apartment(System.Threading.ApartmentState.STA)]
+
 namespace Tests.GalneVia
 {
     /// <summary>

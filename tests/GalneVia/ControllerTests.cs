@@ -87,5 +87,33 @@ namespace Tests.GalneVia
             Assert.That(Pump(() => Math.Abs(C.RadPC.Axes[0].Location - 30) < 0.02 && C.RadPC.Status.Run == 0, 30000), Is.True, "X " + C.RadPC.Axes[0].Location);
             Assert.That(C.RadPC.Axes[1].Location, Is.EqualTo(0).Within(0.02));
         }
-    }
+    
+        [Test]
+        public void StopParkRunResetAndRerun()
+        {
+            Pump(() => (C.RadPC.Status.Control & Driver.Controls.Simulation) != 0);
+            string Name = Path.Combine(Path.GetTempPath(), "galnevia-stop.nc");
+            File.WriteAllText(Name, "G90 G1 X40 F1200\nG1 X40 Y20\nM30\n");
+            C.RecentFileName = Name;
+            C.RadTI.InvokeCommand("OpenRecentFile");
+            Assert.That(Pump(() => Enabled("Run,1")), Is.True, "Run enabled");
+            C.RadTI.InvokeCommand("Run,1");
+            Assert.That(Pump(() => C.RadPC.Axes[0].Location > 10), Is.True, "running");
+            C.RadTI.InvokeCommand("StopRun");
+            Assert.That(Pump(() => C.RadPC.Status.Run == 0), Is.True, "stopped");
+            double X = C.RadPC.Axes[0].Location;
+            Assert.That(X, Is.LessThan(40));
+            Assert.That(C.RadTI.InvokeCommand("Displace,4"), Is.True, "park");
+            Assert.That(Pump(() => C.RadPC.Status.Run == 0 && C.RadPC.Axes[0].Location < 0.01), Is.True, "parked " + C.RadPC.Axes[0].Location);
+            Assert.That(Pump(() => Enabled("Run,1")), Is.True, "Run enabled after the park");
+            C.RadTI.InvokeCommand("Run,1");
+            Assert.That(Pump(() => Math.Abs(C.RadPC.Axes[1].Location - 20) < 0.02 && C.RadPC.Status.Run == 0, 20000), Is.True, "X " + C.RadPC.Axes[0].Location + " Y " + C.RadPC.Axes[1].Location);
+            Assert.That(C.RadTI.InvokeCommand("Rerun"), Is.True, "rerun");
+            Assert.That(Pump(() => C.RadPC.Status.Run != 0), Is.True, "runs again");
+            Assert.That(Pump(() => C.RadPC.Status.Run == 0, 20000) && C.RadPC.MainPath.Status == ToolPath.Statuses.End, Is.True, "to its end");
+            Assert.That(C.RadTI.InvokeCommand("Reset"), Is.True, "reset");
+            Assert.That(C.RadPC.MainPath.Status, Is.EqualTo(ToolPath.Statuses.First));
+            Assert.That(C.RadPC.Axes[1].Location, Is.EqualTo(0));
+        }
+}
 }

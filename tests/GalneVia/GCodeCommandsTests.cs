@@ -75,8 +75,7 @@ namespace Tests.GalneVia
             Open(Secure, null);
             Assert.That(Controller.SECURE, Is.True);
             string[] Lines = Text.TrimEnd('\n').Split('\n');
-            // The path's last block is its end (M30 here): the secure file leaves it out.
-            for (int i = 1; i < Lines.Length; i++) Assert.That(C.RadPC.MainPath.BlockArray[i].Text, Is.EqualTo(Lines[i - 1]));
+            for (int i = 1; i <= Lines.Length; i++) Assert.That(C.RadPC.MainPath.BlockArray[i].Text, Is.EqualTo(Lines[i - 1]));
             Assert.That((C.RadPC.Status.Control & Driver.Controls.Online) == 0 && C.RadPC.Status.Run == 0, "the maintenance keys are allowed");
             MaintenanceKey(Keys.S);
             MaintenanceKey(Keys.E);
@@ -87,7 +86,7 @@ namespace Tests.GalneVia
         [TestCase("router", "Total Price", "0.1m × 4.0 : 0.2")]
         public void TheReportShowsTheFiguresOfThePath(string Types, string Figure1, string Figure2)
         {
-            Open("galnevia-report.nc", "G0 X10\nG1 X40 Y40 F600\nM30\n");
+            Open("galnevia-report.nc", "G0 X10\nG1 X40 Y40 F600\n");
             Controller.Types = Types;
             global::DalleRa.Registry.SetFloat(C.RadTI.FormsReg, "UnitPrice", 4);
             Assert.That(C.RadTI.InvokeCommand("OpenReport"), Is.True);
