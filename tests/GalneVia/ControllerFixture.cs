@@ -34,7 +34,7 @@ namespace Tests.GalneVia
             Profile = MainForm.Brineto.CreateSubKey(ProfileName);
             FillProfile();
             MainForm.Machine = Profile;
-            Controller.Types = "";
+            Controller.Types = ((string)Profile.GetValue("Machine", "")).ToLower();
             Form = new MainForm();
             C = new Controller();
             C.Open(Profile, Form);
