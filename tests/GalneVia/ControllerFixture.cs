@@ -43,6 +43,7 @@ namespace Tests.GalneVia
         [TearDown]
         public void CloseController()
         {
+            C.Close();
             C.RadPC.Close();
             Form.Dispose();
             MainForm.Brineto.DeleteSubKeyTree(ProfileName, false);
