@@ -652,8 +652,8 @@ namespace GalneVia
                         if (!myManualCut.Command.TempBool)
                         {
                             // An interrupting C-Cut,1 that arrives while pre-cut or cut is already
-                            // running sets status 3. ActionProgress then resumes the program at
-                            // once instead of restarting the sequence.
+                            // running sets status 3. The timer then resumes the program at once
+                            // instead of restarting the sequence.
                             if (Link.Arg == 1 && myC_CutStatus >= 1)
                             {
                                 myC_CutStatus = 3;

@@ -670,6 +670,7 @@ namespace GalneVia
             RadTI.AddCommand("I-InjectPin", I_InjectPin, DalleRa.Interface.CommandType.OutPort);
             RadTI.AddCommand("I-Inject", I_Inject, DalleRa.Interface.CommandType.Button, DalleRa.Interface.CommandLife.Permanent);
             RadTI.AddCommand("I-SuctionPin", I_SuctionPin, DalleRa.Interface.CommandType.OutPort);
+            RadTI.AddCommand("I-SuctionTime", I_SuctionTime, DalleRa.Interface.CommandType.Parameter);
             RadTI.AddCommand("I-Suction", I_Suction, DalleRa.Interface.CommandType.Button, DalleRa.Interface.CommandLife.Permanent);
             myManualInjector = new DalleRa.Interface.Link(RadTI.AddCommand("I-ManualInject", I_ManualInject, DalleRa.Interface.CommandType.Button));
             RadTI.AddCommand("I-ColorFeed", I_ColorFeed, DalleRa.Interface.CommandType.Parameter);

@@ -778,13 +778,13 @@ namespace GalneVia
                     }
                     else
                     {
-                        // With a sensor pin, the time limit does not apply. The wire is switched
-                        // on when the input differs from the NC setting, and Loop never calls Run
-                        // on this path.
+                        // With a sensor pin, the time limit does not apply. The run continues
+                        // when the input differs from the NC setting.
                         if (this.myH_HotWireSensorNC != this.RadPC.GetInPort(this.myH_HotWireSensorPin))
                         {
                             this.myH_HotWireOn = true;
                             this.myH_HotWire();
+                            this.RadPC.Run();
                         }
                     }
                     break;

@@ -72,7 +72,7 @@ namespace GalneVia {
 					// All binary pins are named in the first argument and IOB in the second, so
 					// unset bits are driven low and set bits high in one write.
 					RadPC.SetOutPort(myLPC_BinaryAllPin, IOB);
-				}
+				} else RadPC.SetOutPort(Driver.IOPin.None, myLPC_PowerPin);
 			} else {
 				RadPC.SetAnalog(myLPC_PowerFeedPin, 0);
 				// When power is off, every binary pin and the power pin are cleared together.

@@ -46,6 +46,7 @@ namespace GalneVia {
       RadTI.AddCommand("L-Cut", new Interface.Method(NL_Cut), Interface.CommandType.Button);
       RadTI.AddCommand("L-CutDelay", new Interface.Method(NL_CutDelay), Interface.CommandType.Parameter);
       RadTI.AddCommand("L-CutPin", new Interface.Method(NL_CutPin), Interface.CommandType.OutPort);
+      RadTI.AddCommand("L-CutSensorPin", new Interface.Method(NL_CutSensorPin), Interface.CommandType.InPort);
       RadTI.AddCommand("L-Pulse", new Interface.Method(NL_Pulse), Interface.CommandType.Button);
       RadTI.AddCommand("L-Initialize", new Interface.Method(NL_Initialize), Interface.CommandType.Initialize);
 
@@ -274,7 +275,7 @@ namespace GalneVia {
           // on/off pairs in this file use it. All binary pins are dropped first, so bits from a
           // higher earlier level do not linger.
           RadPC.SetOutPort(myNL_BinaryAllPin, powPin);
-        }
+        } else RadPC.SetOutPort(0, myNL_PowerPin);
       } else {
         RadPC.SetAnalog(myNL_PowerFeedPin, 0);
         // Power off zeroes the analog level and clears every binary level pin together with the

@@ -15,6 +15,30 @@ namespace GalneVia
         #region SW
 
         /// <summary>
+        /// Sewing: the thread cut (SW-Cut), the frame trace (SW-Frame) and their pins; the feeds and
+        /// gaps the DXF sewing conversion reads (Controller.25) come from the Sewing key.
+        /// </summary>
+        private void InitSewing()
+        {
+            SW_Reg = MainForm.Machine.CreateSubKey("Sewing");
+            mySWCut = new Link(RadTI.AddCommand("SW-Cut", SW_Cut, CommandType.Button));
+            RadTI.AddCommand("SW-Frame", SW_Frame, CommandType.Button);
+            RadTI.AddCommand("SW-StringSensorPin", SW_StringSensorPin, CommandType.InPort);
+            RadTI.AddCommand("SW-CutPin", (L, F) => { if (F == Flag.Set) mySW_CutPin |= L.Port; }, CommandType.OutPort);
+            RadTI.AddCommand("SW-ZPin", (L, F) => { if (F == Flag.Set) mySW_ZPin |= L.Port; }, CommandType.OutPort);
+            RadTI.AddCommand("SW-ZUpSensorPin", (L, F) => { if (F == Flag.Set) { mySW_ZUpSensorPin = L.Port; mySW_ZUpSensorNC = L.NC; } }, CommandType.InPort);
+            SW_TP = new ToolPath(RadPC, 2);
+            SW_CutVelocity = Registry.GetFloat(SW_Reg, "CutVelocity", 10);
+            mySW_ZDelay = Registry.GetInt(SW_Reg, "ZDelay", 1000);
+            SW_FeedHigh = Registry.GetFloat(SW_Reg, "FeedHigh", 3000);
+            SW_FeedNormal = Registry.GetFloat(SW_Reg, "FeedNormal", 2000);
+            SW_FeedLow = Registry.GetFloat(SW_Reg, "FeedLow", 1000);
+            SW_GapLong = Registry.GetFloat(SW_Reg, "GapLong", 5);
+            SW_GapMedium = Registry.GetFloat(SW_Reg, "GapMedium", 3);
+            SW_GapShort = Registry.GetFloat(SW_Reg, "GapShort", 2);
+        }
+
+        /// <summary>
         /// Wire cut as a path command. Loop enables it, Run brings Z onto a whole unit, and Timer
         /// steps through two phases held in TempInt: 0 starts the cut, 1 ends it.
         /// </summary>
@@ -23,8 +47,8 @@ namespace GalneVia
             switch (Flag)
             {
                 case Flag.Enabled:
-                    // Only offered while Go is set and no error bit is raised.
-                    if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
+                    // Only offered while connected (board or Simulator) and no error bit is raised.
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
                     if ((RadPC.Status.Control & Driver.Controls.Emergency) != 0) return;
                     Link.Enabled = true;
                     break;
@@ -59,7 +83,7 @@ namespace GalneVia
                 case Flag.Timer:
                     // Every phase waits until the current jog has stopped.
                     if (RadPC.Status.Jog != AxisFlag.None) return;
-                    if (Link.Command.TempBool) RadPC.Run();
+                    if (Link.Command.TempBool) { RadPC.Run(); return; }
                     // Phase 0 turns the cut output on, jogs Z by one unit and arms the timer again
                     // for phase 1.
                     if (Link.Command.TempInt == 0)
@@ -103,7 +127,7 @@ namespace GalneVia
             switch (Flag)
             {
                 case Flag.Enabled:
-                    if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
                     if ((RadPC.Status.Control & Driver.Controls.Emergency) != 0) return;
                     // Unlike the cut, the frame also needs Run set.
                     if ((RadPC.Status.Control & Driver.Controls.PathExist) == 0) return;
@@ -120,6 +144,7 @@ namespace GalneVia
                     SW_TP.Axes[0] = MPath.Axes[0];
                     SW_TP.Axes[1] = MPath.Axes[1];
                     SW_TP.Acceleration = MPath.Acceleration;
+                    SW_TP.Traverse = MPath.Traverse;
                     SW_TP.Begin();
                     // The corners are 0 and Max. The path's Min is not used, so the frame always
                     // starts at the origin.
@@ -421,7 +446,7 @@ namespace GalneVia
             switch (Flag)
             {
                 case Flag.Enabled:
-                    if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
                     if ((RadPC.Status.Control & Driver.Controls.Emergency) != 0) return;
                     Link.Enabled = true;
                     break;
@@ -616,6 +641,7 @@ namespace GalneVia
             RadTI.AddCommand("L-Cut", L_Cut, CommandType.Button);
             RadTI.AddCommand("L-CutPin", L_CutPin, CommandType.OutPort);
             RadTI.AddCommand("L-CutFeedPin", L_CutFeedPin, CommandType.Analog);
+            RadTI.AddCommand("L-CutSensorPin", L_CutSensorPin, CommandType.InPort);
             RadTI.AddCommand("L-Pulse", L_Pulse, CommandType.Button);
             RadTI.AddCommand("L-Gas", L_Gas, CommandType.Button);
             RadTI.AddCommand("L-GasPin", L_GasPin, CommandType.OutPort);

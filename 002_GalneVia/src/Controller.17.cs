@@ -230,11 +230,14 @@ namespace GalneVia {
 
         /// <summary>
         /// Called from the driver's real-time loop while the toolpath runs. Extra is non-zero on
-        /// segments that should inject. The inject pin goes through the buffered port on every
+        /// segments that should inject (-1: none given, see below). The inject pin goes through the buffered port on every
         /// call. Pumps, mixer and progress text change only on a transition, tracked by
         /// myFI_InjectOn, so they are not re-sent each tick.
         /// </summary>
         private void FoamInjector_RealTime(double Velocity, double[] Location, short Extra) {
+            // A block without Extra carries -1 (ToolPath.Begin): the program's codes (FI-Inject)
+            // drive the pin then.
+            if (Extra < 0) return;
             // Manual-inject mode forces the pin off whatever the toolpath requests, so injection
             // is then driven only by the FI-Inject commands.
             if (Extra == 0 || myFI_ManualInject) {
@@ -333,6 +336,8 @@ namespace GalneVia {
                     break;
                 case Interface.Flag.Down:
                     FI_SetInject(Link.Arg);
+                    // A program code (the converter's HeadOn/HeadOff) lets the run go on.
+                    if (Link.Interrupt) RadPC.Run();
                     break;
                 case Interface.Flag.Up:
                     // Abort turns injection off only when the command was given Arg 1.
@@ -358,16 +363,13 @@ namespace GalneVia {
                     // it is cleared, and the other way round.
                     if ((RadPC.OutPort & myFI_InjectPin) != 0) {
                         RadPC.SetOutPort(myFI_InjectPin, 0);
-                        // This branch clears the pin yet shows "Inject On" and sets myFI_InjectOn
-                        // to true. Anything that reads myFI_InjectOn after a toggle sees true
-                        // here.
-                        RadTI.ProgressBar.SetText(_FI_InjectOn);
-                        myFI_InjectOn = true;
+                        RadTI.ProgressBar.SetText(_FI_InjectOff);
+                        myFI_InjectOn = false;
                     }
                     else {
                         RadPC.SetOutPort(0, myFI_InjectPin);
-                        RadTI.ProgressBar.SetText(_FI_InjectOff);
-                        myFI_InjectOn = false;
+                        RadTI.ProgressBar.SetText(_FI_InjectOn);
+                        myFI_InjectOn = true;
                     }
                     break;
                 default:

@@ -18,7 +18,7 @@ namespace GalneVia
                 case Flag.Enabled:
                     // Mixer switching is offered only while idle and outside emergency stop or
                     // limit control.
-                    if ((RadPC.Status.Control & Driver.Controls.Online) == 0) break;
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) break;
                     if ((RadPC.Status.Control & (Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) break;
 
                     Link.Enabled = true;
@@ -466,7 +466,7 @@ namespace GalneVia
             switch (Flag)
             {
                 case Flag.Enabled:
-                    if ((RadPC.Status.Control & Driver.Controls.Online) == 0) break;
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) break;
                     // Unlike the mixer, the head cannot be moved while an extent step is pending.
                     if ((RadPC.Status.Control & (Driver.Controls.AxesAlarm | Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) break;
                     
@@ -554,7 +554,7 @@ namespace GalneVia
             switch (Flag)
             {
                 case Flag.Enabled:
-                    if ((RadPC.Status.Control & Driver.Controls.Online) == 0) break;
+                    if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) break;
                     // Peeling mode changes the axis shift, so it is locked during any run, jog or
                     // pending extent step.
                     if ((RadPC.Status.Control & (Driver.Controls.AxesAlarm | Driver.Controls.Running | Driver.Controls.Emergency | Driver.Controls.Hold)) != 0) break;

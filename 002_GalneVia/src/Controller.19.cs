@@ -93,8 +93,9 @@ namespace GalneVia
 				
 				case 2: 
 					// Captured is false if the sensor found no edge. The level is then left
-					// unchanged and the timer keeps running.
-					if (RadTI.Captured)
+					// unchanged and the timer keeps running. The next move waits until the
+					// stopped search jog has come to rest.
+					if (RadTI.Captured && RadPC.Status.Jog == 0)
 					{
 						mySG_AlignP0 = (double[]) RadPC.CaptureLocation.Clone();
 
@@ -122,7 +123,7 @@ namespace GalneVia
 
 				
 				case 4: 
-						if (RadTI.Captured)
+						if (RadTI.Captured && RadPC.Status.Jog == 0)
 						{
 							mySG_AlignP1 = (double[]) RadPC.CaptureLocation.Clone();
 
@@ -148,7 +149,7 @@ namespace GalneVia
 					break;
 
 				case 6: 
-					if (RadTI.Captured)
+					if (RadTI.Captured && RadPC.Status.Jog == 0)
 					{
 						// The timer is cleared before the heavy path transform so no further
 						// Capture callbacks arrive while it runs.
@@ -269,7 +270,7 @@ namespace GalneVia
 				}
 				else
 				{
-					if(RadTI.Captured)
+					if(RadTI.Captured && RadPC.Status.Jog == 0)
 					{
 						RadPC.ClearTimer();
 

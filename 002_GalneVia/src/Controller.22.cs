@@ -617,7 +617,6 @@ namespace GalneVia {
 						DXFConverter.D_Reamer=false;
 						RadPC.SetOutPort(myD_ReamerPin0, myD_ReamerPin1);
 					} else if (Link.Arg==2) {
-							DXFConverter.D_Reamer=!DXFConverter.D_Reamer;
 							if (DXFConverter.D_Reamer) {
 								DXFConverter.D_Reamer=false;
 								RadPC.SetOutPort(myD_ReamerPin0, myD_ReamerPin1);

@@ -69,7 +69,7 @@ namespace GalneVia
 			RadTI.AddCommand("T-ExtraPermitionPin", new DalleRa.Interface.Method(T_ExtraPermitionPin), DalleRa.Interface.CommandType.InPort);
 			RadTI.AddCommand("T-PutPermissionPin", new DalleRa.Interface.Method(T_PutPermissionPin), DalleRa.Interface.CommandType.InPort);
 
-			if (Types.Contains("glassengraver"))
+			if (Types.Contains("glassengraving"))
 			{
 				RadTI.AddCommand("T-FadeNumber", new DalleRa.Interface.Method(T_FadeNumber), DalleRa.Interface.CommandType.InPort);
 				RadTI.AddCommand("T-ToolDiameter", new DalleRa.Interface.Method(T_ToolDiameter), DalleRa.Interface.CommandType.Parameter);

@@ -572,8 +572,8 @@ namespace GalneVia
 		{
 			RadTI.AddCommand("eurocncJog", new DalleRa.Interface.Method(eurocncJog), Interface.CommandType.Button);
 			RadTI.AddCommand("eurocncJogMode", new DalleRa.Interface.Method(eurocncJogMode), Interface.CommandType.Parameter);
-			RadTI.AddCommand("eurocncJogVelocity", new DalleRa.Interface.Method(eurocncJogVelocity), Interface.CommandType.Parameter);
-			RadTI.AddCommand("eurocncJogStep", new DalleRa.Interface.Method(eurocncJogStep), Interface.CommandType.Parameter);
+			RadTI.AddCommand("eurocncJogVelocity", new DalleRa.Interface.Method(eurocncJogVelocity), Interface.CommandType.Parameter | Interface.CommandType.Initialize);
+			RadTI.AddCommand("eurocncJogStep", new DalleRa.Interface.Method(eurocncJogStep), Interface.CommandType.Parameter | Interface.CommandType.Initialize);
 			RadTI.AddCommand("KeyPadInPin", new DalleRa.Interface.Method(KeyPadInPin), Interface.CommandType.InPort);
 			RadTI.AddCommand("KeyPadOutPin", new DalleRa.Interface.Method(KeyPadOutPin), Interface.CommandType.OutPort);
 			RadTI.T100ms += new DalleRa.Interface.T100msEvent(eurocnc_T100ms);
@@ -728,7 +728,7 @@ namespace GalneVia
 				case DalleRa.Interface.Flag.Enabled:
 					Link.Enabled = false;
 					JalreRio.Axis A = RadPC.Axes[Link.Index];
-					if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online) == 0) {
+					if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0) {
 						return;
 					}
 					if ((RadPC.Status.Control & (

@@ -141,6 +141,7 @@ namespace GalneVia
                 Interface.Link L = RadTI.GetLink(P, "[function]");
                 if (L == null) continue;
                 L.NC = DalleRa.Registry.GetBool(P, "NC", false);
+                L.Type = (Interface.CommandType)Enum.Parse(typeof(Interface.CommandType), (string)P.GetValue("Type", L.Type.ToString()), true);
                 L.Command.Method(L, Interface.Flag.Set);
             }
             ReadKeyboard();
@@ -189,6 +190,7 @@ namespace GalneVia
             if (Types.Contains("fastcut")) InitFastCut();
             if (Types.Contains("router") || Types.Contains("glassengraving")) InitRouter();
             if (Types.Contains("ring")) InitRing();
+            if (Types.Contains("sewing")) InitSewing();
             if (Types.Contains("toolchanger") || Types.Contains("glassengraving")) InitToolChanger();
             else if (Types.Contains("glass")) InitSGlass();
         }
@@ -452,7 +454,11 @@ namespace GalneVia
                 {
                     M.Link.Interrupt = true;
                     if (!double.IsNaN(M.Value)) M.Link.Value = M.Value;
-                    RadTI.InvokeCommand(M.Link, true, Interface.Flag.Down);
+                    // The code's command ticks (Flag.Timer) until it resumes the path (RadPC.Run
+                    // ends the timer); its Down arms no timer of its own as an interrupt.
+                    if (!RadTI.InvokeCommandEnabled(M.Link)) continue;
+                    RadPC.SetTimer(M.Link);
+                    M.Link.Command.Method(M.Link, Interface.Flag.Down);
                 }
             }
             RadTI.Update(Updates.All);

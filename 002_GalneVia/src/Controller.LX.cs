@@ -20,6 +20,7 @@ namespace GalneVia
             RadTI.AddCommand("LX-Cut"				,new Interface.Method(LX_Cut)				,Interface.CommandType.Button);
             RadTI.AddCommand("LX-CutPin"			,new Interface.Method(LX_CutPin)			,Interface.CommandType.OutPort);
             RadTI.AddCommand("LX-CutFeedPin"		,new Interface.Method(LX_CutFeedPin)		,Interface.CommandType.Analog);
+            RadTI.AddCommand("LX-CutSensorPin"		,new Interface.Method(LX_CutSensorPin)		,Interface.CommandType.InPort);
             RadTI.AddCommand("LX-Pulse"				,new Interface.Method(LX_Pulse)				,Interface.CommandType.Button);
             RadTI.AddCommand("LX-ZFree"    		,new Interface.Method(C_ZFree)             ,Interface.CommandType.SaveOff);
             RadTI.AddCommand("LX-ZFreePin"  		,new Interface.Method(C_ZFreePin)          ,Interface.CommandType.OutPort);

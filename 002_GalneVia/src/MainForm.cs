@@ -421,6 +421,7 @@ namespace GalneVia
                             {
                                 JalreRio.Axis A = GalneVia.Controller.StaticController.myRTAxes[i];
                                 Controller.myTools[GalneVia.Controller.myT_ToolNo].Location[i] = A.Location;
+                                DalleRa.Registry.SetDbl(GalneVia.Controller.TCRegT[GalneVia.Controller.myT_ToolNo], A.Name, A.Location);
                             }
                         }
                         break;

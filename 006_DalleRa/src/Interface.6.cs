@@ -91,6 +91,18 @@ namespace DalleRa {
           if(RTCP_A == -1 || RTCP_B == -1) return false;
           break;
         }
+        case RTCPTypes.A_Only: {
+          RTCP_A = GetAxisIndex("A");
+          if(RTCP_A == -1) return false;
+          break;
+        }
+        case RTCPTypes.B_Only: {
+          // A C axis, when there is one, turns the B head as in BC.
+          RTCP_B = GetAxisIndex("B");
+          RTCP_C = GetAxisIndex("C");
+          if(RTCP_B == -1) return false;
+          break;
+        }
         default: return false;
       }
 

@@ -1,0 +1,177 @@
+using System;
+using NUnit.Framework;
+using JalreRio;
+using DalleRa;
+using GalneVia;
+using Flag = DalleRa.Interface.Flag;
+using P = JalreRio.Driver.IOPin;
+
+namespace Tests.GalneVia
+{
+    /// <summary>Packages cloth, cutter (and multihead), waterjet and eurocnc, each on its own profile, in simulation.</summary>
+    public class Packages1Tests
+    {
+        public abstract class Package : ControllerFixture
+        {
+            protected abstract string[] Values { get; }
+            protected override void FillProfile()
+            {
+                // "Key\Sub:Name=Value", or "Name=Value" on the profile itself
+                foreach (string V in Values)
+                {
+                    string K = V.Contains(":") ? V.Substring(0, V.IndexOf(':')) : "", NV = V.Substring(K.Length == 0 ? 0 : K.Length + 1);
+                    (K.Length == 0 ? Profile : Profile.CreateSubKey(K)).SetValue(NV.Substring(0, NV.IndexOf('=')), NV.Substring(NV.IndexOf('=') + 1));
+                }
+            }
+            /// <summary>Online, and ready: the Ready command runs one second after.</summary>
+            protected void Online()
+            {
+                bool Ready = false;
+                C.RadTI.After1SOnline += () => Ready = true;
+                Assert.That(Pump(() => Ready), Is.True, "ready");
+            }
+            /// <summary>Opens a program and runs it.</summary>
+            protected void Run(string Text)
+            {
+                string Name = System.IO.Path.Combine(System.IO.Path.GetTempPath(), ProfileName + ".nc");
+                System.IO.File.WriteAllText(Name, Text);
+                C.RecentFileName = Name;
+                C.RadTI.InvokeCommand("OpenRecentFile");
+                Assert.That(C.RadTI.InvokeCommand("Run,1"), Is.True, "Run");
+            }
+            protected bool On(P Pin) { return (C.RadPC.OutPort & Pin) != 0; }
+            protected bool Enabled(string Name)
+            {
+                Interface.Link L = C.RadTI.GetLink(Name);
+                L.Enabled = false;
+                L.Command.Method(L, Flag.Enabled);
+                return L.Enabled;
+            }
+        }
+
+        [TestFixture]
+        public class Cloth : Package
+        {
+            protected override string ProfileName { get { return "NUnitPackages1Cloth"; } }
+            protected override string[] Values { get { return new[] { "Machine=cloth", @"Pins\Holder:Link=C-HolderPin,3", @"Pins\Z:Link=C-ZPin,4",
+                @"Cloth:C-HolderDelay=100", @"Cloth:C-ZDelay=100", @"General\Axis0:MaxCourse=20" }; } }
+
+            [Test]
+            public void ACutterPassClampsLowersZAndSweepsX()
+            {
+                Online();
+                bool Both = false;
+                Assert.That(C.RadTI.InvokeCommand("C-Cutter,X"), Is.True, "C-Cutter enabled");
+                Assert.That(Pump(() => (Both |= On(P.P3) && On(P.P4)) && C.RadPC.Status.Run == 0 && !On(P.P3 | P.P4), 20000), Is.True,
+                    "holder and Z on during the pass, both off after, X " + C.RadPC.Axes[0].Location);
+                Assert.That(C.RadPC.Axes[0].Location, Is.EqualTo(20).Within(0.02), "swept to the far end");
+                Assert.That(C.RadPC.Axes[2].Location, Is.EqualTo(90).Within(0.02), "axis 2 at 90");
+            }
+
+            [Test]
+            public void TheHolderKeepsXFromJogging()
+            {
+                Online();
+                Assert.That(C.RadTI.InvokeCommand("C-Holder,1") && On(P.P3), Is.True, "holder on");
+                Assert.That(Enabled("Jog,X"), Is.False, "no X jog while clamped");
+                Assert.That(C.RadTI.InvokeCommand("C-Holder,0") && !On(P.P3), Is.True, "holder off");
+                Assert.That(Enabled("Jog,X"), Is.True, "X jog again");
+            }
+        }
+
+        [TestFixture]
+        public class Cutter : Package
+        {
+            protected override string ProfileName { get { return "NUnitPackages1Cutter"; } }
+            protected override string[] Values { get { return new[] { "Machine=cutter", @"Pins\PreCut:Link=C-PreCutPin,2", @"Pins\Cut:Link=C-CutPin,3",
+                @"Cutter:PreCutTime=300", @"Cutter:CutTime=300", @"GCode\M4:Link=C-Cut,1", @"GCode\M3:Link=C-Cut,0" }; } }
+
+            [Test]
+            public void AnMCodeCutsWithItsPreCutAndCutTimes()
+            {
+                Online();
+                Run("G90 G1 X1 F600\nM4\nG1 X2\nM3\nG1 X3\nM30\n");
+                int Pre = 0, Cut = 0, Moved = 0;
+                Assert.That(Pump(() =>
+                {
+                    int T = Environment.TickCount;
+                    if (Pre == 0 && On(P.P2) && !On(P.P3)) Pre = T;
+                    if (Cut == 0 && On(P.P3) && !On(P.P2)) Cut = T;
+                    if (Moved == 0 && C.RadPC.Axes[0].Location > 1.05) { Moved = T; Assert.That(On(P.P3), Is.True, "cutting while moving to X2"); }
+                    return C.RadPC.Status.Run == 0 && C.RadPC.Axes[0].Location > 2.99;
+                }, 20000), Is.True, "runs to its end");
+                Assert.That(Pre != 0 && Cut != 0 && Moved != 0, Is.True, "pre-cut, then cut, then the move");
+                Assert.That(Cut - Pre, Is.InRange(250, 1000), "pre-cut time");
+                Assert.That(Moved - Pre, Is.GreaterThanOrEqualTo(550), "pre-cut plus cut time");
+                Assert.That(On(P.P2 | P.P3), Is.False, "M3 cuts off");
+            }
+        }
+
+        [TestFixture]
+        public class MultiHead : Package
+        {
+            protected override string ProfileName { get { return "NUnitPackages1MultiHead"; } }
+            protected override string[] Values { get { return new[] { "Machine=cutter multihead", @"Pins\Cut1:Link=C-CutPin,1", @"Pins\Cut2:Link=C-CutPin,2",
+                @"Cutter:SelectedHead=2" }; } }
+
+            [Test]
+            public void TheCutSwitchesTheSelectedHeadsPin()
+            {
+                Online();
+                Assert.That(C.RadTI.InvokeCommand("C-Cut,2") && On(P.P2) && !On(P.P1), Is.True, "head 2 cuts " + C.RadPC.OutPort);
+                Assert.That(C.RadTI.InvokeCommand("C-Cut,2") && !On(P.P2), Is.True, "and stops");
+                Assert.That(C.RadTI.InvokeCommand("C-SelectHead,1"), Is.True, "head 1 selected");
+                Assert.That(C.RadTI.InvokeCommand("C-Cut,2") && On(P.P1) && !On(P.P2), Is.True, "head 1 cuts " + C.RadPC.OutPort);
+            }
+        }
+
+        [TestFixture]
+        public class WaterJet : Package
+        {
+            protected override string ProfileName { get { return "NUnitPackages1WaterJet"; } }
+            protected override string[] Values { get { return new[] { "Machine=waterjet", @"Pins\Cut:Link=W-CutPin,3", @"Pins\Pomp:Link=W-PompPin,5",
+                @"Pins\Abr:Link=W-AbresivePin,6", @"WaterJet:CutTime=300", @"GCode\M4:Link=W-Cut,1", @"GCode\M3:Link=W-Cut,0" }; } }
+
+            [Test]
+            public void AnMCodeCutsWithPumpAndAbrasiveAndTheEndDropsThem()
+            {
+                Online();
+                Assert.That(C.RadTI.InvokeCommand("W-Pomp,2") && On(P.P5), Is.True, "pump on");
+                Assert.That(C.RadTI.InvokeCommand("W-AbresiveEnabled,2") && !On(P.P6), Is.True, "abrasive enabled, off until the cut");
+                Run("G90 G1 X1 F600\nM4\nG1 X2\nM3\nG1 X3\nM30\n");
+                int Cut = 0, Moved = 0;
+                Assert.That(Pump(() =>
+                {
+                    if (Cut == 0 && On(P.P3) && On(P.P6)) Cut = Environment.TickCount;
+                    if (Moved == 0 && C.RadPC.Axes[0].Location > 1.05) { Moved = Environment.TickCount; Assert.That(On(P.P3 | P.P6), Is.True, "cutting while moving to X2"); }
+                    return C.RadPC.Status.Run == 0 && C.RadPC.Axes[0].Location > 2.99;
+                }, 20000), Is.True, "runs to its end");
+                Assert.That(Cut != 0 && Moved - Cut >= 250, Is.True, "the cut time before the move");
+                Assert.That(Pump(() => !On(P.P3 | P.P5 | P.P6)), Is.True, "cut, pump and abrasive off at the end");
+            }
+        }
+
+        [TestFixture]
+        public class EuroCnc : Package
+        {
+            protected override string ProfileName { get { return "NUnitPackages1EuroCnc"; } }
+            protected override string[] Values { get { return new[] { "Machine=eurocnc", @"General:eurocncJogStep=2" }; } }
+
+            [Test]
+            public void TheKeypadJogMovesAnAxisUntilReleasedOrByAStep()
+            {
+                Online();
+                Interface.Link L = C.RadTI.GetLink("eurocncJog,Y");
+                Assert.That(Enabled("eurocncJog,Y"), Is.True, "enabled");
+                L.Command.Method(L, Flag.Down);
+                Assert.That(Pump(() => C.RadPC.Axes[1].Location > 1), Is.True, "Y moves " + C.RadPC.Axes[1].Location);
+                L.Command.Method(L, Flag.Up);
+                Assert.That(Pump(() => C.RadPC.Status.Jog == 0), Is.True, "stops");
+                double Y = C.RadPC.Axes[1].Location;
+                C.RadTI.InvokeCommand("eurocncJogMode");
+                Assert.That(C.RadTI.InvokeCommand("eurocncJog,Y"), Is.True, "a step");
+                Assert.That(Pump(() => Math.Abs(C.RadPC.Axes[1].Location - Y - 2) < 0.02 && C.RadPC.Status.Jog == 0), Is.True, "a step mode press moves eurocncJogStep");
+            }
+        }
+    }
+}

@@ -1,0 +1,166 @@
+using System;
+using System.IO;
+using NUnit.Framework;
+using JalreRio;
+using GalneVia;
+using IOPin = JalreRio.Driver.IOPin;
+
+namespace Tests.GalneVia
+{
+    /// <summary>Plasma (THC), ring, punch and sewing driven as a user drives them, in simulation.</summary>
+    public static class Packages3Tests
+    {
+        public abstract class Fixture : ControllerFixture
+        {
+            protected abstract string Machine { get; }
+            protected override string ProfileName { get { return "NUnitPackages3" + Machine; } }
+            int Opened;
+            protected override void FillProfile() { Profile.SetValue("Machine", Machine); Opened = Environment.TickCount; }
+            protected void Set(string Key, string Name, string Value) { Profile.CreateSubKey(Key).SetValue(Name, Value); }
+            protected IOPin Out { get { return C.RadPC.OutPort; } }
+            protected double Loc(int Axis) { return C.RadPC.Axes[Axis].Location; }
+            /// <summary>Online, and past the start-up Ready (1 s after opening), which clears the command timer.</summary>
+            protected void Online() { Assert.That(Pump(() => (C.RadPC.Status.Control & Driver.Controls.Simulation) != 0 && Environment.TickCount - Opened > 1500), Is.True, "online"); }
+
+            /// <summary>Opens and runs a program; Watch is called while it runs; true when it ran to its end.</summary>
+            protected bool RunProgram(string Text, Action Watch)
+            {
+                string Name = Path.Combine(Path.GetTempPath(), "galnevia-" + Machine + ".nc");
+                File.WriteAllText(Name, Text);
+                C.RecentFileName = Name;
+                Assert.That(C.RadTI.InvokeCommand("OpenRecentFile"), Is.True, "file opened");
+                Assert.That(Pump(() => C.RadTI.InvokeCommandEnabled(C.RadTI.GetLink("Run,1"))), Is.True, "Run enabled");
+                C.RadTI.InvokeCommand("Run,1");
+                return Pump(() => { Watch(); return C.RadPC.Status.Run == 0 && C.RadPC.Status.Jog == 0 && C.RadPC.MainPath.Status == ToolPath.Statuses.End; }, 30000);
+            }
+        }
+
+        [TestFixture]
+        public class Plasma : Fixture
+        {
+            protected override string Machine { get { return "plasma"; } }
+            protected override void FillProfile()
+            {
+                base.FillProfile();
+                Set(@"Pins\Cut", "Link", "P-CutPin,1");
+                Set(@"Pins\Touch", "Link", "P-TouchingPin,2");
+                Set(@"Pins\TorchSensor", "Link", "P-TorchSensorPin,3");
+                Set(@"GCode\M4", "Link", "P-Cut,1");
+                Set(@"GCode\M3", "Link", "P-Cut,0");
+                Set("Plasma", "CutTime", "100");
+                Set(@"Plasma\THC", "SafeZ", "5");
+            }
+
+            /// <summary>The program's cut: with THC the torch touches off first and lifts by SafeZ at the cut-off.</summary>
+            [TestCase(true)]
+            [TestCase(false)]
+            public void AProgramCutTouchesOffAndLiftsOnlyWithTHC(bool THC)
+            {
+                Online();
+                if (!THC) Assert.That(C.RadTI.InvokeCommand("P-THCEnabled,0"), Is.True, "THC off");
+                bool Touched = false, Cut = false; double Lift = 0;
+                Assert.That(RunProgram("G90 G0 X5\nM4\nG1 X30 F3000\nM3\nG0 X0\nM30\n", () =>
+                {
+                    Touched |= (Out & IOPin.P2) != 0;
+                    Cut |= (Out & IOPin.P1) != 0 && (Out & IOPin.P2) == 0;
+                    Lift = Math.Max(Lift, Loc(2));
+                }), Is.True, "the program runs to its end, X " + Loc(0));
+                Assert.That(Touched, Is.EqualTo(THC), "touch output");
+                Assert.That(Cut, Is.True, "cut output");
+                Assert.That(Out & (IOPin.P1 | IOPin.P2), Is.EqualTo((IOPin)0), "both off at the end");
+                Assert.That(Lift, Is.EqualTo(THC ? 5 : 0).Within(0.02), "Z lift at the cut-off");
+            }
+        }
+
+        [TestFixture]
+        public class Punch : Fixture
+        {
+            protected override string Machine { get { return "punch"; } }
+            protected override void FillProfile()
+            {
+                base.FillProfile();
+                Set(@"Pins\Punch", "Link", "P-PunchPin,1");
+                Set(@"Pins\Up", "Link", "P-PunchUpPin,2");
+                Set(@"GCode\M4", "Link", "P-Punch,1");
+                Set("Punch", "PunchDownDelay", "150");
+                Set("Punch", "PunchUpDelay", "150");
+            }
+
+            [Test]
+            public void EachProgramPointPunchesDownThenUpAndTheProgramGoesOn()
+            {
+                Online();
+                int Strokes = 0; bool Down = false, Up = false;
+                Assert.That(RunProgram("G90 G0 X5\nM4\nG0 X10\nM4\nM30\n", () =>
+                {
+                    bool D = (Out & IOPin.P1) != 0;
+                    if (D && !Down) Strokes++;
+                    Down = D;
+                    Up |= (Out & IOPin.P2) != 0;
+                }), Is.True, "the program runs to its end, X " + Loc(0) + " out " + Out);
+                Assert.That(Strokes, Is.EqualTo(2), "punch strokes");
+                Assert.That(Up, Is.True, "punch up output");
+                Assert.That(Out & (IOPin.P1 | IOPin.P2), Is.EqualTo((IOPin)0), "released");
+            }
+        }
+
+        [TestFixture]
+        public class Ring : Fixture
+        {
+            protected override string Machine { get { return "ring"; } }
+            protected override void FillProfile()
+            {
+                base.FillProfile();
+                Set(@"Pins\Surface", "Link", "SurfaceDetectorPin,3");
+                Set(@"General\Axis0", "Park", "10");
+                Set("Ring", "SensorDisplace", "-20");
+            }
+
+            [Test]
+            public void AScanParksThenProbesTowardThePiece()
+            {
+                Online();
+                Assert.That(C.RadTI.InvokeCommand("R-RingScan"), Is.True, "scan");
+                Assert.That(Pump(() => Math.Abs(Loc(0) - 10) < 0.02 && Loc(1) < -19.98, 20000), Is.True, "parked at X 10, probed Y " + Loc(0) + " " + Loc(1));
+            }
+        }
+
+        [TestFixture]
+        public class Sewing : Fixture
+        {
+            protected override string Machine { get { return "sewing"; } }
+            protected override void FillProfile()
+            {
+                base.FillProfile();
+                Set(@"Pins\Cut", "Link", "SW-CutPin,1");
+                Set(@"General\Axis2", "Rotary", "True");
+                Set(@"General\Axis2", "MaxCourse", "1");
+                Set("Sewing", "CutVelocity", "50");
+                Set("Sewing", "ZDelay", "100");
+            }
+
+            /// <summary>Axis 2 is the needle, one turn a unit: the cut turns it once with the cutter on.</summary>
+            [Test]
+            public void AThreadCutSwitchesTheCutterForOneNeedleTurn()
+            {
+                Online();
+                Assert.That(C.RadTI.InvokeCommand("SW-Cut"), Is.True, "cut");
+                Assert.That(Pump(() => (Out & IOPin.P1) != 0 && Loc(2) > 0.9), Is.True, "cutter on, needle turning " + Loc(2));
+                Assert.That(Pump(() => (Out & IOPin.P1) == 0 && Math.Abs(Loc(2)) < 0.01 && C.RadPC.Status.Run == 0), Is.True, "cutter off, needle at 0 " + Loc(2));
+            }
+
+            [Test]
+            public void TheFrameTracesTheProgramsRectangle()
+            {
+                Online();
+                string Name = Path.Combine(Path.GetTempPath(), "galnevia-sewing-frame.nc");
+                File.WriteAllText(Name, "G90 G1 X20 Y10 F1200\nM30\n");
+                C.RecentFileName = Name;
+                C.RadTI.InvokeCommand("OpenRecentFile");
+                Assert.That(C.RadTI.InvokeCommand("SW-Frame"), Is.True, "frame");
+                bool Corner = false;
+                Assert.That(Pump(() => { Corner |= Loc(0) > 19.98 && Loc(1) > 9.98; return Corner && Loc(0) < 0.01 && Loc(1) < 0.01 && C.RadPC.Status.Run == 0; }, 20000), Is.True, "X " + Loc(0) + " Y " + Loc(1));
+            }
+        }
+    }
+}

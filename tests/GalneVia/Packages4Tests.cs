@@ -1,0 +1,221 @@
+using System.IO;
+using NUnit.Framework;
+using JalreRio;
+using GalneVia;
+using Flag = DalleRa.Interface.Flag;
+using IOPin = JalreRio.Driver.IOPin;
+using Analog = JalreRio.Driver.Analog;
+
+// Laser, laser X, foam injector and glass packages, driven as their buttons and program codes drive them, in simulation.
+namespace Tests.GalneVia.Packages4Tests
+{
+    public abstract class Package : ControllerFixture
+    {
+        /// <summary>The output the program codes M3 (on) and M5 (off) of the profile switch.</summary>
+        protected abstract IOPin CodePin { get; }
+        protected virtual void BeforeRun() { }
+        protected void Set(string Key, string Name, string Value) { Profile.CreateSubKey(Key).SetValue(Name, Value); }
+        protected void Pin(string Name, string Link, string Type = null) { Set(@"Pins\" + Name, "Link", Link); if (Type != null) Set(@"Pins\" + Name, "Type", Type); }
+        protected void Codes(string On, string Off) { Set(@"GCode\M3", "Link", On); Set(@"GCode\M5", "Link", Off); }
+        protected void Online()
+        {
+            Assert.That(Pump(() => (C.RadPC.Status.Control & Driver.Controls.Simulation) != 0), Is.True, "simulator online");
+            Pump(() => false, 1200); // the start-up Ready (1 s after online) clears the driver's timer
+        }
+        protected bool Invoke(string Link) { return C.RadTI.InvokeCommand(Link); }
+        protected IOPin Out(IOPin Mask) { return C.RadPC.OutPort & Mask; }
+        protected double Value(string Link) { var L = C.RadTI.GetLink(Link); L.Command.Method(L, Flag.Get); return L.Value; }
+        protected double An(Analog A) { return C.RadPC.GetAnalog(A); }
+        protected void OpenProgram(string Text)
+        {
+            string Name = Path.Combine(Path.GetTempPath(), ProfileName + ".nc");
+            File.WriteAllText(Name, Text);
+            C.RecentFileName = Name;
+            C.RadTI.InvokeCommand("OpenRecentFile");
+        }
+
+        [Test]
+        public void ProgramCodesSwitchAndTheRunGoesOn()
+        {
+            Online();
+            BeforeRun();
+            OpenProgram("G90 G1 X5 F1200\nM3\nG1 X10\nM5\nG1 X15\nM30\n");
+            Assert.That(Pump(() => C.RadTI.InvokeCommandEnabled(C.RadTI.GetLink("Run,1"))), Is.True, "Run enabled");
+            Invoke("Run,1");
+            bool On = false, Late = false;
+            Assert.That(Pump(() =>
+            {
+                double X = C.RadPC.Axes[0].Location;
+                On |= Out(CodePin) != 0 && X > 6 && X < 9;
+                Late |= Out(CodePin) != 0 && X > 11 && X < 14;
+                return X > 14.98 && C.RadPC.Status.Run == 0;
+            }, 20000), Is.True, "run ends, X " + C.RadPC.Axes[0].Location);
+            Assert.That(On, Is.True, "M3 switched the output on for the move");
+            Assert.That(Late, Is.False, "M5 switched it off for the next move");
+        }
+    }
+
+    public class Laser : Package
+    {
+        protected override string ProfileName { get { return "NUnitPackages4Laser"; } }
+        protected override IOPin CodePin { get { return IOPin.P3; } }
+        protected override void BeforeRun() { Invoke("L-Power,1"); }
+        protected override void FillProfile()
+        {
+            Profile.SetValue("Machine", "laser");
+            Pin("Power", "L-PowerFeedPin,1"); Pin("Cut", "L-CutPin,3"); Pin("Gases", "L-GasesPin,4");
+            Codes("L-Cut,1", "L-Cut,0");
+        }
+
+        [Test]
+        public void PowerSetsTheLevelCutAndPulseSwitchTheOutputs()
+        {
+            Online();
+            Assert.That(C.RadTI.InvokeCommand("L-PowerFeed", true, Flag.Set, 40.0), Is.True, "level entered in percent");
+            Assert.That(Invoke("L-Cut,1"), Is.False, "no cut without power");
+            Assert.That(Invoke("L-Power,1"), Is.True, "power on");
+            Assert.That(An(Analog.Analog1), Is.EqualTo(0.4).Within(1e-4), "40 % on the analog output");
+            Assert.That(Invoke("L-Cut,1"), Is.True, "cut on");
+            Assert.That(Out(IOPin.P3 | IOPin.P4), Is.EqualTo(IOPin.P3 | IOPin.P4), "cut and gases outputs on");
+            Assert.That(Invoke("L-Cut,0"), Is.True, "cut off");
+            int Start = System.Environment.TickCount;
+            Assert.That(Invoke("L-Pulse"), Is.True, "pulse");
+            Assert.That(Out(IOPin.P3), Is.EqualTo(IOPin.P3), "pulse switches the cut output on");
+            Assert.That(Pump(() => Out(IOPin.P3) == 0, 3000), Is.True, "the pulse ends");
+            Assert.That(System.Environment.TickCount - Start, Is.GreaterThanOrEqualTo(90), "after the 100 ms period");
+            Assert.That(Invoke("L-Power,0"), Is.True, "power off");
+            Assert.That(An(Analog.Analog1), Is.EqualTo(0), "power off zeroes the level");
+        }
+    }
+
+    public class LaserX : Package
+    {
+        protected override string ProfileName { get { return "NUnitPackages4LaserX"; } }
+        protected override IOPin CodePin { get { return IOPin.P6; } }
+        protected override void BeforeRun() { Invoke("LX-Power,1"); }
+        protected override void FillProfile()
+        {
+            Profile.SetValue("Machine", "laserx");
+            for (int i = 1; i <= 4; i++) Pin("Bit" + i, "LX-PowerFeedPin," + i, "OutPort");
+            Pin("Level", "LX-PowerFeedPin,1", "Analog");
+            Pin("Power", "LX-PowerPin,5"); Pin("Cut", "LX-CutPin,6"); Pin("CutLevel", "LX-CutFeedPin,2");
+            Codes("LX-Cut,1", "LX-Cut,0");
+        }
+
+        [Test]
+        public void PowerWritesTheLevelAsABinaryWordAndAnAnalogValue()
+        {
+            Online();
+            Assert.That(C.RadTI.InvokeCommand("LX-PowerFeed", true, Flag.Set, 0.6), Is.True, "level entered as a fraction");
+            Assert.That(Invoke("LX-Power,1"), Is.True, "power on");
+            Assert.That(Out((IOPin)0x1F), Is.EqualTo(IOPin.P1 | IOPin.P4 | IOPin.P5), "0.6 of 15 = 9 on bits 1..4, and the power pin");
+            Assert.That(An(Analog.Analog1), Is.EqualTo(0.6).Within(1e-4), "analog power level");
+            Assert.That(Invoke("LX-Power,0"), Is.True, "power off");
+            Assert.That(Out((IOPin)0x1F), Is.EqualTo((IOPin)0), "power off clears the word and the power pin");
+        }
+    }
+
+    public class FoamInjector : Package
+    {
+        protected override string ProfileName { get { return "NUnitPackages4FoamInjector"; } }
+        protected override IOPin CodePin { get { return IOPin.P1; } }
+        protected override void FillProfile()
+        {
+            Profile.SetValue("Machine", "foaminjector");
+            Pin("Inject", "FI-InjectPin,1"); Pin("Mixer", "FI-MixerPin,2"); Pin("Cleaner", "FI-CleanerPin,3");
+            Pin("Air", "FI-AirPin,4"); Pin("Pump1", "FI-Pump1Pin,5"); Pin("Pump2", "FI-Pump2Pin,6");
+            Set("FoamInjector", "WashingTime", "300"); Set("FoamInjector", "DryingTime", "300");
+            Codes("FI-Inject,1", "FI-Inject,0");
+        }
+
+        [Test]
+        public void CleanWashesThenDriesThenStops()
+        {
+            Online();
+            Assert.That(Invoke("FI-Clean"), Is.True, "clean at the clean location");
+            Assert.That(Pump(() => Out(IOPin.P3) != 0, 2000), Is.True, "washing starts");
+            Assert.That(Out((IOPin)0x3F), Is.EqualTo(IOPin.P1 | IOPin.P2 | IOPin.P3 | IOPin.P4), "inject, mixer, cleaner and air on, pumps off");
+            Assert.That(Pump(() => Out(IOPin.P3) == 0, 2000), Is.True, "washing ends");
+            Assert.That(Out((IOPin)0x3F), Is.EqualTo(IOPin.P1 | IOPin.P2 | IOPin.P4), "drying with air");
+            Assert.That(Pump(() => Out((IOPin)0x3F) == 0, 2000), Is.True, "all off after drying");
+        }
+
+        [TestCase("FI-Inject", IOPin.P1)]
+        [TestCase("FI-Mix", IOPin.P2 | IOPin.P5 | IOPin.P6)]
+        public void ToggleFollowsTheOutputs(string Name, IOPin Pins)
+        {
+            Online();
+            Assert.That(Invoke(Name + ",2"), Is.True, Name + " toggled on");
+            Assert.That(Out(Pins), Is.EqualTo(Pins), Name + " outputs on");
+            Assert.That(Value(Name), Is.EqualTo(1), Name + " reads on");
+            Assert.That(Invoke(Name + ",2"), Is.True, Name + " toggled off");
+            Assert.That(Out(Pins), Is.EqualTo((IOPin)0), Name + " outputs off");
+            Assert.That(Value(Name), Is.EqualTo(0), Name + " reads off");
+        }
+    }
+
+    public class Glass : Package
+    {
+        protected override string ProfileName { get { return "NUnitPackages4Glass"; } }
+        protected override IOPin CodePin { get { return IOPin.P3; } }
+        protected override void FillProfile()
+        {
+            Profile.SetValue("Machine", "glass");
+            Pin("ZAxis1", "G-ZAxisPin,3,0"); Pin("ZAxis2", "G-ZAxisPin,4,1"); Pin("Oil", "G-OilPin,5");
+            Pin("Pressure", "G-AnalogPin,1"); Pin("Laser", "G-LaserSensorPin,7");
+            Set(@"Keyboard\F9", "Link", "G-AlignGlass"); // named, so its Initialize reads the search points
+            Set("Glass", "AnalogValue", "75"); Set("Glass", "ZAxisDelay", "200"); Set(@"Glass\X", "PeelingOffset", "12.5");
+            Codes("G-ZAxis,1", "G-ZAxis,0");
+        }
+
+        [Test]
+        public void CuttingHeadGoesDownWithOilAndPressure()
+        {
+            Online();
+            Assert.That(Invoke("G-ZAxis,1"), Is.True, "head down");
+            Assert.That(Out((IOPin)0x1C), Is.EqualTo(IOPin.P3 | IOPin.P5), "head 1 and oil");
+            Assert.That(An(Analog.Analog1), Is.EqualTo(0.75).Within(1e-4), "75 % pressure");
+            Assert.That(Invoke("G-ZAxis,0"), Is.True, "head up");
+            Assert.That(Out((IOPin)0x1C), Is.EqualTo((IOPin)0), "head and oil off");
+            Assert.That(An(Analog.Analog1), Is.EqualTo(0), "no pressure");
+        }
+
+        [Test]
+        public void PeelingUsesTheSecondHeadAtItsOffset()
+        {
+            Online();
+            double X = C.RadPC.Axes[0].Location;
+            Assert.That(Invoke("G-Peeling"), Is.True, "peeling on");
+            Assert.That(System.Math.Abs(C.RadPC.Axes[0].Location - X), Is.EqualTo(12.5).Within(1e-6), "X shifted by the peeling offset");
+            Invoke("G-ZAxis,1");
+            Assert.That(Out((IOPin)0x1C), Is.EqualTo(IOPin.P4), "head 2 only");
+            Assert.That(An(Analog.Analog1), Is.EqualTo(0), "no pressure while peeling");
+        }
+
+        /// <summary>The simulator's capture latch plays the laser sensor seeing the edge after 5 mm of search.</summary>
+        bool Edge(int Axis)
+        {
+            Axis A = C.RadPC.Axes[Axis];
+            bool Ok = Pump(() => (C.RadPC.Status.Jog & A.Mask) != 0 && C.RadPC.Status.Run == 0, 10000);
+            double From = A.Location;
+            Ok &= Pump(() => A.Location > From + 5, 10000);
+            C.RadPC.CaptureSimulator();
+            return Ok && Pump(() => C.RadPC.Status.Jog == 0, 5000);
+        }
+
+        [Test]
+        public void ScanFindsTheCornerAndTheRotation()
+        {
+            Online();
+            OpenProgram("G90 G1 X0 Y0 F1200\nG1 X100\nG1 Y50\nG1 X0\nG1 Y0\nM30\n");
+            Assert.That(Invoke("G-AlignGlass"), Is.True, "scan");
+            Assert.That(Edge(0), Is.True, "first edge, searched along X");
+            Assert.That(Edge(1), Is.True, "second edge, searched along Y");
+            Assert.That(Edge(1), Is.True, "third edge, searched along Y further on");
+            Assert.That(Pump(() => Value("G-RotationAngle") != 0 && C.RadPC.Status.Run == 0, 10000), Is.True, "rotation found");
+            Assert.That(Value("G-RotationAngle"), Is.InRange(1.0, 45.0), "the second edge rises along X");
+            Assert.That(C.RadPC.MainPath.Reference[0], Is.GreaterThan(1), "corner beyond the first edge's start");
+            Assert.That(C.RadPC.Axes[0].Location, Is.EqualTo(C.RadPC.MainPath.Reference[0]).Within(0.02), "at the found corner");
+        }
+    }
+}
