@@ -20,6 +20,7 @@ namespace Tests.GalneVia
     public class TimeLockTests : ControllerFixture
     {
         Board Board;
+        string Log = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "galnevia-timelock.log");
 
         protected override string ProfileName { get { return "NUnitTimeLockProfile"; } }
         protected override void FillProfile()
@@ -31,11 +32,13 @@ namespace Tests.GalneVia
             LAN.PortNumber = ((IPEndPoint)L.LocalEndpoint).Port;
             L.Stop();
             Board = new Board(LAN.PortNumber);
+            System.IO.File.Delete(Log);
+            global::DalleRa.Tools.ProgBar.LogFile = Log;
             Dialogs.Condition(Board, 0, "K1", new DateTime(2030, 1, 1));
         }
 
         [TearDown]
-        public void ClosePort() { LAN.PortNumber = 3000; }
+        public void ClosePort() { LAN.PortNumber = 3000; global::DalleRa.Tools.ProgBar.LogFile = null; }
 
         [Test]
         public void ADueConditionAsksForTheKeyAndAWrongKeyRefusesRun()
@@ -45,6 +48,7 @@ namespace Tests.GalneVia
                 (F, N) => { Asked = true; ((Input)N("PasswordValue")).Value = "WRONG"; });
             Assert.That(Asked, Is.True, "the condition-key form was shown");
             Assert.That(Controller.ConditionOK, Is.False, "a wrong key leaves the condition unmet");
+            Assert.That(System.IO.File.ReadAllText(Log), Does.Contain("Date condition deadline. (2030/01/01)"), "says why");
             Interface.Link Run = C.RadTI.GetLink("Run,1");
             Run.Enabled = false;
             Run.Command.Method(Run, Flag.Enabled);
