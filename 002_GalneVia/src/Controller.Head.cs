@@ -447,19 +447,21 @@ namespace GalneVia
             {
                 // The path stopped at a block of program codes: each code's command gets Down as an
                 // interrupt and resumes the path itself (RadPC.Run) when its work is done; a block
-                // without codes resumes it here unless the path has ended.
+                // without codes, or whose commands are all disabled, resumes it here unless the path has ended.
                 Interface.InterruptsClass I = RadTI.Interrupts[ToolPath.Interrupt];
-                if (I.CInt == null || I.CInt.Length == 0) { if (!End) RadPC.Run(); }
-                else foreach (Interface.IntStruct M in I.CInt)
+                bool Any = false;
+                if (I.CInt != null) foreach (Interface.IntStruct M in I.CInt)
                 {
                     M.Link.Interrupt = true;
                     if (!double.IsNaN(M.Value)) M.Link.Value = M.Value;
                     // The code's command ticks (Flag.Timer) until it resumes the path (RadPC.Run
                     // ends the timer); its Down arms no timer of its own as an interrupt.
                     if (!RadTI.InvokeCommandEnabled(M.Link)) continue;
+                    Any = true;
                     RadPC.SetTimer(M.Link);
                     M.Link.Command.Method(M.Link, Interface.Flag.Down);
                 }
+                if (!Any && !End) RadPC.Run();
             }
             RadTI.Update(Updates.All);
         }

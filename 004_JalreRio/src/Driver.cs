@@ -440,6 +440,7 @@ namespace JalreRio
                 if ((myStatus.Run & P.AxesMask) == 0)
                 {
                     bool Manual = P.ManualStop, Purge = P.Status == ToolPath.Statuses.End;
+                    if (!Manual && !Purge) { myCodeStop = P; myCodeStopBlock = P.BlockNumber; }
                     Events.Add(() => ToolPathStoped?.Invoke(P, Manual, Purge));
                 }
             }
@@ -488,7 +489,10 @@ namespace JalreRio
                 if (P == null || P.BlockCount == 0) return;
                 if ((myStatus.Run & P.AxesMask) != 0 && !P.ManualStop) return;
                 if (!P.GetRunAbility(myRunDirection)) return;
-                P.LInterrupt = P.CInterrupt;
+                // Resumed where it stopped at a block of codes, the path passes them; started anew
+                // (or from another block) it meets the codes of its block.
+                if (P == myCodeStop && P.BlockNumber == myCodeStopBlock) P.LInterrupt = P.CInterrupt;
+                myCodeStop = null;
                 myRunPath = P;
                 P.SetRun(myRunDirection);
             }
@@ -503,6 +507,8 @@ namespace JalreRio
             }
         }
         PathDirections myRunDirection = PathDirections.Forward;
+        ToolPath myCodeStop;
+        int myCodeStopBlock;
         public void SetRunDirection(PathDirections Direction) { myRunDirection = Direction; }
 
         /// <summary>Stops the running path (a second call while stopping drops it at once).</summary>

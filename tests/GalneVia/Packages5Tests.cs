@@ -47,7 +47,7 @@ namespace Tests.GalneVia
             [Test]
             public void M3AndM5SwitchTheSpindleAndItsSpeedWhileTheProgramRuns()
             {
-                Run("galnevia-spindle.nc", "G90\nM3\nG1 X5 F600\nM5\nG1 X6\n");
+                Run("galnevia-spindle.nc", "M3\nG1 X5 F600\nM5\nG1 X6\n");
 
                 Assert.That(Pump(() => (C.RadPC.OutPort & Driver.IOPin.P1) != 0), Is.True, "M3 switches the CW output on");
                 Assert.That(C.RadPC.GetAnalog(Driver.Analog.Analog1), Is.EqualTo(0.5).Within(1e-6), "12000 of 24000");
