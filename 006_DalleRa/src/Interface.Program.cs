@@ -150,12 +150,14 @@ namespace DalleRa {
 			RadPC.CapturePinNC = NC;
 			RadPC.CaptureDone += Capture_Done;
 			RadPC.Capture(Driver.CaptureFlags.None, 0);
-			RadPC.Jog(Axis, Displace, Velocity);
+			RadPC.Jog(myCaptureAxis = Axis, Displace, Velocity);
 			RadPC.SetTimer(Link);
 		}
+		int myCaptureAxis;
 		void Capture_Done(double[] Location) {
 			Captured = true;
-			RadPC.Stop();
+			// The move ends at the edge.
+			RadPC.Stop(myCaptureAxis);
 			RadPC.CaptureDone -= Capture_Done;
 		}
 		public void ClearCapture() {
