@@ -26,15 +26,35 @@ namespace GalneVia
                     // The scan starts at the park location: Ring_ParkDone starts the capture once
                     // the head is there, or at once when it already is.
                     myRingPoints.Clear();
+                    Link.Command.TempInt = 0;
                     myTempLocation = myPark;
                     if (!RadTI.InvokeCommand(myDisplace, true, 14)) Ring_ParkDone();
                     break;
                 case Interface.Flag.Timer:
-                    // The capture of Ring_ParkDone ticks here; a touch stores the point (first axis,
-                    // touched second axis).
-                    if (!RadTI.Captured && !Simulation) return;
-                    RadPC.ClearTimer();
-                    myRingPoints.Add(new PointF((float)RadPC.Location[0], (float)(Simulation ? RadPC.Location[1] : RadPC.CaptureLocation[1])));
+                    // The capture ticks here: a touch stores the point (first axis, touched second
+                    // axis), then the head lifts PenUp and steps Step along the first axis (TempInt
+                    // 1) and probes again. A probe that ends untouched, or the end of the first
+                    // axis, ends the scan.
+                    if (RadPC.Status.Jog != 0) return;
+                    if (Link.Command.TempInt == 1)
+                    {
+                        Link.Command.TempInt = 0;
+                        Ring_ParkDone();
+                        return;
+                    }
+                    if (!RadTI.Captured || RadPC.Axes[0].Location + myRing_Step > RadPC.Axes[0].MaxCourse)
+                    {
+                        if (RadTI.Captured) myRingPoints.Add(new PointF((float)RadPC.CaptureLocation[0], (float)RadPC.CaptureLocation[1]));
+                        RadPC.ClearTimer();
+                        RadTI.ClearCapture();
+                        RadTI.Update(Interface.Updates.Indicators);
+                        return;
+                    }
+                    myRingPoints.Add(new PointF((float)RadPC.CaptureLocation[0], (float)RadPC.CaptureLocation[1]));
+                    RadTI.ClearCapture();
+                    Link.Command.TempInt = 1;
+                    RadPC.Jog(1, myRing_PenUp, myRing_ScanVelocity);
+                    RadPC.Jog(0, myRing_Step, myRing_ScanVelocity);
                     RadTI.Update(Interface.Updates.Indicators);
                     break;
             }

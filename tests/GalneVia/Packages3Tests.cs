@@ -117,11 +117,17 @@ namespace Tests.GalneVia
             }
 
             [Test]
-            public void AScanParksThenProbesTowardThePiece()
+            public void AScanParksProbesAndStepsUntilAProbeFindsNothing()
             {
                 Online();
                 Assert.That(C.RadTI.InvokeCommand("R-RingScan"), Is.True, "scan");
-                Assert.That(Pump(() => Math.Abs(Loc(0) - 10) < 0.02 && Loc(1) < -19.98, 20000), Is.True, "parked at X 10, probed Y " + Loc(0) + " " + Loc(1));
+                Assert.That(Pump(() => Math.Abs(Loc(0) - 10) < 0.02 && Loc(1) < -5, 20000), Is.True, "parked at X 10, probing Y " + Loc(0) + " " + Loc(1));
+                C.RadTI.InvokeCommand("Capture");
+                Assert.That(Pump(() => Loc(0) > 11.98 && Loc(1) < -5, 20000), Is.True, "touched, stepped X and probing again " + Loc(0) + " " + Loc(1));
+                C.RadTI.InvokeCommand("Capture");
+                Assert.That(Pump(() => Loc(0) > 13.98 && C.RadPC.Status.Jog == 0 && !C.RadPC.TimerAlive, 30000), Is.True, "the third probe finds nothing: the scan ends " + Loc(0) + " " + Loc(1));
+                Assert.That(C.RadTI.InvokeCommand("R-GenerateGCode"), Is.True, "two points make a profile");
+                Assert.That(C.RadPC.MainPath.BlockCount, Is.GreaterThan(2), "the ring program is open");
             }
         }
 
