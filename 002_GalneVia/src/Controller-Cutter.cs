@@ -131,7 +131,7 @@ namespace GalneVia
                     SetKey(false, false, true, Keys.X, "SetReference,X");
                     SetKey(false, false, true, Keys.Y, "SetReference,Y");
 
-                    if (Radox)
+                    if (Lanlalin)
                     {
                         SetRemote("Backward", "Run,-1", (IOPin)20);
                         SetRemote("Cut", "C-Cut,2", (IOPin)76);

@@ -55,7 +55,7 @@ namespace GalneVia
 
             RadTI.AddCommand("P-TorchVoltage", new Method(P_TorchVoltage), CommandType.TempSaveOff);
 
-            if (Interface.Radox)
+            if (Interface.Lanlalin)
             {
                 RadTI.AddCommand("P-SheetAlign", new Method(W_SheetAlign), CommandType.Button);
                 RadTI.AddCommand("P-SheetAlignAxis", new Method(W_SheetAlignAxis), CommandType.Parameter);
@@ -231,7 +231,7 @@ namespace GalneVia
             SetKey(false, false, true, Keys.X, "SetReference,X");
             SetKey(false, false, true, Keys.Y, "SetReference,Y");
             
-            if (Interface.Radox)
+            if (Interface.Lanlalin)
             {
                 if (Types.Contains("5a"))
                     DXFConverter.Length = DalleRa.Registry.GetFloat(P_Reg, "TorchLength", 100);

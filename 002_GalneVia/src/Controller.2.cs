@@ -127,7 +127,7 @@ namespace GalneVia
             DXFConverter.CutOff = Registry.GetStr(Interface.DXFReg, "CutOffMCodes", "M3");
 
             myW_CutVelocity = Registry.GetFloat(W_Reg, "CutVelocity", 5.0F);
-            if (!Interface.Radox)
+            if (!Interface.Lanlalin)
                 W_myJogMode =
                     (JogModes)Registry.GetInt(W_Reg, "JogMode", 0);
             myW_JogDisplace = Registry.GetBool(W_Reg, "JogDisplaceReferenceEnabled", true);
@@ -193,7 +193,7 @@ namespace GalneVia
             #endregion
 
             #region Remote_Keys
-            if (Interface.Radox)
+            if (Interface.Lanlalin)
             {
                 SetRemote("Backward", "Run,-1", IOPin.P3 | IOPin.P5);
                 SetRemote("Cut", "W-Cut,2", IOPin.P3 | IOPin.P4 | IOPin.P7);

@@ -257,7 +257,7 @@ namespace GalneVia
 				case Interface.Flag.Save:
 					// The jog mode is not saved in Radox mode, so Radox never becomes the stored
 					// startup mode.
-					if (Interface.Radox == false) {
+					if (Interface.Lanlalin == false) {
 						W_Reg.SetValue("JogMode", ((int)W_myJogMode).ToString());
 					}
 					break;

@@ -222,7 +222,7 @@ namespace GalneVia
             RadTI.AddCommand("SimpleDelayPin", SimpleDelayPin, Interface.CommandType.OutPort);
 
             //---Radox
-            if(Interface.Radox)
+            if(Interface.Lanlalin)
             {
                 // These calls swap the handlers of "Jog" and "JogMode", which were already
                 // registered above. They must stay after those AddCommand calls, because they

@@ -455,7 +455,7 @@ namespace DalleRa
             ToolPathBox TPB = (EditMode) ? new ToolPathBox() : ToolPathBox;
             Controls.Add(TPB);
             TPB.BringToFront();
-            if (!Radox)
+            if (!Lanlalin)
             {
                 // A value that starts with none of left, right or top falls through to bottom,
                 // with right as the secondary side unless "left" appears.

@@ -32,7 +32,6 @@ namespace DalleRa {
 
 		public int CornerRadius, GradiantShift, MouseOverShift, MouseDownShift;
 		public bool HideTraverseLines, G91, G99, ToolPathChanged;
-		public static bool Radox;
 		public int CurrentReference = 54;
 		string _ActiveCodes = "";
 
