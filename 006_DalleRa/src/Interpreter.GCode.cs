@@ -144,6 +144,8 @@ namespace DalleRa {
 						switch (L[0]) {
 							case 'N': continue;
 							case 'F': P.Feed = (float)(Value / 60); continue;
+							// E: the per-block word (spindle speed, power) the packages read in real time, in ECoefficient units.
+							case 'E': P.Extra = (short)Math.Max(short.MinValue, Math.Min(short.MaxValue, Math.Round(Value * myInterface.ECoefficient))); continue;
 							case 'I': case 'J': case 'K': IJK[L[0] - 'I'] = Value; continue;
 							case 'R': R = Value; continue;
 							case 'G':

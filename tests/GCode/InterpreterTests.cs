@@ -54,6 +54,14 @@ namespace Tests.GCode {
 			Assert.AreEqual(4, P.BlockArray[4].Index);
 		}
 
+		[Test]
+		public void TheEWordRidesOnItsBlockAndTheNextInECoefficientUnits() {
+			RTI.ECoefficient = 0.5f;
+			Open("G1 X10 F600 E1000|G1 X20");
+			Assert.AreEqual(500, P.BlockArray[1].Extra);
+			Assert.AreEqual(500, P.BlockArray[2].Extra);
+		}
+
 		// From (0,0) to (10,0): I J centre, and R on both sides (R < 0 asks for the long way).
 		[TestCase("G2X10Y0I5J0", 5, 0, true)]
 		[TestCase("G3X10Y0R7.0710678", 5, 5, false)]
