@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using NUnit.Framework;
 using GalneVia;
+using DalleRa;
 
 // Every test runs on one STA thread: Mono's Windows Forms posts the Driver's events to the thread
 // that first used it, so forms of different tests must share that thread.
@@ -37,6 +38,8 @@ namespace Tests.GalneVia
             Controller.Types = ((string)Profile.GetValue("Machine", "")).ToLower();
             Form = new MainForm();
             C = new Controller();
+            myReady = false;
+            C.RadTI.After1SOnline += () => myReady = true;
             C.Open(Profile, Form);
         }
 
@@ -48,6 +51,35 @@ namespace Tests.GalneVia
             Form.Dispose();
             MainForm.Brineto.DeleteSubKeyTree(ProfileName, false);
             if (OldSimulation == null) MainForm.Brineto.DeleteValue("Simulation", false); else MainForm.Brineto.SetValue("Simulation", OldSimulation);
+        }
+
+        bool myReady;
+        /// <summary>Waits for the start-up Ready (a second after the board or Simulator answers), which clears the command timer: a test acts after it.</summary>
+        protected void Ready() { Assert.That(Pump(() => myReady), Is.True, "ready"); }
+
+        protected bool Enabled(string Name)
+        {
+            Interface.Link L = C.RadTI.GetLink(Name);
+            L.Enabled = false;
+            L.Command.Method(L, Interface.Flag.Enabled);
+            return L.Enabled;
+        }
+
+        /// <summary>Writes Text to a file named after the profile and opens it as the recent file.</summary>
+        protected void OpenProgram(string Text)
+        {
+            string Name = System.IO.Path.Combine(System.IO.Path.GetTempPath(), ProfileName + ".nc");
+            System.IO.File.WriteAllText(Name, Text);
+            C.RecentFileName = Name;
+            Assert.That(C.RadTI.InvokeCommand("OpenRecentFile"), Is.True, "file opened");
+        }
+
+        /// <summary>Opens Text and starts Run once it is enabled.</summary>
+        protected void RunProgram(string Text)
+        {
+            OpenProgram(Text);
+            Assert.That(Pump(() => Enabled("Run,1")), Is.True, "Run enabled");
+            C.RadTI.InvokeCommand("Run,1");
         }
 
         protected bool Pump(Func<bool> Done, int Ms = 5000)

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using NUnit.Framework;
@@ -19,14 +18,6 @@ namespace Tests.GalneVia
         {
             Profile.CreateSubKey(@"Keyboard\[CTRL]Left").SetValue("Link", "Jog,-X");
             Profile.CreateSubKey(@"Keyboard\F5").SetValue("Link", "Run");
-        }
-
-        bool Enabled(string Name)
-        {
-            Interface.Link L = C.RadTI.GetLink(Name);
-            L.Enabled = false;
-            L.Command.Method(L, Flag.Enabled);
-            return L.Enabled;
         }
 
         [Test]
@@ -74,10 +65,7 @@ namespace Tests.GalneVia
         public void AGCodeFileOpensAndRunsToItsEnd()
         {
             Pump(() => (C.RadPC.Status.Control & Driver.Controls.Simulation) != 0);
-            string Name = Path.Combine(Path.GetTempPath(), "galnevia-test.nc");
-            File.WriteAllText(Name, "G90 G0 X5 Y5\nG1 X20 Y10 F1200\nG2 X30 Y0 I5 J-10\nM30\n");
-            C.RecentFileName = Name;
-            C.RadTI.InvokeCommand("OpenRecentFile");
+            OpenProgram("G90 G0 X5 Y5\nG1 X20 Y10 F1200\nG2 X30 Y0 I5 J-10\nM30\n");
             Assert.That(C.RadPC.MainPath.BlockCount, Is.GreaterThanOrEqualTo(3));
             Assert.That(Pump(() => Enabled("Run,1")), Is.True, "Run enabled");
             Controller.ConditionOK = false;
@@ -92,12 +80,7 @@ namespace Tests.GalneVia
         public void StopParkRunResetAndRerun()
         {
             Pump(() => (C.RadPC.Status.Control & Driver.Controls.Simulation) != 0);
-            string Name = Path.Combine(Path.GetTempPath(), "galnevia-stop.nc");
-            File.WriteAllText(Name, "G90 G1 X40 F1200\nG1 X40 Y20\nM30\n");
-            C.RecentFileName = Name;
-            C.RadTI.InvokeCommand("OpenRecentFile");
-            Assert.That(Pump(() => Enabled("Run,1")), Is.True, "Run enabled");
-            C.RadTI.InvokeCommand("Run,1");
+            RunProgram("G90 G1 X40 F1200\nG1 X40 Y20\nM30\n");
             Assert.That(Pump(() => C.RadPC.Axes[0].Location > 10), Is.True, "running");
             C.RadTI.InvokeCommand("StopRun");
             Assert.That(Pump(() => C.RadPC.Status.Run == 0), Is.True, "stopped");

@@ -23,30 +23,7 @@ namespace Tests.GalneVia
                     (K.Length == 0 ? Profile : Profile.CreateSubKey(K)).SetValue(NV.Substring(0, NV.IndexOf('=')), NV.Substring(NV.IndexOf('=') + 1));
                 }
             }
-            /// <summary>Online, and ready: the Ready command runs one second after.</summary>
-            protected void Online()
-            {
-                bool Ready = false;
-                C.RadTI.After1SOnline += () => Ready = true;
-                Assert.That(Pump(() => Ready), Is.True, "ready");
-            }
-            /// <summary>Opens a program and runs it.</summary>
-            protected void Run(string Text)
-            {
-                string Name = System.IO.Path.Combine(System.IO.Path.GetTempPath(), ProfileName + ".nc");
-                System.IO.File.WriteAllText(Name, Text);
-                C.RecentFileName = Name;
-                C.RadTI.InvokeCommand("OpenRecentFile");
-                Assert.That(C.RadTI.InvokeCommand("Run,1"), Is.True, "Run");
-            }
             protected bool On(P Pin) { return (C.RadPC.OutPort & Pin) != 0; }
-            protected bool Enabled(string Name)
-            {
-                Interface.Link L = C.RadTI.GetLink(Name);
-                L.Enabled = false;
-                L.Command.Method(L, Flag.Enabled);
-                return L.Enabled;
-            }
         }
 
         [TestFixture]
@@ -59,7 +36,7 @@ namespace Tests.GalneVia
             [Test]
             public void ACutterPassClampsLowersZAndSweepsX()
             {
-                Online();
+                Ready();
                 bool Both = false;
                 Assert.That(C.RadTI.InvokeCommand("C-Cutter,X"), Is.True, "C-Cutter enabled");
                 Assert.That(Pump(() => (Both |= On(P.P3) && On(P.P4)) && C.RadPC.Status.Run == 0 && !On(P.P3 | P.P4), 20000), Is.True,
@@ -71,7 +48,7 @@ namespace Tests.GalneVia
             [Test]
             public void TheHolderKeepsXFromJogging()
             {
-                Online();
+                Ready();
                 Assert.That(C.RadTI.InvokeCommand("C-Holder,1") && On(P.P3), Is.True, "holder on");
                 Assert.That(Enabled("Jog,X"), Is.False, "no X jog while clamped");
                 Assert.That(C.RadTI.InvokeCommand("C-Holder,0") && !On(P.P3), Is.True, "holder off");
@@ -89,8 +66,8 @@ namespace Tests.GalneVia
             [Test]
             public void AnMCodeCutsWithItsPreCutAndCutTimes()
             {
-                Online();
-                Run("G90 G1 X1 F600\nM4\nG1 X2\nM3\nG1 X3\nM30\n");
+                Ready();
+                RunProgram("G90 G1 X1 F600\nM4\nG1 X2\nM3\nG1 X3\nM30\n");
                 int Pre = 0, Cut = 0, Moved = 0;
                 Assert.That(Pump(() =>
                 {
@@ -117,7 +94,7 @@ namespace Tests.GalneVia
             [Test]
             public void TheCutSwitchesTheSelectedHeadsPin()
             {
-                Online();
+                Ready();
                 Assert.That(C.RadTI.InvokeCommand("C-Cut,2") && On(P.P2) && !On(P.P1), Is.True, "head 2 cuts " + C.RadPC.OutPort);
                 Assert.That(C.RadTI.InvokeCommand("C-Cut,2") && !On(P.P2), Is.True, "and stops");
                 Assert.That(C.RadTI.InvokeCommand("C-SelectHead,1"), Is.True, "head 1 selected");
@@ -135,10 +112,10 @@ namespace Tests.GalneVia
             [Test]
             public void AnMCodeCutsWithPumpAndAbrasiveAndTheEndDropsThem()
             {
-                Online();
+                Ready();
                 Assert.That(C.RadTI.InvokeCommand("W-Pomp,2") && On(P.P5), Is.True, "pump on");
                 Assert.That(C.RadTI.InvokeCommand("W-AbresiveEnabled,2") && !On(P.P6), Is.True, "abrasive enabled, off until the cut");
-                Run("G90 G1 X1 F600\nM4\nG1 X2\nM3\nG1 X3\nM30\n");
+                RunProgram("G90 G1 X1 F600\nM4\nG1 X2\nM3\nG1 X3\nM30\n");
                 int Cut = 0, Moved = 0;
                 Assert.That(Pump(() =>
                 {
@@ -160,7 +137,7 @@ namespace Tests.GalneVia
             [Test]
             public void TheKeypadJogMovesAnAxisUntilReleasedOrByAStep()
             {
-                Online();
+                Ready();
                 Interface.Link L = C.RadTI.GetLink("eurocncJog,Y");
                 Assert.That(Enabled("eurocncJog,Y"), Is.True, "enabled");
                 L.Command.Method(L, Flag.Down);

@@ -31,25 +31,14 @@ namespace Tests.GalneVia
         }
         protected abstract void Fill();
 
-        protected bool Online() { return Pump(() => (C.RadPC.Status.Control & Driver.Controls.Simulation) != 0); }
         protected bool On(Driver.IOPin Pin) { return (C.RadPC.OutPort & Pin) != 0; }
         protected double X { get { return C.RadPC.Axes[0].Location; } }
 
-        protected void RunProgram(string Text)
-        {
-            Assert.That(Online(), Is.True, "online");
-            Pump(() => false, 1200); // Ready (a second after online) clears the Driver timer: start after it
-            string Name = Path.Combine(Path.GetTempPath(), "galnevia-packages2.nc");
-            File.WriteAllText(Name, Text);
-            C.RecentFileName = Name;
-            C.RadTI.InvokeCommand("OpenRecentFile");
-            bool Ran = false;
-            Assert.That(Pump(() => Ran = Ran || C.RadTI.InvokeCommand("Run,1")), Is.True, "Run enabled");
-        }
         protected const string CodeProgram = "G90 G1 X5 F1200\nM4\nG1 X10\nM3\nG1 X15\nM30\n";
         /// <summary>The program waits at M4 with the output on, and ends with it off.</summary>
         protected void CodesSwitchAndWait(Driver.IOPin Pin)
         {
+            Ready();
             RunProgram(CodeProgram);
             Assert.That(Pump(() => On(Pin)), Is.True, "M4 switches the output on");
             Assert.That(X, Is.EqualTo(5).Within(0.02), "waits at M4");
@@ -78,7 +67,8 @@ namespace Tests.GalneVia
             [Test]
             public void ManualInjectKeepsTheProgramFromInjecting()
             {
-                Assert.That(Online() && C.RadTI.InvokeCommand("I-ManualInject,1"), Is.True, "manual inject");
+                Ready();
+                Assert.That(C.RadTI.InvokeCommand("I-ManualInject,1"), Is.True, "manual inject");
                 RunProgram(CodeProgram);
                 Assert.That(Pump(() => Math.Abs(X - 15) < 0.02 && C.RadPC.Status.Run == 0, 20000), Is.True, "runs to its end: X " + X);
                 Assert.That(On(Driver.IOPin.P3), Is.False, "inject stays off");
@@ -105,6 +95,7 @@ namespace Tests.GalneVia
             {
                 Interface.Link S = C.RadTI.GetLink("H-HotWireSensorPin,2");
                 S.Command.Method(S, Flag.Set);
+                Ready();
                 RunProgram(CodeProgram);
                 Assert.That(Pump(() => On(Driver.IOPin.P4)), Is.True, "wire on");
                 Pump(() => false, 600);
@@ -130,7 +121,8 @@ namespace Tests.GalneVia
             [Test]
             public void PowerSwitchesThePowerPinAndTheAnalogLevel()
             {
-                Assert.That(Online() && C.RadTI.InvokeCommand("LPC-Power,1"), Is.True, "power enabled");
+                Ready();
+                Assert.That(C.RadTI.InvokeCommand("LPC-Power,1"), Is.True, "power enabled");
                 Assert.That(Pump(() => On(Driver.IOPin.P5) && Math.Abs(C.RadPC.GetAnalog(Driver.Analog.Analog1) - 0.4) < 0.01), Is.True, "power on at 40 %: " + C.RadPC.OutPort + " " + C.RadPC.GetAnalog(Driver.Analog.Analog1));
                 C.RadTI.InvokeCommand("LPC-Power,0");
                 Assert.That(Pump(() => !On(Driver.IOPin.P5) && C.RadPC.GetAnalog(Driver.Analog.Analog1) == 0), Is.True, "power off");
@@ -154,7 +146,8 @@ namespace Tests.GalneVia
             [Test]
             public void WithPowerOnTheProgramCodesCutAndWait()
             {
-                Assert.That(Online() && C.RadTI.InvokeCommand("L-Power,1"), Is.True, "power");
+                Ready();
+                Assert.That(C.RadTI.InvokeCommand("L-Power,1"), Is.True, "power");
                 Assert.That(On(Driver.IOPin.P7), Is.True, "power pin");
                 CodesSwitchAndWait(Driver.IOPin.P6);
             }
@@ -162,7 +155,7 @@ namespace Tests.GalneVia
             [Test]
             public void CutAndPulseNeedPowerAndAPulseEndsByItself()
             {
-                Assert.That(Online(), Is.True, "online");
+                Ready();
                 Assert.That(C.RadTI.InvokeCommand("L-Cut,1") || C.RadTI.InvokeCommand("L-Pulse"), Is.False, "refused without power");
                 C.RadTI.InvokeCommand("L-Power,1");
                 Assert.That(C.RadTI.InvokeCommand("L-Pulse") && On(Driver.IOPin.P6), Is.True, "pulse on");
@@ -179,7 +172,8 @@ namespace Tests.GalneVia
             [Test]
             public void CutSwitchesItsPinUnlessCuttingIsDisabled()
             {
-                Assert.That(Online() && C.RadTI.InvokeCommand("FC-Cut,2"), Is.True, "cut");
+                Ready();
+                Assert.That(C.RadTI.InvokeCommand("FC-Cut,2"), Is.True, "cut");
                 Assert.That(On(Driver.IOPin.P8), Is.True, "cut on");
                 C.RadTI.InvokeCommand("FC-CutEnabled,0");
                 Assert.That(On(Driver.IOPin.P8), Is.False, "disabling cuts off");

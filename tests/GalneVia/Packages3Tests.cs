@@ -14,23 +14,15 @@ namespace Tests.GalneVia
         {
             protected abstract string Machine { get; }
             protected override string ProfileName { get { return "NUnitPackages3" + Machine; } }
-            int Opened;
-            protected override void FillProfile() { Profile.SetValue("Machine", Machine); Opened = Environment.TickCount; }
+            protected override void FillProfile() { Profile.SetValue("Machine", Machine); }
             protected void Set(string Key, string Name, string Value) { Profile.CreateSubKey(Key).SetValue(Name, Value); }
             protected IOPin Out { get { return C.RadPC.OutPort; } }
             protected double Loc(int Axis) { return C.RadPC.Axes[Axis].Location; }
-            /// <summary>Online, and past the start-up Ready (1 s after opening), which clears the command timer.</summary>
-            protected void Online() { Assert.That(Pump(() => (C.RadPC.Status.Control & Driver.Controls.Simulation) != 0 && Environment.TickCount - Opened > 1500), Is.True, "online"); }
 
             /// <summary>Opens and runs a program; Watch is called while it runs; true when it ran to its end.</summary>
             protected bool RunProgram(string Text, Action Watch)
             {
-                string Name = Path.Combine(Path.GetTempPath(), "galnevia-" + Machine + ".nc");
-                File.WriteAllText(Name, Text);
-                C.RecentFileName = Name;
-                Assert.That(C.RadTI.InvokeCommand("OpenRecentFile"), Is.True, "file opened");
-                Assert.That(Pump(() => C.RadTI.InvokeCommandEnabled(C.RadTI.GetLink("Run,1"))), Is.True, "Run enabled");
-                C.RadTI.InvokeCommand("Run,1");
+                RunProgram(Text);
                 return Pump(() => { Watch(); return C.RadPC.Status.Run == 0 && C.RadPC.Status.Jog == 0 && C.RadPC.MainPath.Status == ToolPath.Statuses.End; }, 30000);
             }
         }
@@ -56,7 +48,7 @@ namespace Tests.GalneVia
             [TestCase(false)]
             public void AProgramCutTouchesOffAndLiftsOnlyWithTHC(bool THC)
             {
-                Online();
+                Ready();
                 if (!THC) Assert.That(C.RadTI.InvokeCommand("P-THCEnabled,0"), Is.True, "THC off");
                 bool Touched = false, Cut = false; double Lift = 0;
                 Assert.That(RunProgram("G90 G0 X5\nM4\nG1 X30 F3000\nM3\nG0 X0\nM30\n", () =>
@@ -89,7 +81,7 @@ namespace Tests.GalneVia
             [Test]
             public void EachProgramPointPunchesDownThenUpAndTheProgramGoesOn()
             {
-                Online();
+                Ready();
                 int Strokes = 0; bool Down = false, Up = false;
                 Assert.That(RunProgram("G90 G0 X5\nM4\nG0 X10\nM4\nM30\n", () =>
                 {
@@ -119,7 +111,7 @@ namespace Tests.GalneVia
             [Test]
             public void AScanParksProbesAndStepsUntilAProbeFindsNothing()
             {
-                Online();
+                Ready();
                 Assert.That(C.RadTI.InvokeCommand("R-RingScan"), Is.True, "scan");
                 Assert.That(Pump(() => Math.Abs(Loc(0) - 10) < 0.02 && Loc(1) < -5, 20000), Is.True, "parked at X 10, probing Y " + Loc(0) + " " + Loc(1));
                 C.RadTI.InvokeCommand("Capture");
@@ -149,7 +141,7 @@ namespace Tests.GalneVia
             [Test]
             public void AThreadCutSwitchesTheCutterForOneNeedleTurn()
             {
-                Online();
+                Ready();
                 Assert.That(C.RadTI.InvokeCommand("SW-Cut"), Is.True, "cut");
                 Assert.That(Pump(() => (Out & IOPin.P1) != 0 && Loc(2) > 0.9), Is.True, "cutter on, needle turning " + Loc(2));
                 Assert.That(Pump(() => (Out & IOPin.P1) == 0 && Math.Abs(Loc(2)) < 0.01 && C.RadPC.Status.Run == 0), Is.True, "cutter off, needle at 0 " + Loc(2));
@@ -158,7 +150,7 @@ namespace Tests.GalneVia
             [Test]
             public void TheFrameTracesTheProgramsRectangle()
             {
-                Online();
+                Ready();
                 string Name = Path.Combine(Path.GetTempPath(), "galnevia-sewing-frame.nc");
                 File.WriteAllText(Name, "G90 G1 X20 Y10 F1200\nM30\n");
                 C.RecentFileName = Name;

@@ -1,4 +1,3 @@
-using System.IO;
 using NUnit.Framework;
 using JalreRio;
 using GalneVia;
@@ -17,31 +16,17 @@ namespace Tests.GalneVia.Packages4Tests
         protected void Set(string Key, string Name, string Value) { Profile.CreateSubKey(Key).SetValue(Name, Value); }
         protected void Pin(string Name, string Link, string Type = null) { Set(@"Pins\" + Name, "Link", Link); if (Type != null) Set(@"Pins\" + Name, "Type", Type); }
         protected void Codes(string On, string Off) { Set(@"GCode\M3", "Link", On); Set(@"GCode\M5", "Link", Off); }
-        protected void Online()
-        {
-            Assert.That(Pump(() => (C.RadPC.Status.Control & Driver.Controls.Simulation) != 0), Is.True, "simulator online");
-            Pump(() => false, 1200); // the start-up Ready (1 s after online) clears the driver's timer
-        }
         protected bool Invoke(string Link) { return C.RadTI.InvokeCommand(Link); }
         protected IOPin Out(IOPin Mask) { return C.RadPC.OutPort & Mask; }
         protected double Value(string Link) { var L = C.RadTI.GetLink(Link); L.Command.Method(L, Flag.Get); return L.Value; }
         protected double An(Analog A) { return C.RadPC.GetAnalog(A); }
-        protected void OpenProgram(string Text)
-        {
-            string Name = Path.Combine(Path.GetTempPath(), ProfileName + ".nc");
-            File.WriteAllText(Name, Text);
-            C.RecentFileName = Name;
-            C.RadTI.InvokeCommand("OpenRecentFile");
-        }
 
         [Test]
         public void ProgramCodesSwitchAndTheRunGoesOn()
         {
-            Online();
+            Ready();
             BeforeRun();
-            OpenProgram("G90 G1 X5 F1200\nM3\nG1 X10\nM5\nG1 X15\nM30\n");
-            Assert.That(Pump(() => C.RadTI.InvokeCommandEnabled(C.RadTI.GetLink("Run,1"))), Is.True, "Run enabled");
-            Invoke("Run,1");
+            RunProgram("G90 G1 X5 F1200\nM3\nG1 X10\nM5\nG1 X15\nM30\n");
             bool On = false, Late = false;
             Assert.That(Pump(() =>
             {
@@ -70,7 +55,7 @@ namespace Tests.GalneVia.Packages4Tests
         [Test]
         public void PowerSetsTheLevelCutAndPulseSwitchTheOutputs()
         {
-            Online();
+            Ready();
             Assert.That(C.RadTI.InvokeCommand("L-PowerFeed", true, Flag.Set, 40.0), Is.True, "level entered in percent");
             Assert.That(Invoke("L-Cut,1"), Is.False, "no cut without power");
             Assert.That(Invoke("L-Power,1"), Is.True, "power on");
@@ -105,7 +90,7 @@ namespace Tests.GalneVia.Packages4Tests
         [Test]
         public void PowerWritesTheLevelAsABinaryWordAndAnAnalogValue()
         {
-            Online();
+            Ready();
             Assert.That(C.RadTI.InvokeCommand("LX-PowerFeed", true, Flag.Set, 0.6), Is.True, "level entered as a fraction");
             Assert.That(Invoke("LX-Power,1"), Is.True, "power on");
             Assert.That(Out((IOPin)0x1F), Is.EqualTo(IOPin.P1 | IOPin.P4 | IOPin.P5), "0.6 of 15 = 9 on bits 1..4, and the power pin");
@@ -131,7 +116,7 @@ namespace Tests.GalneVia.Packages4Tests
         [Test]
         public void CleanWashesThenDriesThenStops()
         {
-            Online();
+            Ready();
             Assert.That(Invoke("FI-Clean"), Is.True, "clean at the clean location");
             Assert.That(Pump(() => Out(IOPin.P3) != 0, 2000), Is.True, "washing starts");
             Assert.That(Out((IOPin)0x3F), Is.EqualTo(IOPin.P1 | IOPin.P2 | IOPin.P3 | IOPin.P4), "inject, mixer, cleaner and air on, pumps off");
@@ -144,7 +129,7 @@ namespace Tests.GalneVia.Packages4Tests
         [TestCase("FI-Mix", IOPin.P2 | IOPin.P5 | IOPin.P6)]
         public void ToggleFollowsTheOutputs(string Name, IOPin Pins)
         {
-            Online();
+            Ready();
             Assert.That(Invoke(Name + ",2"), Is.True, Name + " toggled on");
             Assert.That(Out(Pins), Is.EqualTo(Pins), Name + " outputs on");
             Assert.That(Value(Name), Is.EqualTo(1), Name + " reads on");
@@ -171,7 +156,7 @@ namespace Tests.GalneVia.Packages4Tests
         [Test]
         public void CuttingHeadGoesDownWithOilAndPressure()
         {
-            Online();
+            Ready();
             Assert.That(Invoke("G-ZAxis,1"), Is.True, "head down");
             Assert.That(Out((IOPin)0x1C), Is.EqualTo(IOPin.P3 | IOPin.P5), "head 1 and oil");
             Assert.That(An(Analog.Analog1), Is.EqualTo(0.75).Within(1e-4), "75 % pressure");
@@ -183,7 +168,7 @@ namespace Tests.GalneVia.Packages4Tests
         [Test]
         public void PeelingUsesTheSecondHeadAtItsOffset()
         {
-            Online();
+            Ready();
             double X = C.RadPC.Axes[0].Location;
             Assert.That(Invoke("G-Peeling"), Is.True, "peeling on");
             Assert.That(System.Math.Abs(C.RadPC.Axes[0].Location - X), Is.EqualTo(12.5).Within(1e-6), "X shifted by the peeling offset");
@@ -206,7 +191,7 @@ namespace Tests.GalneVia.Packages4Tests
         [Test]
         public void ScanFindsTheCornerAndTheRotation()
         {
-            Online();
+            Ready();
             OpenProgram("G90 G1 X0 Y0 F1200\nG1 X100\nG1 Y50\nG1 X0\nG1 Y0\nM30\n");
             Assert.That(Invoke("G-AlignGlass"), Is.True, "scan");
             Assert.That(Edge(0), Is.True, "first edge, searched along X");

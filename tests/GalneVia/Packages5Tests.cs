@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -19,17 +18,6 @@ namespace Tests.GalneVia
             foreach (string V in Values) K.SetValue(V.Split('=')[0], V.Split('=')[1]);
         }
 
-        protected void Run(string Name, string Text)
-        {
-            Name = Path.Combine(Path.GetTempPath(), Name);
-            File.WriteAllText(Name, Text);
-            C.RecentFileName = Name;
-            C.RadTI.InvokeCommand("OpenRecentFile");
-            Interface.Link L = C.RadTI.GetLink("Run,1");
-            Assert.That(Pump(() => { L.Enabled = false; L.Command.Method(L, Interface.Flag.Enabled); return L.Enabled; }), Is.True, "Run enabled");
-            C.RadTI.InvokeCommand("Run,1");
-        }
-
         public class Router : Packages5Tests
         {
             protected override string ProfileName { get { return "NUnitPackages5Router"; } }
@@ -47,7 +35,7 @@ namespace Tests.GalneVia
             [Test]
             public void M3AndM5SwitchTheSpindleAndItsSpeedWhileTheProgramRuns()
             {
-                Run("galnevia-spindle.nc", "M3\nG1 X5 F600\nM5\nG1 X6\n");
+                RunProgram("M3\nG1 X5 F600\nM5\nG1 X6\n");
 
                 Assert.That(Pump(() => (C.RadPC.OutPort & Driver.IOPin.P1) != 0), Is.True, "M3 switches the CW output on");
                 Assert.That(C.RadPC.GetAnalog(Driver.Analog.Analog1), Is.EqualTo(0.5).Within(1e-6), "12000 of 24000");
@@ -121,7 +109,7 @@ namespace Tests.GalneVia
             [Test]
             public void TheProgramsToolCodeFetchesTheToolFromItsLocation()
             {
-                Run("galnevia-tool.nc", "G0 X1\nT2\nG0 X2\n");
+                RunProgram("G0 X1\nT2\nG0 X2\n");
                 Assert.That(Pump(() => Math.Abs(C.RadPC.Axes[0].Location - 30) < 0.02 && Math.Abs(C.RadPC.Axes[1].Location - 10) < 0.02, 20000), Is.True,
                     "at tool 2: X " + C.RadPC.Axes[0].Location + " Y " + C.RadPC.Axes[1].Location);
                 Assert.That(Pump(() => Math.Abs(C.RadPC.Axes[0].Location - 2) < 0.02 && C.RadPC.Status.Run == 0, 20000), Is.True, "program goes on to its end, X " + C.RadPC.Axes[0].Location);
