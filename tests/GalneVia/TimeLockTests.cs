@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using NUnit.Framework;
 using JalreRio;
 using DalleRa;
@@ -27,10 +25,7 @@ namespace Tests.GalneVia
         {
             MainForm.Brineto.SetValue("Simulation", "False");
             Profile.CreateSubKey("General").SetValue("IP", "127.0.0.1");
-            TcpListener L = new TcpListener(IPAddress.Loopback, 0);
-            L.Start();
-            LAN.PortNumber = ((IPEndPoint)L.LocalEndpoint).Port;
-            L.Stop();
+            Board.FreePort();
             Board = new Board(LAN.PortNumber);
             System.IO.File.Delete(Log);
             global::DalleRa.Tools.ProgBar.LogFile = Log;

@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 
@@ -19,6 +20,15 @@ namespace Tests.JalreRio
         public int Blocks;
         TcpClient Client;
         bool First;
+
+        /// <summary>Points the Driver's LAN link at a free port of this machine.</summary>
+        public static void FreePort()
+        {
+            TcpListener L = new TcpListener(IPAddress.Loopback, 0);
+            L.Start();
+            global::JalreRio.LAN.PortNumber = ((IPEndPoint)L.LocalEndpoint).Port;
+            L.Stop();
+        }
 
         public Board(int Port)
         {

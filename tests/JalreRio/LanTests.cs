@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using JalreRio;
 using NUnit.Framework;
@@ -17,10 +15,7 @@ namespace Tests.JalreRio
         [SetUp]
         public void Open()
         {
-            TcpListener L = new TcpListener(IPAddress.Loopback, 0);
-            L.Start();
-            LAN.PortNumber = ((IPEndPoint)L.LocalEndpoint).Port;
-            L.Stop();
+            Board.FreePort();
             RadPC = new Driver(3);
             RadPC.Open(false, "127.0.0.1");
             Board = new Board(LAN.PortNumber);

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using JalreRio;
@@ -72,10 +70,7 @@ namespace Tests.RadSecurity
         [SetUp]
         public void Open()
         {
-            TcpListener L = new TcpListener(IPAddress.Loopback, 0);
-            L.Start();
-            LAN.PortNumber = ((IPEndPoint)L.LocalEndpoint).Port;
-            L.Stop();
+            Board.FreePort();
             RadPC = new Driver(3);
             RadPC.Open(false, "127.0.0.1");
             Board = new Board(LAN.PortNumber);
