@@ -141,7 +141,8 @@ namespace GalneVia
                 Interface.Link L = RadTI.GetLink(P, "[function]");
                 if (L == null) continue;
                 L.NC = DalleRa.Registry.GetBool(P, "NC", false);
-                L.Type = (Interface.CommandType)Enum.Parse(typeof(Interface.CommandType), (string)P.GetValue("Type", L.Type.ToString()), true);
+                // A command taking pins of two kinds (OutPort | Analog) learns the pin's kind from its Type.
+                if (P.GetValue("Type") is string T) L.Type = (Interface.CommandType)Enum.Parse(typeof(Interface.CommandType), T, true);
                 L.Command.Method(L, Interface.Flag.Set);
             }
             ReadKeyboard();

@@ -42,15 +42,14 @@ namespace GalneVia
                         Ring_ParkDone();
                         return;
                     }
+                    if (RadTI.Captured) myRingPoints.Add(new PointF((float)RadPC.CaptureLocation[0], (float)RadPC.CaptureLocation[1]));
                     if (!RadTI.Captured || RadPC.Axes[0].Location + myRing_Step > RadPC.Axes[0].MaxCourse)
                     {
-                        if (RadTI.Captured) myRingPoints.Add(new PointF((float)RadPC.CaptureLocation[0], (float)RadPC.CaptureLocation[1]));
                         RadPC.ClearTimer();
                         RadTI.ClearCapture();
                         RadTI.Update(Interface.Updates.Indicators);
                         return;
                     }
-                    myRingPoints.Add(new PointF((float)RadPC.CaptureLocation[0], (float)RadPC.CaptureLocation[1]));
                     RadTI.ClearCapture();
                     Link.Command.TempInt = 1;
                     RadPC.Jog(1, myRing_PenUp, myRing_ScanVelocity);
