@@ -218,6 +218,9 @@ namespace GalneVia
         private Driver.IOPin[] myL_GasPin = new Driver.IOPin[8];
         private int myL_SelectedGas;
         private int myL_CutDelay, myL_AfterCutDelay, myL_PulsePeriod;
+        // Laser image settings (CAMPro.ImageForm)
+        public float myImgWidth, myImgHeight, myImgStep, myImgVelocity, myImgK;
+        public bool myImgChain, myImgDarkBackground;
 
         // Laser X
         private RegistryKey LX_Reg;
