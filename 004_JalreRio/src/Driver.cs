@@ -130,7 +130,7 @@ namespace JalreRio
         int myCycles;
         bool myFirst = true;
         ToolPath myRunPath;
-        AxisFlag myHomed, myLastRun, myLastJog;
+        AxisFlag myHomed, myLastRun;
         IOPin myInPort, myOutPort, myInternalPins, myInPortSimulator;
         Statuses myLastRaised;
         bool myOutPortFault, myFeedback;

@@ -38,7 +38,7 @@ namespace DalleRa {
 		public static int BrinetoLength;
 		public static float BlockWidth = 80, ScaleFactor = 1;
 		public static int DisabledAlfa = 100;
-		public static bool Simulation, Admin, PrimeryAdmin, Online, Lanlalin, BRAVOLIO;
+		public static bool Simulation, Lanlalin, BRAVOLIO;
 		/// <summary>The element key the Properties dialog edits.</summary>
 		public static RegistryKey ElementReg;
 

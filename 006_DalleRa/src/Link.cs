@@ -107,11 +107,6 @@ namespace DalleRa {
 			public int Offset;
 		}
 
-		public class Conditions {
-			public DateTime Date;
-			public string Key;
-		}
-
 		public enum RTCPTypes { None, AC, BC, AB, ARotaryB, A_Only, B_Only }
 
 		public enum Jogs { Pointer, _Pointer, _J, _K }
