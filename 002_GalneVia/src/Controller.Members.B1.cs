@@ -135,8 +135,8 @@ namespace GalneVia
         #endregion Ring
 
         /// <summary>
-        /// Only ever detached (Controller.14.cs:186, when X or Y has no home pin); no code of
-        /// the first commit attaches it or gives it work.
+        /// Only ever detached (Controller.14.cs:186, when X or Y has no home pin); nothing
+        /// attaches it, so it does no work.
         /// </summary>
         private void Controller_RadPC_HomeDone()
         {
