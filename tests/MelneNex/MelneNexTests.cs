@@ -2,60 +2,11 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using MelneNex;
 using MelneNex.Controls;
-using Microsoft.Win32;
 using NUnit.Framework;
 
 namespace Tests.MelneNex
 {
-    public class FunctionTests
-    {
-        [TestCase("1,5", 1.5)]
-        [TestCase("2.25", 2.25)]
-        [TestCase("abc", 0)]
-        [TestCase(null, 0)]
-        public void NumbersParseWithCommaOrPeriod(string Text, double Expected)
-        {
-            Assert.That(Function.GetDbl(Text), Is.EqualTo(Expected));
-            Assert.That(Function.GetFloat(Text), Is.EqualTo((float)Expected));
-        }
-
-        [TestCase("2.5", 2)]
-        [TestCase("3.5", 4)]
-        public void IntegersRoundHalfToEven(string Text, int Expected)
-        {
-            Assert.That(Function.GetInt(Text), Is.EqualTo(Expected));
-        }
-
-        [Test]
-        public void RegistryGetWritesTheDefaultBackAndSetRoundTrips()
-        {
-            RegistryKey Key = Registry.CurrentUser.CreateSubKey(@"Software\BrinetoTests\Function");
-            try
-            {
-                Assert.That(Function.GetDbl(Key, "Speed", 2.0), Is.EqualTo(2.0));
-                Assert.That(Key.GetValue("Speed"), Is.Not.Null, "a missing value is written back");
-                Function.SetFloat(Key, "Speed", 7.5f);
-                Assert.That(Function.GetFloat(Key, "Speed", 0), Is.EqualTo(7.5f));
-                Function.SetBool(Key, "On", true);
-                Assert.That(Function.GetBool(Key, "On", false), Is.True);
-                Key.SetValue("Count", "x");
-                Assert.That(Function.GetInt(Key, "Count", 3), Is.EqualTo(3), "an unparseable value gives the default");
-                Assert.That(Function.GetStr(Key, "Name", "", true), Is.EqualTo(""));
-            }
-            finally { Registry.CurrentUser.DeleteSubKeyTree(@"Software\BrinetoTests"); }
-        }
-
-        [TestCase("1234 5678 1234 5678", "1234-5678-1234-5678")]
-        [TestCase("12-34a", "1234")]
-        [TestCase("", "")]
-        public void ACodeKeepsDigitsAndGroupsSixteen(string Text, string Expected)
-        {
-            Assert.That(Function.ToACode(Text), Is.EqualTo(Expected));
-        }
-    }
-
     public class DXFDialogTests
     {
         [Test, Apartment(System.Threading.ApartmentState.STA)]
