@@ -1880,8 +1880,11 @@ namespace SCAM.GC
         private void PrinterDocument_PrintPage(object sender, PrintPageEventArgs e)
         {
             if (NST.Layouts.Length == 0) return;
+            // Under Mono the page's Graphics is kept between pages, so its transform is restored.
+            System.Drawing.Drawing2D.Matrix M0 = e.Graphics.Transform;
             e.Graphics.TranslateTransform(e.MarginBounds.Left, e.MarginBounds.Top);
             DrawLayout(e.Graphics, NST.Layouts[PrinterLayoutIndex], new Size(e.MarginBounds.Width, e.MarginBounds.Height), true);
+            e.Graphics.Transform = M0;
 
             if (++PrinterLayoutIndex < NST.Layouts.Length)
                 e.HasMorePages = true;

@@ -1119,14 +1119,15 @@ namespace SCAM.SC {
             Double RA = IQuadrilateralAngle.Value * D2R, RB = IQuadrilateralRotation.Value * D2R;
             Single L1 = Math.Min ( LS, L0 );
             PointF[] Points = new PointF[10];
-            // Corner offsets for an outward kerf at the side angle. At 90 degrees DD and CC both
-            // equal TH.
+            // Corner offsets for an outward kerf: DD at a corner of the side angle, CC at one of
+            // its supplement; each corner is its point plus its offset. At 90 degrees DD and CC
+            // both equal TH.
             Single HA = Convert.ToSingle(Math.Tan(RA/2)), DD = Convert.ToSingle ( TH / HA ), CC = Convert.ToSingle ( TH * HA );
-            Single XX, RC = Convert.ToSingle ( L0 );
+            Single XX, RC = Convert.ToSingle ( L0 ), LX = Convert.ToSingle ( LS * Math.Cos ( RA ) );
             Points[0] = new PointF ( -DD, -TH );
-            Points [ 1 ] = new PointF ( Convert.ToSingle ( LS * Math.Cos ( RA ) - DD ), Convert.ToSingle ( LS * Math.Sin ( RA ) + TH ) );
+            Points [ 1 ] = new PointF ( LX - CC, Convert.ToSingle ( LS * Math.Sin ( RA ) + TH ) );
             // The trapezius mirrors the left side, otherwise the top side is shifted parallel.
-            Points[2] = new PointF ( IQuadrilateralTrapezius.Checked ? RC - Points[1].X + CC : RC + Points[1].X + DD, Points[1].Y );
+            Points[2] = new PointF ( IQuadrilateralTrapezius.Checked ? RC - LX + CC : RC + LX + DD, Points[1].Y );
             Points[3] = new PointF ( RC + ( IQuadrilateralTrapezius.Checked ? DD : CC ), -TH );
             // Points 4 to 9 are only end points of dimension lines.
             XX = 0.15F * L1;

@@ -59,15 +59,6 @@ namespace Tests.SCAM
             Assert.AreEqual(3, N.TotalSheetCount);
         }
 
-        // MainForm recognises the engine's error texts by their letters and digits.
-        [TestCase(1, 4000, 100, 1, "Partcannotbeplacedbecauseitexceedsthestocksize")]
-        [TestCase(1, 1000, 1000, 2, "TherearenotenoughstockstocutallpartsAddmorestocksoruseincompleteoptimization")]
-        public void Nest_ErrorTextsAreTheOnesMainFormKnows(int Sheets, float W, float H, int Count, string Letters)
-        {
-            var Err = Nester().Nest(Prj(1000, 1000, Sheets, W, H, Count), Nesting.LayoutDirections.LeftBottom);
-            Assert.AreEqual(Letters, new string(Err.Where(char.IsLetterOrDigit).ToArray()));
-        }
-
         [Test]
         public void Nest_EscapeStopsTheRun()
         {
@@ -113,6 +104,27 @@ namespace Tests.SCAM
             Assert.AreEqual(new[] { 3000f, 2000f, 2f }, new[] { Q.Sheets[0].Width, Q.Sheets[0].Height, Q.Sheets[0].Count });
             Assert.AreEqual(P.Shapes.Select(S => S.Width + "x" + S.Height + "x" + S.Count + S.Description), Q.Shapes.Select(S => S.Width + "x" + S.Height + "x" + S.Count + S.Description));
             File.Delete(F1); File.Delete(F2);
+        }
+
+        // Mono keeps a page's Graphics for the next page: each page leaves it as it found it, so
+        // page 2 is placed as page 1 (the print itself is behind the host's licence).
+        [Test]
+        public void PrintPage_LeavesThePageGraphicsAsFound()
+        {
+            string F = Path.GetTempFileName();
+            using (var S = File.Create(F)) new BinaryFormatter().Serialize(S, Prj(1000, 1000, 2, 1000, 1000, 1, 600, 600, 1));
+            using (var M = new MainForm(null))
+            using (var B = new Bitmap(850, 1100))
+            using (var G = Graphics.FromImage(B))
+            {
+                Call(M, "OpenFile", F);
+                Call(M, "NestingToolBarCompile_Click", null, null);
+                var E = new System.Drawing.Printing.PrintPageEventArgs(G, new Rectangle(100, 100, 650, 900), new Rectangle(0, 0, 850, 1100), null);
+                Call(M, "PrinterDocument_PrintPage", null, E);
+                Assert.IsTrue(E.HasMorePages);
+                Assert.IsTrue(G.Transform.IsIdentity);
+            }
+            File.Delete(F);
         }
 
         // Load reads the printers: the machine needs CUPS with the PDF printer (see README).

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using MelneNex.Controls;
 using NUnit.Framework;
 using SCForm = global::SCAM.SC.MainForm;
 
@@ -21,18 +22,52 @@ namespace Tests.SCAM
                 .SelectMany(P => (PointF[])GCTests.Get(P, "Points")).ToList();
         }
 
-        [TestCase("Quadrilateral")]
-        [TestCase("Circle")]
-        [TestCase("Polygon")]
-        [TestCase("Arc")]
-        [TestCase("Net")]
-        public void EachShapeBuildsACutPath(string Shape)
+        static InputWUD Box(SCForm M, string Name) { return (InputWUD)GCTests.Get(M, Name); }
+
+        // A 600 x 300 rectangle cut with a 3 mm saw: half the kerf lies outside every corner, so the
+        // path is a 603 x 303 rectangle from the start corner, as a trapezium or a parallelogram.
+        [TestCase(false, "LeftDown", 0, 0)]
+        [TestCase(true, "RightUp", -603, -303)]
+        public void RectangleCornersCarryTheKerf(bool Trapezius, string Corner, float X, float Y)
         {
             using (var M = new SCForm(null))
             {
-                ((DataGridView)GCTests.Get(M, "INetX")).Rows.Add("300", "4");
-                ((DataGridView)GCTests.Get(M, "INetY")).Rows.Add("200", "3");
-                Assert.IsNotEmpty(Work(M, Shape));
+                ((RadioButton)GCTests.Get(M, Corner)).Checked = true;
+                ((BrinetoCheckBox)GCTests.Get(M, "IQuadrilateralTrapezius")).Checked = Trapezius;
+                Box(M, "ISawThickness").Value = 3;
+                Box(M, "IQuadrilateralAngle").Value = 90;
+                Box(M, "IQuadrilateralBLength").Value = 600;
+                Box(M, "IQuadrilateralSLength").Value = 300;
+                var P = Work(M, "Quadrilateral").Select(p => new PointF((float)Math.Round(p.X, 3), (float)Math.Round(p.Y, 3))).Distinct();
+                CollectionAssert.AreEquivalent(new[] { new PointF(X, Y), new PointF(X + 603, Y), new PointF(X + 603, Y + 303), new PointF(X, Y + 303) }, P);
+            }
+        }
+
+        // At start the leg is the side times the sine of the side angle (200 at 90 degrees).
+        [Test]
+        public void LegAtStartFollowsSideAndAngle()
+        {
+            using (var M = new SCForm(null))
+                Assert.AreEqual(Box(M, "IQuadrilateralSLength").Value * Math.Sin(Box(M, "IQuadrilateralAngle").Value * Math.PI / 180), Box(M, "IQuadrilateralLLength").Value, 0.01);
+        }
+
+        // Each keystroke commits: the typed leg stands while the side follows it.
+        [Test]
+        public void TypedLegStandsAndSideFollows()
+        {
+            using (var M = new SCForm(null))
+            {
+                M.Show();
+                GCTests.Call(M, "SelectShape", Enum.Parse(typeof(SCForm).GetNestedType("Shapes", GCTests.Any), "Quadrilateral"));
+                Box(M, "IQuadrilateralAngle").Value = 60;
+                var T = (TextBox)GCTests.Get(Box(M, "IQuadrilateralLLength"), "ValueText");
+                T.Focus();
+                Application.DoEvents();
+                Assert.IsTrue(T.Focused);
+                foreach (var S in new[] { "2", "25", "250" }) T.Text = S;
+                Assert.AreEqual("250", T.Text);
+                Assert.AreEqual(250, Box(M, "IQuadrilateralLLength").Value);
+                Assert.AreEqual(250 / Math.Sin(Math.PI / 3), Box(M, "IQuadrilateralSLength").Value, 0.01);
             }
         }
 

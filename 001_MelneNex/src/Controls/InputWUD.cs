@@ -8,7 +8,8 @@ namespace MelneNex.Controls
 {
     /// <summary>
     /// A labelled numeric box with up and down buttons. Value stays within Minimum..Maximum and is
-    /// rounded to Precision decimals. No ValueChanged is raised while the control is disabled.
+    /// rounded to Precision decimals. No ValueChanged is raised while the control is disabled. While its
+    /// ValueChanged runs, the value is not set again: a handler's write-back leaves the typed number standing.
     /// </summary>
     public class InputWUD : UserControl
     {
@@ -23,7 +24,7 @@ namespace MelneNex.Controls
         private Button DownButton = new Button() { Text = "-", TabStop = false, FlatStyle = FlatStyle.Flat };
         private float myValue, myMinimum, myMaximum = 100, myStep = 1;
         private int myPrecision, myTextWidth = 80;
-        private bool myUDEnabled = true;
+        private bool myUDEnabled = true, myRaising;
 
         public InputWUD()
         {
@@ -51,28 +52,31 @@ namespace MelneNex.Controls
         public bool Direct { get; set; }
         /// <summary>When true, an empty box is accepted and leaves Value as it was.</summary>
         public bool Nullable { get; set; }
-        /// <summary>When true, ValueChanged is raised on every commit by the user, even when the value is the same.</summary>
+        /// <summary>When true, ValueChanged is raised on every commit or set, even when the value is the same.</summary>
         public bool RaiseEventEverytime { get; set; }
         public bool GoNextControlByEnter { get; set; }
 
         public float Value
         {
             get { return myValue; }
-            set { SetValue(value, true, false); }
+            set { SetValue(value, true); }
         }
 
-        private void SetValue(float NewValue, bool Show, bool Commit = true)
+        private void SetValue(float NewValue, bool Show)
         {
+            if (myRaising) return;
             if (NewValue > myMaximum) NewValue = myMaximum;
             if (NewValue < myMinimum) NewValue = myMinimum;
             NewValue = (float)Math.Round(NewValue, Math.Min(myPrecision, 7));
             bool Changed = NewValue != myValue;
             myValue = NewValue;
             if (Show) ShowValue();
-            if ((Changed || RaiseEventEverytime && Commit) && Enabled)
+            if ((Changed || RaiseEventEverytime) && Enabled)
             {
+                myRaising = true;
                 ValueChanged?.Invoke(myValue);
                 NewValueChanged?.Invoke(this, myValue);
+                myRaising = false;
             }
         }
 
