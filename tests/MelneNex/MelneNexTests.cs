@@ -1,8 +1,11 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MelneNex.Controls;
+using MelneNex.Parameter;
+using Microsoft.Win32;
 using NUnit.Framework;
 
 namespace Tests.MelneNex
@@ -44,6 +47,48 @@ namespace Tests.MelneNex
                 double First = D(DXFDialog.Path[0][0]);
                 Assert.That(DXFDialog.Path.All(P => D(P[0]) >= First - 1e-6 && D(P[P.Length - 1]) >= First - 1e-6), Is.True, "the first part starts nearest the corner");
             }
+        }
+    }
+
+    /// <summary>The controls no program opens, as the example in examples/ hosts them.</summary>
+    public class ControlTests
+    {
+        [Test, Apartment(System.Threading.ApartmentState.STA)]
+        public void AddDrawing_AChoiceFromItsListRedrawsThePreview()
+        {
+            using (var Dialog = new AddDrawing("Add", SystemFonts.DefaultFont, Color.White))
+            {
+                var Shape = (InputCombo)Dialog.AddParameter("Shape", "Shape", new[] { "Square", "Triangle" }, "Square", SystemFonts.DefaultFont);
+                string Drawn = null;
+                Dialog.SomethingChanged += (D, C, S) => Drawn = C["Shape"].Text;
+                Dialog.Show();
+                Shape.ValueCombo.SelectedIndex = 1;
+                Assert.That(Drawn, Is.EqualTo("Triangle"));
+            }
+        }
+
+        [Test, Apartment(System.Threading.ApartmentState.STA)]
+        public void ParameterTree_AValueSetInTheTreeIsWrittenToItsKey()
+        {
+            RegistryKey Key = Registry.CurrentUser.CreateSubKey(@"Software\NUnitParameters");
+            try
+            {
+                Manager M = new Manager(null, Key, false);
+                M.AddKey("Table", "Width", "Double", 400);
+                using (Form Host = new Form())
+                {
+                    ParameterView View = new ParameterView { Manager = M };
+                    Host.Controls.Add(View);
+                    Host.Show();
+                    View.Update(global::MelneNex.AccessLevel.Admin);
+                    View.TreeView.SelectedNode = View.TreeView.Nodes[0].Nodes[0];
+                    View.Controls.Find("Value", true)[0].Text = "600";
+                    ((Button)View.Controls.Find("SetButton", true)[0]).PerformClick();
+                    M.Save();
+                }
+                Assert.That(Key.OpenSubKey("Table").GetValue("Width"), Is.EqualTo("600"));
+            }
+            finally { Registry.CurrentUser.DeleteSubKeyTree(@"Software\NUnitParameters", false); }
         }
     }
 }

@@ -208,6 +208,7 @@ namespace MelneNex.Controls
 			this.ValueCombo.TabIndex = 1;
 			this.ValueCombo.SizeChanged += new EventHandler(this.ValueCombo_SizeChanged);
 			this.ValueCombo.TextChanged += new EventHandler(this.ValueCombo_TextChanged);
+			this.ValueCombo.SelectedIndexChanged += new EventHandler(this.ValueCombo_TextChanged);
 			this.AutoScaleMode = AutoScaleMode.None;
 			base.Controls.Add(this.ValueCombo);
 			base.Controls.Add(this.ValueLabel);
