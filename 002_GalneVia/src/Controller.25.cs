@@ -630,6 +630,10 @@ namespace GalneVia
 								}
 							}
 						}
+						else
+						{
+							return;
+						}
 					}
 				}
 				else

@@ -453,7 +453,7 @@ namespace GalneVia
                             File.WriteLine(HeadOn);
                             HO = true;
                         }
-                        for (int j = 1; j < ECount; j++)
+                        for (int j = 1; j < PP.Length; j++)
                         {
                             MidaRo.Interpreter.PointD P = PP[j];
                             P0 = P;

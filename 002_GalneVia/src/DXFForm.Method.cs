@@ -367,7 +367,7 @@ namespace GalneVia
                 return;
             }
 
-            if (Controller.Types.Contains("cutter"))
+            if (Controller.Types.Contains("cutter") || Controller.Types.Contains("plasma"))
             {
                 if (Controller.StaticController.RadTI.PZIndex >= 0)
                 {
@@ -544,7 +544,7 @@ namespace GalneVia
 
             // Cutters without Z, the kinds matched by the empty branches below, and kinds not
             // tested here keep only the Feed read above.
-            if (Controller.Types.Contains("cutter"))
+            if (Controller.Types.Contains("cutter") || Controller.Types.Contains("plasma"))
             {
                 if (Controller.StaticController.RadTI.PZIndex >= 0)
                 {
@@ -585,8 +585,8 @@ namespace GalneVia
 
         /// <summary>
         /// Copies the fields into DXFConverter and saves them. Every numeric field is clamped to at
-        /// least 0 except Offset, which may be negative. Kinds not matched here, such as cloth,
-        /// spider and welder, change neither the converter nor the registry.
+        /// least 0 except Offset, which may be negative. Kinds not matched here, such as spider and
+        /// welder, change neither the converter nor the registry.
         /// </summary>
         private void SetParameter()
         {
@@ -656,7 +656,7 @@ namespace GalneVia
                 return;
             }
 
-            if (Controller.Types.Contains("cutter"))
+            if (Controller.Types.Contains("cutter") || Controller.Types.Contains("plasma"))
             {
                 // Feed is saved before the PZIndex check, so it is kept for cutters without Z too.
                 Reg.SetValue("Feed", SetFloat(DXFConverter.Feed = Math.Max(0, GetFloat(FeedT.Text))));
@@ -679,7 +679,7 @@ namespace GalneVia
                 }
             }
             else
-                if (Controller.Types.Contains("hotwire"))
+                if (Controller.Types.Contains("hotwire") || Controller.Types.Contains("cloth"))
             {
                 Reg.SetValue("Feed", SetFloat(DXFConverter.Feed = Math.Max(0, GetFloat(FeedT.Text))));
                 return;
@@ -702,9 +702,7 @@ namespace GalneVia
             else
                 if (Controller.Types.Contains("laser"))
             {
-                // Feed goes to the converter only; nothing is written to the registry for this
-                // kind.
-                DXFConverter.Feed = Math.Max(0, GetFloat(FeedT.Text));
+                Reg.SetValue("Feed", SetFloat(DXFConverter.Feed = Math.Max(0, GetFloat(FeedT.Text))));
                 return;
             }
             else

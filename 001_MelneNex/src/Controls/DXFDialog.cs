@@ -198,7 +198,7 @@ namespace MelneNex.Controls
             // Unparseable text keeps the previous Velocity.
             if (float.TryParse(ToolBarVelocity.Text, out Vel)) DXFDialog.Velocity = Vel;
             List<PointD[]> tmp = new List<PointD[]>();
-            if (DXF.Part.Length > 0)
+            if (DXF.Part != null && DXF.Part.Length > 0)
             {
                 // This is the fallback origin. FirstPoint keeps it when no part is enabled.
                 PointD Ms0 = DXF.Part[0].BasePoints[0];
@@ -827,6 +827,7 @@ namespace MelneNex.Controls
             this.ToolBarVelocity.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.ToolBarVelocity.Name = "ToolBarVelocity";
             this.ToolBarVelocity.Size = new System.Drawing.Size(48, 40);
+            this.ToolBarVelocity.TextBox.MinimumSize = new System.Drawing.Size(48, 0);
             // 
             // DXF
             // 
