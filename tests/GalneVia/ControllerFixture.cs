@@ -37,6 +37,8 @@ namespace Tests.GalneVia
             MainForm.Machine = Profile;
             Controller.Types = ((string)Profile.GetValue("Machine", "")).ToLower();
             Form = new MainForm();
+            // MainForm opens the controller in its Load, where its window exists: a screen's toggles invoke on it.
+            IntPtr Window = Form.Handle;
             C = new Controller();
             myReady = false;
             C.RadTI.After1SOnline += () => myReady = true;

@@ -1,11 +1,16 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using NUnit.Framework;
 using JalreRio;
 using DalleRa;
 using GalneVia;
+using MelneNex.Controls;
 
 namespace Tests.GalneVia
 {
@@ -14,7 +19,16 @@ namespace Tests.GalneVia
     public class DXFTests : ControllerFixture
     {
         protected override string ProfileName { get { return "NUnitDXFProfile"; } }
-        protected override void FillProfile() { Profile.CreateSubKey("DXF").SetValue("Feed", "200"); }
+        protected override void FillProfile()
+        {
+            // EachMachineType's cases open the shipped profile of their type, or name the type where none ships.
+            object[] Case = TestContext.CurrentContext.Test.Arguments;
+            string Shipped = Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../002_GalneVia/profile/brinetocam-pro", Case.Length > 0 ? (string)Case[0] : "-");
+            if (Directory.Exists(Shipped)) Load(Shipped, Profile); else if (Case.Length > 0) Profile.SetValue("Machine", Case[0]);
+            Profile.CreateSubKey("DXF").SetValue("Feed", "200");
+            // The converter's settings are what the type's package and DXF form give, not those of an earlier case.
+            DXFConverter.Feed = DXFConverter.ZUp = DXFConverter.ZDown = 0;
+        }
 
         internal static string WriteDxf()
         {
@@ -47,64 +61,83 @@ namespace Tests.GalneVia
             Assert.That(C.RadPC.Axes[2].Location, Is.EqualTo(5).Within(0.02), "Z up");
         }
 
-        [TestCase("Punch", false, 30, 0)]
-        [TestCase("Injector", false, 30, 0)]
-        [TestCase("SimpleDrill", false, 30, 0)]
-        [TestCase("Welder", false, 30, 0)]
-        [TestCase("Laser", false, 30, 0)]
-        [TestCase("LaserPC", false, 40, -40)]
-        [TestCase("HotWire", false, 30, 0)]
-        [TestCase("Glass", false, 30, 0)]
-        [TestCase("Cloth", false, 30, 0)]
-        [TestCase("Spider", false, 30, 0)]
-        [TestCase("Lanlalin5A", false, 30, 0)]
-        [TestCase("Cutter", false, 30, 0)]
-        [TestCase("Sewing", false, 30, 0)]
-        [TestCase("Router", false, 30, 0)]
-        [TestCase("Bead", false, 0, 0)]
-        [TestCase("StoneProfile", false, 0, 0)]
-        [TestCase("GlassEngraverDXF", false, 30, 0)]
-        [TestCase("Weld", false, 0, 0)]
-        // The part arrays of the DXF dialog and the DXF view (arrange, optimise).
-        [TestCase("Cutter", true, 30, 0)]
-        [TestCase("Plasma", true, 30, 0)]
-        [TestCase("WaterJet", true, 30, 0)]
-        [TestCase("FoamInjector", true, 30, 0)]
-        [TestCase("Drill", true, 30, 0)]
-        public void EachMachineTypeConvertsTheDrawing(string Routine, bool Parts, double X, double Y)
+        /// <summary>Opens a DXF file as the Open button does: the type's DXF form takes its stored settings, the DXF dialog is answered by its button Button; returns what that button threw.</summary>
+        Exception OpenDxf(string Name, string Button)
         {
-            Assert.That(Interface.RadDXF.Open(WriteDxf()), Is.True);
-            DXFConverter.Controller = C;
-            DXFConverter.DXF = Interface.RadDXF;
-            DXFConverter.Features = C.RadTI.DXFFeature;
-            DXFConverter.Format = C.RadTI.ConvertFormat;
-            DXFConverter.AtTheEndGotoZero = false;
-            DXFConverter.Feed = 20;
-            DXFConverter.ZUp = 5;
-            DXFConverter.ZDown = DXFConverter.ZDownStep = -2;
-            DXFConverter.Step = 1;
-            DXFConverter.PCL_Width = 100; DXFConverter.PCL_Height = 60; DXFConverter.PCL_Radius = 2; DXFConverter.ZDistance = 4;
-            // As the radox package (torch base angle) and the tool table (glass engraver tool heights) set them.
-            DXFConverter.C_TorchBaseAngle = 28;
-            Array Tools = (Array)typeof(Controller).GetField("myTools", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(C);
-            object T = Tools.GetValue(1);
-            T.GetType().GetField("ToolHeight").SetValue(T, 10.0);
-            Tools.SetValue(T, 1); Tools.SetValue(T, 2);
-            MemoryStream M = new MemoryStream();
-            StreamWriter W = new StreamWriter(M);
-            if (Parts)
-                typeof(DXFConverter).GetMethod(Routine, new[] { typeof(TextWriter), typeof(global::MidaRo.Interpreter.PointD[][]) }).Invoke(null, new object[] { W, Interface.RadDXF.Objects.ConvertAll(O => O.Points).ToArray() });
-            else
-                typeof(DXFConverter).GetMethod(Routine, new[] { typeof(TextWriter) }).Invoke(null, new object[] { W });
-            W.Flush();
-            C.OpenText(System.Text.Encoding.ASCII.GetString(M.ToArray()));
-            ToolPath P = C.RadPC.MainPath;
-            Assert.That(P.BlockCount, Is.GreaterThan(5));
-            // LaserPC wraps Y round the tube's profile, Bead and StoneProfile work in X/Z, Weld and StoneProfile end at zero.
-            Assert.That(P.BlockArray[P.BlockCount].Location[0], Is.EqualTo(X).Within(0.01));
-            Assert.That(P.BlockArray[P.BlockCount].Location[1], Is.EqualTo(Y).Within(0.01));
+            Exception Error = null;
+            Timer T = new Timer { Interval = 200 };
+            T.Tick += (s, e) =>
+            {
+                foreach (Form F in Application.OpenForms)
+                    if (F is DXFDialog)
+                    {
+                        T.Stop();
+                        try { ((ToolStripItem)typeof(DXFDialog).GetField(Button, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(F)).PerformClick(); }
+                        catch (Exception X) { Error = X; F.Close(); }
+                        return;
+                    }
+            };
+            T.Start();
+            DXFForm.NoDialog = true;
+            typeof(Controller).GetMethod("OpenFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(C, new object[] { Name, false, false });
+            DXFForm.NoDialog = false;
+            T.Dispose();
+            return Error;
         }
-    
+
+        /// <summary>Writes a shipped profile (Mono registry files: a values.xml per key) into Key.</summary>
+        static void Load(string Dir, RegistryKey Key)
+        {
+            if (File.Exists(Path.Combine(Dir, "values.xml")))
+                foreach (XElement V in XDocument.Load(Path.Combine(Dir, "values.xml")).Root.Elements()) Key.SetValue(V.Attribute("name").Value, V.Value);
+            foreach (string D in Directory.GetDirectories(Dir)) Load(D, Key.CreateSubKey(Path.GetFileName(D)));
+        }
+
+        // What each machine type's converter writes that the others don't, from its own DXF form or dialog and its
+        // shipped profile where there is one; the program codes show as the commands that the profile maps them to.
+        [TestCase("router", @"\(Spindle,1\)S18000(?s).*G0Z0\s+G1Z-2\s+G4P500\s+G1Z-4\s+G4P500\s+G0Z5\s")]
+        [TestCase("cutter5a", @"^G90\s+F\d+\s+M4\s+G1X0Y0\s(?s).*M3\s+G0X40Y10\s+M4\s")]
+        [TestCase("plasma", @"^G90\s+F12000\s+G0Z0\s+G1Z-10\s+\(P-Cut,1\)(?s).*\(P-Cut,0\)\s+G0Z5\s")]
+        [TestCase("plasma5a", @"A0C0\s+G0X40Y10\s+G0Z\S*A0B0\s+M4\s+G1X30Y0Z\S*A0B0\s")]
+        [TestCase("cutterweld", @"G1X0Y10C-90\s+G1X20Y10C-180\s")]
+        [TestCase("waterjet", @"(?s)G0Z0\s+\(W-Cut,1\).*\(W-Cut,0\)\s+G0Z20\s")]
+        [TestCase("foaminjector", @"\(FI-Inject,1\)\s+G4P500\s+G1X0Y0\s+G1X0Y1\s+G1X0Y2\s")]
+        [TestCase("punch", @"^G90\s+F12000\s+(G1X\d+Y\d+\s+\(P-Punch,1\)\s+){6}M30")]
+        [TestCase("injector", @"\(I-Inject,1\)\s+G1X0Y10\s+G1X20Y10\s+G1X20Y0\s+G1X0Y0\s+\(I-Inject,0\)")]
+        [TestCase("welder", @"G0X0Y0\s+M8\s+G1X0Y10\s(?s).*M9\s+G0X40Y10\s+M8\s")]
+        [TestCase("glassengraving", @"(?s)T1\s+\(Spindle,1\)S3000\s+M8\s.*G1X0Y10Z-[\d.]+C-90\s.*T2\s.*M30")]
+        [TestCase("hotwire", @"^G90\s+F12000\s+\(H-HotWire,1\)\s+G0X0Y0\s+G1X0Y10\s+M0\s(?s).*\(H-HotWire,0\)")]
+        [TestCase("laserpc", @"M8\s+G0Z60\s(?s).*M4\s+G1X0Y-[\d.]+Z[\d.]+A-[\d.]+F")]
+        [TestCase("laser", @"^G90\s+\(L-Cut,1\)F12000\s+G1X0Y10\s(?s).*\(L-Cut,0\)\s+G0X40Y10\s")]
+        [TestCase("cloth", @"^G90\s+F12000\s+G0X0Y0\s+G1X0Y10\s")]
+        [TestCase("stoneprofile", @"G0Z20\s+M3S18000\s+G0Y0\s+G1Z-10\s+G1X1000\s")]
+        [TestCase("bead", @"(?s)\(Spindle,1\)S3000\s.*M40\s.*G1X0Z10\s+G1X20Z10\s.*M99")]
+        [TestCase("sewing", @"^G90\s+M78\s+F3000\s+M79\s+G1X0Y10R3\.333\s(?s).*G0R160\s+\(SW-Cut,1\)\s+F300\s+G1R161\s+\(SW-Cut,0\)\s+M78\s+M30\s*End X\S+ Y\S+ R161$")]
+        public void EachMachineTypeWritesItsOwnCodes(string Machine, string Codes)
+        {
+            Assert.That(OpenDxf(WriteDxf(), "ToolBarOK"), Is.Null);
+            string Program = System.Text.Encoding.ASCII.GetString(((MemoryStream)typeof(Controller).GetField("DXFMemory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(C)).ToArray());
+            Program = Regex.Replace(Program, @"M\d+", M => { Interface.Link L; return C.RadTI.InterruptCodes.TryGetValue(M.Value.ToLower(), out L) ? "(" + L.Command.Name + "," + L.Arg + ")" : M.Value; });
+            // Then where the path that the program's reader made ends, on each of its axes.
+            ToolPath P = C.RadPC.MainPath;
+            Program += "End" + string.Concat(P.Axes.Select((A, i) => " " + A.Name + Math.Round(P.BlockArray[P.BlockCount].Location[i], 3)));
+            Assert.That(Program, Does.Match(Codes));
+        }
+
+        [Test]
+        public void TheDXFDialogGivesAnEmptyPathForAnEmptyDrawingAndItsCloseKeepsTheProgram()
+        {
+            Controller.Types = "waterjet";
+            OpenProgram("G1 X5\nG1 X10\nM30\n");
+            string Empty = Path.Combine(Path.GetTempPath(), "galnevia-empty.dxf");
+            File.WriteAllText(Empty, "0\nSECTION\n2\nENTITIES\n0\nENDSEC\n0\nEOF\n");
+            Assert.That(OpenDxf(Empty, "ToolBarExit"), Is.Null);
+            ToolPath P = C.RadPC.MainPath;
+            Assert.That(P.BlockArray[P.BlockCount].Location[0], Is.EqualTo(10), "Close keeps the loaded program");
+            Assert.That(OpenDxf(Empty, "ToolBarOK"), Is.Null, "Open on an empty drawing");
+            Assert.That(Enumerable.Range(1, P.BlockCount).All(i => P.BlockArray[i].Location[0] == 0 && P.BlockArray[i].Location[1] == 0), Is.True, "an empty path");
+        }
+
         [Test]
         public void TheDXFViewMovesADrawingOffTheOriginIntoItsBorder()
         {
