@@ -703,6 +703,7 @@ namespace GalneVia
 						{
 							GalneVia.DXFConverter.SewingGap = this.SW_GapMedium;
 						}
+						GalneVia.DXFConverter.Feed2 = this.SW_CutVelocity;
 						GalneVia.DXFConverter.Sewing(StreamGCode);
 					}
 					else if (Controller.Types.Contains("simpledrill"))

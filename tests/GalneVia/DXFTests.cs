@@ -27,7 +27,7 @@ namespace Tests.GalneVia
             if (Directory.Exists(Shipped)) Load(Shipped, Profile); else if (Case.Length > 0) Profile.SetValue("Machine", Case[0]);
             Profile.CreateSubKey("DXF").SetValue("Feed", "200");
             // The converter's settings are what the type's package and DXF form give, not those of an earlier case.
-            DXFConverter.Feed = DXFConverter.ZUp = DXFConverter.ZDown = 0;
+            DXFConverter.Feed = DXFConverter.Feed2 = DXFConverter.ZUp = DXFConverter.ZDown = 0;
         }
 
         internal static string WriteDxf()
@@ -112,7 +112,7 @@ namespace Tests.GalneVia
         [TestCase("cloth", @"^G90\s+F12000\s+G0X0Y0\s+G1X0Y10\s")]
         [TestCase("stoneprofile", @"G0Z20\s+M3S18000\s+G0Y0\s+G1Z-10\s+G1X1000\s")]
         [TestCase("bead", @"(?s)\(Spindle,1\)S3000\s.*M40\s.*G1X0Z10\s+G1X20Z10\s.*M99")]
-        [TestCase("sewing", @"^G90\s+M78\s+F3000\s+M79\s+G1X0Y10R3\.333\s(?s).*G0R160\s+\(SW-Cut,1\)\s+F300\s+G1R161\s+\(SW-Cut,0\)\s+M78\s+M30\s*End X\S+ Y\S+ R161$")]
+        [TestCase("sewing", @"^G90\s+M78\s+F3000\s+M79\s+G1X0Y10R3\.333\s(?s).*G0R160\s+\(SW-Cut,1\)\s+F600\s+G1R161\s+\(SW-Cut,0\)\s+M78\s+M30\s*End X\S+ Y\S+ R161$")]
         public void EachMachineTypeWritesItsOwnCodes(string Machine, string Codes)
         {
             Assert.That(OpenDxf(WriteDxf(), "ToolBarOK"), Is.Null);
