@@ -630,6 +630,10 @@ namespace GalneVia
 								}
 							}
 						}
+						else
+						{
+							return;
+						}
 					}
 				}
 				else
@@ -699,6 +703,7 @@ namespace GalneVia
 						{
 							GalneVia.DXFConverter.SewingGap = this.SW_GapMedium;
 						}
+						GalneVia.DXFConverter.Feed2 = this.SW_CutVelocity;
 						GalneVia.DXFConverter.Sewing(StreamGCode);
 					}
 					else if (Controller.Types.Contains("simpledrill"))
