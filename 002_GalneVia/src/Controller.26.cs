@@ -239,7 +239,7 @@ namespace GalneVia
             public int ZIndex;
         }
 
-        public static bool ConditionOK = false;
+        internal static bool ConditionOK = false;
         internal static int myT_ToolNo = 0;
         /// <summary>
         /// There are 33 registry key slots, one per index from 0 to 32.

@@ -326,12 +326,15 @@ namespace GalneVia
 						RadPC.SetTimer(Link);
 						return;
 					}
+					// Mono closes no disabled form.
+					Platform.Enabled = true;
 					Platform.Close();
 					break;
 				case Flag.Timer:
 					if (Link.Time > 100)
 					{
 						RadPC.ClearTimer();
+						Platform.Enabled = true;
 						Platform.Close();
 					}
 					break;

@@ -164,7 +164,7 @@ namespace GalneVia
 			RadTI.AddCommand("Scale", Scale, Interface.CommandType.Button);
 			RadTI.AddCommand("Smoothness", Smoothness, Interface.CommandType.Parameter);
 			RadTI.AddCommand("TransformXY", TransformXY, Interface.CommandType.Button);
-			RadTI.AddCommand("IP", IP, Interface.CommandType.None);
+			RadTI.AddCommand("IP", IP, Interface.CommandType.Initialize);
 			RadTI.AddCommand("Zoom", Zoom, Interface.CommandType.Button);
 			RadTI.AddCommand("ExtraAxisSensorPin", ExtraAxisSensorPin, Interface.CommandType.InPort);
 			RadTI.AddCommand("ExtraAxisPin", ExtraAxisPin, Interface.CommandType.OutPort);

@@ -161,6 +161,7 @@ namespace GalneVia
                 if (C.Changed || (C.Type & Interface.CommandType.Initialize) != 0) C.Method(new Interface.Link(C), Interface.Flag.Initialize);
             RadPC.HomeDone += RadPC_HomeDone;
             RadPC.ToolPathStoped += RadPC_ToolPathStoped;
+            RadPC.StatusChanged += RadPC_StatusChanged;
             RadTI.RunFromHere += RadTI_RunFromHere;
             RadPC.Open(Interface.Simulation, IPAddress);
             RadTI.Update(Updates.All);
@@ -427,6 +428,16 @@ namespace GalneVia
             RadTI.ProgressBar.SetText(MSG("Home Done"));
             RadTI.Update(Updates.All);
         }
+
+        /// <summary>The board's emergency input (set or cleared) and its axes alarm (set) reach the packages once per change.</summary>
+        private void RadPC_StatusChanged(Driver.Statuses Status)
+        {
+            Driver.Controls Alarms = Status.Control & (Driver.Controls.Emergency | Driver.Controls.AxesAlarm), Changed = Alarms ^ myAlarms;
+            myAlarms = Alarms;
+            if ((Changed & Driver.Controls.Emergency) != 0 && EmergencyOption != null) EmergencyOption((Alarms & Driver.Controls.Emergency) != 0);
+            if ((Changed & Alarms & Driver.Controls.AxesAlarm) != 0 && AlarmEventOption != null) AlarmEventOption();
+        }
+        private Driver.Controls myAlarms;
 
         private void RadPC_ToolPathStoped(ToolPath ToolPath, bool Manual, bool Purge)
         {

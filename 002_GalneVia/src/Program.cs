@@ -43,6 +43,8 @@ namespace GalneVia
             if (fMutexOwned == true)
             {
                 Application.Run(new MainForm());
+                // The link may still wait for the board (LAN Accept), which keeps the process alive.
+                if (Interface.RadPC != null) Interface.RadPC.Close();
             }
             else
             {

@@ -277,11 +277,13 @@ namespace JalreRio
                 myOBuffer.Clear();
                 myQBuffer.Clear();
                 myHomed = AxisFlag.None;
-                myStatus.Control = (myStatus.Control & Controls.PathExist) | (C is Simulator ? Controls.Simulation : Controls.Online);
+                myStatus.Control = (myStatus.Control & Controls.PathExist) | (C is Simulator ? Controls.Simulation : 0);
                 WriteEnable();
                 WriteOutPort();
                 ReadInfo();
-                Events.Add(() => OnlineChanged?.Invoke(true));
+                // A board is Online from the moment OnlineChanged is handed on, so what its handlers
+                // read from the board (TimeLock's conditions) is there before anyone sees Online.
+                Events.Add(() => { lock (Sync) if (Comm == C && !(C is Simulator)) myStatus.Control |= Controls.Online; OnlineChanged?.Invoke(true); });
                 CheckStatus(Events);
             }
             Raise(Events);

@@ -82,8 +82,9 @@ namespace JalreRio
                         Listener.Bind(new IPEndPoint(IPA, PortNumber));
                         Listener.Listen(100);
                         mySocket = Listener.Accept();
-                        // The listener is dropped once accepted, so Close only disposes the
-                        // connected socket.
+                        // The listener is closed once accepted, so the port is free for the next
+                        // Open and Close only disposes the connected socket.
+                        Listener.Close();
                         Listener = null;
                         return true;
                     }

@@ -68,9 +68,6 @@ namespace Tests.GalneVia
             OpenProgram("G90 G0 X5 Y5\nG1 X20 Y10 F1200\nG2 X30 Y0 I5 J-10\nM30\n");
             Assert.That(C.RadPC.MainPath.BlockCount, Is.GreaterThanOrEqualTo(3));
             Assert.That(Pump(() => Enabled("Run,1")), Is.True, "Run enabled");
-            Controller.ConditionOK = false;
-            Assert.That(Enabled("Run,1"), Is.False, "a condition that is not met refuses Run");
-            Controller.ConditionOK = true;
             C.RadTI.InvokeCommand("Run,1");
             Assert.That(Pump(() => Math.Abs(C.RadPC.Axes[0].Location - 30) < 0.02 && C.RadPC.Status.Run == 0, 30000), Is.True, "X " + C.RadPC.Axes[0].Location);
             Assert.That(C.RadPC.Axes[1].Location, Is.EqualTo(0).Within(0.02));

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using JalreRio;
 using NUnit.Framework;
+using Stubs;
 
 namespace Tests.JalreRio
 {
@@ -15,15 +16,24 @@ namespace Tests.JalreRio
         [SetUp]
         public void Open()
         {
-            Board.FreePort();
+            FreePort();
             RadPC = new Driver(3);
             RadPC.Open(false, "127.0.0.1");
-            Board = new Board(LAN.PortNumber);
+            Board = new Board("127.0.0.1", LAN.PortNumber);
             Assert.That(DriverTests.WaitFor(() => (RadPC.Status.Control & Driver.Controls.Online) != 0), "online");
         }
 
         [TearDown]
-        public void Close() { RadPC.Close(); LAN.PortNumber = 3000; }
+        public void Close() { RadPC.Close(); Board.Close(); LAN.PortNumber = 3000; }
+
+        /// <summary>Points the Driver's LAN link at a free port of this machine.</summary>
+        public static void FreePort()
+        {
+            System.Net.Sockets.TcpListener L = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            L.Start();
+            LAN.PortNumber = ((System.Net.IPEndPoint)L.LocalEndpoint).Port;
+            L.Stop();
+        }
 
         /// <summary>Runs A while a timer closes the message box it shows (nobody clicks under Xvfb).</summary>
         static void Dismissing(Action A)

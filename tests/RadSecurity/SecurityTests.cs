@@ -8,7 +8,8 @@ using MelneNex.Controls;
 using Microsoft.Win32;
 using NUnit.Framework;
 using RadSecurity;
-using Board = Tests.JalreRio.Board;
+using Board = Stubs.Board;
+using LanTests = Tests.JalreRio.LanTests;
 using DriverTests = Tests.JalreRio.DriverTests;
 
 namespace Tests.RadSecurity
@@ -70,10 +71,10 @@ namespace Tests.RadSecurity
         [SetUp]
         public void Open()
         {
-            Board.FreePort();
+            LanTests.FreePort();
             RadPC = new Driver(3);
             RadPC.Open(false, "127.0.0.1");
-            Board = new Board(LAN.PortNumber);
+            Board = new Board("127.0.0.1", LAN.PortNumber);
             Assert.That(DriverTests.WaitFor(() => (RadPC.Status.Control & Driver.Controls.Online) != 0), "online");
             Key = Registry.CurrentUser.CreateSubKey(@"Software\NUnitSecurity");
             Host = new Form();
@@ -88,6 +89,7 @@ namespace Tests.RadSecurity
         {
             Host.Dispose();
             RadPC.Close();
+            Board.Close();
             LAN.PortNumber = 3000;
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\NUnitSecurity", false);
         }
