@@ -523,7 +523,13 @@ namespace GalneVia
                 }
                 case Flag.Down:
                 {
-                    if ( RPTForm ==  null || ! RPTForm.Created ) RPTForm = new ReportForm();
+                    if ( RPTForm ==  null || ! RPTForm.Created )
+                    {
+                    	RPTForm = new ReportForm();
+                    	// The report takes the keyboard focus; once it is gone, the main form takes it back
+                    	// (under Mono the keys would otherwise reach no window).
+                    	RPTForm.FormClosed += ( s , e ) => Platform.Focus();
+                    }
 
 					RPTForm.Show();
 					RPTForm.Focus();

@@ -303,9 +303,10 @@ namespace GalneVia
                 case Interface.Flag.Down:
                     if (myOpenFileDialog.ShowDialog() == DialogResult.OK)
                     {
+                        // Opened before it becomes the recent file: only the recent file resumes at its saved block.
+                        OpenFile(myOpenFileDialog.FileName, false);
                         RecentFileName = myOpenFileDialog.FileName;
                         RadTI.FormsReg.SetValue("RecentFile", RecentFileName);
-                        OpenFile(RecentFileName, false);
                     }
                     break;
             }

@@ -867,12 +867,12 @@ namespace GalneVia
                     }
                     // Also guards against an empty path, because the modulo below divides by
                     // BlockCount.
-                    for (int i = 0 + 1; i < RadPC.MainPath.BlockCount; i++)
+                    for (int i = 0 + 1; i <= RadPC.MainPath.BlockCount; i++)
                     {
-                        // The search starts one block after the last hit and wraps modulo
-                        // BlockCount. With 10 blocks and a last hit of 8, blocks 9, 0, 1 … 7 are
-                        // tried. The block of the last hit itself is never tested again.
-                        int j = (i + FindCodeLineNumber) % RadPC.MainPath.BlockCount;
+                        // The search starts one block after the last hit and wraps over blocks 1 to
+                        // BlockCount. With 10 blocks and a last hit of 8, blocks 9, 10, 1 … 8 are
+                        // tried; the block of the last hit comes last.
+                        int j = (i + FindCodeLineNumber - 1) % RadPC.MainPath.BlockCount + 1;
                         string Text = RadPC.MainPath.BlockArray[j].Text;
                         if (Text != null && Text.IndexOf(s, StringComparison.OrdinalIgnoreCase) >= 0)
                         {

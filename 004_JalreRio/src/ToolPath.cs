@@ -628,7 +628,7 @@ namespace JalreRio {
 				if (pB.Length != B.Length) {
 					Blocks nB = BlockArray[i + 1];
 					if (B.Length != nB.Length) {
-						B.JVelocity = SetJVelocity(pB, B, nB);
+						if (Math.Abs(nB.Interrupt) == Math.Abs(B.Interrupt)) B.JVelocity = SetJVelocity(pB, B, nB);
 					} else if (Math.Abs(nB.Interrupt) == Math.Abs(B.Interrupt)) {
 						for (int j = i + 2; j <= BlockCount; j++) {
 							nB = BlockArray[j];
@@ -695,6 +695,8 @@ namespace JalreRio {
 			// Maps block numbers into the 1000-entry elapsed-time table. With BlockCount 4, ETK =
 			// 199.9, and the last index is (int)(199.9*5) = 999.
 			ETK = 999.5F / (BlockCount + 1);
+			// Block 1 starts at no time passed (the loop below writes from block 2 on).
+			myPassedTime[(int)ETK] = 0;
 			double T0 = 0, L0 = 0;
 			suspend = 0;
 			float[] LMT = new float[AxisCount];

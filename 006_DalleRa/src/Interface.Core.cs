@@ -204,6 +204,8 @@ namespace DalleRa {
 				bool Moving = RadPC != null && (RadPC.Status.Run | RadPC.Status.Jog) != 0;
 				if ((ToolPathChanged || Moving || myMoving) && myActiveTab.ToolPathBox != null) { ToolPathChanged = false; myActiveTab.ToolPathBox.Invalidate(); }
 				if ((Moving || myMoving) && GCodeBox != null) GCodeBox.Invalidate();
+				// The bar follows the run (reading BlockNumber brings PassedTime up to date).
+				if (Moving && RadPC.MainPath.BlockNumber > 0 && RadPC.MainPath.EstimateTime > 0) ProgressBar.SetProgress((float)RadPC.MainPath.PassedTime / RadPC.MainPath.EstimateTime);
 				myMoving = Moving;
 			}
 		}

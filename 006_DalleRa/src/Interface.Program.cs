@@ -129,11 +129,14 @@ namespace DalleRa {
 
 		public int GetPinIndex(Driver.IOPin Pin) { return Driver.GetPinIndex(Pin); }
 
-		/// <summary>After a file opens: the block to resume at when it is the recent file.</summary>
+		/// <summary>After a file opens: the block to resume at when it is the file the block was saved with (else 0).</summary>
 		public void InitSaveBlockNumber(string FileName) {
-			RecentStatusFileBlockNumber = Registry.GetInt(FormsReg, "RecentBlockNumber", 0);
+			RecentStatusFileBlockNumber = FileName.Equals(Registry.GetStr(FormsReg, "RecentBlockFile", ""), StringComparison.OrdinalIgnoreCase) ? Registry.GetInt(FormsReg, "RecentBlockNumber", 0) : 0;
 			if (FileOpenedOption != null) FileOpenedOption();
 		}
+
+		/// <summary>A program selects work offset G (54-59): raises Reference, which switches the path to it.</summary>
+		public void OnReference(int G) { if (Reference != null) Reference(G); }
 
 		#endregion
 
@@ -181,7 +184,7 @@ namespace DalleRa {
 
 		public void Close() {
 			myTimer.Stop();
-			if (RadPC != null) Registry.SetInt(FormsReg, "RecentBlockNumber", RadPC.MainPath.BlockNumber);
+			if (RadPC != null) { Registry.SetInt(FormsReg, "RecentBlockNumber", RadPC.MainPath.BlockNumber); Registry.SetStr(FormsReg, "RecentBlockFile", FileName); }
 		}
 
 		#endregion

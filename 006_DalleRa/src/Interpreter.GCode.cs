@@ -9,13 +9,14 @@ namespace DalleRa {
 	/// <summary>
 	/// The G-code reader of the main program (old name RadGCPro.Interpreter). Each line of a
 	/// program becomes blocks of the Driver's main path (Interface.RadPC.MainPath), so block n is
-	/// line n in the G-code box; a line whose codes are set with a move gets an interrupt block
-	/// without text before the move. Axis words are the path axes' names; I J K are the X Y Z offsets
+	/// line n in the G-code box; a line whose codes are set with a move carries them on its move
+	/// block (the path stops before that block). Axis words are the path axes' names; I J K are the X Y Z offsets
 	/// of an arc centre, R its radius (when no axis is named R); F is per minute (the path's feed is
 	/// per second). Codes that the Interface lists in InterruptCodes ("m3", or "s" with its value;
 	/// read from the profile's GCode key at the first open) go into Interface.Interrupts and the
 	/// block carries that entry. A malformed line is reported
-	/// on the progress bar and kept as an empty block; reading goes on.
+	/// on the progress bar and kept as an empty block; reading goes on. The first of G54-G59 in a
+	/// program becomes the path's reference (Interface.Reference); later ones are offsets against it.
 	/// </summary>
 	public class Interpreter {
 		public delegate void BeginEvent();
@@ -71,6 +72,7 @@ namespace DalleRa {
 			using (StringReader S = new StringReader(Text)) for (string L = S.ReadLine(); L != null; L = S.ReadLine()) Lines.Add(L);
 			if (myInterface.InterruptCodes.Count == 0) myInterface.ReadMCodes();
 			if (Begin != null) Begin();
+			myInterface.ProgressBar.ClearError(Interface.MSG("File") + " : " + Path.GetFileName(myInterface.FileName), Tools.ProgBar.Errors.Path);
 			ToolPath P = Interface.RadPC.MainPath;
 			double CX = 0, CY = 0;
 			int X = Interface.GetPAxisIndex("X"), Y = Interface.GetPAxisIndex("Y");
@@ -85,6 +87,7 @@ namespace DalleRa {
 			}
 			Read(Lines, Transform, CX, CY, true);
 			myInterface.G91 = !Absolute;
+			myInterface.TotalTimeTitle = TimeSpan.FromSeconds(P.EstimateTime).ToString();
 			// The G-code box shows the new blocks from the first (a box on no screen has no lines).
 			if (myInterface.GCodeBox.Parent != null) myInterface.GCodeBox.Initialize();
 			// The view fits the new path (where FocusOnToolPath is set).
@@ -114,7 +117,7 @@ namespace DalleRa {
 			myWorkOffset = new double[N];
 			myG92Offset = new double[N];
 			Absolute = true;
-			int Motion = 1, A1 = PX, A2 = PY;
+			int Motion = 1, A1 = PX, A2 = PY, Reference = 0;
 			P.Traverse = myInterface.myTraverseVelocity;
 			P.Feed = myInterface.myFeedVelocity;
 			P.Begin();
@@ -159,8 +162,9 @@ namespace DalleRa {
 									case 91: Absolute = false; continue;
 									case 92: G92 = true; continue;
 									case 54: case 55: case 56: case 57: case 58: case 59:
+										if (Reference == 0) Reference = (int)Value;
 										for (int i = 0; i < N; i++)
-											myWorkOffset[i] = Registry.GetDbl(myInterface.RefsReg[(int)Value], P.Axes[i].Name, 0) - Registry.GetDbl(myInterface.RefsReg[myInterface.CurrentReference], P.Axes[i].Name, 0);
+											myWorkOffset[i] = Registry.GetDbl(myInterface.RefsReg[(int)Value], P.Axes[i].Name, 0) - Registry.GetDbl(myInterface.RefsReg[Reference], P.Axes[i].Name, 0);
 										continue;
 								}
 								break;
@@ -221,16 +225,16 @@ namespace DalleRa {
 					P.AddEmpty(Text);
 					if (Report) myInterface.ProgressBar.SetError(Interface.MSG("G-code error in line") + " " + LineNo + " : " + Text, Tools.ProgBar.Errors.Path);
 				} else {
+					int Entry = 0;
 					if (Codes.Count > 0) {
 						// The same codes twice in a row need entries of their own, or the Driver would
 						// not stop for the second.
-						int Entry;
 						if (myEntries.TryGetValue(Key, out Entry) && Entry == Math.Abs(P.BlockArray[P.BlockCount].Interrupt) - 1) Key += "#";
 						if (!myEntries.TryGetValue(Key, out Entry)) {
 							myInterface.Interrupts.Add(new Interface.InterruptsClass(null, Codes.ToArray()));
 							myEntries[Key] = Entry = myInterface.Interrupts.Count - 1;
 						}
-						P.AddInterrupt(Entry, Move ? "" : Text);
+						if (!Move) P.AddInterrupt(Entry, Text);
 					}
 					if (Move && Motion >= 2) {
 						double[] C = Out(Centre);
@@ -238,12 +242,15 @@ namespace DalleRa {
 						P.AddArc(Out(To), C[A1], C[A2], CW, Text);
 					} else if (Move) P.AddLine(Out(To), Motion == 0, Text);
 					// An arc too short to draw leaves no block of its own.
-					if (P.BlockCount == Before || (Move && P.BlockArray[P.BlockCount].Text != Text)) P.AddEmpty(Text);
+					if (P.BlockCount == Before) P.AddEmpty(Text);
+					// The move block carries the line's codes (a traverse keeps its sign).
+					if (Move && Codes.Count > 0) P.BlockArray[P.BlockCount].Interrupt = (short)(P.BlockArray[P.BlockCount].Interrupt < 0 ? -Entry - 1 : Entry + 1);
 					Cur = To;
 				}
 				for (int b = Before + 1; b <= P.BlockCount; b++) P.BlockArray[b].Index = LineNo;
 			}
 			P.End();
+			if (Reference > 0 && Reference != myInterface.CurrentReference) myInterface.OnReference(Reference);
 		}
 	}
 }

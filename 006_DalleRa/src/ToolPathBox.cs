@@ -27,19 +27,21 @@ namespace DalleRa {
 
 		RectangleF myView = new RectangleF(0, 0, 100, 100), myDesign = RectangleF.Empty;
 		float myGridX, myGridY;
-		bool myEditMode, myReverse, myReference = true;
+		bool myEditMode, myReverse;
 		PointF[] myFrame;
 		List<PointF[]> myMarkers = new List<PointF[]>();
 
 		public ToolPathBox() {
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
 			BackColor = Color.Black;
+			ForeColor = Color.White;
 		}
 
 		public void SetGrid(float X, float Y) { myGridX = X; myGridY = Y; }
 		public void EditMode() { myEditMode = true; Invalidate(); }
 		public void InitWithoutTab() { SetTableLimit(); }
-		public void Reference(bool Show) { myReference = Show; Invalidate(); }
+		/// <summary>The path's reference changed: the path and the reference are drawn where they now are.</summary>
+		public void Reference(bool RealTime) { Invalidate(); }
 		public void ReverseRotation() { myReverse = !myReverse; Invalidate(); }
 		public void SetFrame(PointF[] Frame) { myFrame = Frame; Invalidate(); }
 		public void ClearFrame() { myFrame = null; Invalidate(); }
@@ -63,8 +65,10 @@ namespace DalleRa {
 		}
 		/// <summary>Fits the view to the path when FocusOnToolPath is set.</summary>
 		public void SetPathLimit() {
+			// A segment along an axis has no width or height: the first segment starts the box, not IsEmpty.
 			RectangleF R = RectangleF.Empty;
-			ForEachMove((P0, P1, B, i) => R = R.IsEmpty ? RectangleF.FromLTRB(Math.Min(P0.X, P1.X), Math.Min(P0.Y, P1.Y), Math.Max(P0.X, P1.X), Math.Max(P0.Y, P1.Y)) : RectangleF.Union(R, RectangleF.FromLTRB(Math.Min(P0.X, P1.X), Math.Min(P0.Y, P1.Y), Math.Max(P0.X, P1.X), Math.Max(P0.Y, P1.Y))));
+			bool First = true;
+			ForEachMove((P0, P1, B, i) => { RectangleF S = RectangleF.FromLTRB(Math.Min(P0.X, P1.X), Math.Min(P0.Y, P1.Y), Math.Max(P0.X, P1.X), Math.Max(P0.Y, P1.Y)); R = First ? S : RectangleF.Union(R, S); First = false; });
 			if (FocusOnToolPath && R.Width + R.Height > 0) myView = R;
 		}
 		public void SetToolPath() { Invalidate(); }
@@ -90,7 +94,8 @@ namespace DalleRa {
 				if (B == null || B.Location == null || B.Location.Length < 2) continue;
 				PointF End = new PointF((float)B.Location[0], (float)B.Location[1]);
 				int n = P.AxisCount;
-				if (i > 0 && B.Location.Length >= n + 6) {
+				// An empty block shares its predecessor's Location (an arc's too): it draws nothing.
+				if (i > 0 && B.Location.Length >= n + 6 && B.Location != P.BlockArray[i - 1].Location) {
 					// Arc: angle per length (the block's own length: Length is summed along the path), radius, start angle and centre follow the axes.
 					double Sweep = B.Location[n + 1] * (B.Length - P.BlockArray[i - 1].Length), R = B.Location[n + 2], A0 = B.Location[n + 3];
 					int Steps = Math.Max(2, (int)(Math.Abs(Sweep) * 18 / Math.PI));
@@ -141,7 +146,7 @@ namespace DalleRa {
 			foreach (PointF[] M in myMarkers) if (M.Length > 1) G.DrawLine(Pn, M[0], M[M.Length - 1]);
 			if (A != null) {
 				float L = 10 / S;
-				if (myReference && Interface.RadPC.MainPath.Reference != null) {
+				if (Interface.RadPC.MainPath.Reference != null) {
 					Pn.Color = ReferenceColor;
 					float RX = (float)Interface.RadPC.MainPath.Reference[0], RY = (float)Interface.RadPC.MainPath.Reference[1];
 					G.DrawLine(Pn, RX, RY, RX + 2 * L, RY); G.DrawLine(Pn, RX, RY, RX, RY + 2 * L);

@@ -7,7 +7,8 @@ using System.Windows.Forms;
 namespace DalleRa.Tools {
 	/// <summary>
 	/// The progress and message bar: one line of text over a progress bar (and a thinner
-	/// sub-progress bar). While an error is set the text is shown in ErrorColor until ClearError.
+	/// sub-progress bar). While an error is set its text stays shown, in ErrorColor, until ClearError;
+	/// other texts meanwhile go to the log only.
 	/// </summary>
 	public class ProgBar : UserControl {
 		[Flags]
@@ -41,8 +42,8 @@ namespace DalleRa.Tools {
 		}
 
 		public void SetText(string Text) {
-			myText = Text;
-			if (myChanged) myShown = Text;
+			if (myErrors == Errors.None) myText = Text;
+			if (myChanged) myShown = myText;
 			SetTextToFileOnly(Text);
 			Invalidate();
 		}
@@ -58,7 +59,7 @@ namespace DalleRa.Tools {
 		public void SetProgressAndRefresh(float Progress) { myProgress = Progress; Refresh(); }
 		public void SetSubProgress(float Progress) { mySubProgress = Progress; Invalidate(); }
 
-		public void SetError(string Text, Errors Error) { myErrors |= Error; SetText(Text); }
+		public void SetError(string Text, Errors Error) { Errors E = myErrors; myErrors = Errors.None; SetText(Text); myErrors = E | Error; }
 		public void ClearError(string Text) { ClearError(Text, Errors.All); }
 		public void ClearError(string Text, Errors Error) { myErrors &= ~Error; SetText(Text); }
 
