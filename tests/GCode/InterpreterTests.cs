@@ -1,4 +1,6 @@
+using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using NUnit.Framework;
 using JalreRio;
@@ -97,10 +99,13 @@ namespace Tests.GCode {
 		[Test]
 		public void WorkOffsetsAndG92() {
 			global::DalleRa.Registry.SetDbl(RTI.RefsReg[55], "X", 100);
+			int Raised = 0;
+			RTI.Reference += G => Raised = G;
 			Open("G55|G1X10|G92X0|G1X5|G54X0");
-			Assert.AreEqual(110, At(2)[0]);
-			Assert.AreEqual(115, At(4)[0]);
-			Assert.AreEqual(10, At(5)[0], "G92 stays on G54");
+			Assert.AreEqual(55, Raised, "the program's first work offset becomes the path's reference");
+			Assert.AreEqual(10, At(2)[0]);
+			Assert.AreEqual(15, At(4)[0]);
+			Assert.AreEqual(-90, At(5)[0], "G54 against G55, G92 kept");
 		}
 
 		[Test]
@@ -124,15 +129,48 @@ namespace Tests.GCode {
 			RTI.AddCommand("Spindle", (L, F) => { });
 			Interface.Link Spindle = RTI.GetLink("Spindle,1");
 			RTI.InterruptCodes["m3"] = Spindle;
-			Open("M3|M03|G1X10M3|M30");
+			Open("M3|M03|G1X10F600|G1X20M3|G0X30|M30");
 			int E1 = P.BlockArray[1].Interrupt - 1, E2 = P.BlockArray[2].Interrupt - 1;
 			Assert.AreSame(Spindle, RTI.Interrupts[E1].CInt[0].Link);
 			Assert.AreNotEqual(E1, E2, "a repeated code stops the path again");
-			Assert.AreEqual("", P.BlockArray[3].Text, "the code goes before the move");
-			Assert.AreEqual(E1, P.BlockArray[3].Interrupt - 1);
-			Assert.AreEqual(new[] { 10.0, 0, 0 }, At(4));
-			Assert.AreEqual(E1, P.BlockArray[4].Interrupt - 1);
-			Assert.AreEqual(5, P.BlockCount, "an unknown M-code is an empty block");
+			Assert.AreEqual("G1X20M3", P.BlockArray[4].Text, "a move with a code is one block");
+			Assert.AreEqual(new[] { 20.0, 0, 0 }, At(4));
+			Assert.AreEqual(E1, P.BlockArray[4].Interrupt - 1, "the move carries the code: the path stops before it");
+			Assert.AreEqual(0, P.BlockArray[3].JVelocity, "the move before the code ends at rest");
+			Assert.AreEqual(-E1 - 1, P.BlockArray[5].Interrupt, "the code stays in force, the traverse keeps its sign");
+			Assert.AreEqual(6, P.BlockCount, "one block a line; an unknown M-code is an empty block");
+		}
+
+		/// <summary>The tool-path box painted as the screen paints it (320 x 180, the view fitted to the path).</summary>
+		Bitmap Paint() {
+			ToolPathBox B = RTI.ToolPathBox;
+			B.Size = new Size(320, 180);
+			B.SetPathLimit();
+			Bitmap Image = new Bitmap(320, 180);
+			B.DrawToBitmap(Image, new Rectangle(0, 0, 320, 180));
+			return Image;
+		}
+		static bool Drawn(Bitmap Image, int X, int Y) {
+			// The work colour (white) or close to it where lines are smoothed; the table, traverse and markers are other colours.
+			for (int y = Y - 2; y <= Y + 2; y++) { Color C = Image.GetPixel(X, y); if (C.R > 150 && C.G > 150 && C.B > 150) return true; }
+			return false;
+		}
+
+		[Test]
+		public void AnEmptyBlockAfterAnArcDrawsNothing() {
+			// View (0,0)-(30,20) at 8 pixels a unit around (160,90): the arc's top (20,20) at (200,10), its chord (20,10) at (200,90).
+			Open("G0X10Y10|G2X30Y10I10J0|(after the arc)|G90");
+			Bitmap Image = Paint();
+			Assert.IsTrue(Drawn(Image, 200, 10), "the arc is drawn");
+			Assert.IsFalse(Drawn(Image, 200, 90), "no line back from the arc's end to its start");
+		}
+
+		[Test]
+		public void TheViewFitsAPathOfAxisParallelLines() {
+			Open("G1X100F600|Y50|X0|Y0");
+			Paint();
+			RectangleF View = (RectangleF)typeof(ToolPathBox).GetField("myView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(RTI.ToolPathBox);
+			Assert.AreEqual(new RectangleF(0, 0, 100, 50), View, "the whole rectangle, not its last side");
 		}
 
 		[Test]

@@ -56,6 +56,12 @@ namespace Tests.GalneVia
 
         string Logged { get { return File.Exists(Log) ? File.ReadAllText(Log) : ""; } }
 
+        /// <summary>A private field of the progress bar (what it shows, its errors, its fill).</summary>
+        object Bar(string Field)
+        {
+            return typeof(global::DalleRa.Tools.ProgBar).GetField(Field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(C.RadTI.ProgressBar);
+        }
+
         /// <summary>Ctrl+Shift+Alt+Key on the main form, as the user presses it.</summary>
         void MaintenanceKey(Keys Key)
         {
@@ -99,15 +105,15 @@ namespace Tests.GalneVia
         [Test]
         public void FindNextStepsToTheNextBlockHoldingTheCodeAndWraps()
         {
-            Open("galnevia-find.nc", "G90 G0 X5 Y5\nG1 X20 Y10 F1200\nG1 X30\nG1 x20 Y0\nM30\n");
+            Open("galnevia-find.nc", "G90 G0 X5 Y5\nG1 X20 Y10 F1200\nG1 X30\nG1 x20 Y0\nG0 X20\n");
             FindCodeForm.TextToFind = "X20";
-            int[] Found = new int[3];
-            for (int i = 0; i < 3; i++)
+            int[] Found = new int[4];
+            for (int i = 0; i < 4; i++)
             {
                 Assert.That(C.RadTI.InvokeCommand("FindCode,1"), Is.True);
                 Found[i] = C.RadTI.GCodeBox.BlockNumber;
             }
-            Assert.That(Found, Is.EqualTo(new[] { 2, 4, 2 }));
+            Assert.That(Found, Is.EqualTo(new[] { 2, 4, 5, 2 }), "the last line too");
         }
 
         [TestCase(0, 1)]
@@ -133,6 +139,97 @@ namespace Tests.GalneVia
             Interface.InterruptsClass I = C.RadTI.Interrupts[Math.Abs(P.BlockArray[3].Interrupt) - 1];
             Assert.That(I.CInt.Single().Link.Command.Name, Is.EqualTo("ToggleOutPort"));
             Assert.That(I.CInt.Single().Link.Arg, Is.EqualTo(2));
+        }
+
+        [Test]
+        public void AGCodeErrorStaysShownUntilAGoodFileOpens()
+        {
+            Open("galnevia-error.nc", "G0 X1\nG1 X2 Y\nG1 X3\n");
+            Assert.That(Logged, Does.Contain("File : galnevia-error.nc"), "the file's line comes after the error");
+            Assert.That(Bar("myShown"), Does.Contain("G-code error in line 2 : G1 X2 Y"));
+            Open("galnevia-good.nc", "G0 X1\nG1 X2\n");
+            Assert.That(Bar("myShown"), Does.StartWith("File : galnevia-good.nc"));
+            Assert.That(Bar("myErrors"), Is.EqualTo(global::DalleRa.Tools.ProgBar.Errors.None), "not red");
+        }
+
+        [Test]
+        public void TheBarFollowsTheRunAfterTheFileAndItsTotalTime()
+        {
+            RunProgram("G1 X20 F1200\nG1 X40\nG1 X60\nG1 X80\n");
+            Assert.That(Logged, Does.Contain("File : NUnitGCodeProfile.nc  -  00:00:04"));
+            Assert.That(C.RadTI.ToolPathBox.ForeColor.ToArgb(), Is.Not.EqualTo(C.RadTI.ToolPathBox.BackColor.ToArgb()), "the tool-path box's time shows");
+            Assert.That(Pump(() => (float)Bar("myProgress") >= 0.5f, 10000), Is.True, "the bar fills as the run goes");
+            Assert.That(C.RadPC.Status.Run, Is.Not.EqualTo(0), "while it runs");
+        }
+
+        [Test]
+        public void TheSavedBlockBelongsToItsFile()
+        {
+            Ready();
+            Open("galnevia-resume-a.nc", "G0 X1\nG1 X2\nG1 X3\nG1 X4\n");
+            C.RadPC.MainPath.BlockNumber = 3;
+            C.Close();
+            Open("galnevia-resume-b.nc", "G0 X5\nG1 X6\nG1 X7\n");
+            Assert.That(C.RadPC.MainPath.BlockNumber, Is.EqualTo(1), "another file starts at its first block");
+            Open("galnevia-resume-a.nc", null);
+            Assert.That(C.RadPC.MainPath.BlockNumber, Is.EqualTo(3), "the file stopped at block 3 resumes there");
+        }
+
+        [Test]
+        public void AMoveWithAnMCodeIsOneBlockSavedAsReadAndTheCodeRunsBeforeTheMove()
+        {
+            C.RadTI.GCodeReg.CreateSubKey("M8").SetValue("Link", "ToggleOutPort,2");
+            const string Text = "G1 X5 F600\nG1 X10 M8 (on)\nG1 X15\n";
+            Open("galnevia-mcode.nc", Text);
+            string Saved = Path.Combine(Path.GetTempPath(), "galnevia-mcode.rcsf");
+            Assert.That(C.Encode(Saved, C.RadPC.Serial), Is.True);
+            Open(Saved, null);
+            string[] Lines = Text.TrimEnd('\n').Split('\n');
+            Assert.That(C.RadPC.MainPath.BlockCount, Is.EqualTo(Lines.Length), "one block a line");
+            for (int i = 1; i <= Lines.Length; i++) Assert.That(C.RadPC.MainPath.BlockArray[i].Text, Is.EqualTo(Lines[i - 1]));
+            Assert.That(Pump(() => Enabled("Run,1")), Is.True, "Run enabled");
+            C.RadTI.InvokeCommand("Run,1");
+            Assert.That(Pump(() => (C.RadPC.OutPort & Driver.IOPin.P2) != 0, 10000), Is.True, "M8 ran");
+            Assert.That(C.RadPC.Axes[0].Location, Is.EqualTo(5).Within(0.5), "at the start of its line's move");
+            Assert.That(C.RadPC.MainPath.BlockNumber, Is.EqualTo(2), "at its line");
+        }
+
+        [Test]
+        public void AWorkOffsetInTheFileBecomesThePathsReference()
+        {
+            Interface.Link G55 = C.RadTI.GetLink("G55");
+            G55.PIndex = 0;
+            G55.Value = 30;
+            G55.Command.Method(G55, Flag.Set);
+            Assert.That(C.RadTI.CurrentReference, Is.EqualTo(54));
+            Open("galnevia-g55.nc", "G55\nG0 X10\n");
+            Assert.That(C.RadTI.CurrentReference, Is.EqualTo(55));
+            Assert.That(C.RadPC.MainPath.Reference[0], Is.EqualTo(30), "the path runs on G55");
+            Interface.Link Shown = C.RadTI.GetLink("SelectReference");
+            Shown.Command.Method(Shown, Flag.Get);
+            Assert.That(Shown.Value, Is.EqualTo(55), "the screen's reference");
+        }
+
+        [Test]
+        public void AfterTheReportClosesTheMainFormHasTheKeys()
+        {
+            Open("galnevia-report-keys.nc", "G0 X10\n");
+            Form Main = Interface.Platform;
+            Interface.Platform = new Form();
+            try
+            {
+                Interface.Platform.Show();
+                Assert.That(C.RadTI.InvokeCommand("OpenReport"), Is.True);
+                ReportForm F = Application.OpenForms.OfType<ReportForm>().Single();
+                Pump(() => F.ContainsFocus, 1000);
+                F.Close();
+                Assert.That(Pump(() => Interface.Platform.ContainsFocus, 1000), Is.True);
+            }
+            finally
+            {
+                Interface.Platform.Dispose();
+                Interface.Platform = Main;
+            }
         }
 
         [Test]
