@@ -40,7 +40,7 @@ namespace DalleRa {
 		public void SetGrid(float X, float Y) { myGridX = X; myGridY = Y; }
 		public void EditMode() { myEditMode = true; Invalidate(); }
 		public void InitWithoutTab() { SetTableLimit(); }
-		/// <summary>The path's reference changed: the path and the reference are drawn where they now are.</summary>
+		/// <summary>The path's reference changed: it is drawn where it now is.</summary>
 		public void Reference(bool RealTime) { Invalidate(); }
 		public void ReverseRotation() { myReverse = !myReverse; Invalidate(); }
 		public void SetFrame(PointF[] Frame) { myFrame = Frame; Invalidate(); }
