@@ -30,23 +30,30 @@ namespace Tests.MelneNex
         [Test, Apartment(System.Threading.ApartmentState.STA)]
         public void TheChosenCornerBecomesTheOriginAndOptimiseStartsNearestToIt()
         {
-            using (var Dialog = new DXFDialog(Tests.MidaRo.InterpreterTests.WriteDxf(), false, false))
+            // The dialog keeps its start point in the user's settings: the one found is put back for the other tests.
+            PropertyInfo Setting = typeof(DXFDialog).Assembly.GetType("MelneNex.Properties.Settings").GetProperty("DXFDialogStartPoint");
+            object Settings = Setting.DeclaringType.GetProperty("Default").GetValue(null), Old = Setting.GetValue(Settings);
+            try
             {
-                Dialog.Show();
-                Application.DoEvents();
-                Func<string, ToolStripItem> Item = N => (ToolStripItem)typeof(DXFDialog).GetField(N, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Dialog);
-                ToolStripDropDownItem Start = (ToolStripDropDownItem)Item("ToolBarStartPoint");
-                typeof(ToolStripDropDownItem).GetMethod("OnDropDownItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(Start, new object[] { new ToolStripItemClickedEventArgs(Item("ToolBarStartPointRightTop")) });
-                Item("ToolBarOptimize").PerformClick();
-                Item("ToolBarOK").PerformClick();
-                var Points = DXFDialog.Path.SelectMany(P => P).ToArray();
-                Assert.That(Points.Max(P => P.X), Is.EqualTo(0).Within(1e-6), "right edge at X 0");
-                Assert.That(Points.Max(P => P.Y), Is.EqualTo(0).Within(1e-6), "top edge at Y 0");
-                Func<global::MidaRo.Interpreter.PointD, double> D = P => Math.Sqrt(P.X * P.X + P.Y * P.Y);
-                double First = D(DXFDialog.Path[0][0]);
-                Assert.That(DXFDialog.Path.All(P => D(P[0]) >= First - 1e-6 && D(P[P.Length - 1]) >= First - 1e-6), Is.True, "the first part starts nearest the corner");
+                using (var Dialog = new DXFDialog(Tests.MidaRo.InterpreterTests.WriteDxf(), false, false))
+                {
+                    Dialog.Show();
+                    Application.DoEvents();
+                    Func<string, ToolStripItem> Item = N => (ToolStripItem)typeof(DXFDialog).GetField(N, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Dialog);
+                    ToolStripDropDownItem Start = (ToolStripDropDownItem)Item("ToolBarStartPoint");
+                    typeof(ToolStripDropDownItem).GetMethod("OnDropDownItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(Start, new object[] { new ToolStripItemClickedEventArgs(Item("ToolBarStartPointRightTop")) });
+                    Item("ToolBarOptimize").PerformClick();
+                    Item("ToolBarOK").PerformClick();
+                    var Points = DXFDialog.Path.SelectMany(P => P).ToArray();
+                    Assert.That(Points.Max(P => P.X), Is.EqualTo(0).Within(1e-6), "right edge at X 0");
+                    Assert.That(Points.Max(P => P.Y), Is.EqualTo(0).Within(1e-6), "top edge at Y 0");
+                    Func<global::MidaRo.Interpreter.PointD, double> D = P => Math.Sqrt(P.X * P.X + P.Y * P.Y);
+                    double First = D(DXFDialog.Path[0][0]);
+                    Assert.That(DXFDialog.Path.All(P => D(P[0]) >= First - 1e-6 && D(P[P.Length - 1]) >= First - 1e-6), Is.True, "the first part starts nearest the corner");
+                }
             }
+            finally { Setting.SetValue(Settings, Old); ((System.Configuration.ApplicationSettingsBase)Settings).Save(); }
         }
     }
 
