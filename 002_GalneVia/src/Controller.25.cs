@@ -857,7 +857,7 @@ namespace GalneVia
 			{
 				foreach (string SubKeyName in Source.GetSubKeyNames())
 				{
-					if (SubKeyName != "Backup")
+					if (!SubKeyName.Equals("Backup", StringComparison.OrdinalIgnoreCase))
 					{
 						Controller.BackupRegistry(Source.OpenSubKey(SubKeyName), Destination.CreateSubKey(SubKeyName));
 					}
@@ -876,7 +876,7 @@ namespace GalneVia
 			{
 				foreach (string SubKeyName in Source.GetSubKeyNames())
 				{
-					if (SubKeyName != "Backup")
+					if (!SubKeyName.Equals("Backup", StringComparison.OrdinalIgnoreCase))
 					{
 						MainForm.Machine.DeleteSubKeyTree(SubKeyName);
 					}

@@ -159,6 +159,8 @@ namespace GalneVia
             // that the profile uses (GetLink marks a command Changed when a pin, key or element names it).
             foreach (Interface.Command C in RadTI.Commands.ToArray())
                 if (C.Changed || (C.Type & Interface.CommandType.Initialize) != 0) C.Method(new Interface.Link(C), Interface.Flag.Initialize);
+            // The packages' Initialize writes their default keys: the table is read again to hold them.
+            ReadKeyboard();
             RadPC.HomeDone += RadPC_HomeDone;
             RadPC.ToolPathStoped += RadPC_ToolPathStoped;
             RadTI.RunFromHere += RadTI_RunFromHere;

@@ -344,7 +344,9 @@ namespace GalneVia
                                     return;
                                 Cursor = Cursors.WaitCursor;
                                 Application.DoEvents();
-                                Recovering();
+                                // The profile now holds the backup, and the keys this session opened are gone:
+                                // the program starts again on it, saving none of this session's values over it.
+                                if (Recovering()) { Controller = null; Interface.Restart(); }
                                 Cursor = Cursors.Default;
                             }
                         }

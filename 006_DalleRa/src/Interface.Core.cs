@@ -19,11 +19,20 @@ namespace DalleRa {
 			get { return myRadPC; }
 			set {
 				if (myRadPC != null) myRadPC.TimerTick -= RadPC_TimerTick;
+				if (myRadPC != null) myRadPC.StatusChanged -= RadPC_StatusChanged;
 				myRadPC = value;
 				if (value != null) value.TimerTick += RadPC_TimerTick;
+				if (value != null) value.StatusChanged += RadPC_StatusChanged;
 			}
 		}
 		static Driver myRadPC;
+		static Driver.Statuses myLastStatus;
+		/// <summary>A new Run, Jog or Control of the Driver refreshes the elements, once per change.</summary>
+		static void RadPC_StatusChanged(Driver.Statuses Status) {
+			if (Status.Run == myLastStatus.Run && Status.Jog == myLastStatus.Jog && Status.Control == myLastStatus.Control) return;
+			myLastStatus = Status;
+			if (StaticInterface != null) StaticInterface.Update(Updates.Enabled);
+		}
 		static void RadPC_TimerTick(object TimerObject, int Flag, int Time) {
 			Link L = TimerObject as Link;
 			if (L == null) return;

@@ -179,8 +179,10 @@ namespace DalleRa {
 
 		public void Debug(string Text) { myDebugText.AppendText(Text + Environment.NewLine); }
 
+		/// <summary>Stops the refresh and sends Save to every command changed in this session.</summary>
 		public void Close() {
 			myTimer.Stop();
+			foreach (Command C in Commands.ToArray()) if (C.Changed) C.Method(new Link(C), Flag.Save);
 			if (RadPC != null) Registry.SetInt(FormsReg, "RecentBlockNumber", RadPC.MainPath.BlockNumber);
 		}
 

@@ -18,6 +18,9 @@ namespace Tests.GalneVia
         {
             Profile.CreateSubKey(@"Keyboard\[CTRL]Left").SetValue("Link", "Jog,-X");
             Profile.CreateSubKey(@"Keyboard\F5").SetValue("Link", "Run");
+            Profile.CreateSubKey(@"Display\Tab1").SetValue("Enabled", "True");
+            RegistryKey E = Profile.CreateSubKey(@"Display\Tab1\Element1");
+            foreach (string V in new[] { "Type=Button", "Link=Exit", "Left=1", "Top=1", "Width=1", "Height=1", "Enabled=True" }) E.SetValue(V.Split('=')[0], V.Split('=')[1]);
         }
 
         [Test]
@@ -46,6 +49,38 @@ namespace Tests.GalneVia
             double Stopped = C.RadPC.Axes[0].Location;
             Pump(() => false, 300);
             Assert.That(C.RadPC.Axes[0].Location, Is.EqualTo(Stopped));
+        }
+
+        [Test]
+        public void AnElementGreyedDuringAJogIsEnabledWhenTheJogEnds()
+        {
+            Ready();
+            Control Exit = Find(Form, "Exit");
+            Interface.Link L = C.RadTI.GetLink("Jog,X");
+            L.Command.Method(L, Flag.Down);
+            Assert.That(Pump(() => C.RadPC.Status.Jog != 0), Is.True, "jogs");
+            C.RadTI.Update(Interface.Updates.All);
+            Assert.That(Exit.Enabled, Is.False, "no exit during a jog");
+            L.Command.Method(L, Flag.Up);
+            Assert.That(Pump(() => C.RadPC.Status.Jog == 0 && Exit.Enabled), Is.True, "exit again on the idle machine");
+        }
+
+        /// <summary>The element bound to command Name.</summary>
+        static Control Find(Control Parent, string Name)
+        {
+            foreach (Control X in Parent.Controls) { Interface.Link L = X.Tag as Interface.Link; Control F = L != null && L.Parent == X && L.Command.Name == Name ? X : Find(X, Name); if (F != null) return F; }
+            return null;
+        }
+
+        [Test]
+        public void ChangedValuesAreSavedAtClose()
+        {
+            Ready();
+            Interface.Link L = C.RadTI.GetLink("Park,X");
+            L.Value = 12.5;
+            L.Command.Method(L, Flag.Set);
+            C.Close();
+            Assert.That(Profile.CreateSubKey(@"General\Axis0").GetValue("Park").ToString(), Is.EqualTo("12.5"));
         }
 
         [Test]
@@ -99,4 +134,32 @@ namespace Tests.GalneVia
             Assert.That(C.RadPC.Axes[1].Location, Is.EqualTo(0));
         }
 }
+
+    /// <summary>Backup (Ctrl+Shift+Alt+B) and Recover (R) of a profile, as MainForm runs them.</summary>
+    [TestFixture]
+    public class BackupTests
+    {
+        [Test]
+        public void BackupCopiesTheProfileOnceAndRecoverBringsItBack()
+        {
+            RegistryKey Old = MainForm.Machine, P = MainForm.Machine = MainForm.Brineto.CreateSubKey("NUnitBackup");
+            try
+            {
+                P.CreateSubKey("General").SetValue("Feed", "100");
+                P.CreateSubKey("Backup");
+                P.DeleteSubKeyTree("Backup");
+                Controller.BackupRegistry(P, P.CreateSubKey("Backup"));
+                Assert.That(P.OpenSubKey(@"Backup\Backup"), Is.Null, "one copy");
+                P.CreateSubKey("General").SetValue("Feed", "200");
+                Controller.RestoreRegistry(P.CreateSubKey("Backup"));
+                Assert.That(P.CreateSubKey("General").GetValue("Feed"), Is.EqualTo("100"));
+                Assert.That(P.OpenSubKey(@"Backup\General"), Is.Not.Null, "the backup stays");
+            }
+            finally
+            {
+                MainForm.Machine = Old;
+                MainForm.Brineto.DeleteSubKeyTree("NUnitBackup", false);
+            }
+        }
+    }
 }

@@ -91,6 +91,9 @@ namespace Tests.GalneVia
             public void TheProgramCodesHeatTheWireAndWait() { CodesSwitchAndWait(Driver.IOPin.P4); }
 
             [Test]
+            public void ThePackagesKeysWorkFromTheFirstStart() { Assert.That(C.Keyboard[1024 | (int)System.Windows.Forms.Keys.Return].Command.Name, Is.EqualTo("H-HotWire")); }
+
+            [Test]
             public void WithASensorTheRunGoesOnWhenTheSensorAnswers()
             {
                 Interface.Link S = C.RadTI.GetLink("H-HotWireSensorPin,2");
