@@ -96,6 +96,8 @@ namespace GalneVia
                     Splash.BackgroundImage = splashImage;
                 }
                 Splash.Show();
+                // Controller.Open keeps the thread until it closes the splash: it is painted now.
+                Splash.Refresh();
             }
             Controller = new Controller();
             Controller.RadTI.EditMode = EditMode;

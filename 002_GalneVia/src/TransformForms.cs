@@ -126,7 +126,7 @@ namespace GalneVia
             Text = Interface.MSG("Edit G-Code");
             Size = new Size(640, 560);
             StartPosition = FormStartPosition.CenterParent;
-            GCode = new TextBox() { Multiline = true, ScrollBars = ScrollBars.Both, WordWrap = false, Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericMonospace, 10), HideSelection = false };
+            GCode = new TextBox() { Multiline = true, AcceptsReturn = true, ScrollBars = ScrollBars.Both, WordWrap = false, Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericMonospace, 10), HideSelection = false };
             Panel Bar = new Panel() { Dock = DockStyle.Bottom, Height = 40 };
             Button OK = new Button() { Text = "OK", DialogResult = DialogResult.OK, Bounds = new Rectangle(4, 4, 100, 32) };
             Button Cancel = new Button() { Text = Interface.MSG("Cancel"), DialogResult = DialogResult.Cancel, Bounds = new Rectangle(110, 4, 100, 32) };

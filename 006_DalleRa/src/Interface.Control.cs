@@ -128,6 +128,8 @@ namespace DalleRa {
                 else {
                     O.ReadOnly = true;
                     O.ShortcutsEnabled = false;
+                    // Mono keeps the box's own Cut/Copy/Paste menu here whatever ShortcutsEnabled says: without it the right click reaches the element's menu.
+                    O.ContextMenu = null;
                 }
             }
         }

@@ -32,7 +32,14 @@ namespace DalleRa {
 		/// <summary>Codes (comma list) run when a program starts and when it is reset.</summary>
 		public string RunMCodes = "", ResetMCodes = "";
 		public Dictionary<string, Extensions> Extension = new Dictionary<string, Extensions>();
-		public static Form DebugForm = new Form() { Text = "Debug" };
+		public static Form DebugForm = new DebugWindow() { Text = "Debug" };
+		/// <summary>The debug form hides when the user closes it, so PrintScreen shows it again with its text.</summary>
+		class DebugWindow : Form {
+			protected override void OnFormClosing(FormClosingEventArgs e) {
+				if (e.CloseReason == CloseReason.UserClosing) { e.Cancel = true; Hide(); }
+				base.OnFormClosing(e);
+			}
+		}
 		static TextBox myDebugText = new TextBox() { Multiline = true, Dock = DockStyle.Fill, ScrollBars = ScrollBars.Both, Parent = DebugForm };
 
 		/// <summary>Path positions of the X, Y, Z and C axes, -1 when absent.</summary>

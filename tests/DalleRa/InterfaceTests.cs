@@ -90,6 +90,16 @@ namespace Tests.DalleRa {
 			Assert.AreEqual(7, L.Arg);
 		}
 
+		[Test]
+		public void TheDebugFormOpensAgainAfterItIsClosed() {
+			for (int i = 0; i < 2; i++) {
+				Interface.DebugForm.Show();
+				Assert.IsTrue(Interface.DebugForm.Visible);
+				Interface.DebugForm.Close();
+			}
+			Assert.IsFalse(Interface.DebugForm.Visible);
+		}
+
 		static IEnumerable<Control> All(Control C) {
 			foreach (Control c in C.Controls) { yield return c; foreach (Control d in All(c)) yield return d; }
 		}
