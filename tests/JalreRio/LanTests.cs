@@ -29,7 +29,7 @@ namespace Tests.JalreRio
         static void Dismissing(Action A)
         {
             Timer T = new Timer { Interval = 300 };
-            T.Tick += (s, e) => { foreach (Form F in Application.OpenForms) { F.Close(); break; } };
+            T.Tick += (s, e) => { foreach (Form F in Application.OpenForms) if (F.Visible) { F.Close(); break; } };
             T.Start();
             try { A(); } finally { T.Stop(); T.Dispose(); }
         }

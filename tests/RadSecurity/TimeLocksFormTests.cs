@@ -18,7 +18,7 @@ namespace Tests.RadSecurity
                 MethodInfo M = typeof(TimeLocksForm).GetMethod("CheckEnabled", BindingFlags.NonPublic | BindingFlags.Instance);
                 // A wrong line shows a message box; a timer closes it (nobody clicks under Xvfb).
                 Timer T = new Timer { Interval = 300 };
-                T.Tick += (s, e) => { foreach (Form O in Application.OpenForms) if (O != F) { O.Close(); break; } };
+                T.Tick += (s, e) => { foreach (Form O in Application.OpenForms) if (O != F && O.Visible) { O.Close(); break; } };
                 T.Start();
                 try { return (bool)M.Invoke(F, null); } finally { T.Stop(); T.Dispose(); }
             }
