@@ -862,7 +862,7 @@ namespace GalneVia
 			{
 				foreach (string SubKeyName in Source.GetSubKeyNames())
 				{
-					if (SubKeyName != "Backup")
+					if (!SubKeyName.Equals("Backup", StringComparison.OrdinalIgnoreCase))
 					{
 						Controller.BackupRegistry(Source.OpenSubKey(SubKeyName), Destination.CreateSubKey(SubKeyName));
 					}
@@ -881,7 +881,7 @@ namespace GalneVia
 			{
 				foreach (string SubKeyName in Source.GetSubKeyNames())
 				{
-					if (SubKeyName != "Backup")
+					if (!SubKeyName.Equals("Backup", StringComparison.OrdinalIgnoreCase))
 					{
 						MainForm.Machine.DeleteSubKeyTree(SubKeyName);
 					}

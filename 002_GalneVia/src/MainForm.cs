@@ -96,6 +96,8 @@ namespace GalneVia
                     Splash.BackgroundImage = splashImage;
                 }
                 Splash.Show();
+                // Controller.Open keeps the thread until it closes the splash: it is painted now.
+                Splash.Refresh();
             }
             Controller = new Controller();
             Controller.RadTI.EditMode = EditMode;
@@ -344,7 +346,9 @@ namespace GalneVia
                                     return;
                                 Cursor = Cursors.WaitCursor;
                                 Application.DoEvents();
-                                Recovering();
+                                // The profile now holds the backup, and the keys this session opened are gone:
+                                // the program starts again on it, saving none of this session's values over it.
+                                if (Recovering()) { Controller = null; Interface.Restart(); }
                                 Cursor = Cursors.Default;
                             }
                         }

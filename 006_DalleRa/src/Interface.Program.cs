@@ -32,7 +32,14 @@ namespace DalleRa {
 		/// <summary>Codes (comma list) run when a program starts and when it is reset.</summary>
 		public string RunMCodes = "", ResetMCodes = "";
 		public Dictionary<string, Extensions> Extension = new Dictionary<string, Extensions>();
-		public static Form DebugForm = new Form() { Text = "Debug" };
+		public static Form DebugForm = new DebugWindow() { Text = "Debug" };
+		/// <summary>The debug form hides when the user closes it, so PrintScreen shows it again with its text.</summary>
+		class DebugWindow : Form {
+			protected override void OnFormClosing(FormClosingEventArgs e) {
+				if (e.CloseReason == CloseReason.UserClosing) { e.Cancel = true; Hide(); }
+				base.OnFormClosing(e);
+			}
+		}
 		static TextBox myDebugText = new TextBox() { Multiline = true, Dock = DockStyle.Fill, ScrollBars = ScrollBars.Both, Parent = DebugForm };
 
 		/// <summary>Path positions of the X, Y, Z and C axes, -1 when absent.</summary>
@@ -182,8 +189,10 @@ namespace DalleRa {
 
 		public void Debug(string Text) { myDebugText.AppendText(Text + Environment.NewLine); }
 
+		/// <summary>Stops the refresh and sends Save to every command changed in this session.</summary>
 		public void Close() {
 			myTimer.Stop();
+			foreach (Command C in Commands.ToArray()) if (C.Changed) C.Method(new Link(C), Flag.Save);
 			if (RadPC != null) { Registry.SetInt(FormsReg, "RecentBlockNumber", RadPC.MainPath.BlockNumber); Registry.SetStr(FormsReg, "RecentBlockFile", FileName); }
 		}
 
