@@ -13,7 +13,7 @@ namespace GalneVia {
 		private void LPC_PowerFeed(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
 				case Interface.Flag.Enabled:
-					if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
 					if (myLPC_PowerFeedPin == Driver.Analog.None) return;
 					Link.Enabled = true;
 					break;
@@ -89,7 +89,7 @@ namespace GalneVia {
 		private void LPC_Cut(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
 				case Interface.Flag.Enabled:
-					if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
 					if (!myLPC_Power) return;
 					Link.Enabled = true;
 					break;
@@ -135,7 +135,7 @@ namespace GalneVia {
 		private void LPC_Coolant(Interface.Link Link, Interface.Flag Flag) {
 			switch (Flag) {
 				case Interface.Flag.Enabled:
-					if ((RadPC.Status.Control & Driver.Controls.Online) == 0) return;
+					if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0) return;
 					if ((RadPC.Status.Control & (Driver.Controls.Hold | Driver.Controls.Emergency)) != 0) return;
 					Link.Enabled = true;
 					break;
@@ -430,7 +430,7 @@ namespace GalneVia {
 					if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
 					if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
 					if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
-					if ((RadPC.Status.Control & Driver.Controls.Register) == 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.ServoOn) == 0) return;
 					Link.Enabled = true;
 					break;
 				case Interface.Flag.Get:
@@ -479,7 +479,7 @@ namespace GalneVia {
 					if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
 					if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
 					if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
-					if ((RadPC.Status.Control & Driver.Controls.Register) == 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.ServoOn) == 0) return;
 					Link.Enabled = true;
 					break;
 				case Interface.Flag.Get:
@@ -548,7 +548,7 @@ namespace GalneVia {
 			switch (Flag) {
 				case Interface.Flag.Enabled:
 					if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
-					if ((RadPC.Status.Control & Driver.Controls.Register) == 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.ServoOn) == 0) return;
 					Link.Enabled = true;
 					break;
 				case Interface.Flag.Get:
@@ -623,7 +623,7 @@ namespace GalneVia {
 					if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
 					if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
 					if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
-					if ((RadPC.Status.Control & Driver.Controls.Register) == 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.ServoOn) == 0) return;
 					Link.Enabled = true;
 					break;
 				case Interface.Flag.Get:
@@ -668,7 +668,7 @@ namespace GalneVia {
 					if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
 					if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
 					if ((RadPC.Status.Control & Driver.Controls.Running) != 0) return;
-					if ((RadPC.Status.Control & Driver.Controls.Register) == 0) return;
+					if ((RadPC.Status.Control & Driver.Controls.ServoOn) == 0) return;
 					Link.Enabled = true;
 					break;
 				case Interface.Flag.Get:

@@ -12,7 +12,7 @@ namespace GalneVia {
         // jogging, running or in single mode.
         if (RadPC.MainPath.Status != ToolPath.Statuses.First) return;
         if ((RadPC.Status.Jog | RadPC.Status.Run) != 0 ||
-        (RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0 || (RadPC.Status.Control & JalreRio.Driver.Controls.Register) == 0) return;
+        (RadPC.Status.Control & JalreRio.Driver.Controls.Running) != 0 || (RadPC.Status.Control & JalreRio.Driver.Controls.ServoOn) == 0) return;
 
         Link.Enabled = true;
         break;

@@ -404,8 +404,15 @@ namespace GalneVia
             if (RadPC.GetInPort(myP_ZFreeSensorPin[1]) != myP_ZFreeSensorNC[1])
                 RadPC.SetOutPort(myP_ZFreePin[1], 0);
         }
+        /// <summary>Z is a path axis: the path goes on at the lifted height until the next cut or run.</summary>
+        private void P_Lift(double Z)
+        {
+            RadPC.MainPath.Reference[2] += Z;
+            myP_Lift += Z;
+        }
         private void AutoOptionPlasma(bool Run)
         {
+            P_Lift(-myP_Lift);
             // Every new automatic run starts with a touch-off on its first pierce.
             if (Run)
                 myP_FirstTouch = true;
@@ -522,6 +529,7 @@ namespace GalneVia
                             {
                                 if (myP_CutStatus == 0)
                                 {
+                                    P_Lift(-myP_Lift);
                                     RadPC.DirectAxisOnline(false);
                                     myP_CutStatus = 1;
                                     // A probe toward the bottom of Z travel runs until the torch
@@ -590,7 +598,10 @@ namespace GalneVia
                                 // When a program cut-off comes with a torch sensor, the torch
                                 // lifts by SafeZ.
                                 if (Link.Interrupt && myP_TorchSensorPin != 0)
+                                {
                                     RadPC.Jog(2, myP_SafeZ, RadTI.myTraverseVelocity);
+                                    P_Lift(myP_SafeZ);
+                                }
                             }
                             break;
                     }

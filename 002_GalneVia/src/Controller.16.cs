@@ -453,8 +453,8 @@ namespace GalneVia
 
                 case Flag.Down:
                     // In manual mode, punches that come as interrupts from the program are
-                    // ignored.
-                    if (myPunchManual & Link.Interrupt) return;
+                    // skipped and the program goes on.
+                    if (myPunchManual & Link.Interrupt) { RadPC.Run(); return; }
                     // TempBool records the interrupt, so the final state resumes the path with
                     // Run().
                     Link.Command.TempBool = Link.Interrupt;

@@ -33,7 +33,7 @@ namespace GalneVia {
 		/// </summary>
 		private void SpindleCover(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			if (Flag == DalleRa.Interface.Flag.Enabled) {
-				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online)==0) return;
+				if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation))==0) return;
 				if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold))!=0) return;
 				Link.Enabled=true;
 			} else if (Flag == DalleRa.Interface.Flag.Get)
@@ -86,7 +86,7 @@ namespace GalneVia {
 		/// </summary>
 		private void SpindleCooler(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			if (Flag == DalleRa.Interface.Flag.Enabled) {
-				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online)==0) return;
+				if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation))==0) return;
 				if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold))!=0) return;
 				Link.Enabled=true;
 			} else if (Flag == DalleRa.Interface.Flag.Get)
@@ -128,7 +128,7 @@ namespace GalneVia {
 			if (Flag == DalleRa.Interface.Flag.Enabled) {
 				if (RadPC.Status.Run!=0 || RadPC.Status.Jog!=0) return;
 				if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Homing | JalreRio.Driver.Controls.Running | JalreRio.Driver.Controls.AxesAlarm | JalreRio.Driver.Controls.Emergency | JalreRio.Driver.Controls.Hold))!=0) return;
-				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online)==0) return;
+				if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation))==0) return;
 				if (myHomeNecessary>0 && (RadPC.Status.Control & JalreRio.Driver.Controls.HomeDone)==0) return;
 				Link.Enabled=true;
 			} else if (Flag == DalleRa.Interface.Flag.Get)

@@ -801,6 +801,15 @@ void T_SetTool(bool Interrupt)
 				break;
 		}
 	}
+	// After a change the program asked for, the axes return to where it left its path (across,
+	// then Z), so it goes on from there.
+	if (Interrupt)
+	{
+		for (int I = 0; I < ToolTP.AxisCount; I++) L[I] = I == Z ? 0 : -ToolTP.ToolPathLocation[I];
+		ToolTP.AddRLine(L, true, "");
+		for (int I = 0; I < ToolTP.AxisCount; I++) L[I] = I == Z ? -ToolTP.ToolPathLocation[I] : 0;
+		ToolTP.AddRLine(L, true, "");
+	}
 	// ToolChangingEnd is always queued, whatever the layout. MC_Run is added only on an interrupt,
 	// to continue the main program afterwards.
 	ToolTP.AddInterrupt(MC_T_ToolChangingEnd, "");

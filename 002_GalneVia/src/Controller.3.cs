@@ -622,7 +622,7 @@ namespace GalneVia
 				return;
 			}
 			eurocncH = tick;
-			if ((RadPC.Status.Control & JalreRio.Driver.Controls.Online) == 0) {
+			if ((RadPC.Status.Control & (JalreRio.Driver.Controls.Online | JalreRio.Driver.Controls.Simulation)) == 0) {
 				return;
 			}
 			// Sampled before the row changes below, so these inputs belong to the row selected

@@ -46,7 +46,7 @@ namespace GalneVia
         private double DXFGrind, KeepZUp;
         private float FeedStep = 0.1f, MaxFeed = 1.5f, JogFeedStep = 0.1f, MaxJogFeed = 1.5f;
         private float SW_FeedHigh, SW_FeedLow, SW_FeedNormal, SW_GapLong, SW_GapMedium, SW_GapShort;
-        private double[] NewDimension = { double.NaN, double.NaN, double.NaN };
+        private double[] NewDimension;
         private string myOpenProgramName = "";
         private int MC_Run, MC_DisplaceAndInvoke;
         private JogModes myJogMode = JogModes.Continuous;
@@ -115,6 +115,9 @@ namespace GalneVia
         {
             Interface.Simulation = DalleRa.Registry.GetBool(MainForm.Brineto, "Simulation", true);
             RadPC = new Driver(Math.Max(1, Math.Min(8, DalleRa.Registry.GetInt(RadTI.Parameters, "AxisCount", 3))));
+            // One new dimension an axis (none set).
+            NewDimension = new double[RadPC.AxisCount];
+            for (int i = 0; i < NewDimension.Length; i++) NewDimension[i] = double.NaN;
             Interface.RadPC = RadPC;
             foreach (Axis A in RadPC.Axes)
             {
@@ -131,6 +134,9 @@ namespace GalneVia
             InitPackages();
             MC_Run = RadTI.AddSubMCode(myRun);
             MC_DisplaceAndInvoke = RadTI.AddSubMCode(RadTI.GetLink("DisplaceAndInvoke"));
+            // The frame's pause at its start: SimpleDelay as a code, 100 ms.
+            MC_Delay100 = RadTI.AddSubMCode(RadTI.GetLink("SimpleDelay"));
+            mySimpleDelayValue = 100;
 
             // Pins, then settings: each element of the profile's Pins key hands its port to its command.
             RegistryKey Pins = Machine.CreateSubKey("Pins");

@@ -61,8 +61,8 @@ namespace GalneVia
 
         /// <summary>
         /// Writes the scanned profile as passes of DepthStep down to Depth, each run Overlap past
-        /// the last point, with the spindle speed (E) going from SpindleSpeedStart to
-        /// SpindleSpeedEnd over the passes, and opens it.
+        /// the last point, with the spindle on (M3) and its speed (E) going from SpindleSpeedStart
+        /// to SpindleSpeedEnd over the passes, then off (M5), and opens it.
         /// </summary>
         private void Ring_GenerateGCode(Interface.Link Link, Interface.Flag Flag)
         {
@@ -80,6 +80,7 @@ namespace GalneVia
                         PointF P0 = myRingPoints[0], PN = myRingPoints[myRingPoints.Count - 1];
                         int Passes = Math.Max(1, (int)Math.Ceiling(myRing_Depth / myRing_DepthStep));
                         W.WriteLine("G90");
+                        W.WriteLine("M3");
                         W.WriteLine("G0X" + DXFConverter.STR(P0.X) + "Y" + DXFConverter.STR(P0.Y + myRing_PenUp));
                         for (int K = 1; K <= Passes; K++)
                         {
@@ -92,6 +93,7 @@ namespace GalneVia
                             W.WriteLine("G0Y" + DXFConverter.STR(P0.Y + myRing_PenUp));
                             W.WriteLine("G0X" + DXFConverter.STR(P0.X));
                         }
+                        W.WriteLine("M5");
                         W.Write("M30");
                     }
                     OpenFile(FileName, true, false);
@@ -105,7 +107,8 @@ namespace GalneVia
         private void Ring_Feed(Interface.Link Link, Interface.Flag Flag) { myRing_Feed = (float)Ring_Parameter(Link, Flag, myRing_Feed, "Feed"); }
         private void Ring_Smooth(Interface.Link Link, Interface.Flag Flag) { myRing_Smooth = (float)Ring_Parameter(Link, Flag, myRing_Smooth, "Smooth"); }
         private void Ring_Depth(Interface.Link Link, Interface.Flag Flag) { myRing_Depth = (float)Ring_Parameter(Link, Flag, myRing_Depth, "Depth"); }
-        private void Ring_DepthStep(Interface.Link Link, Interface.Flag Flag) { myRing_DepthStep = (float)Ring_Parameter(Link, Flag, myRing_DepthStep, "DepthStep"); }
+        // A step of 0 or less is refused: the passes are Depth / DepthStep.
+        private void Ring_DepthStep(Interface.Link Link, Interface.Flag Flag) { if (Flag != Interface.Flag.Set || Link.Value > 0) myRing_DepthStep = (float)Ring_Parameter(Link, Flag, myRing_DepthStep, "DepthStep"); }
         private void Ring_Overlap(Interface.Link Link, Interface.Flag Flag) { myRing_Overlap = (float)Ring_Parameter(Link, Flag, myRing_Overlap, "Overlap"); }
         private void Ring_SpindleSpeedStart(Interface.Link Link, Interface.Flag Flag) { myRing_SSS = (int)Ring_Parameter(Link, Flag, myRing_SSS, "SpindleSpeedStart"); }
         private void Ring_SpindleSpeedEnd(Interface.Link Link, Interface.Flag Flag) { myRing_ESS = (int)Ring_Parameter(Link, Flag, myRing_ESS, "SpindleSpeedEnd"); }
@@ -172,7 +175,7 @@ namespace GalneVia
         private int myP_THCThereshold;
         private int myP_TorchValue, myP_TorchValueNew;
         private float myP_TouchVelocity, myP_SafeZVelocity;
-        private double myP_SafeZ, myP_StartDistance, myP_TouchSensorOffset, myP_ZReference;
+        private double myP_SafeZ, myP_StartDistance, myP_TouchSensorOffset, myP_ZReference, myP_Lift;
         private uint myP_DirectAxisVoltage0;
         private Label myP_TorchVoltageLabel;
         private string myP_TorchVoltageText;

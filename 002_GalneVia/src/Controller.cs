@@ -324,7 +324,7 @@ namespace GalneVia
                     // every DisplaceTP axis enabled, because it runs a real motion path.
                     if (myHomeNecessary != 0 && (RadPC.Status.Control & Driver.Controls.HomeDone) == 0) return;
                     if ((RadPC.Status.Jog | RadPC.Status.Run) != 0) return;
-                    if ((RadPC.Status.Control & Driver.Controls.Register) == 0) return;
+                    if ((RadPC.Status.Control & Driver.Controls.ServoOn) == 0) return;
                     if ((RadPC.Status.Enabled & DisplaceTP.AxesMask) != DisplaceTP.AxesMask) return;
                     Link.Enabled = true; return;
 

@@ -780,6 +780,9 @@ namespace GalneVia
                 Reg.SetValue("Enabled", "True");
                 Reg.SetValue("Link", LinkName);
             }
+            // The triggers' links scale the analog jog (AnalogJogPedal).
+            if (Command == "LeftTrigger") myJoystickLeftTrigger = RadTI.GetLink(Reg, "[function]");
+            else if (Command == "RightTrigger") myJoystickRightTrigger = RadTI.GetLink(Reg, "[function]");
         }
         #endregion JoystickHandler
 

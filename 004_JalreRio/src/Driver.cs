@@ -35,7 +35,7 @@ namespace JalreRio
             Online = 0x0001, PathExist = 0x0002, Homing = 0x0004, Running = 0x0008,
             Emergency = 0x0010, AxesAlarm = 0x0020, Register = 0x0040, Simulation = 0x0080,
             HomeDone = 0x0100, Forward = 0x0200, Backward = 0x0400, Hold = 0x0800,
-            Remote = 0x1000, Limit = 0x2000
+            Remote = 0x1000, Limit = 0x2000, ServoOn = 0x4000
         }
         public enum Directions { Positive = 1, Negative = -1 }
         public enum PathDirections { Forward = 1, Backward = -1 }
@@ -406,6 +406,7 @@ namespace JalreRio
                 Events.Add(() => InPortChanged?.Invoke(N, Old));
             }
             myStatus.Ready = (AxisFlag)IRegister[4];
+            if ((myStatus.Ready & myEnabled) == myEnabled) myStatus.Control |= Controls.ServoOn; else myStatus.Control &= ~Controls.ServoOn;
             byte Board = IRegister[5];
             myStatus.Control = (myStatus.Control & ~(Controls.Emergency | Controls.AxesAlarm | Controls.Hold | Controls.Remote))
                 | ((Board & 1) != 0 ? Controls.Emergency : 0) | ((Board & 2) != 0 ? Controls.AxesAlarm : 0)
@@ -441,6 +442,7 @@ namespace JalreRio
                 {
                     bool Manual = P.ManualStop, Purge = P.Status == ToolPath.Statuses.End;
                     if (!Manual && !Purge) { myCodeStop = P; myCodeStopBlock = P.BlockNumber; }
+                    else if (!Manual && P != MainPath) myEnded = P;
                     Events.Add(() => ToolPathStoped?.Invoke(P, Manual, Purge));
                 }
             }
@@ -485,6 +487,9 @@ namespace JalreRio
             lock (Sync)
             {
                 ClearTimer();
+                // A command resuming a path of the program's own that ended at its last codes: that
+                // path is done, and no other path starts in its place.
+                if (myEnded != null) { myEnded = null; return; }
                 ToolPath P = ActivePath;
                 if (P == null || P.BlockCount == 0) return;
                 if ((myStatus.Run & P.AxesMask) != 0 && !P.ManualStop) return;
@@ -501,13 +506,15 @@ namespace JalreRio
         {
             lock (Sync)
             {
+                if (ToolPath == myEnded && ToolPath.Status == ToolPath.Statuses.End) { Run(); return; }
+                myEnded = null;
                 ActivePath = ToolPath;
                 myRunDirection = Direction;
                 Run();
             }
         }
         PathDirections myRunDirection = PathDirections.Forward;
-        ToolPath myCodeStop;
+        ToolPath myCodeStop, myEnded;
         int myCodeStopBlock;
         public void SetRunDirection(PathDirections Direction) { myRunDirection = Direction; }
 
