@@ -222,7 +222,7 @@ namespace GalneVia
 					myTPZ = DalleRa.Interface.GetPAxisIndex(ToolTP, "Z");
 					myTPC = DalleRa.Interface.GetPAxisIndex(ToolTP, "C");
 
-					if (TCReg.GetSubKeyNames().Contains("Tools"))
+					if (TCReg.GetSubKeyNames().Contains("Tools", StringComparer.OrdinalIgnoreCase))
 					{
 						bool GlassEngravingMachine = Types.Contains("glassengraving");
 						RegistryKey ToolsKey = TCReg.CreateSubKey("Tools");

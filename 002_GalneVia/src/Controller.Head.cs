@@ -132,7 +132,7 @@ namespace GalneVia
 
             InitGeneral();
             InitPackages();
-            MC_Run = RadTI.AddSubMCode(myRun);
+            MC_Run = RadTI.AddSubMCode(RadTI.GetLink("IndirectRun"));
             MC_DisplaceAndInvoke = RadTI.AddSubMCode(RadTI.GetLink("DisplaceAndInvoke"));
             // The frame's pause at its start: SimpleDelay as a code, 100 ms.
             MC_Delay100 = RadTI.AddSubMCode(RadTI.GetLink("SimpleDelay"));
@@ -438,8 +438,9 @@ namespace GalneVia
         {
             bool Main = ToolPath == RadPC.MainPath, End = ToolPath.Status == ToolPath.Statuses.End;
             // A path of the program's own (displace, park, tool change) hands the machine back to
-            // the main path at its end; its last block may hold codes (MC_Run, MC_DisplaceAndInvoke).
-            if (!Main && End) RadPC.ActivePath = RadPC.MainPath;
+            // the main path at its end, unless its last block holds codes: those resume it (it then
+            // ends past them) or run the main path (MC_Run, by IndirectRun).
+            bool Back = !Main && End;
             if (!Main && End && !Manual && DoAfterDisplaceEvent && ToolPath == DisplaceTP)
             {
                 DoAfterDisplaceEvent = false;
@@ -450,11 +451,12 @@ namespace GalneVia
                 if (AutoOption != null) AutoOption(false);
                 RadTI.ProgressBar.SetTextClearProgress(MSG("End of Program"));
             }
-            else if (!Manual && ToolPath.Interrupt >= 0 && ToolPath.Interrupt < RadTI.Interrupts.Count)
+            else if (!Manual && ToolPath.Interrupt >= 0 && ToolPath.Interrupt < RadTI.Interrupts.Count && (!End || ToolPath.IsRealInterrupt))
             {
                 // The path stopped at a block of program codes: each code's command gets Down as an
                 // interrupt and resumes the path itself (RadPC.Run) when its work is done; a block
                 // without codes, or whose commands are all disabled, resumes it here unless the path has ended.
+                // A path that ran on past the codes of its last block has ended: they are not met again.
                 Interface.InterruptsClass I = RadTI.Interrupts[ToolPath.Interrupt];
                 bool Any = false;
                 if (I.CInt != null) foreach (Interface.IntStruct M in I.CInt)
@@ -469,7 +471,9 @@ namespace GalneVia
                     M.Link.Command.Method(M.Link, Interface.Flag.Down);
                 }
                 if (!Any && !End) RadPC.Run();
+                Back &= !Any;
             }
+            if (Back) RadPC.ActivePath = RadPC.MainPath;
             RadTI.Update(Updates.All);
         }
 

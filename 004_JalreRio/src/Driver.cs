@@ -441,8 +441,8 @@ namespace JalreRio
                 if ((myStatus.Run & P.AxesMask) == 0)
                 {
                     bool Manual = P.ManualStop, Purge = P.Status == ToolPath.Statuses.End;
-                    if (!Manual && !Purge) { myCodeStop = P; myCodeStopBlock = P.BlockNumber; }
-                    else if (!Manual && P != MainPath) myEnded = P;
+                    // Stopped at codes, its last block's too: resumed there, it passes them.
+                    if (!Manual) { myCodeStop = P; myCodeStopBlock = P.BlockNumber; }
                     Events.Add(() => ToolPathStoped?.Invoke(P, Manual, Purge));
                 }
             }
@@ -487,9 +487,6 @@ namespace JalreRio
             lock (Sync)
             {
                 ClearTimer();
-                // A command resuming a path of the program's own that ended at its last codes: that
-                // path is done, and no other path starts in its place.
-                if (myEnded != null) { myEnded = null; return; }
                 ToolPath P = ActivePath;
                 if (P == null || P.BlockCount == 0) return;
                 if ((myStatus.Run & P.AxesMask) != 0 && !P.ManualStop) return;
@@ -506,15 +503,13 @@ namespace JalreRio
         {
             lock (Sync)
             {
-                if (ToolPath == myEnded && ToolPath.Status == ToolPath.Statuses.End) { Run(); return; }
-                myEnded = null;
                 ActivePath = ToolPath;
                 myRunDirection = Direction;
                 Run();
             }
         }
         PathDirections myRunDirection = PathDirections.Forward;
-        ToolPath myCodeStop, myEnded;
+        ToolPath myCodeStop;
         int myCodeStopBlock;
         public void SetRunDirection(PathDirections Direction) { myRunDirection = Direction; }
 

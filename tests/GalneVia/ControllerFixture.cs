@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Xml.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using NUnit.Framework;
@@ -24,6 +26,8 @@ namespace Tests.GalneVia
         object OldSimulation;
 
         protected abstract string ProfileName { get; }
+        /// <summary>The package's profile as shipped (a folder of 002_GalneVia/profile), copied in before FillProfile.</summary>
+        protected virtual string Shipped { get { return null; } }
         /// <summary>Writes what the test's profile holds before the controller opens it.</summary>
         protected virtual void FillProfile() { }
 
@@ -33,10 +37,12 @@ namespace Tests.GalneVia
             OldSimulation = MainForm.Brineto.GetValue("Simulation");
             MainForm.Brineto.SetValue("Simulation", "True");
             Profile = MainForm.Brineto.CreateSubKey(ProfileName);
+            if (Shipped != null) Copy(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../002_GalneVia/profile/brinetocam-pro", Shipped), Profile);
             FillProfile();
             MainForm.Machine = Profile;
             Controller.Types = ((string)Profile.GetValue("Machine", "")).ToLower();
             Form = new MainForm();
+            Form.Handle.ToString(); // the screens' toggles invoke on it, as on the shown form
             C = new Controller();
             myReady = false;
             C.RadTI.After1SOnline += () => myReady = true;
@@ -51,6 +57,14 @@ namespace Tests.GalneVia
             Form.Dispose();
             MainForm.Brineto.DeleteSubKeyTree(ProfileName, false);
             if (OldSimulation == null) MainForm.Brineto.DeleteValue("Simulation", false); else MainForm.Brineto.SetValue("Simulation", OldSimulation);
+        }
+
+        /// <summary>A folder of Mono's registry files (values.xml, a folder a sub-key) into Key.</summary>
+        static void Copy(string Dir, RegistryKey Key)
+        {
+            string Values = Path.Combine(Dir, "values.xml");
+            if (File.Exists(Values)) foreach (XElement V in XElement.Load(Values).Elements("value")) Key.SetValue((string)V.Attribute("name"), V.Value);
+            foreach (string D in Directory.GetDirectories(Dir)) Copy(D, Key.CreateSubKey(Path.GetFileName(D)));
         }
 
         bool myReady;

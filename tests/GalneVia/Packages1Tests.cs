@@ -8,7 +8,7 @@ using P = JalreRio.Driver.IOPin;
 
 namespace Tests.GalneVia
 {
-    /// <summary>Packages cloth, cutter (and multihead), waterjet and eurocnc, each on its own profile, in simulation.</summary>
+    /// <summary>Packages cloth, cutter (and multihead), waterjet and eurocnc, each on its shipped profile (multihead on its own), in simulation.</summary>
     public class Packages1Tests
     {
         public abstract class Package : ControllerFixture
@@ -30,17 +30,26 @@ namespace Tests.GalneVia
         public class Cloth : Package
         {
             protected override string ProfileName { get { return "NUnitPackages1Cloth"; } }
-            protected override string[] Values { get { return new[] { "Machine=cloth", @"Pins\Holder:Link=C-HolderPin,3", @"Pins\Z:Link=C-ZPin,4",
-                @"Cloth:C-HolderDelay=100", @"Cloth:C-ZDelay=100", @"General\Axis0:MaxCourse=20" }; } }
+            protected override string Shipped { get { return "cloth"; } }
+            protected override string[] Values { get { return new[] { @"Cloth:C-HolderDelay=100", @"Cloth:C-ZDelay=100", @"General\Axis0:MaxCourse=20" }; } }
 
-            [Test]
-            public void ACutterPassClampsLowersZAndSweepsX()
+            /// <summary>The pass with a program loaded: Feed is offered (the drives have power), the cut path ends where it ends.</summary>
+            [TestCase(false)]
+            [TestCase(true)]
+            public void ACutterPassClampsLowersZAndSweepsX(bool Program)
             {
                 Ready();
+                if (Program)
+                {
+                    OpenProgram("G90 G1 X5 F600\nG1 X0\nM30\n");
+                    Assert.That(Enabled("C-Feeder,X"), Is.True, "Feed offered: the drives have power");
+                }
                 bool Both = false;
                 Assert.That(C.RadTI.InvokeCommand("C-Cutter,X"), Is.True, "C-Cutter enabled");
-                Assert.That(Pump(() => (Both |= On(P.P3) && On(P.P4)) && C.RadPC.Status.Run == 0 && !On(P.P3 | P.P4), 20000), Is.True,
+                Assert.That(Pump(() => (Both |= On(P.P1) && On(P.P5)) && C.RadPC.Status.Run == 0 && !On(P.P1 | P.P5), 20000), Is.True,
                     "holder and Z on during the pass, both off after, X " + C.RadPC.Axes[0].Location);
+                Pump(() => false, 1500);
+                Assert.That(C.RadPC.Status.Run == 0 && C.RadPC.MainPath.Status != ToolPath.Statuses.Middle && C.RadPC.MainPath.Status != ToolPath.Statuses.End && !C.RadPC.TimerAlive, Is.True, "the loaded program does not start");
                 Assert.That(C.RadPC.Axes[0].Location, Is.EqualTo(20).Within(0.02), "swept to the far end");
                 Assert.That(C.RadPC.Axes[2].Location, Is.EqualTo(90).Within(0.02), "axis 2 at 90");
             }
@@ -49,9 +58,9 @@ namespace Tests.GalneVia
             public void TheHolderKeepsXFromJogging()
             {
                 Ready();
-                Assert.That(C.RadTI.InvokeCommand("C-Holder,1") && On(P.P3), Is.True, "holder on");
+                Assert.That(C.RadTI.InvokeCommand("C-Holder,1") && On(P.P1), Is.True, "holder on");
                 Assert.That(Enabled("Jog,X"), Is.False, "no X jog while clamped");
-                Assert.That(C.RadTI.InvokeCommand("C-Holder,0") && !On(P.P3), Is.True, "holder off");
+                Assert.That(C.RadTI.InvokeCommand("C-Holder,0") && !On(P.P1), Is.True, "holder off");
                 Assert.That(Enabled("Jog,X"), Is.True, "X jog again");
             }
         }
@@ -60,8 +69,8 @@ namespace Tests.GalneVia
         public class Cutter : Package
         {
             protected override string ProfileName { get { return "NUnitPackages1Cutter"; } }
-            protected override string[] Values { get { return new[] { "Machine=cutter", @"Pins\PreCut:Link=C-PreCutPin,2", @"Pins\Cut:Link=C-CutPin,3",
-                @"Cutter:PreCutTime=300", @"Cutter:CutTime=300", @"GCode\M4:Link=C-Cut,1", @"GCode\M3:Link=C-Cut,0" }; } }
+            protected override string Shipped { get { return "cutter"; } }
+            protected override string[] Values { get { return new[] { @"Cutter:CutTime=300" }; } }
 
             [Test]
             public void AnMCodeCutsWithItsPreCutAndCutTimes()
@@ -72,15 +81,15 @@ namespace Tests.GalneVia
                 Assert.That(Pump(() =>
                 {
                     int T = Environment.TickCount;
-                    if (Pre == 0 && On(P.P2) && !On(P.P3)) Pre = T;
-                    if (Cut == 0 && On(P.P3) && !On(P.P2)) Cut = T;
-                    if (Moved == 0 && C.RadPC.Axes[0].Location > 1.05) { Moved = T; Assert.That(On(P.P3), Is.True, "cutting while moving to X2"); }
+                    if (Pre == 0 && On(P.P2) && !On(P.P1)) Pre = T;
+                    if (Cut == 0 && On(P.P1) && !On(P.P2)) Cut = T;
+                    if (Moved == 0 && C.RadPC.Axes[0].Location > 1.05) { Moved = T; Assert.That(On(P.P1), Is.True, "cutting while moving to X2"); }
                     return C.RadPC.Status.Run == 0 && C.RadPC.Axes[0].Location > 2.99;
                 }, 20000), Is.True, "runs to its end");
                 Assert.That(Pre != 0 && Cut != 0 && Moved != 0, Is.True, "pre-cut, then cut, then the move");
                 Assert.That(Cut - Pre, Is.InRange(250, 1000), "pre-cut time");
                 Assert.That(Moved - Pre, Is.GreaterThanOrEqualTo(550), "pre-cut plus cut time");
-                Assert.That(On(P.P2 | P.P3), Is.False, "M3 cuts off");
+                Assert.That(On(P.P1 | P.P2), Is.False, "M3 cuts off");
             }
         }
 
@@ -106,25 +115,25 @@ namespace Tests.GalneVia
         public class WaterJet : Package
         {
             protected override string ProfileName { get { return "NUnitPackages1WaterJet"; } }
-            protected override string[] Values { get { return new[] { "Machine=waterjet", @"Pins\Cut:Link=W-CutPin,3", @"Pins\Pomp:Link=W-PompPin,5",
-                @"Pins\Abr:Link=W-AbresivePin,6", @"WaterJet:CutTime=300", @"GCode\M4:Link=W-Cut,1", @"GCode\M3:Link=W-Cut,0" }; } }
+            protected override string Shipped { get { return "waterjet"; } }
+            protected override string[] Values { get { return new[] { @"WaterJet:CutTime=300" }; } }
 
             [Test]
             public void AnMCodeCutsWithPumpAndAbrasiveAndTheEndDropsThem()
             {
                 Ready();
-                Assert.That(C.RadTI.InvokeCommand("W-Pomp,2") && On(P.P5), Is.True, "pump on");
+                Assert.That(C.RadTI.InvokeCommand("W-Pomp,2") && On(P.P4), Is.True, "pump on");
                 Assert.That(C.RadTI.InvokeCommand("W-AbresiveEnabled,2") && !On(P.P6), Is.True, "abrasive enabled, off until the cut");
                 RunProgram("G90 G1 X1 F600\nM4\nG1 X2\nM3\nG1 X3\nM30\n");
                 int Cut = 0, Moved = 0;
                 Assert.That(Pump(() =>
                 {
-                    if (Cut == 0 && On(P.P3) && On(P.P6)) Cut = Environment.TickCount;
-                    if (Moved == 0 && C.RadPC.Axes[0].Location > 1.05) { Moved = Environment.TickCount; Assert.That(On(P.P3 | P.P6), Is.True, "cutting while moving to X2"); }
+                    if (Cut == 0 && On(P.P1) && On(P.P6)) Cut = Environment.TickCount;
+                    if (Moved == 0 && C.RadPC.Axes[0].Location > 1.05) { Moved = Environment.TickCount; Assert.That(On(P.P1 | P.P6), Is.True, "cutting while moving to X2"); }
                     return C.RadPC.Status.Run == 0 && C.RadPC.Axes[0].Location > 2.99;
                 }, 20000), Is.True, "runs to its end");
                 Assert.That(Cut != 0 && Moved - Cut >= 250, Is.True, "the cut time before the move");
-                Assert.That(Pump(() => !On(P.P3 | P.P5 | P.P6)), Is.True, "cut, pump and abrasive off at the end");
+                Assert.That(Pump(() => !On(P.P1 | P.P4 | P.P6)), Is.True, "cut, pump and abrasive off at the end");
             }
         }
 
@@ -132,7 +141,8 @@ namespace Tests.GalneVia
         public class EuroCnc : Package
         {
             protected override string ProfileName { get { return "NUnitPackages1EuroCnc"; } }
-            protected override string[] Values { get { return new[] { "Machine=eurocnc", @"General:eurocncJogStep=2" }; } }
+            protected override string Shipped { get { return "eurocnc"; } }
+            protected override string[] Values { get { return new[] { @"General:eurocncJogStep=2" }; } }
 
             [Test]
             public void TheKeypadJogMovesAnAxisUntilReleasedOrByAStep()

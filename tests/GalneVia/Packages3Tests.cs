@@ -7,22 +7,23 @@ using IOPin = JalreRio.Driver.IOPin;
 
 namespace Tests.GalneVia
 {
-    /// <summary>Plasma (THC), ring, punch and sewing driven as a user drives them, in simulation.</summary>
+    /// <summary>Plasma (THC), ring, punch and sewing driven as a user drives them, on their shipped profiles, in simulation.</summary>
     public static class Packages3Tests
     {
         public abstract class Fixture : ControllerFixture
         {
             protected abstract string Machine { get; }
             protected override string ProfileName { get { return "NUnitPackages3" + Machine; } }
-            protected override void FillProfile() { Profile.SetValue("Machine", Machine); }
+            protected override string Shipped { get { return Machine; } }
             protected void Set(string Key, string Name, string Value) { Profile.CreateSubKey(Key).SetValue(Name, Value); }
             protected IOPin Out { get { return C.RadPC.OutPort; } }
             protected double Loc(int Axis) { return C.RadPC.Axes[Axis].Location; }
 
-            /// <summary>Opens and runs a program; Watch is called while it runs; true when it ran to its end.</summary>
+            /// <summary>Opens and runs a program (null: the one open); Watch is called while it runs; true when it ran to its end.</summary>
             protected bool RunProgram(string Text, Action Watch)
             {
-                RunProgram(Text);
+                if (Text != null) RunProgram(Text);
+                else { Assert.That(Pump(() => Enabled("Run,1")), Is.True, "Run enabled"); C.RadTI.InvokeCommand("Run,1"); }
                 return Pump(() => { Watch(); return C.RadPC.Status.Run == 0 && C.RadPC.Status.Jog == 0 && C.RadPC.MainPath.Status == ToolPath.Statuses.End; }, 30000);
             }
         }
@@ -31,19 +32,9 @@ namespace Tests.GalneVia
         public class Plasma : Fixture
         {
             protected override string Machine { get { return "plasma"; } }
-            protected override void FillProfile()
-            {
-                base.FillProfile();
-                Set(@"Pins\Cut", "Link", "P-CutPin,1");
-                Set(@"Pins\Touch", "Link", "P-TouchingPin,2");
-                Set(@"Pins\TorchSensor", "Link", "P-TorchSensorPin,3");
-                Set(@"GCode\M4", "Link", "P-Cut,1");
-                Set(@"GCode\M3", "Link", "P-Cut,0");
-                Set("Plasma", "CutTime", "100");
-                Set(@"Plasma\THC", "SafeZ", "5");
-            }
+            protected override void FillProfile() { Set("Plasma", "CutTime", "100"); }
 
-            /// <summary>The program's cut: with THC the torch touches off first and lifts by SafeZ at the cut-off.</summary>
+            /// <summary>The program's cut: with THC the torch touches off first and lifts by SafeZ (20) at the cut-off, over the traverse.</summary>
             [TestCase(true)]
             [TestCase(false)]
             public void AProgramCutTouchesOffAndLiftsOnlyWithTHC(bool THC)
@@ -60,7 +51,8 @@ namespace Tests.GalneVia
                 Assert.That(Touched, Is.EqualTo(THC), "touch output");
                 Assert.That(Cut, Is.True, "cut output");
                 Assert.That(Out & (IOPin.P1 | IOPin.P2), Is.EqualTo((IOPin)0), "both off at the end");
-                Assert.That(Lift, Is.EqualTo(THC ? 5 : 0).Within(0.02), "Z lift at the cut-off");
+                Assert.That(Lift, Is.EqualTo(THC ? 20 : 0).Within(0.02), "Z lift at the cut-off");
+                Assert.That(Loc(2), Is.EqualTo(Lift).Within(0.02), "Z stays lifted over the traverse");
             }
         }
 
@@ -70,18 +62,17 @@ namespace Tests.GalneVia
             protected override string Machine { get { return "punch"; } }
             protected override void FillProfile()
             {
-                base.FillProfile();
-                Set(@"Pins\Punch", "Link", "P-PunchPin,1");
-                Set(@"Pins\Up", "Link", "P-PunchUpPin,2");
-                Set(@"GCode\M4", "Link", "P-Punch,1");
                 Set("Punch", "PunchDownDelay", "150");
                 Set("Punch", "PunchUpDelay", "150");
             }
 
-            [Test]
-            public void EachProgramPointPunchesDownThenUpAndTheProgramGoesOn()
+            /// <summary>In Manual the program's punches are skipped and the program goes on.</summary>
+            [TestCase(false)]
+            [TestCase(true)]
+            public void EachProgramPointPunchesDownThenUpAndTheProgramGoesOn(bool Manual)
             {
                 Ready();
+                Assert.That(C.RadTI.InvokeCommand("P-PunchManual", true, global::DalleRa.Interface.Flag.Set, Manual ? 1 : 0), Is.True, "manual");
                 int Strokes = 0; bool Down = false, Up = false;
                 Assert.That(RunProgram("G90 G0 X5\nM4\nG0 X10\nM4\nM30\n", () =>
                 {
@@ -90,8 +81,8 @@ namespace Tests.GalneVia
                     Down = D;
                     Up |= (Out & IOPin.P2) != 0;
                 }), Is.True, "the program runs to its end, X " + Loc(0) + " out " + Out);
-                Assert.That(Strokes, Is.EqualTo(2), "punch strokes");
-                Assert.That(Up, Is.True, "punch up output");
+                Assert.That(Strokes, Is.EqualTo(Manual ? 0 : 2), "punch strokes");
+                Assert.That(Up, Is.EqualTo(!Manual), "punch up output");
                 Assert.That(Out & (IOPin.P1 | IOPin.P2), Is.EqualTo((IOPin)0), "released");
             }
         }
@@ -100,26 +91,27 @@ namespace Tests.GalneVia
         public class Ring : Fixture
         {
             protected override string Machine { get { return "ring"; } }
-            protected override void FillProfile()
-            {
-                base.FillProfile();
-                Set(@"Pins\Surface", "Link", "SurfaceDetectorPin,3");
-                Set(@"General\Axis0", "Park", "10");
-                Set("Ring", "SensorDisplace", "-20");
-            }
+            protected override void FillProfile() { Set("Ring", "Feed", "20"); Set("Router", "SpindleDelay", "100"); }
 
             [Test]
             public void AScanParksProbesAndStepsUntilAProbeFindsNothing()
             {
                 Ready();
                 Assert.That(C.RadTI.InvokeCommand("R-RingScan"), Is.True, "scan");
-                Assert.That(Pump(() => Math.Abs(Loc(0) - 10) < 0.02 && Loc(1) < -5, 20000), Is.True, "parked at X 10, probing Y " + Loc(0) + " " + Loc(1));
+                Assert.That(Pump(() => Math.Abs(Loc(0) - 10) < 0.02 && Loc(1) < 45, 20000), Is.True, "parked at X 10, probing Y " + Loc(0) + " " + Loc(1));
                 C.RadTI.InvokeCommand("Capture");
-                Assert.That(Pump(() => Loc(0) > 11.98 && Loc(1) < -5, 20000), Is.True, "touched, stepped X and probing again " + Loc(0) + " " + Loc(1));
+                Assert.That(Pump(() => Loc(0) > 11.98 && Loc(1) < 45, 20000), Is.True, "touched, stepped X and probing again " + Loc(0) + " " + Loc(1));
                 C.RadTI.InvokeCommand("Capture");
                 Assert.That(Pump(() => Loc(0) > 13.98 && C.RadPC.Status.Jog == 0 && !C.RadPC.TimerAlive, 30000), Is.True, "the third probe finds nothing: the scan ends " + Loc(0) + " " + Loc(1));
+                global::DalleRa.Interface.Link Step = C.RadTI.GetLink("R-DepthStep");
+                C.RadTI.InvokeCommand("R-DepthStep", true, global::DalleRa.Interface.Flag.Set, 0);
+                Step.Command.Method(Step, global::DalleRa.Interface.Flag.Get);
+                Assert.That(Step.Value, Is.EqualTo(0.25).Within(1e-6), "a depth step of 0 is refused");
                 Assert.That(C.RadTI.InvokeCommand("R-GenerateGCode"), Is.True, "two points make a profile");
                 Assert.That(C.RadPC.MainPath.BlockCount, Is.GreaterThan(2), "the ring program is open");
+                bool Spindle = false;
+                Assert.That(RunProgram(null, () => Spindle |= (Out & IOPin.P2) != 0), Is.True, "the ring program runs to its end");
+                Assert.That(Spindle && (Out & IOPin.P2) == 0, Is.True, "its codes turn the spindle on, then off");
             }
         }
 
@@ -127,15 +119,7 @@ namespace Tests.GalneVia
         public class Sewing : Fixture
         {
             protected override string Machine { get { return "sewing"; } }
-            protected override void FillProfile()
-            {
-                base.FillProfile();
-                Set(@"Pins\Cut", "Link", "SW-CutPin,1");
-                Set(@"General\Axis2", "Rotary", "True");
-                Set(@"General\Axis2", "MaxCourse", "1");
-                Set("Sewing", "CutVelocity", "50");
-                Set("Sewing", "ZDelay", "100");
-            }
+            protected override void FillProfile() { Set("Sewing", "ZDelay", "100"); }
 
             /// <summary>Axis 2 is the needle, one turn a unit: the cut turns it once with the cutter on.</summary>
             [Test]

@@ -5,7 +5,7 @@ using Flag = DalleRa.Interface.Flag;
 using IOPin = JalreRio.Driver.IOPin;
 using Analog = JalreRio.Driver.Analog;
 
-// Laser, laser X, foam injector and glass packages, driven as their buttons and program codes drive them, in simulation.
+// Laser, laser X, foam injector and glass packages on their shipped profiles, driven as their buttons and program codes drive them, in simulation.
 namespace Tests.GalneVia.Packages4Tests
 {
     public abstract class Package : ControllerFixture
@@ -14,7 +14,6 @@ namespace Tests.GalneVia.Packages4Tests
         protected abstract IOPin CodePin { get; }
         protected virtual void BeforeRun() { }
         protected void Set(string Key, string Name, string Value) { Profile.CreateSubKey(Key).SetValue(Name, Value); }
-        protected void Pin(string Name, string Link, string Type = null) { Set(@"Pins\" + Name, "Link", Link); if (Type != null) Set(@"Pins\" + Name, "Type", Type); }
         protected void Codes(string On, string Off) { Set(@"GCode\M3", "Link", On); Set(@"GCode\M5", "Link", Off); }
         protected bool Invoke(string Link) { return C.RadTI.InvokeCommand(Link); }
         protected IOPin Out(IOPin Mask) { return C.RadPC.OutPort & Mask; }
@@ -43,14 +42,10 @@ namespace Tests.GalneVia.Packages4Tests
     public class Laser : Package
     {
         protected override string ProfileName { get { return "NUnitPackages4Laser"; } }
+        protected override string Shipped { get { return "laser"; } }
         protected override IOPin CodePin { get { return IOPin.P3; } }
         protected override void BeforeRun() { Invoke("L-Power,1"); }
-        protected override void FillProfile()
-        {
-            Profile.SetValue("Machine", "laser");
-            Pin("Power", "L-PowerFeedPin,1"); Pin("Cut", "L-CutPin,3"); Pin("Gases", "L-GasesPin,4");
-            Codes("L-Cut,1", "L-Cut,0");
-        }
+        protected override void FillProfile() { Codes("L-Cut,1", "L-Cut,0"); }
 
         [Test]
         public void PowerSetsTheLevelCutAndPulseSwitchTheOutputs()
@@ -70,22 +65,18 @@ namespace Tests.GalneVia.Packages4Tests
             Assert.That(System.Environment.TickCount - Start, Is.GreaterThanOrEqualTo(90), "after the 100 ms period");
             Assert.That(Invoke("L-Power,0"), Is.True, "power off");
             Assert.That(An(Analog.Analog1), Is.EqualTo(0), "power off zeroes the level");
+            Assert.That(Out(IOPin.P5 | IOPin.P6), Is.EqualTo(IOPin.P5), "the saved gas 1 (slot 5) on its own output");
+            Assert.That(C.RadTI.InvokeCommand("L-Gas,6", true, Flag.Set, 1.0) && Out(IOPin.P5 | IOPin.P6) == IOPin.P6, Is.True, "gas 2 (slot 6) in its place");
         }
     }
 
     public class LaserX : Package
     {
         protected override string ProfileName { get { return "NUnitPackages4LaserX"; } }
-        protected override IOPin CodePin { get { return IOPin.P6; } }
+        protected override string Shipped { get { return "laserx"; } }
+        protected override IOPin CodePin { get { return IOPin.P10; } }
         protected override void BeforeRun() { Invoke("LX-Power,1"); }
-        protected override void FillProfile()
-        {
-            Profile.SetValue("Machine", "laserx");
-            for (int i = 1; i <= 4; i++) Pin("Bit" + i, "LX-PowerFeedPin," + i, "OutPort");
-            Pin("Level", "LX-PowerFeedPin,1", "Analog");
-            Pin("Power", "LX-PowerPin,5"); Pin("Cut", "LX-CutPin,6"); Pin("CutLevel", "LX-CutFeedPin,2");
-            Codes("LX-Cut,1", "LX-Cut,0");
-        }
+        protected override void FillProfile() { Codes("LX-Cut,1", "LX-Cut,0"); }
 
         [Test]
         public void PowerWritesTheLevelAsABinaryWordAndAnAnalogValue()
@@ -93,22 +84,20 @@ namespace Tests.GalneVia.Packages4Tests
             Ready();
             Assert.That(C.RadTI.InvokeCommand("LX-PowerFeed", true, Flag.Set, 0.6), Is.True, "level entered as a fraction");
             Assert.That(Invoke("LX-Power,1"), Is.True, "power on");
-            Assert.That(Out((IOPin)0x1F), Is.EqualTo(IOPin.P1 | IOPin.P4 | IOPin.P5), "0.6 of 15 = 9 on bits 1..4, and the power pin");
+            Assert.That(Out((IOPin)0x1FF), Is.EqualTo(IOPin.P1 | IOPin.P4 | IOPin.P5 | IOPin.P8 | IOPin.P9), "0.6 of 255 = 153 on bits 1..8, and the power pin");
             Assert.That(An(Analog.Analog1), Is.EqualTo(0.6).Within(1e-4), "analog power level");
             Assert.That(Invoke("LX-Power,0"), Is.True, "power off");
-            Assert.That(Out((IOPin)0x1F), Is.EqualTo((IOPin)0), "power off clears the word and the power pin");
+            Assert.That(Out((IOPin)0x1FF), Is.EqualTo((IOPin)0), "power off clears the word and the power pin");
         }
     }
 
     public class FoamInjector : Package
     {
         protected override string ProfileName { get { return "NUnitPackages4FoamInjector"; } }
+        protected override string Shipped { get { return "foaminjector"; } }
         protected override IOPin CodePin { get { return IOPin.P1; } }
         protected override void FillProfile()
         {
-            Profile.SetValue("Machine", "foaminjector");
-            Pin("Inject", "FI-InjectPin,1"); Pin("Mixer", "FI-MixerPin,2"); Pin("Cleaner", "FI-CleanerPin,3");
-            Pin("Air", "FI-AirPin,4"); Pin("Pump1", "FI-Pump1Pin,5"); Pin("Pump2", "FI-Pump2Pin,6");
             Set("FoamInjector", "WashingTime", "300"); Set("FoamInjector", "DryingTime", "300");
             Codes("FI-Inject,1", "FI-Inject,0");
         }
@@ -142,26 +131,19 @@ namespace Tests.GalneVia.Packages4Tests
     public class Glass : Package
     {
         protected override string ProfileName { get { return "NUnitPackages4Glass"; } }
-        protected override IOPin CodePin { get { return IOPin.P3; } }
-        protected override void FillProfile()
-        {
-            Profile.SetValue("Machine", "glass");
-            Pin("ZAxis1", "G-ZAxisPin,3,0"); Pin("ZAxis2", "G-ZAxisPin,4,1"); Pin("Oil", "G-OilPin,5");
-            Pin("Pressure", "G-AnalogPin,1"); Pin("Laser", "G-LaserSensorPin,7");
-            Set(@"Keyboard\F9", "Link", "G-AlignGlass"); // named, so its Initialize reads the search points
-            Set("Glass", "AnalogValue", "75"); Set("Glass", "ZAxisDelay", "200"); Set(@"Glass\X", "PeelingOffset", "12.5");
-            Codes("G-ZAxis,1", "G-ZAxis,0");
-        }
+        protected override string Shipped { get { return "glass"; } }
+        protected override IOPin CodePin { get { return IOPin.P1; } }
+        protected override void FillProfile() { Set("Glass", "ZAxisDelay", "200"); }
 
         [Test]
         public void CuttingHeadGoesDownWithOilAndPressure()
         {
             Ready();
             Assert.That(Invoke("G-ZAxis,1"), Is.True, "head down");
-            Assert.That(Out((IOPin)0x1C), Is.EqualTo(IOPin.P3 | IOPin.P5), "head 1 and oil");
-            Assert.That(An(Analog.Analog1), Is.EqualTo(0.75).Within(1e-4), "75 % pressure");
+            Assert.That(Out((IOPin)0x07), Is.EqualTo(IOPin.P1 | IOPin.P3), "head 1 and oil");
+            Assert.That(An(Analog.Analog1), Is.EqualTo(0.6).Within(1e-4), "60 % pressure");
             Assert.That(Invoke("G-ZAxis,0"), Is.True, "head up");
-            Assert.That(Out((IOPin)0x1C), Is.EqualTo((IOPin)0), "head and oil off");
+            Assert.That(Out((IOPin)0x07), Is.EqualTo((IOPin)0), "head and oil off");
             Assert.That(An(Analog.Analog1), Is.EqualTo(0), "no pressure");
         }
 
@@ -171,20 +153,20 @@ namespace Tests.GalneVia.Packages4Tests
             Ready();
             double X = C.RadPC.Axes[0].Location;
             Assert.That(Invoke("G-Peeling"), Is.True, "peeling on");
-            Assert.That(System.Math.Abs(C.RadPC.Axes[0].Location - X), Is.EqualTo(12.5).Within(1e-6), "X shifted by the peeling offset");
+            Assert.That(System.Math.Abs(C.RadPC.Axes[0].Location - X), Is.EqualTo(10).Within(1e-6), "X shifted by the peeling offset");
             Invoke("G-ZAxis,1");
-            Assert.That(Out((IOPin)0x1C), Is.EqualTo(IOPin.P4), "head 2 only");
+            Assert.That(Out((IOPin)0x07), Is.EqualTo(IOPin.P2), "head 2 only");
             Assert.That(An(Analog.Analog1), Is.EqualTo(0), "no pressure while peeling");
         }
 
-        /// <summary>The simulator's capture latch plays the laser sensor seeing the edge after 5 mm of search.</summary>
+        /// <summary>The profile's Capture (the simulator's touch) plays the laser sensor seeing the edge after 5 mm of search.</summary>
         bool Edge(int Axis)
         {
             Axis A = C.RadPC.Axes[Axis];
             bool Ok = Pump(() => (C.RadPC.Status.Jog & A.Mask) != 0 && C.RadPC.Status.Run == 0, 10000);
             double From = A.Location;
             Ok &= Pump(() => A.Location > From + 5, 10000);
-            C.RadPC.CaptureSimulator();
+            Invoke("Capture");
             return Ok && Pump(() => C.RadPC.Status.Jog == 0, 5000);
         }
 

@@ -10,7 +10,7 @@ using GalneVia;
 
 namespace Tests.GalneVia
 {
-    /// <summary>Router, RTCP and tool changer packages, each opened on a profile of its own in simulation.</summary>
+    /// <summary>Router, RTCP and tool changer packages, each opened on its shipped profile in simulation.</summary>
     public abstract class Packages5Tests : ControllerFixture
     {
         protected static void Set(RegistryKey K, params string[] Values)
@@ -21,16 +21,8 @@ namespace Tests.GalneVia
         public class Router : Packages5Tests
         {
             protected override string ProfileName { get { return "NUnitPackages5Router"; } }
-            protected override void FillProfile()
-            {
-                Set(Profile, "Machine=router,simpledrill");
-                Set(Profile.CreateSubKey(@"Pins\CW"), "Link=SpindleCWPin,1");
-                Set(Profile.CreateSubKey(@"Pins\Speed"), "Link=SpindleSpeedPin,1");
-                Set(Profile.CreateSubKey("Router"), "SpindleSpeed=12000", "SpindleMaxSpeed=24000", "SpindleDelay=300", "PierceStep=2");
-                Set(Profile.CreateSubKey(@"GCode\M3"), "Link=Spindle,1");
-                Set(Profile.CreateSubKey(@"GCode\M5"), "Link=Spindle,0");
-                Set(Profile.CreateSubKey("DXF"), "Feed=600", "Up=5", "Down=4");
-            }
+            protected override string Shipped { get { return "router"; } }
+            protected override void FillProfile() { Set(Profile.CreateSubKey("Router"), "SpindleDelay=300"); }
 
             [Test]
             public void M3AndM5SwitchTheSpindleAndItsSpeedWhileTheProgramRuns()
@@ -66,13 +58,11 @@ namespace Tests.GalneVia
             string Axes; Interface.RTCPTypes Type;
             public RTCP(string Axes, Interface.RTCPTypes Type) { this.Axes = Axes; this.Type = Type; }
             protected override string ProfileName { get { return "NUnitPackages5RTCP"; } }
+            protected override string Shipped { get { return "rtcp"; } }
             protected override void FillProfile()
             {
-                Set(Profile, "Machine=router,rtcp");
-                Set(Profile.CreateSubKey("General"), "AxisCount=5");
                 Set(Profile.CreateSubKey(@"General\Axis3"), "Name=" + Axes.Split(',')[0]);
                 Set(Profile.CreateSubKey(@"General\Axis4"), "Name=" + Axes.Split(',')[1]);
-                Set(Profile.CreateSubKey(@"Router\RTCP"), "ToolLength=100");
             }
 
             [Test]
@@ -90,29 +80,39 @@ namespace Tests.GalneVia
                 Assert.That(Pump(() => C.RadPC.Status.Jog == 0 && Math.Abs(C.RadPC.Axes[B].Location - 90) < 0.01, 10000), Is.True, "B at 90");
                 double[] Shown = C.RadTI.GetRTCP_BCInverted(C.RadPC.Location);
                 Assert.That(new[] { Shown[0], Shown[2] }, Is.EqualTo(new[] { 100.0, 100.0 }).Within(0.01), "the tool tip, 100 off the pivot");
+                RunProgram("G90 G1 X5 F600\nM30\n");
+                Assert.That(Pump(() => Math.Abs(C.RadPC.Axes[0].Location - 5) < 0.02 && C.RadPC.Status.Run == 0, 10000), Is.True, "a program opens and runs");
             }
         }
 
         public class ToolChanger : Packages5Tests
         {
             protected override string ProfileName { get { return "NUnitPackages5ToolChanger"; } }
-            protected override void FillProfile()
-            {
-                Set(Profile, "Machine=router,toolchanger");
-                Set(Profile.CreateSubKey(@"General\Axis2"), "MaxCourse=20", "MinCourse=-50");
-                Set(Profile.CreateSubKey("ToolChanger"), "Enabled=True", "Type=XYZ", "Velocity=100", "CurrentTool=1");
-                Set(Profile.CreateSubKey(@"ToolChanger\Tool01"), "Enabled=True", "X=10", "Y=10", "Z=-5");
-                Set(Profile.CreateSubKey(@"ToolChanger\Tool02"), "Enabled=True", "X=30", "Y=10", "Z=-5");
-                Set(Profile.CreateSubKey(@"GCode\T"), "Link=T-Tool");
-            }
+            protected override string Shipped { get { return "toolchanger"; } }
+            protected override void FillProfile() { Set(Profile.CreateSubKey("ToolChanger"), "Velocity=300"); }
 
+            double[] At { get { return C.RadPC.Axes.Select(A => A.Location).ToArray(); } }
+            bool Near(double X, double Y) { return Math.Abs(At[0] - X) < 0.02 && Math.Abs(At[1] - Y) < 0.02; }
+
+            /// <summary>A change from the Tool N button ends when it ends; one the program asks for (T2) returns to where it left the path.</summary>
             [Test]
             public void TheProgramsToolCodeFetchesTheToolFromItsLocation()
             {
+                Ready();
+                Assert.That(C.RadTI.InvokeCommand("T-ToolNo,3"), Is.True, "Tool 3");
+                Assert.That(Pump(() => Near(110, 300), 30000), Is.True, "at tool 3");
+                Assert.That(Pump(() => C.RadPC.ActivePath == C.RadPC.MainPath && C.RadPC.Status.Run == 0 && !C.RadPC.TimerAlive, 30000), Is.True, "the change ends");
+                Pump(() => false, 1500);
+                Assert.That(C.RadPC.Status.Run == 0 && !C.RadPC.TimerAlive && C.RadPC.ActivePath == C.RadPC.MainPath, Is.True, "and stays ended");
                 RunProgram("G0 X1\nT2\nG0 X2\n");
-                Assert.That(Pump(() => Math.Abs(C.RadPC.Axes[0].Location - 30) < 0.02 && Math.Abs(C.RadPC.Axes[1].Location - 10) < 0.02, 20000), Is.True,
-                    "at tool 2: X " + C.RadPC.Axes[0].Location + " Y " + C.RadPC.Axes[1].Location);
-                Assert.That(Pump(() => Math.Abs(C.RadPC.Axes[0].Location - 2) < 0.02 && C.RadPC.Status.Run == 0, 20000), Is.True, "program goes on to its end, X " + C.RadPC.Axes[0].Location);
+                Assert.That(Pump(() => Near(60, 300), 30000), Is.True, "at tool 2: " + string.Join(" ", At));
+                double Step = 0; double[] Last = At;
+                Assert.That(Pump(() =>
+                {
+                    Step = Math.Max(Step, Math.Abs(At[1] - Last[1]) + Math.Abs(At[2] - Last[2])); Last = At;
+                    return Near(2, 0) && C.RadPC.Status.Run == 0;
+                }, 30000), Is.True, "program goes on to its end: " + string.Join(" ", At));
+                Assert.That(Step, Is.LessThan(50), "back to where it left the path before it goes on, with no jump");
                 Assert.That(typeof(Controller).GetField("myT_ToolNo", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null), Is.EqualTo(2), "tool 2 mounted");
                 Assert.That(Controller.TCReg.GetValue("CurrentTool").ToString(), Is.EqualTo("2"), "and kept");
             }
