@@ -107,8 +107,8 @@ namespace GalneVia
         private void Ring_Feed(Interface.Link Link, Interface.Flag Flag) { myRing_Feed = (float)Ring_Parameter(Link, Flag, myRing_Feed, "Feed"); }
         private void Ring_Smooth(Interface.Link Link, Interface.Flag Flag) { myRing_Smooth = (float)Ring_Parameter(Link, Flag, myRing_Smooth, "Smooth"); }
         private void Ring_Depth(Interface.Link Link, Interface.Flag Flag) { myRing_Depth = (float)Ring_Parameter(Link, Flag, myRing_Depth, "Depth"); }
-        // A step of 0 or less is refused: the passes are Depth / DepthStep.
-        private void Ring_DepthStep(Interface.Link Link, Interface.Flag Flag) { if (Flag != Interface.Flag.Set || Link.Value > 0) myRing_DepthStep = (float)Ring_Parameter(Link, Flag, myRing_DepthStep, "DepthStep"); }
+        // A step of 0 or less is refused (the box shows the step kept): the passes are Depth / DepthStep.
+        private void Ring_DepthStep(Interface.Link Link, Interface.Flag Flag) { myRing_DepthStep = (float)Ring_Parameter(Link, Flag == Interface.Flag.Set && Link.Value <= 0 ? Interface.Flag.Get : Flag, myRing_DepthStep, "DepthStep"); }
         private void Ring_Overlap(Interface.Link Link, Interface.Flag Flag) { myRing_Overlap = (float)Ring_Parameter(Link, Flag, myRing_Overlap, "Overlap"); }
         private void Ring_SpindleSpeedStart(Interface.Link Link, Interface.Flag Flag) { myRing_SSS = (int)Ring_Parameter(Link, Flag, myRing_SSS, "SpindleSpeedStart"); }
         private void Ring_SpindleSpeedEnd(Interface.Link Link, Interface.Flag Flag) { myRing_ESS = (int)Ring_Parameter(Link, Flag, myRing_ESS, "SpindleSpeedEnd"); }
