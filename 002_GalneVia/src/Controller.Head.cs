@@ -46,7 +46,7 @@ namespace GalneVia
         private double DXFGrind, KeepZUp;
         private float FeedStep = 0.1f, MaxFeed = 1.5f, JogFeedStep = 0.1f, MaxJogFeed = 1.5f;
         private float SW_FeedHigh, SW_FeedLow, SW_FeedNormal, SW_GapLong, SW_GapMedium, SW_GapShort;
-        private double[] NewDimension = { double.NaN, double.NaN, double.NaN };
+        private double[] NewDimension;
         private string myOpenProgramName = "";
         private int MC_Run, MC_DisplaceAndInvoke;
         private JogModes myJogMode = JogModes.Continuous;
@@ -115,6 +115,9 @@ namespace GalneVia
         {
             Interface.Simulation = DalleRa.Registry.GetBool(MainForm.Brineto, "Simulation", true);
             RadPC = new Driver(Math.Max(1, Math.Min(8, DalleRa.Registry.GetInt(RadTI.Parameters, "AxisCount", 3))));
+            // One new dimension an axis (none set).
+            NewDimension = new double[RadPC.AxisCount];
+            for (int i = 0; i < NewDimension.Length; i++) NewDimension[i] = double.NaN;
             Interface.RadPC = RadPC;
             foreach (Axis A in RadPC.Axes)
             {
@@ -129,8 +132,11 @@ namespace GalneVia
 
             InitGeneral();
             InitPackages();
-            MC_Run = RadTI.AddSubMCode(myRun);
+            MC_Run = RadTI.AddSubMCode(RadTI.GetLink("IndirectRun"));
             MC_DisplaceAndInvoke = RadTI.AddSubMCode(RadTI.GetLink("DisplaceAndInvoke"));
+            // The frame's pause at its start: SimpleDelay as a code, 100 ms.
+            MC_Delay100 = RadTI.AddSubMCode(RadTI.GetLink("SimpleDelay"));
+            mySimpleDelayValue = 100;
 
             // Pins, then settings: each element of the profile's Pins key hands its port to its command.
             RegistryKey Pins = Machine.CreateSubKey("Pins");
@@ -446,8 +452,9 @@ namespace GalneVia
         {
             bool Main = ToolPath == RadPC.MainPath, End = ToolPath.Status == ToolPath.Statuses.End;
             // A path of the program's own (displace, park, tool change) hands the machine back to
-            // the main path at its end; its last block may hold codes (MC_Run, MC_DisplaceAndInvoke).
-            if (!Main && End) RadPC.ActivePath = RadPC.MainPath;
+            // the main path at its end, unless its last block holds codes: those resume it (it then
+            // ends past them) or run the main path (MC_Run, by IndirectRun).
+            bool Back = !Main && End;
             if (!Main && End && !Manual && DoAfterDisplaceEvent && ToolPath == DisplaceTP)
             {
                 DoAfterDisplaceEvent = false;
@@ -458,11 +465,12 @@ namespace GalneVia
                 if (AutoOption != null) AutoOption(false);
                 RadTI.ProgressBar.SetTextClearProgress(MSG("End of Program"));
             }
-            else if (!Manual && ToolPath.Interrupt >= 0 && ToolPath.Interrupt < RadTI.Interrupts.Count)
+            else if (!Manual && ToolPath.Interrupt >= 0 && ToolPath.Interrupt < RadTI.Interrupts.Count && (!End || ToolPath.IsRealInterrupt))
             {
                 // The path stopped at a block of program codes: each code's command gets Down as an
                 // interrupt and resumes the path itself (RadPC.Run) when its work is done; a block
                 // without codes, or whose commands are all disabled, resumes it here unless the path has ended.
+                // A path that ran on past the codes of its last block has ended: they are not met again.
                 Interface.InterruptsClass I = RadTI.Interrupts[ToolPath.Interrupt];
                 bool Any = false;
                 if (I.CInt != null) foreach (Interface.IntStruct M in I.CInt)
@@ -477,7 +485,9 @@ namespace GalneVia
                     M.Link.Command.Method(M.Link, Interface.Flag.Down);
                 }
                 if (!Any && !End) RadPC.Run();
+                Back &= !Any;
             }
+            if (Back) RadPC.ActivePath = RadPC.MainPath;
             RadTI.Update(Updates.All);
         }
 

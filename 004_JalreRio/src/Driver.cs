@@ -35,7 +35,7 @@ namespace JalreRio
             Online = 0x0001, PathExist = 0x0002, Homing = 0x0004, Running = 0x0008,
             Emergency = 0x0010, AxesAlarm = 0x0020, Register = 0x0040, Simulation = 0x0080,
             HomeDone = 0x0100, Forward = 0x0200, Backward = 0x0400, Hold = 0x0800,
-            Remote = 0x1000, Limit = 0x2000
+            Remote = 0x1000, Limit = 0x2000, ServoOn = 0x4000
         }
         public enum Directions { Positive = 1, Negative = -1 }
         public enum PathDirections { Forward = 1, Backward = -1 }
@@ -408,6 +408,7 @@ namespace JalreRio
                 Events.Add(() => InPortChanged?.Invoke(N, Old));
             }
             myStatus.Ready = (AxisFlag)IRegister[4];
+            if ((myStatus.Ready & myEnabled) == myEnabled) myStatus.Control |= Controls.ServoOn; else myStatus.Control &= ~Controls.ServoOn;
             byte Board = IRegister[5];
             myStatus.Control = (myStatus.Control & ~(Controls.Emergency | Controls.AxesAlarm | Controls.Hold | Controls.Remote))
                 | ((Board & 1) != 0 ? Controls.Emergency : 0) | ((Board & 2) != 0 ? Controls.AxesAlarm : 0)
@@ -442,7 +443,8 @@ namespace JalreRio
                 if ((myStatus.Run & P.AxesMask) == 0)
                 {
                     bool Manual = P.ManualStop, Purge = P.Status == ToolPath.Statuses.End;
-                    if (!Manual && !Purge) { myCodeStop = P; myCodeStopBlock = P.BlockNumber; }
+                    // Stopped at codes, its last block's too: resumed there, it passes them.
+                    if (!Manual) { myCodeStop = P; myCodeStopBlock = P.BlockNumber; }
                     Events.Add(() => ToolPathStoped?.Invoke(P, Manual, Purge));
                 }
             }

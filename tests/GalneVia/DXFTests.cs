@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Xml.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using NUnit.Framework;
@@ -24,7 +23,7 @@ namespace Tests.GalneVia
             // EachMachineType's cases open the shipped profile of their type, or name the type where none ships.
             object[] Case = TestContext.CurrentContext.Test.Arguments;
             string Shipped = Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../002_GalneVia/profile/brinetocam-pro", Case.Length > 0 ? (string)Case[0] : "-");
-            if (Directory.Exists(Shipped)) Load(Shipped, Profile); else if (Case.Length > 0) Profile.SetValue("Machine", Case[0]);
+            if (Directory.Exists(Shipped)) Copy(Shipped, Profile); else if (Case.Length > 0) Profile.SetValue("Machine", Case[0]);
             Profile.CreateSubKey("DXF").SetValue("Feed", "200");
             // The converter's settings are what the type's package and DXF form give, not those of an earlier case.
             DXFConverter.Feed = DXFConverter.Feed2 = DXFConverter.ZUp = DXFConverter.ZDown = 0;
@@ -83,14 +82,6 @@ namespace Tests.GalneVia
             DXFForm.NoDialog = false;
             T.Dispose();
             return Error;
-        }
-
-        /// <summary>Writes a shipped profile (Mono registry files: a values.xml per key) into Key.</summary>
-        static void Load(string Dir, RegistryKey Key)
-        {
-            if (File.Exists(Path.Combine(Dir, "values.xml")))
-                foreach (XElement V in XDocument.Load(Path.Combine(Dir, "values.xml")).Root.Elements()) Key.SetValue(V.Attribute("name").Value, V.Value);
-            foreach (string D in Directory.GetDirectories(Dir)) Load(D, Key.CreateSubKey(Path.GetFileName(D)));
         }
 
         // What each machine type's converter writes that the others don't, from its own DXF form or dialog and its
