@@ -59,7 +59,7 @@ namespace DalleRa.Tools {
 		public void SetProgressAndRefresh(float Progress) { myProgress = Progress; Refresh(); }
 		public void SetSubProgress(float Progress) { mySubProgress = Progress; Invalidate(); }
 
-		public void SetError(string Text, Errors Error) { Errors E = myErrors; myErrors = Errors.None; SetText(Text); myErrors = E | Error; }
+		public void SetError(string Text, Errors Error) { myText = Text; myErrors |= Error; SetText(Text); }
 		public void ClearError(string Text) { ClearError(Text, Errors.All); }
 		public void ClearError(string Text, Errors Error) { myErrors &= ~Error; SetText(Text); }
 
