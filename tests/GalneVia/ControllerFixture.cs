@@ -41,6 +41,11 @@ namespace Tests.GalneVia
             FillProfile();
             MainForm.Machine = Profile;
             Controller.Types = ((string)Profile.GetValue("Machine", "")).ToLower();
+            Start();
+        }
+
+        void Start()
+        {
             Form = new MainForm();
             // MainForm opens the controller in its Load, where its window exists: a screen's toggles invoke on it.
             IntPtr Window = Form.Handle;
@@ -48,6 +53,15 @@ namespace Tests.GalneVia
             myReady = false;
             C.RadTI.After1SOnline += () => myReady = true;
             C.Open(Profile, Form);
+        }
+
+        /// <summary>Closes the program as its exit does and starts it again on the same profile.</summary>
+        protected void Restart()
+        {
+            C.Close();
+            C.RadPC.Close();
+            Form.Dispose();
+            Start();
         }
 
         [TearDown]

@@ -211,6 +211,20 @@ namespace Tests.GalneVia
         }
 
         [Test]
+        public void ATaughtWorkOffsetHoldsAfterARestart()
+        {
+            Interface.Link G55 = C.RadTI.GetLink("G55");
+            for (G55.PIndex = 0; G55.PIndex < 2; G55.PIndex++)
+            {
+                G55.Value = 40 - 10 * G55.PIndex;
+                G55.Command.Method(G55, Flag.Set);
+            }
+            Restart();
+            Open("galnevia-g55-restart.nc", "G55 G1 X20 Y10\n");
+            Assert.That(C.RadPC.MainPath.Reference, Is.EqualTo(new[] { 40.0, 30, 0 }), "the file ends at (60,40)");
+        }
+
+        [Test]
         public void AfterTheReportClosesTheMainFormHasTheKeys()
         {
             Open("galnevia-report-keys.nc", "G0 X10\n");
