@@ -40,8 +40,8 @@ namespace DalleRa {
 		public void SetGrid(float X, float Y) { myGridX = X; myGridY = Y; }
 		public void EditMode() { myEditMode = true; Invalidate(); }
 		public void InitWithoutTab() { SetTableLimit(); }
-		/// <summary>The path's reference changed: it is drawn where it now is.</summary>
-		public void Reference(bool RealTime) { Invalidate(); }
+		/// <summary>The path's reference changed: it is drawn where it now is, and the view fits it there.</summary>
+		public void Reference(bool RealTime) { SetPathLimit(); Invalidate(); }
 		public void ReverseRotation() { myReverse = !myReverse; Invalidate(); }
 		public void SetFrame(PointF[] Frame) { myFrame = Frame; Invalidate(); }
 		public void ClearFrame() { myFrame = null; Invalidate(); }
@@ -84,15 +84,16 @@ namespace DalleRa {
 			return P == null || P.AxisCount < 2 ? null : P.Axes;
 		}
 
-		/// <summary>Calls Move for every segment of the path (arcs in short chords) with its block and index.</summary>
+		/// <summary>Calls Move for every segment of the path (arcs in short chords, at path + reference: machine terms) with its block and index.</summary>
 		void ForEachMove(Action<PointF, PointF, ToolPath.Blocks, int> Move) {
 			ToolPath P = Interface.RadPC == null ? null : Interface.RadPC.MainPath;
 			if (Axes() == null || P.BlockArray == null) return;
 			PointF Last = PointF.Empty;
+			float RX = (float)P.Reference[0], RY = (float)P.Reference[1];
 			for (int i = 0; i < P.BlockArray.Count; i++) {
 				ToolPath.Blocks B = P.BlockArray[i];
 				if (B == null || B.Location == null || B.Location.Length < 2) continue;
-				PointF End = new PointF((float)B.Location[0], (float)B.Location[1]);
+				PointF End = new PointF((float)B.Location[0] + RX, (float)B.Location[1] + RY);
 				int n = P.AxisCount;
 				// An empty block shares its predecessor's Location (an arc's too): it draws nothing.
 				if (i > 0 && B.Location.Length >= n + 6 && B.Location != P.BlockArray[i - 1].Location) {
@@ -101,7 +102,7 @@ namespace DalleRa {
 					int Steps = Math.Max(2, (int)(Math.Abs(Sweep) * 18 / Math.PI));
 					for (int k = 1; k <= Steps; k++) {
 						double A = A0 + Sweep * k / Steps;
-						PointF Q = k == Steps ? End : new PointF((float)(B.Location[n + 4] + R * Math.Cos(A)), (float)(B.Location[n + 5] + R * Math.Sin(A)));
+						PointF Q = k == Steps ? End : new PointF((float)(B.Location[n + 4] + R * Math.Cos(A)) + RX, (float)(B.Location[n + 5] + R * Math.Sin(A)) + RY);
 						Move(Last, Q, B, i); Last = Q;
 					}
 				}

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -222,6 +223,20 @@ namespace Tests.GalneVia
             Restart();
             Open("galnevia-g55-restart.nc", "G55 G1 X20 Y10\n");
             Assert.That(C.RadPC.MainPath.Reference, Is.EqualTo(new[] { 40.0, 30, 0 }), "the file ends at (60,40)");
+        }
+
+        [Test]
+        public void AtAWorkOffsetThePathIsDrawnAndFittedUnderThePointer()
+        {
+            Open("galnevia-g55-view.nc", "G55 G1 X20 Y10\n");
+            Interface.Link G55 = C.RadTI.GetLink("G55");
+            for (G55.PIndex = 0; G55.PIndex < 2; G55.PIndex++)
+            {
+                G55.Value = 40 - 10 * G55.PIndex;
+                G55.Command.Method(G55, Flag.Set);
+            }
+            RectangleF View = (RectangleF)typeof(ToolPathBox).GetField("myView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(C.RadTI.ToolPathBox);
+            Assert.That(View, Is.EqualTo(new RectangleF(40, 30, 20, 10)), "the path at path + reference, where the pointer runs it");
         }
 
         [Test]
