@@ -9,8 +9,8 @@ namespace DalleRa {
 	/// <summary>
 	/// The G-code reader of the main program (old name RadGCPro.Interpreter). Each line of a
 	/// program becomes blocks of the Driver's main path (Interface.RadPC.MainPath), so block n is
-	/// line n in the G-code box; a line whose codes are set with a move carries them on its move
-	/// block (the path stops before that block). Axis words are the path axes' names; I J K are the X Y Z offsets
+	/// line n in the G-code box (an arc under unequal X/Y scales is short lines, a block each); a line whose codes are set with a move carries them
+	/// on its move blocks (the path stops before them). Axis words are the path axes' names; I J K are the X Y Z offsets
 	/// of an arc centre, R its radius (when no axis is named R); F is per minute (the path's feed is
 	/// per second). Codes that the Interface lists in InterruptCodes ("m3", or "s" with its value;
 	/// read from the profile's GCode key at the first open) go into Interface.Interrupts and the
@@ -105,6 +105,8 @@ namespace DalleRa {
 			}
 			int PX = Array.IndexOf(Names, "X"), PY = Array.IndexOf(Names, "Y"), PZ = Array.IndexOf(Names, "Z");
 			double Angle = myInterface.TransformXYAngle * Math.PI / 180, SX = myInterface.TransformXYScale.X, SY = myInterface.TransformXYScale.Y;
+			// Unequal scales make an arc no arc: it is read as short lines along it, within an axis step of it.
+			bool ArcLines = Transform && Math.Abs(SX) != Math.Abs(SY);
 			Func<double[], double[]> Out = (L) => {
 				if (!Transform) return L;
 				double[] R = (double[])L.Clone();
@@ -219,7 +221,7 @@ namespace DalleRa {
 					}
 					// A mirror (a negative coefficient or scale on one plane axis) turns the arc the other way.
 					if (!Error && Coef[A1] * Coef[A2] < 0) CW = !CW;
-					if (!Error && Transform && (A1 == PX || A1 == PY) && (A2 == PX || A2 == PY) && SX * SY < 0) CW = !CW;
+					if (!Error && Transform && (A1 == PX || A1 == PY) && (A2 == PX || A2 == PY) && SX * SY < 0 && !ArcLines) CW = !CW;
 				}
 				if (Error) {
 					P.AddEmpty(Text);
@@ -236,7 +238,17 @@ namespace DalleRa {
 						}
 						if (!Move) P.AddInterrupt(Entry, Text);
 					}
-					if (Move && Motion >= 2) {
+					if (Move && Motion >= 2 && ArcLines) {
+						double A0 = Math.Atan2(Cur[A2] - Centre[A2], Cur[A1] - Centre[A1]), Rad = Math.Sqrt(Math.Pow(Cur[A1] - Centre[A1], 2) + Math.Pow(Cur[A2] - Centre[A2], 2));
+						double Sweep = Math.Atan2(To[A2] - Centre[A2], To[A1] - Centre[A1]) - A0;
+						if (CW ? Sweep >= 0 : Sweep <= 0) Sweep += CW ? -2 * Math.PI : 2 * Math.PI;
+						int Steps = (int)Math.Ceiling(Math.Abs(Sweep) * Math.Sqrt(Rad * Math.Max(Math.Abs(SX), Math.Abs(SY)) / P.Axes[A1].Step / 8));
+						for (int k = 1; k <= Steps; k++) {
+							double[] Q = new double[N];
+							for (int i = 0; i < N; i++) Q[i] = k == Steps ? To[i] : i == A1 ? Centre[i] + Rad * Math.Cos(A0 + Sweep * k / Steps) : i == A2 ? Centre[i] + Rad * Math.Sin(A0 + Sweep * k / Steps) : Cur[i] + (To[i] - Cur[i]) * k / Steps;
+							P.AddLine(Out(Q), false, Text);
+						}
+					} else if (Move && Motion >= 2) {
 						double[] C = Out(Centre);
 						P.SetArcPlane(A1, A2);
 						P.AddArc(Out(To), C[A1], C[A2], CW, Text);
@@ -244,7 +256,7 @@ namespace DalleRa {
 					// An arc too short to draw leaves no block of its own.
 					if (P.BlockCount == Before) P.AddEmpty(Text);
 					// The move block carries the line's codes (a traverse keeps its sign).
-					if (Move && Codes.Count > 0) P.BlockArray[P.BlockCount].Interrupt = (short)(P.BlockArray[P.BlockCount].Interrupt < 0 ? -Entry - 1 : Entry + 1);
+					for (int b = Before + 1; Move && Codes.Count > 0 && b <= P.BlockCount; b++) P.BlockArray[b].Interrupt = (short)(P.BlockArray[b].Interrupt < 0 ? -Entry - 1 : Entry + 1);
 					Cur = To;
 				}
 				for (int b = Before + 1; b <= P.BlockCount; b++) P.BlockArray[b].Index = LineNo;

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -122,6 +123,17 @@ namespace Tests.GCode {
 			Open("G1X10Y0");
 			Assert.AreEqual(0, At(1)[0], 1e-9);
 			Assert.AreEqual(10, At(1)[1], 1e-9);
+		}
+
+		[Test]
+		public void UnderUnequalScalesAnArcFollowsTheScaledShape() {
+			RTI.TransformXYEnable = true;
+			RTI.TransformXYScale = new PointF(2, 1);
+			Open("G2X10Y0I5J0");
+			Assert.AreEqual(new[] { 20.0, 0, 0 }, At(P.BlockCount));
+			Assert.Greater(At(P.BlockCount / 2)[1], 4.9, "clockwise over the top");
+			for (int b = 1; b <= P.BlockCount; b++)
+				Assert.AreEqual(1, Math.Pow((At(b)[0] - 10) / 10, 2) + Math.Pow(At(b)[1] / 5, 2), 1e-9, "block " + b + " on the half ellipse");
 		}
 
 		[Test]
