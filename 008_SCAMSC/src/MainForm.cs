@@ -243,8 +243,8 @@ namespace SCAM.SC {
             IQuadrilateralBLength.Value = Setting.QBaseLength;
             IQuadrilateralAngle.Value = Setting.QSideAngle;
             IQuadrilateralRotation.Value = Setting.QRotation;
-            IPolygonalRadius.Value = Setting.PRadius;
             IPolygonalSideCount.Value = Setting.PSideCount;
+            IPolygonalRadius.Value = Setting.PRadius;
             IPolygonalRotatıon.Value = Setting.PRotation;
             ICircleCircl.Checked = Setting.ECircle;
             ICircleHRadius.Value = Setting.EHRadius;
@@ -1142,8 +1142,8 @@ namespace SCAM.SC {
        
         //  Calculate Rotation
             Single SA = Convert.ToSingle(Math.Cos(RB)), SB = Convert.ToSingle ( -Math.Sin ( RB ) );
-            // The rotation about the origin is applied to points 1 to 9.
-            for ( Int32 i = 1; i < 10; i++ ) {
+            // The rotation about the origin is applied to every point, the kerf corners with it.
+            for ( Int32 i = 0; i < 10; i++ ) {
                 PointF P = Points[i];
                 Points[i] = new PointF ( P.X * SA + P.Y * SB, P.Y * SA - P.X * SB );
             }

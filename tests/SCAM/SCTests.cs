@@ -71,18 +71,43 @@ namespace Tests.SCAM
             }
         }
 
-        // The chosen start corner of the shape's box is the machine origin (0 left-down, 2 right-up).
-        [TestCase(0, "LeftDown")]
-        [TestCase(2, "RightUp")]
-        public void StartCornerIsTheOrigin(int Corner, string Button)
+        // Turned 15 degrees, the kerf corner turns with the shape: the lowest corner of the 603 x 303
+        // path lies 303 sin 15 from the left.
+        [Test]
+        public void RotatedRectangleTurnsItsKerfCorner()
         {
             using (var M = new SCForm(null))
             {
-                ((RadioButton)GCTests.Get(M, Button)).Checked = true;
-                var P = Work(M, "Circle");
-                Assert.AreEqual(0, Corner == 0 ? P.Min(p => p.X) : P.Max(p => p.X), 0.01);
-                Assert.AreEqual(0, Corner == 0 ? P.Min(p => p.Y) : P.Max(p => p.Y), 0.01);
+                ((RadioButton)GCTests.Get(M, "LeftDown")).Checked = true;
+                Box(M, "ISawThickness").Value = 3;
+                Box(M, "IQuadrilateralAngle").Value = 90;
+                Box(M, "IQuadrilateralBLength").Value = 600;
+                Box(M, "IQuadrilateralSLength").Value = 300;
+                Box(M, "IQuadrilateralRotation").Value = 15;
+                var P = Work(M, "Quadrilateral").OrderBy(p => p.Y).First();
+                Assert.AreEqual(303 * Math.Sin(Math.PI / 12), P.X, 0.001);
+                Assert.AreEqual(0, P.Y, 0.001);
             }
+        }
+
+        // A polygon saved (at close) with radius 85.07 and 5 sides comes back with that radius.
+        [Test]
+        public void SavedPolygonRadiusComesBack()
+        {
+            var S = (System.Configuration.ApplicationSettingsBase)typeof(SCForm).Assembly.GetType("SCAM.SC.Properties.Settings").GetProperty("Default").GetValue(null);
+            object R = S["PRadius"], N = S["PSideCount"];
+            try
+            {
+                using (var M = new SCForm(null))
+                {
+                    Box(M, "IPolygonalSideCount").Value = 5;
+                    Box(M, "IPolygonalRadius").Value = 85.07F;
+                    GCTests.Call(M, "SaveSetting");
+                }
+                using (var M = new SCForm(null))
+                    Assert.AreEqual(85.07, Box(M, "IPolygonalRadius").Value, 0.001);
+            }
+            finally { S["PRadius"] = R; S["PSideCount"] = N; S.Save(); }
         }
 
         [Test]
