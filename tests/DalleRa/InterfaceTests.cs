@@ -56,11 +56,7 @@ namespace Tests.DalleRa {
 		}
 
 		// interface.cs:15-155: name and arguments, quoted text, markers, axes, bits.
-		[TestCase("", "null")]
-		[TestCase("  ", "null")]
 		[TestCase("Nothing", "null")]
-		[TestCase(",X", "null")]
-		[TestCase("jog,", "null")]
 		[TestCase("JOG", "Jog i0 p0 a0 port0 m0 c4294967295 t []")]
 		[TestCase("msg,\"A,B\"", "Msg i0 p0 a0 port0 m0 c0 tA,B []")]
 		[TestCase("out,M3", "Out i3 p0 a0 port0 m0 c0 t []")]

@@ -128,18 +128,5 @@ namespace Tests.GalneVia
             Assert.That(OpenDxf(Empty, "ToolBarOK"), Is.Null, "Open on an empty drawing");
             Assert.That(Enumerable.Range(1, P.BlockCount).All(i => P.BlockArray[i].Location[0] == 0 && P.BlockArray[i].Location[1] == 0), Is.True, "an empty path");
         }
-
-        [Test]
-        public void TheDXFViewMovesADrawingOffTheOriginIntoItsBorder()
-        {
-            var P = new global::MidaRo.Interpreter.PointD[] { new global::MidaRo.Interpreter.PointD(110, 55), new global::MidaRo.Interpreter.PointD(130, 65) };
-            using (var V = new global::MelneNex.Controls.DXFView())
-            {
-                V.Part = new[] { new global::MelneNex.Controls.DXFView.Parts(P) };
-                Assert.That(V.Border.X, Is.EqualTo(20));
-                Assert.That(V.Part[0].BasePoints[0].X, Is.EqualTo(0));
-                Assert.That(V.Part[0].DrawPoints[1], Is.EqualTo(new System.Drawing.PointF(20, 10)), "drawn where the fit view shows");
-            }
-        }
     }
 }

@@ -66,11 +66,24 @@ namespace Tests.MelneNex
             using (var Dialog = new AddDrawing("Add", SystemFonts.DefaultFont, Color.White))
             {
                 var Shape = (InputCombo)Dialog.AddParameter("Shape", "Shape", new[] { "Square", "Triangle" }, "Square", SystemFonts.DefaultFont);
-                string Drawn = null;
-                Dialog.SomethingChanged += (D, C, S) => Drawn = C["Shape"].Text;
+                Dialog.SomethingChanged += (D, C, S) => D.Objects.Add(new AddDrawing.DrawingObject(C["Shape"].Text == "Square"
+                    ? new[] { new PointF(0, 0), new PointF(1, 0), new PointF(1, 1), new PointF(0, 1), new PointF(0, 0) }
+                    : new[] { new PointF(0, 0), new PointF(1, 0), new PointF(0.5F, 1), new PointF(0, 0) }, Color.Black));
                 Dialog.Show();
+                // The preview fits the unit box: a quarter along its top edge is on the square's side only, the middle of
+                // the left leg on the triangle's only.
+                var Box = Dialog.MainPictureBox;
+                Func<string> Drawn = () =>
+                {
+                    var B = new Bitmap(Box.Width, Box.Height);
+                    Box.DrawToBitmap(B, new Rectangle(Point.Empty, Box.Size));
+                    int W = Box.ClientSize.Width / 2, H = Box.ClientSize.Height / 2, K = Math.Min(W, H) - 10;
+                    Func<int, int, bool> Ink = (X, Y) => Enumerable.Range(0, 9).Any(i => B.GetPixel(X + i % 3 - 1, Y + i / 3 - 1).R < 128);
+                    return (Ink(W - K / 2, H - K) ? "top " : "") + (Ink(W - K / 2, H) ? "leg" : "");
+                };
+                Assert.That(Drawn(), Is.EqualTo("top "));
                 Shape.ValueCombo.SelectedIndex = 1;
-                Assert.That(Drawn, Is.EqualTo("Triangle"));
+                Assert.That(Drawn(), Is.EqualTo("leg"));
             }
         }
 
