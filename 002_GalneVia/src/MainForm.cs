@@ -173,6 +173,8 @@ namespace GalneVia
         {
             if (Controller != null)
                 Controller.Close();
+            // What the session stored is on disk before Application.Restart starts the next one.
+            DalleRa.Registry.Flush(Brineto);
         }
 
         /// <summary>

@@ -423,6 +423,8 @@ namespace DalleRa
 		{ Registry.SetValue(Name, Value.ToString(Culture)); }
 		public static void SetStr(RegistryKey Registry, string Name, string Value)
 		{ Registry.SetValue(Name, Value); }
+		/// <summary>Puts Key and its sub-keys on disk now (Mono's registry writes a changed key seconds later, or at exit).</summary>
+		public static void Flush(RegistryKey Key) { Key.Flush(); foreach (string S in Key.GetSubKeyNames()) Flush(Key.OpenSubKey(S)); }
 		#endregion
 
 		#region Registry Get Dbl

@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using NUnit.Framework;
@@ -129,6 +132,16 @@ namespace Tests.GalneVia
             Assert.That(C.RadTI.InvokeCommand("Reset"), Is.True, "reset");
             Assert.That(C.RadPC.MainPath.Status, Is.EqualTo(ToolPath.Statuses.First));
             Assert.That(C.RadPC.Axes[1].Location, Is.EqualTo(0));
+        }
+
+        [Test]
+        public void AValueStoredBeforeARestartIsOnDiskForTheNextSession()
+        {
+            // Ctrl+Shift+Alt+Space stores the flag; Application.Restart closes the form, then starts the next session.
+            MainForm.Brineto.SetValue("Simulation", "False");
+            Form.Close();
+            string Values = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono/registry/CurrentUser/software/brinetocam-pro/values.xml");
+            Assert.That(XElement.Load(Values).Elements("value").Single(V => (string)V.Attribute("name") == "Simulation").Value, Is.EqualTo("False"));
         }
 }
 
