@@ -56,6 +56,9 @@ namespace GalneVia
             {
                 Icon = new Icon(fn);
             }
+            // Length of the full key path text, such as
+            // "HKEY_CURRENT_USER\Software\BrinetoCAM-Pro".
+            DalleRa.Interface.BrinetoLength = Brineto.ToString().Length;
             new SelectMachine().ShowDialog();
             // Null when the selection dialog was closed with Escape or no profile was enabled.
             if (Machine == null)
@@ -63,10 +66,7 @@ namespace GalneVia
                 Application.ExitThread();
                 return;
             }
-            // Length of the full key path text, such as
-            // "HKEY_CURRENT_USER\Software\BrinetoCAM-Pro".
-            DalleRa.Interface.BrinetoLength = Brineto.ToString().Length;
-            GalneVia.Controller.Types = ((string)Machine.GetValue("Machine", "")).ToLower(DalleRa.Registry.Culture);
+            GalneVia.Controller.Types = DalleRa.Registry.GetStr(Machine, "Machine", "").ToLower(DalleRa.Registry.Culture);
             MachineName = DalleRa.Registry.GetStr(Machine, "Text", "Brineto CAM-Pro");
             Text = s + " (" + Application.ProductVersion + " ) - " + MachineName;
             Display = Machine.CreateSubKey("Display");

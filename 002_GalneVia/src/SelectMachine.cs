@@ -116,6 +116,8 @@ namespace GalneVia
         /// </summary>
         public bool GetBool(Microsoft.Win32.RegistryKey Registry, string Key, bool Default)
         {
+            // Recorded as read, so Clean up keeps it.
+            DalleRa.Registry.GetRange(Registry, Key, "[boolean]");
             object Obj = Registry.GetValue(Key, Default);
             if (Obj == null)
             {

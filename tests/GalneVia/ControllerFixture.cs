@@ -40,7 +40,7 @@ namespace Tests.GalneVia
             if (Shipped != null) Copy(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../002_GalneVia/profile/brinetocam-pro", Shipped), Profile);
             FillProfile();
             MainForm.Machine = Profile;
-            Controller.Types = ((string)Profile.GetValue("Machine", "")).ToLower();
+            Controller.Types = global::DalleRa.Registry.GetStr(Profile, "Machine", "").ToLower();
             Form = new MainForm();
             // MainForm opens the controller in its Load, where its window exists: a screen's toggles invoke on it.
             IntPtr Window = Form.Handle;

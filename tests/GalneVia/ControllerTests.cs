@@ -145,6 +145,23 @@ namespace Tests.GalneVia
         }
 }
 
+    /// <summary>Clean up (Ctrl+Shift+Alt+F11) on the shipped "CAM-Pro Simulation" profile.</summary>
+    [TestFixture]
+    public class CleanUpTests : ControllerFixture
+    {
+        protected override string ProfileName { get { return "NUnitCleanUp"; } }
+        protected override string Shipped { get { return "simulation"; } }
+
+        [Test]
+        public void CleanUpKeepsWhatThePickerAndTheStartRead()
+        {
+            new SelectMachine().Dispose();
+            C.RadTI.RemoveUnused(Profile, false);
+            Assert.That(Profile.GetValue("Enabled"), Is.EqualTo("True"));
+            Assert.That(Profile.GetValue("Machine"), Is.EqualTo("router"));
+        }
+    }
+
     /// <summary>Backup (Ctrl+Shift+Alt+B) and Recover (R) of a profile, as MainForm runs them.</summary>
     [TestFixture]
     public class BackupTests
