@@ -84,6 +84,18 @@ namespace Tests.JalreRio
         }
 
         [Test]
+        public void Jog_StopBeforeTheNextStatus_AxisStops()
+        {
+            // A short key press: the release comes before the board reports the jog.
+            RadPC.Jog(0, 1000, 50);
+            RadPC.Stop(0);
+            Assert.That(WaitFor(() => RadPC.Status.Jog == 0), "stopped");
+            double L = RadPC.Axes[0].Location;
+            Thread.Sleep(200);
+            Assert.That(RadPC.Axes[0].Location, Is.EqualTo(L).And.LessThan(1));
+        }
+
+        [Test]
         public void Jog_ByDistance_EndsThere()
         {
             RadPC.Jog(1, -2.5, 100);
