@@ -474,7 +474,7 @@ namespace GalneVia
                     break;
 
                 case Flag.Get:
-                    Link.Value = (RadPC.OutPort & mySG_ZAxis1Pin) != 0 ? 1 : 0;
+                    Link.Value = (RadPC.OutPort & (mySG_Peeling ? mySG_ZAxis2Pin : mySG_ZAxis1Pin)) != 0 ? 1 : 0;
                     break;
 
                 case Flag.Set:
