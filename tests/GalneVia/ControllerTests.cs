@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using NUnit.Framework;
@@ -130,7 +133,34 @@ namespace Tests.GalneVia
             Assert.That(C.RadPC.MainPath.Status, Is.EqualTo(ToolPath.Statuses.First));
             Assert.That(C.RadPC.Axes[1].Location, Is.EqualTo(0));
         }
+
+        [Test]
+        public void AValueStoredBeforeARestartIsOnDiskForTheNextSession()
+        {
+            // Ctrl+Shift+Alt+Space stores the flag; Application.Restart closes the form, then starts the next session.
+            MainForm.Brineto.SetValue("Simulation", "False");
+            Form.Close();
+            string Values = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono/registry/CurrentUser/software/brinetocam-pro/values.xml");
+            Assert.That(XElement.Load(Values).Elements("value").Single(V => (string)V.Attribute("name") == "Simulation").Value, Is.EqualTo("False"));
+        }
 }
+
+    /// <summary>Clean up (Ctrl+Shift+Alt+F11) on the shipped "CAM-Pro Simulation" profile.</summary>
+    [TestFixture]
+    public class CleanUpTests : ControllerFixture
+    {
+        protected override string ProfileName { get { return "NUnitCleanUp"; } }
+        protected override string Shipped { get { return "simulation"; } }
+
+        [Test]
+        public void CleanUpKeepsWhatThePickerAndTheStartRead()
+        {
+            new SelectMachine().Dispose();
+            C.RadTI.RemoveUnused(Profile, false);
+            Assert.That(Profile.GetValue("Enabled"), Is.EqualTo("True"));
+            Assert.That(Profile.GetValue("Machine"), Is.EqualTo("router"));
+        }
+    }
 
     /// <summary>Backup (Ctrl+Shift+Alt+B) and Recover (R) of a profile, as MainForm runs them.</summary>
     [TestFixture]
