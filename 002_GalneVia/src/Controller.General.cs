@@ -251,14 +251,13 @@ namespace GalneVia
             }
             //---Events
 
-            // The G54-G59 tables are read back as earlier sessions taught them; the path starts on the one in use.
             myG5459 = new double[100][];
             for (int i = 0; i < 100; i++)
-            {
                 myG5459[i] = new double[6];
-                for (int I = 0; i >= 54 && i <= 59 && I < RadPC.MainPath.AxisCount; I++) myG5459[i][I] = Registry.GetDbl(RadTI.RefsReg[i], RadPC.MainPath.Axes[I].Name, 0);
-            }
-            for (int I = 0; I < RadPC.MainPath.AxisCount; I++) RadPC.MainPath.Reference[I] = GetReference(I);
+            // The G54-G59 tables are read back as earlier sessions taught them; the path starts on the one in use.
+            for (int i = 54; i <= 59; i++)
+                for (int I = 0; I < RadPC.MainPath.AxisCount; I++) myG5459[i][I] = Registry.GetDbl(RadTI.RefsReg[i], RadPC.MainPath.Axes[I].Name, 0);
+            RadTI_Reference(RadTI.CurrentReference);
 
             // The event handlers are attached last, after every command above is registered.
             // Handlers such as General_After1SOnline invoke myReady, which must already hold a
