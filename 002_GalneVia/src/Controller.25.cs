@@ -953,6 +953,8 @@ namespace GalneVia
 				StreamWriter DestWrite = new StreamWriter(DestName);
 				for (int Block = 1; Block <= this.RadPC.MainPath.BlockCount; Block++)
 				{
+					// A line read as several blocks (one Index) is written once.
+					if (this.RadPC.MainPath.BlockArray[Block].Index > 0 && this.RadPC.MainPath.BlockArray[Block].Index == this.RadPC.MainPath.BlockArray[Block - 1].Index) continue;
 					string Text = this.RadPC.MainPath.BlockArray[Block].Text;
 					if ((Text.Length > 1))
 					{

@@ -479,21 +479,23 @@ namespace GalneVia
                     {
                     	StringBuilder B = new StringBuilder();
                     	
-                    	// Blocks are indexed from 1 to BlockCount.
+                    	// Blocks are indexed from 1 to BlockCount; a line read as several blocks (Index) is written once.
                     	for ( int i = 1 ; i <= RadPC.MainPath.BlockCount ; i ++ )
                     	{
+	                    	if ( RadPC.MainPath.BlockArray[ i ].Index > 0 && RadPC.MainPath.BlockArray[ i ].Index == RadPC.MainPath.BlockArray[ i - 1 ].Index ) continue;
 	                    	B.AppendLine( RadPC.MainPath.BlockArray[ i ].Text );
                     	}
                     	
                         GCodeForm.GCode.Text = B.ToString();
                     }
 
-					// Puts the caret on the selected block; GetFirstCharIndexFromLine counts lines
-					// from zero, hence the minus one.
+					// Puts the caret on the selected block's line (its Index, where the reader set one);
+					// GetFirstCharIndexFromLine counts lines from zero, hence the minus one.
 					if ( StaticController.RadTI.ToolPathBox.SelectedBlock > 0 )
 					{
+						int Line = StaticController.RadTI.GCodeBox.BlockNumber;
 						GCodeForm.GCode.SelectionStart = 
-						GCodeForm.GCode.GetFirstCharIndexFromLine( StaticController.RadTI.GCodeBox.BlockNumber - 1 );
+						GCodeForm.GCode.GetFirstCharIndexFromLine( ( RadPC.MainPath.BlockArray[ Line ].Index > 0 ? RadPC.MainPath.BlockArray[ Line ].Index : Line ) - 1 );
 					}
 
 					if ( G.ShowDialog() == DialogResult.OK && GCodeForm.GCode.Text.Length > 0 )
@@ -564,7 +566,8 @@ namespace GalneVia
 					// and the wait cursor on.
 					StreamWriter o = new StreamWriter( mySaveFileDialog.FileName );
 					
-					for ( int i = 1 ; i <= RadPC.MainPath.BlockCount ; i ++ ) o.WriteLine( RadPC.MainPath.BlockArray[ i ].Text );
+					for ( int i = 1 ; i <= RadPC.MainPath.BlockCount ; i ++ )
+						if ( RadPC.MainPath.BlockArray[ i ].Index == 0 || RadPC.MainPath.BlockArray[ i ].Index != RadPC.MainPath.BlockArray[ i - 1 ].Index ) o.WriteLine( RadPC.MainPath.BlockArray[ i ].Text );
 					o.Close();
 
 					Platform.Cursor = Cursors.Default;

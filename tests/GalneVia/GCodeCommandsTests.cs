@@ -196,6 +196,27 @@ namespace Tests.GalneVia
         }
 
         [Test]
+        public void EditGivesBackEachLineOnceWhereAnArcIsReadAsShortLines()
+        {
+            C.RadTI.TransformXYEnable = true;
+            C.RadTI.TransformXYScale = new PointF(2, 1);
+            const string Text = "G90\nG1 X0 Y0\nG3 X20 Y0 I10 J0\nG1 X0\n";
+            Open("galnevia-scaled.nc", Text);
+            int Blocks = C.RadPC.MainPath.BlockCount;
+            Assert.That(Blocks, Is.GreaterThan(4), "the arc is short lines");
+            C.RadTI.GCodeBox.BlockNumber = C.RadTI.ToolPathBox.SelectedBlock = Blocks;
+            string Edited = null;
+            int Caret = -1;
+            Timer T = new Timer { Interval = 200, Enabled = true };
+            T.Tick += (s, e) => { foreach (GCodeForm F in Application.OpenForms.OfType<GCodeForm>().ToArray()) { T.Stop(); Edited = GCodeForm.GCode.Text; Caret = GCodeForm.GCode.SelectionStart; F.DialogResult = DialogResult.OK; } };
+            Assert.That(C.RadTI.InvokeCommand("EditGCode"), Is.True);
+            T.Dispose();
+            Assert.That(Edited.Replace("\r", ""), Is.EqualTo(Text));
+            Assert.That(Caret, Is.EqualTo(Text.LastIndexOf("G1 X0")), "on the selected block's line");
+            Assert.That(C.RadPC.MainPath.BlockCount, Is.EqualTo(Blocks), "OK with nothing changed keeps the path");
+        }
+
+        [Test]
         public void AWorkOffsetInTheFileBecomesThePathsReference()
         {
             Interface.Link G55 = C.RadTI.GetLink("G55");
