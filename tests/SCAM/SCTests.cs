@@ -71,6 +71,29 @@ namespace Tests.SCAM
             }
         }
 
+        // Entering Side Count and leaving it with nothing typed keeps the polygon's radius and rotation.
+        [Test]
+        public void BoxLeftWithoutTypingKeepsPolygon()
+        {
+            using (var M = new SCForm(null))
+            {
+                M.Show();
+                GCTests.Call(M, "SelectShape", Enum.Parse(typeof(SCForm).GetNestedType("Shapes", GCTests.Any), "Polygon"));
+                Box(M, "IPolygonalSideCount").Value = 8;
+                Box(M, "IPolygonalRadius").Value = 123.45F;
+                Box(M, "IPolygonalRotatıon").Value = 12;
+                var T = (TextBox)GCTests.Get(Box(M, "IPolygonalSideCount"), "ValueText");
+                T.Focus();
+                Application.DoEvents();
+                Assert.IsTrue(T.Focused);
+                ((TextBox)GCTests.Get(Box(M, "ISawThickness"), "ValueText")).Focus();
+                Application.DoEvents();
+                Assert.IsFalse(T.Focused);
+                Assert.AreEqual(123.45, Box(M, "IPolygonalRadius").Value, 0.001);
+                Assert.AreEqual(12, Box(M, "IPolygonalRotatıon").Value);
+            }
+        }
+
         // Turned 15 degrees, the kerf corner turns with the shape: the lowest corner of the 603 x 303
         // path lies 303 sin 15 from the left.
         [Test]

@@ -34,7 +34,7 @@ namespace MelneNex.Controls
             DownButton.Click += (s, e) => SetValue(myValue - myStep, true);
             ValueText.KeyDown += ValueText_KeyDown;
             ValueText.TextChanged += (s, e) => { if (Direct && ValueText.Focused) Commit(false); };
-            ValueText.Validating += (s, e) => Commit(true);
+            ValueText.Validating += (s, e) => { if (ValueText.Modified) Commit(true); };
             ValueLabel.MouseClick += (s, e) => ValueText.Focus();
             SizeChanged += (s, e) => Arrange();
             ShowValue();
@@ -83,6 +83,7 @@ namespace MelneNex.Controls
         private void ShowValue()
         {
             ValueText.Text = myValue.ToString("F" + myPrecision, CultureInfo.InvariantCulture);
+            ValueText.Modified = false;
         }
 
         private void Commit(bool Show)
