@@ -978,6 +978,7 @@ namespace SCAM.SC {
             this.ISawThickness.Title = "Saw Thickness (mm)";
             this.ISawThickness.UDEnabled = true;
             this.ISawThickness.Value = 0F;
+            this.ISawThickness.ValueChanged += new MelneNex.Controls.InputWUD.ValueChangedEvent(this.Parameter_ValueChanged);
             // 
             // IGDVelocity
             // 

@@ -17,6 +17,12 @@ namespace Tests.SCAM
         {
             GCTests.Call(M, "SelectShape", Enum.Parse(typeof(SCForm).GetNestedType("Shapes", GCTests.Any), Shape));
             GCTests.Call(M, "RebuiltShape");
+            return Cut(M);
+        }
+
+        // The points of the cut (Work) paths as the form holds them now.
+        static List<PointF> Cut(SCForm M)
+        {
             return ((IEnumerable)GCTests.Get(M, "ShapeParts")).Cast<object>()
                 .Where(P => GCTests.Get(P, "ListType").ToString() == "Work")
                 .SelectMany(P => (PointF[])GCTests.Get(P, "Points")).ToList();
@@ -68,6 +74,24 @@ namespace Tests.SCAM
                 Assert.AreEqual("250", T.Text);
                 Assert.AreEqual(250, Box(M, "IQuadrilateralLLength").Value);
                 Assert.AreEqual(250 / Math.Sin(Math.PI / 3), Box(M, "IQuadrilateralSLength").Value, 0.01);
+            }
+        }
+
+        // A saw thickness typed into its box is cut at once: 4 mm more widens the circle's path by 4.
+        [Test]
+        public void TypedSawThicknessChangesTheCut()
+        {
+            using (var M = new SCForm(null))
+            {
+                M.Show();
+                Box(M, "ISawThickness").Value = 4;
+                Box(M, "ICircleVRotation").Value = 0;
+                float X = Work(M, "Circle").Max(p => p.X);
+                var T = (TextBox)GCTests.Get(Box(M, "ISawThickness"), "ValueText");
+                T.Focus();
+                Application.DoEvents();
+                T.Text = "8.0";
+                Assert.AreEqual(X + 4, Cut(M).Max(p => p.X), 0.001);
             }
         }
 
