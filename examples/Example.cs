@@ -71,7 +71,7 @@ static class Example
         ImageView Picture = new ImageView { Dock = DockStyle.Fill, Description = "Open an image file" };
         Button OpenB = new Button { Text = "Open Image", Dock = DockStyle.Top };
         OpenB.Click += (s, e) => { OpenFileDialog F = new OpenFileDialog(); if (F.ShowDialog(Host) == DialogResult.OK) try { Picture.Image = Image.FromFile(F.FileName); Picture.Zoom = -1; }
-            catch (OutOfMemoryException) { MessageBox.Show(Host, F.FileName + " is no image."); } };
+            catch (Exception) { MessageBox.Show(Host, F.FileName + " is no image."); } };
         Tab("Image", new Control[] { Picture, OpenB });
 
         Host.FormClosed += (s, e) => { M.Save(); RadPC.Close(); };
