@@ -941,6 +941,14 @@ namespace GalneVia
 			}
 		}
 
+		/// <summary>The main path's program as it was read: a line read as several blocks (one Index) comes once.</summary>
+		private IEnumerable<string> ProgramLines()
+		{
+			for (int Block = 1; Block <= this.RadPC.MainPath.BlockCount; Block++)
+				if (this.RadPC.MainPath.BlockArray[Block].Index == 0 || this.RadPC.MainPath.BlockArray[Block].Index != this.RadPC.MainPath.BlockArray[Block - 1].Index)
+					yield return this.RadPC.MainPath.BlockArray[Block].Text;
+		}
+
 		public bool Encode(string DestName, int Serial)
 		{
 			if ((this.RadPC.MainPath.BlockCount < 1))
@@ -951,11 +959,9 @@ namespace GalneVia
 			{
 				Random R = new Random(Serial);
 				StreamWriter DestWrite = new StreamWriter(DestName);
-				for (int Block = 1; Block <= this.RadPC.MainPath.BlockCount; Block++)
+				foreach (string Line in this.ProgramLines())
 				{
-					// A line read as several blocks (one Index) is written once.
-					if (this.RadPC.MainPath.BlockArray[Block].Index > 0 && this.RadPC.MainPath.BlockArray[Block].Index == this.RadPC.MainPath.BlockArray[Block - 1].Index) continue;
-					string Text = this.RadPC.MainPath.BlockArray[Block].Text;
+					string Text = Line;
 					if ((Text.Length > 1))
 					{
 						byte[] RB = new byte[Text.Length];

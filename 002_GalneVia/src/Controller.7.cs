@@ -479,11 +479,9 @@ namespace GalneVia
                     {
                     	StringBuilder B = new StringBuilder();
                     	
-                    	// Blocks are indexed from 1 to BlockCount; a line read as several blocks (Index) is written once.
-                    	for ( int i = 1 ; i <= RadPC.MainPath.BlockCount ; i ++ )
+                    	foreach ( string Line in ProgramLines() )
                     	{
-	                    	if ( RadPC.MainPath.BlockArray[ i ].Index > 0 && RadPC.MainPath.BlockArray[ i ].Index == RadPC.MainPath.BlockArray[ i - 1 ].Index ) continue;
-	                    	B.AppendLine( RadPC.MainPath.BlockArray[ i ].Text );
+	                    	B.AppendLine( Line );
                     	}
                     	
                         GCodeForm.GCode.Text = B.ToString();
@@ -493,9 +491,9 @@ namespace GalneVia
 					// GetFirstCharIndexFromLine counts lines from zero, hence the minus one.
 					if ( StaticController.RadTI.ToolPathBox.SelectedBlock > 0 )
 					{
-						int Line = StaticController.RadTI.GCodeBox.BlockNumber;
+						int Block = StaticController.RadTI.GCodeBox.BlockNumber;
 						GCodeForm.GCode.SelectionStart = 
-						GCodeForm.GCode.GetFirstCharIndexFromLine( ( RadPC.MainPath.BlockArray[ Line ].Index > 0 ? RadPC.MainPath.BlockArray[ Line ].Index : Line ) - 1 );
+						GCodeForm.GCode.GetFirstCharIndexFromLine( ( RadPC.MainPath.BlockArray[ Block ].Index > 0 ? RadPC.MainPath.BlockArray[ Block ].Index : Block ) - 1 );
 					}
 
 					if ( G.ShowDialog() == DialogResult.OK && GCodeForm.GCode.Text.Length > 0 )
@@ -566,8 +564,7 @@ namespace GalneVia
 					// and the wait cursor on.
 					StreamWriter o = new StreamWriter( mySaveFileDialog.FileName );
 					
-					for ( int i = 1 ; i <= RadPC.MainPath.BlockCount ; i ++ )
-						if ( RadPC.MainPath.BlockArray[ i ].Index == 0 || RadPC.MainPath.BlockArray[ i ].Index != RadPC.MainPath.BlockArray[ i - 1 ].Index ) o.WriteLine( RadPC.MainPath.BlockArray[ i ].Text );
+					foreach ( string Line in ProgramLines() ) o.WriteLine( Line );
 					o.Close();
 
 					Platform.Cursor = Cursors.Default;

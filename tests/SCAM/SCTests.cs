@@ -20,6 +20,16 @@ namespace Tests.SCAM
             return Cut(M);
         }
 
+        // The text box of the named InputWUD, focused as a click into it does.
+        static TextBox Typing(SCForm M, string Name)
+        {
+            var T = (TextBox)GCTests.Get(Box(M, Name), "ValueText");
+            T.Focus();
+            Application.DoEvents();
+            Assert.IsTrue(T.Focused);
+            return T;
+        }
+
         // The points of the cut (Work) paths as the form holds them now.
         static List<PointF> Cut(SCForm M)
         {
@@ -66,10 +76,7 @@ namespace Tests.SCAM
                 M.Show();
                 GCTests.Call(M, "SelectShape", Enum.Parse(typeof(SCForm).GetNestedType("Shapes", GCTests.Any), "Quadrilateral"));
                 Box(M, "IQuadrilateralAngle").Value = 60;
-                var T = (TextBox)GCTests.Get(Box(M, "IQuadrilateralLLength"), "ValueText");
-                T.Focus();
-                Application.DoEvents();
-                Assert.IsTrue(T.Focused);
+                var T = Typing(M, "IQuadrilateralLLength");
                 foreach (var S in new[] { "2", "25", "250" }) T.Text = S;
                 Assert.AreEqual("250", T.Text);
                 Assert.AreEqual(250, Box(M, "IQuadrilateralLLength").Value);
@@ -87,9 +94,7 @@ namespace Tests.SCAM
                 Box(M, "ISawThickness").Value = 4;
                 Box(M, "ICircleVRotation").Value = 0;
                 float X = Work(M, "Circle").Max(p => p.X);
-                var T = (TextBox)GCTests.Get(Box(M, "ISawThickness"), "ValueText");
-                T.Focus();
-                Application.DoEvents();
+                var T = Typing(M, "ISawThickness");
                 T.Text = "8.0";
                 Assert.AreEqual(X + 4, Cut(M).Max(p => p.X), 0.001);
             }
@@ -106,12 +111,8 @@ namespace Tests.SCAM
                 Box(M, "IPolygonalSideCount").Value = 8;
                 Box(M, "IPolygonalRadius").Value = 123.45F;
                 Box(M, "IPolygonalRotatıon").Value = 12;
-                var T = (TextBox)GCTests.Get(Box(M, "IPolygonalSideCount"), "ValueText");
-                T.Focus();
-                Application.DoEvents();
-                Assert.IsTrue(T.Focused);
-                ((TextBox)GCTests.Get(Box(M, "ISawThickness"), "ValueText")).Focus();
-                Application.DoEvents();
+                var T = Typing(M, "IPolygonalSideCount");
+                Typing(M, "ISawThickness");
                 Assert.IsFalse(T.Focused);
                 Assert.AreEqual(123.45, Box(M, "IPolygonalRadius").Value, 0.001);
                 Assert.AreEqual(12, Box(M, "IPolygonalRotatıon").Value);
