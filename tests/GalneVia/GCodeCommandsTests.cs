@@ -210,10 +210,17 @@ namespace Tests.GalneVia
             Timer T = new Timer { Interval = 200, Enabled = true };
             T.Tick += (s, e) => { foreach (GCodeForm F in Application.OpenForms.OfType<GCodeForm>().ToArray()) { T.Stop(); Edited = GCodeForm.GCode.Text; Caret = GCodeForm.GCode.SelectionStart; F.DialogResult = DialogResult.OK; } };
             Assert.That(C.RadTI.InvokeCommand("EditGCode"), Is.True);
-            T.Dispose();
             Assert.That(Edited.Replace("\r", ""), Is.EqualTo(Text));
             Assert.That(Caret, Is.EqualTo(Text.LastIndexOf("G1 X0")), "on the selected block's line");
             Assert.That(C.RadPC.MainPath.BlockCount, Is.EqualTo(Blocks), "OK with nothing changed keeps the path");
+            // After Clear, Edit opens the empty editor for a new program.
+            Assert.That(C.RadTI.InvokeCommand("ClearToolPath"), Is.True);
+            Edited = null;
+            T.Start();
+            Assert.That(C.RadTI.InvokeCommand("EditGCode"), Is.True);
+            T.Dispose();
+            Assert.That(Edited, Is.Empty, "the editor opened after Clear");
+            Assert.That(Caret, Is.EqualTo(0));
         }
 
         [Test]
