@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using MelneNex;
@@ -211,15 +212,24 @@ namespace GalneVia
 				int i = 0;
 				double LastTangent = 0;
 				bool MCodeUpFlag = false;
+				string Motion = "G1";
 				for (int Block = 1; Block <= EndBlock; Block++)
 				{
 					ToolPath.Blocks Block2 = Path.BlockArray[Block];
-					if ((Block1.Length == Block2.Length))
+					// The last of G0-G3 in a line is the motion that its arc runs in, where the line names none.
+					MatchCollection Words = Regex.Matches(Block2.Text.ToUpper(), "G0*[0-3](?!\\d)");
+					if ((Words.Count > 0))
+					{
+						Motion = Words[Words.Count - 1].Value;
+					}
+					// A feed move with no X/Y motion (a Z plunge) has no direction: it is written as it is, after the traverse that turns the knife.
+					if ((Block1.Length == Block2.Length) || (Block2.Interrupt > 0 && Block2.Location.Length == Path.AxisCount && Block2.Location[PXIndex] == Block1.Location[PXIndex] && Block2.Location[PYIndex] == Block1.Location[PYIndex]))
 					{
 						if ((i == 0))
 						{
 							Text.WriteLine(Block2.Text);
 						}
+						Block1 = Block2;
 						continue;
 					}
 					if ((Block2.Interrupt < 0))
@@ -237,12 +247,11 @@ namespace GalneVia
 					}
 					if ((Block2.Location.Length > Path.AxisCount))
 					{
-						String G01Z = Block2.Text.ToUpper();
-						if (!G01Z.Contains("G1") && !G01Z.Contains("G01"))
+						if ((Words.Count == 0))
 						{
-							Block2.Text = "G1" + Block2.Text;
+							Block2.Text = Motion + Block2.Text;
 						}
-						double TanVal = Math.IEEERemainder((R2D * (Block2.Location[(Path.AxisCount + 3)] + Math.PI / 2)), this.RadTI.DoubleDirect);
+						double TanVal = Math.IEEERemainder((R2D * (Block2.Location[(Path.AxisCount + 3)] + Math.Sign(Block2.Location[(Path.AxisCount + 1)]) * Math.PI / 2)), this.RadTI.DoubleDirect);
 						double CLength = R2D * (Block2.Length - Block1.Length) * Block2.Location[(Path.AxisCount + 1)];
 						if ((i > 0))
 						{
@@ -299,9 +308,10 @@ namespace GalneVia
 								}
 								else
 								{
-									TanVal = (CLength + LastTangent) + dTanVal;
+									TanVal = LastTangent + dTanVal;
 									Text.WriteLine("G0" + TanName + (RadGC.Absolute ? TanVal : (TanVal - LastTangent)).ToString(fmt, DalleRa.Registry.Culture));
-									Text.WriteLine(Block2.Text);
+									TanVal += CLength;
+									Text.WriteLine(Block2.Text + TanName + (RadGC.Absolute ? TanVal : CLength).ToString(fmt, DalleRa.Registry.Culture));
 								}
 							}
 							else
@@ -318,6 +328,21 @@ namespace GalneVia
 						if ((-2 * TanVal == this.RadTI.DoubleDirect))
 						{
 							TanVal = -TanVal;
+						}
+						// A short line of an arc read under unequal X/Y scales (its text is the whole arc's line) is written as its
+						// own G91 move in the program's terms, rounded from the arc's start so that the rounding does not add up.
+						bool Split = Block2.Index > 0 && (Path.BlockArray[Block - 1].Index == Block2.Index || (Block < Path.BlockCount && Path.BlockArray[Block + 1].Index == Block2.Index));
+						if (Split)
+						{
+							int First = Block;
+							while (Path.BlockArray[First - 1].Index == Block2.Index) First--;
+							double[] From = RadGC.Source(Path.BlockArray[First - 1].Location, Block1.Location), To = RadGC.Source(Path.BlockArray[First - 1].Location, Block2.Location);
+							Block2.Text = "G91G1";
+							for (int a = 0; a < Path.AxisCount; a++)
+							{
+								double D = double.Parse(To[a].ToString(fmt, DalleRa.Registry.Culture), DalleRa.Registry.Culture) - double.Parse(From[a].ToString(fmt, DalleRa.Registry.Culture), DalleRa.Registry.Culture);
+								if (a != this.RadTI.PCIndex && D != 0) Block2.Text += Path.Axes[a].Name + D.ToString(fmt, DalleRa.Registry.Culture);
+							}
 						}
 						if ((i > 0))
 						{
@@ -420,8 +445,12 @@ namespace GalneVia
 										Block2.Text = "G1" + Block2.Text;
 									}
 								}
-								Text.WriteLine(((TanVal != LastTangent) ? (Block2.Text + TanName + (RadGC.Absolute ? TanVal : dTanVal).ToString(fmt, DalleRa.Registry.Culture)) : Block2.Text));
+								Text.WriteLine(((TanVal != LastTangent) ? (Block2.Text + TanName + (RadGC.Absolute && !Split ? TanVal : dTanVal).ToString(fmt, DalleRa.Registry.Culture)) : Block2.Text));
 							}
+						}
+						if (Split && RadGC.Absolute)
+						{
+							Text.WriteLine("G90");
 						}
 						LastTangent = TanVal;
 					}

@@ -58,6 +58,27 @@ namespace DalleRa {
 			myG92Offset = new double[0];
 		}
 
+		/// <summary>
+		/// The path move From → To in the program's own terms, before the XY transform and the
+		/// coefficients that Read applies: what a G91 line must name to be read as that move.
+		/// </summary>
+		public double[] Source(double[] From, double[] To) {
+			ToolPath P = Interface.RadPC.MainPath;
+			int X = Interface.GetPAxisIndex("X"), Y = Interface.GetPAxisIndex("Y");
+			double[] D = new double[P.AxisCount];
+			for (int i = 0; i < D.Length; i++) D[i] = To[i] - From[i];
+			if (myInterface.TransformXYEnable && X >= 0 && Y >= 0) {
+				double Angle = myInterface.TransformXYAngle * Math.PI / 180, DX = D[X], DY = D[Y];
+				D[X] = (DX * Math.Cos(Angle) + DY * Math.Sin(Angle)) / myInterface.TransformXYScale.X;
+				D[Y] = (DY * Math.Cos(Angle) - DX * Math.Sin(Angle)) / myInterface.TransformXYScale.Y;
+			}
+			for (int i = 0; i < D.Length; i++) {
+				double Coef;
+				if (myCoefficient.TryGetValue(P.Axes[i].Name.ToUpperInvariant(), out Coef)) D[i] /= Coef;
+			}
+			return D;
+		}
+
 		public void Open(string FileName) {
 			using (StreamReader Reader = new StreamReader(FileName)) Open(Reader, 0, int.MaxValue);
 		}
