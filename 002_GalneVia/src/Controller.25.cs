@@ -216,8 +216,8 @@ namespace GalneVia
 				for (int Block = 1; Block <= EndBlock; Block++)
 				{
 					ToolPath.Blocks Block2 = Path.BlockArray[Block];
-					// The last of G0-G3 in a line is the motion that its arc runs in, where the line names none.
-					MatchCollection Words = Regex.Matches(Block2.Text.ToUpper(), "G0*[0-3](?!\\d)");
+					// The last of G0-G3 in a line (outside its comments, as the reader reads it) is the motion that its arc runs in, where the line names none.
+					MatchCollection Words = Regex.Matches(Regex.Replace(Block2.Text, "\\([^)]*\\)|;.*", "").ToUpper(), "G0*[0-3](?!\\d)");
 					if ((Words.Count > 0))
 					{
 						Motion = Words[Words.Count - 1].Value;
@@ -337,12 +337,22 @@ namespace GalneVia
 							int First = Block;
 							while (Path.BlockArray[First - 1].Index == Block2.Index) First--;
 							double[] From = RadGC.Source(Path.BlockArray[First - 1].Location, Block1.Location), To = RadGC.Source(Path.BlockArray[First - 1].Location, Block2.Location);
+							// The line's other words (F, E, M codes) are written once, on its first short line; it sets its own motion and distance mode.
+							string Others = "";
+							if (Block == First)
+							{
+								foreach (Match W in Regex.Matches(Regex.Replace(Block2.Text, "\\([^)]*\\)|;.*|\\s", "").ToUpper(), "([A-Z]+)[-+.0-9]*"))
+								{
+									if (!Regex.IsMatch(W.Value, "^(G0*([0-3]|9[01])|[IJKR][-+.0-9]*)$") && !Array.Exists(Path.Axes, A => A.Name.ToUpper() == W.Groups[1].Value)) Others += W.Value;
+								}
+							}
 							Block2.Text = "G91G1";
 							for (int a = 0; a < Path.AxisCount; a++)
 							{
 								double D = double.Parse(To[a].ToString(fmt, DalleRa.Registry.Culture), DalleRa.Registry.Culture) - double.Parse(From[a].ToString(fmt, DalleRa.Registry.Culture), DalleRa.Registry.Culture);
 								if (a != this.RadTI.PCIndex && D != 0) Block2.Text += Path.Axes[a].Name + D.ToString(fmt, DalleRa.Registry.Culture);
 							}
+							Block2.Text += Others;
 						}
 						if ((i > 0))
 						{

@@ -487,13 +487,13 @@ namespace GalneVia
                         GCodeForm.GCode.Text = B.ToString();
                     }
 
-					// Puts the caret on the selected block's line (its Index, where the path holds that block
-					// and the reader set one); GetFirstCharIndexFromLine counts lines from zero, hence the minus one.
+					// Puts the caret on the selected block's line (its Index, where the reader set one), or on the empty
+					// line after the last for the row after the path's last block; GetFirstCharIndexFromLine counts lines from zero, hence the minus one.
 					if ( StaticController.RadTI.ToolPathBox.SelectedBlock > 0 )
 					{
 						int Block = StaticController.RadTI.GCodeBox.BlockNumber;
-						GCodeForm.GCode.SelectionStart = 
-						GCodeForm.GCode.GetFirstCharIndexFromLine( ( Block < RadPC.MainPath.BlockArray.Count && RadPC.MainPath.BlockArray[ Block ].Index > 0 ? RadPC.MainPath.BlockArray[ Block ].Index : Block ) - 1 );
+						GCodeForm.GCode.SelectionStart = ( Block > RadPC.MainPath.BlockCount ? GCodeForm.GCode.TextLength :
+						GCodeForm.GCode.GetFirstCharIndexFromLine( ( RadPC.MainPath.BlockArray[ Block ].Index > 0 ? RadPC.MainPath.BlockArray[ Block ].Index : Block ) - 1 ) );
 					}
 
 					if ( G.ShowDialog() == DialogResult.OK && GCodeForm.GCode.Text.Length > 0 )

@@ -249,7 +249,8 @@ namespace JalreRio
                     if (!Connect()) { if (!myClosing) Thread.Sleep(200); continue; }
                 }
                 lock (Sync) Cycle();
-                if (!mySimulation) Thread.Sleep(10);
+                // A pause out of the lock, in simulation too (whose reads sleep inside it), lets the screen's thread take it.
+                Thread.Sleep(mySimulation ? 1 : 10);
             }
         }
 

@@ -213,6 +213,11 @@ namespace Tests.GalneVia
             Assert.That(Edited.Replace("\r", ""), Is.EqualTo(Text));
             Assert.That(Caret, Is.EqualTo(Text.LastIndexOf("G1 X0")), "on the selected block's line");
             Assert.That(C.RadPC.MainPath.BlockCount, Is.EqualTo(Blocks), "OK with nothing changed keeps the path");
+            // The row after the last puts the caret on the empty line after the program's last.
+            C.RadTI.GCodeBox.BlockNumber = Blocks + 1;
+            T.Start();
+            Assert.That(C.RadTI.InvokeCommand("EditGCode"), Is.True);
+            Assert.That(Caret, Is.EqualTo(Edited.Length), "after the last line");
             // After Clear, Edit opens the empty editor for a new program.
             Assert.That(C.RadTI.InvokeCommand("ClearToolPath"), Is.True);
             Edited = null;

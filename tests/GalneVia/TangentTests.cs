@@ -41,6 +41,9 @@ namespace Tests.GalneVia
             Assert.That(Rewrite("G90\nG1 X20 Y0\nG3 X20 Y20 I0 J10\nX20 Y40 I0 J10\n"),
                 Is.EqualTo(new[] { "G90", "M3", "G1 X20 Y0", "G3 X20 Y20 I0 J10 C180", "M5", "G0 C0", "M3", "G3X20 Y40 I0 J10 C180", "M5" }));
             Assert.That(C.RadPC.MainPath.BlockArray[8].Location.Length, Is.GreaterThan(C.RadPC.MainPath.AxisCount), "an arc");
+            // G words in comments, on the arc's own line or one of their own, set no motion.
+            Assert.That(Rewrite("G90\nG1 X20 Y0\nG3 X20 Y20 I0 J10 (then G1)\n(next: G1 style note)\nX20 Y40 I0 J10\n"),
+                Is.EqualTo(new[] { "G90", "M3", "G1 X20 Y0", "G3 X20 Y20 I0 J10 (then G1) C180", "(next: G1 style note)", "M5", "G0 C0", "M3", "G3X20 Y40 I0 J10 C180", "M5" }));
         }
 
         [Test]
@@ -61,7 +64,7 @@ namespace Tests.GalneVia
         [Test]
         public void AnArcReadAsShortLinesRunsTheSamePathWithTheKnifeAlongEach()
         {
-            const string Program = "G90\nG1 X0 Y0\nG3 X20 Y0 I10 J0\nG1 X0\n";
+            const string Program = "G90\nG1 X0 Y0 F600\nG3 X20 Y0 I10 J0 F300\nG1 X0\n";
             C.RadTI.TransformXYEnable = true;
             C.RadTI.TransformXYScale = new PointF(2, 1);
             Profile.CreateSubKey(@"Extensions\nc").SetValue("Tangent", "False");
@@ -75,6 +78,8 @@ namespace Tests.GalneVia
             OpenProgram(Program);
             ToolPath.Blocks[] Path = Moves();
             Assert.That(Path.Length, Is.EqualTo(Before.Length), "as many moves");
+            Assert.That(C.RadPC.MainPath.BlockArray.Count(B => B.Text != null && B.Text.Contains("F300")), Is.EqualTo(1), "the arc's feed, once");
+            Assert.That(C.RadPC.MainPath.Feed, Is.EqualTo(300 / 60f), "holds on after the arc");
             for (int i = 0; i < Path.Length; i++)
             {
                 Assert.That(Path[i].Location[X], Is.EqualTo(Before[i].Location[X]).Within(0.002), "X of move " + i);
