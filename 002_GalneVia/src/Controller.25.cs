@@ -216,8 +216,9 @@ namespace GalneVia
 				for (int Block = 1; Block <= EndBlock; Block++)
 				{
 					ToolPath.Blocks Block2 = Path.BlockArray[Block];
-					// The last of G0-G3 in a line (outside its comments, as the reader reads it) is the motion that its arc runs in, where the line names none.
-					MatchCollection Words = Regex.Matches(Regex.Replace(Block2.Text, "\\([^)]*\\)|;.*", "").ToUpper(), "G0*[0-3](?!\\d)");
+					// The line's words as the reader reads them (no comments); the last of G0-G3 is the motion that its arc runs in, where the line names none.
+					string Code = DalleRa.Interpreter.Comment.Replace(Block2.Text, "").ToUpperInvariant();
+					MatchCollection Words = Regex.Matches(Code, "G0*[0-3](?!\\d)");
 					if ((Words.Count > 0))
 					{
 						Motion = Words[Words.Count - 1].Value;
@@ -341,7 +342,7 @@ namespace GalneVia
 							string Others = "";
 							if (Block == First)
 							{
-								foreach (Match W in Regex.Matches(Regex.Replace(Block2.Text, "\\([^)]*\\)|;.*|\\s", "").ToUpper(), "([A-Z]+)[-+.0-9]*"))
+								foreach (Match W in Regex.Matches(Code, "([A-Z]+)[-+.0-9]*"))
 								{
 									if (!Regex.IsMatch(W.Value, "^(G0*([0-3]|9[01])|[IJKR][-+.0-9]*)$") && !Array.Exists(Path.Axes, A => A.Name.ToUpper() == W.Groups[1].Value)) Others += W.Value;
 								}

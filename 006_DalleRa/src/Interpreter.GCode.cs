@@ -36,7 +36,8 @@ namespace DalleRa {
 		double[] myWorkOffset = new double[0], myG92Offset = new double[0];
 		/// <summary>The codes of a line (as text) and their entry in Interface.Interrupts.</summary>
 		Dictionary<string, int> myEntries = new Dictionary<string, int>();
-		static Regex Comment = new Regex(@"\([^)]*\)|;.*|\s");
+		/// <summary>What the reader drops from a line before it reads its words: comments and spaces.</summary>
+		public static Regex Comment = new Regex(@"\([^)]*\)|;.*|\s");
 		static Regex Word = new Regex(@"\G([A-Z]+)([-+]?(?:\d+\.?\d*|\.\d+))?");
 
 		public Interpreter(Interface Interface) {
