@@ -197,6 +197,15 @@ namespace GalneVia
 				int PYIndex = this.RadTI.PYIndex;
 				string TanName = " " + this.RadPC.MainPath.Axes[this.RadTI.PCIndex].Name;
 				string fmt = this.RadTI.ConvertFormat;
+				// A word goes on a line before its ';' comment, where the reader reads it; the comment stays at the line's end.
+				Func<string, string, string> Put = (Line, Word) =>
+				{
+					foreach (Match M in DalleRa.Interpreter.Comment.Matches(Line))
+					{
+						if (M.Value.StartsWith(";")) return Line.Insert(Line.Substring(0, M.Index).TrimEnd().Length, Word);
+					}
+					return Line + Word;
+				};
 				ToolPath Path = this.RadPC.MainPath;
 				ToolPath.Blocks Block1 = Path.BlockArray[0];
 				int EndBlock = Path.BlockCount - 1;
@@ -264,7 +273,7 @@ namespace GalneVia
 								}
 								MCodeUpFlag = false;
 							}
-							Text.WriteLine(((TanVal != LastTangent) ? (Path.BlockArray[i].Text + TanName + (RadGC.Absolute ? TanVal : (TanVal - LastTangent)).ToString(fmt, DalleRa.Registry.Culture)) : Path.BlockArray[i].Text));
+							Text.WriteLine(((TanVal != LastTangent) ? (Put(Path.BlockArray[i].Text, TanName + (RadGC.Absolute ? TanVal : (TanVal - LastTangent)).ToString(fmt, DalleRa.Registry.Culture))) : Path.BlockArray[i].Text));
 							for (int j = (i + 1); j < Block; j++)
 							{
 								Text.WriteLine(Path.BlockArray[j].Text);
@@ -278,7 +287,7 @@ namespace GalneVia
 								MCodeUpFlag = true;
 							}
 							TanVal += CLength;
-							Text.WriteLine(Block2.Text + TanName + (RadGC.Absolute ? TanVal : CLength).ToString(fmt, DalleRa.Registry.Culture));
+							Text.WriteLine(Put(Block2.Text, TanName + (RadGC.Absolute ? TanVal : CLength).ToString(fmt, DalleRa.Registry.Culture)));
 						}
 						else
 						{
@@ -305,20 +314,20 @@ namespace GalneVia
 										MCodeUpFlag = true;
 									}
 									TanVal += CLength;
-									Text.WriteLine(Block2.Text + TanName + (RadGC.Absolute ? TanVal : CLength).ToString(fmt, DalleRa.Registry.Culture));
+									Text.WriteLine(Put(Block2.Text, TanName + (RadGC.Absolute ? TanVal : CLength).ToString(fmt, DalleRa.Registry.Culture)));
 								}
 								else
 								{
 									TanVal = LastTangent + dTanVal;
 									Text.WriteLine("G0" + TanName + (RadGC.Absolute ? TanVal : (TanVal - LastTangent)).ToString(fmt, DalleRa.Registry.Culture));
 									TanVal += CLength;
-									Text.WriteLine(Block2.Text + TanName + (RadGC.Absolute ? TanVal : CLength).ToString(fmt, DalleRa.Registry.Culture));
+									Text.WriteLine(Put(Block2.Text, TanName + (RadGC.Absolute ? TanVal : CLength).ToString(fmt, DalleRa.Registry.Culture)));
 								}
 							}
 							else
 							{
 								TanVal = (CLength + LastTangent) + dTanVal;
-								Text.WriteLine(Block2.Text + TanName + (RadGC.Absolute ? TanVal : (TanVal - LastTangent)).ToString(fmt, DalleRa.Registry.Culture));
+								Text.WriteLine(Put(Block2.Text, TanName + (RadGC.Absolute ? TanVal : (TanVal - LastTangent)).ToString(fmt, DalleRa.Registry.Culture)));
 							}
 						}
 						LastTangent = TanVal;
@@ -365,7 +374,7 @@ namespace GalneVia
 								}
 								MCodeUpFlag = false;
 							}
-							Text.WriteLine(((TanVal != LastTangent) ? (Path.BlockArray[i].Text + TanName + (RadGC.Absolute ? TanVal : (TanVal - LastTangent)).ToString(fmt, DalleRa.Registry.Culture)) : Path.BlockArray[i].Text));
+							Text.WriteLine(((TanVal != LastTangent) ? (Put(Path.BlockArray[i].Text, TanName + (RadGC.Absolute ? TanVal : (TanVal - LastTangent)).ToString(fmt, DalleRa.Registry.Culture))) : Path.BlockArray[i].Text));
 							for (int j = (i + 1); j < Block; j++)
 							{
 								Text.WriteLine(Path.BlockArray[j].Text);
@@ -456,7 +465,7 @@ namespace GalneVia
 										Block2.Text = "G1" + Block2.Text;
 									}
 								}
-								Text.WriteLine(((TanVal != LastTangent) ? (Block2.Text + TanName + (RadGC.Absolute && !Split ? TanVal : dTanVal).ToString(fmt, DalleRa.Registry.Culture)) : Block2.Text));
+								Text.WriteLine(((TanVal != LastTangent) ? (Put(Block2.Text, TanName + (RadGC.Absolute && !Split ? TanVal : dTanVal).ToString(fmt, DalleRa.Registry.Culture))) : Block2.Text));
 							}
 						}
 						if (Split && RadGC.Absolute)
@@ -478,7 +487,7 @@ namespace GalneVia
 						}
 						MCodeUpFlag = false;
 					}
-					Text.WriteLine(((0 != LastTangent) ? (Path.BlockArray[i].Text + TanName + (RadGC.Absolute ? 0 : (0 - LastTangent)).ToString(fmt, DalleRa.Registry.Culture)) : Path.BlockArray[i].Text));
+					Text.WriteLine(((0 != LastTangent) ? (Put(Path.BlockArray[i].Text, TanName + (RadGC.Absolute ? 0 : (0 - LastTangent)).ToString(fmt, DalleRa.Registry.Culture))) : Path.BlockArray[i].Text));
 					for (int j = (i + 1); j <= EndBlock; j++)
 					{
 						Text.WriteLine(Path.BlockArray[j].Text);

@@ -44,6 +44,9 @@ namespace Tests.GalneVia
             // G words in comments, on the arc's own line or one of their own, set no motion.
             Assert.That(Rewrite("G90\nG1 X20 Y0\nG3 X20 Y20 I0 J10 (then G1)\n(next: G1 style note)\nX20 Y40 I0 J10\n"),
                 Is.EqualTo(new[] { "G90", "M3", "G1 X20 Y0", "G3 X20 Y20 I0 J10 (then G1) C180", "(next: G1 style note)", "M5", "G0 C0", "M3", "G3X20 Y40 I0 J10 C180", "M5" }));
+            // The knife's word goes before a ';' comment, where the reader reads it.
+            Assert.That(Rewrite("G90\nG1 X20 Y0\nG3 X20 Y20 I0 J10 ; then G1\nX20 Y40 I0 J10\n")[3], Is.EqualTo("G3 X20 Y20 I0 J10 C180 ; then G1"));
+            Assert.That(C.RadPC.MainPath.BlockArray[4].Location[C.RadTI.PCIndex], Is.EqualTo(180).Within(0.001), "C read");
         }
 
         [Test]
