@@ -389,7 +389,7 @@ namespace GalneVia
 							}
 							if ((Block2.Interrupt > 0))
 							{
-								String G00P = Block2.Text.ToUpper();
+								String G00P = DalleRa.Interpreter.Comment.Replace(Block2.Text, "").ToUpper();
 								if (!G00P.Contains("G1") && !G00P.Contains("G01"))
 								{
 									Block2.Text = "G1" + Block2.Text;
@@ -423,7 +423,7 @@ namespace GalneVia
 									}
 									if ((Block2.Interrupt > 0))
 									{
-										String G01Z = Block2.Text.ToUpper();
+										String G01Z = DalleRa.Interpreter.Comment.Replace(Block2.Text, "").ToUpper();
 										if (!G01Z.Contains("G1") && !G01Z.Contains("G01"))
 										{
 											Block2.Text = "G1" + Block2.Text;
@@ -437,7 +437,7 @@ namespace GalneVia
 									Text.WriteLine("G0" + TanName + (RadGC.Absolute ? TanVal : (TanVal - LastTangent)).ToString(fmt, DalleRa.Registry.Culture));
 									if ((Block2.Interrupt > 0))
 									{
-										String G01Z = Block2.Text.ToUpper();
+										String G01Z = DalleRa.Interpreter.Comment.Replace(Block2.Text, "").ToUpper();
 										if (!G01Z.Contains("G1") && !G01Z.Contains("G01"))
 										{
 											Block2.Text = "G1" + Block2.Text;
@@ -459,7 +459,7 @@ namespace GalneVia
 								TanVal = LastTangent + dTanVal;
 								if ((Block2.Interrupt > 0))
 								{
-									String G01Z = Block2.Text.ToUpper();
+									String G01Z = DalleRa.Interpreter.Comment.Replace(Block2.Text, "").ToUpper();
 									if (!G01Z.Contains("G1") && !G01Z.Contains("G01"))
 									{
 										Block2.Text = "G1" + Block2.Text;

@@ -47,6 +47,10 @@ namespace Tests.GalneVia
             // The knife's word goes before a ';' comment, where the reader reads it.
             Assert.That(Rewrite("G90\nG1 X20 Y0\nG3 X20 Y20 I0 J10 ; then G1\nX20 Y40 I0 J10\n")[3], Is.EqualTo("G3 X20 Y20 I0 J10 C180 ; then G1"));
             Assert.That(C.RadPC.MainPath.BlockArray[4].Location[C.RadTI.PCIndex], Is.EqualTo(180).Within(0.001), "C read");
+            // A feed line that names G1 only in a comment still feeds after the knife's traverse.
+            Assert.That(Rewrite("G90\nG1 X10 Y0 F600\nY10 ; G1 note\nX0 (G1 too)\nY0\n"), Is.EqualTo(new[] { "G90", "M3", "G1 X10 Y0 F600",
+                "M5", "G0 C90", "M3", "G1Y10 ; G1 note", "M5", "G0 C180", "M3", "G1X0 (G1 too)", "M5", "G0 C-90", "M3", "G1Y0", "M5" }));
+            Assert.That(new[] { 7, 11 }.Select(b => C.RadPC.MainPath.BlockArray[b].Interrupt), Is.All.GreaterThan(0), "feed, not traverse");
         }
 
         [Test]
