@@ -63,7 +63,17 @@ namespace MelneNex.Controls
                     RadDXF.StartPoint = Interpreter.StartPoints.FirstPoint;
                     DXF.OveralBorder = true;
 
-                    OpenFile();
+                    try
+                    {
+                        OpenFile();
+                    }
+                    catch (Exception fileEx)
+                    {
+                        MessageBox.Show(fileEx.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        DialogResult = DialogResult.Cancel;
+                        Close();
+                        return;
+                    }
                     string x = Settings.Default.DXFDialogEditMode;
                     if (x == null)
                     {
