@@ -22,8 +22,8 @@ namespace MelneNex.Controls
         /// into the image at K 1 becomes 125 at K 1.25.
         /// </summary>
         public void Transform(float Zoom,Point Point) {
-            float X = Point.X - Rec.Left - (HS.Maximum >> 1) + HS.Value;
-            float Y = Point.Y - Rec.Top - (VS.Maximum >> 1) + VS.Value;
+            float X = Point.X - Rec.Left - (HS.Enabled ? (HS.Maximum >> 1) - HS.Value : 0);
+            float Y = Point.Y - Rec.Top - (VS.Enabled ? (VS.Maximum >> 1) - VS.Value : 0);
             // The old K has to be captured before SetScroll replaces it.
             float myk = K;
             myZoom = Zoom;
