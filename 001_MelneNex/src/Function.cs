@@ -281,6 +281,14 @@ namespace MelneNex
         {
             return Value.ToString(Format, Culture);
         }
+        public static string SetDbl(double Value)
+        {
+            return Value.ToString("0.############", Culture);
+        }
+        public static string SetDbl(double Value, string Format)
+        {
+            return Value.ToString(Format, Culture);
+        }
 
         /// <summary>整数形の小数点を返します</summary>
         /// <param name="Value">変換する数値</param>
