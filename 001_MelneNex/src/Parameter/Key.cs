@@ -324,9 +324,9 @@ namespace MelneNex.Parameter
             else
                 switch (ValueType.BaseType)
                 {
-                    // Numbers are written with the current thread culture, while they are read
-                    // back with Manager.Culture for doubles.
-                    case BaseType.Double: Registry.SetValue(Name, Convert.ToDouble(Value).ToString("0.############")); break;
+                    // Doubles are written with Manager.Culture, as they are read back; other
+                    // numbers use the current thread culture.
+                    case BaseType.Double: Registry.SetValue(Name, Convert.ToDouble(Value).ToString("0.############", Manager.Culture)); break;
                     case BaseType.Bool: Registry.SetValue(Name, Convert.ToBoolean(Value).ToString()); break;
                     case BaseType.Int: Registry.SetValue(Name, Convert.ToInt32(Value).ToString()); break;
                     default: Registry.SetValue(Name, Convert.ToString(Value)); break;
