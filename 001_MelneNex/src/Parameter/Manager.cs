@@ -719,7 +719,7 @@ namespace MelneNex.Parameter
       public void ImportRegistry(RegistryKey Registry)
       {
          // The imported key must lie under the root key; the name check ignores case.
-         if (!Registry.Name.ToLower().Contains(myRootRegistry.Name.ToLower()))
+         if (!Registry.Name.ToLower().StartsWith(myRootRegistry.Name.ToLower() + "\\"))
          {
             MessageBox.Show("Can not import registry\nRoot : " + myRootRegistry.Name + "\nImport : " + Registry.Name);
             return;
@@ -727,11 +727,32 @@ namespace MelneNex.Parameter
          // Strips the root name and its separator. Root "HKEY_CURRENT_USER\App" and import
          // "HKEY_CURRENT_USER\App\View" give "View".
          string Path = Registry.Name.Substring(myRootRegistry.Name.Length + 1);
-         RemoveNode(Path);
+         RemoveImportedNode(Path);
 
          // Old keys are removed first, so values re-read from the registry replace their
          // definitions.
          ImportRegistryLoop(Registry);
+      }
+      private void RemoveImportedNode(string Path)
+      {
+         Node NL = Root;
+         string[] Paths = Path.Split('\\');
+         for (int i = 0; i < Paths.Length - 1; i++)
+         {
+            NL = FindNode(Paths[i], NL.Nodes);
+            if (NL == null)
+               return;
+         }
+         Node N = FindNode(Paths[Paths.Length - 1], NL.Nodes);
+         if (N != null)
+         {
+            N.Keys.Clear();
+            N.Nodes.Clear();
+         }
+      }
+      private static string RegEscape(string S)
+      {
+         return S.Replace("\\", "\\\\").Replace("\"", "\\\"");
       }
       private void ImportRegistryLoop(RegistryKey Registry)
       {
@@ -775,7 +796,7 @@ namespace MelneNex.Parameter
             R.AppendLine();
             R.AppendLine("[" + N.Registry.Name + "]");
             foreach (Key Item in N.Keys)
-               R.AppendLine("\"" + Item.Name.ToString(Culture) + "\"=\"" + Item.ToString().ToString(Culture) + "\"");
+               R.AppendLine("\"" + RegEscape(Item.Name.ToString(Culture)) + "\"=\"" + RegEscape(Item.ToString().ToString(Culture)) + "\"");
          }
          foreach (Node Item in N.Nodes)
             ExportRegistryLoop(Item, R);
@@ -788,7 +809,7 @@ namespace MelneNex.Parameter
          Writer.AppendLine();
          Writer.AppendLine("[" + NN.Registry.Name + "]");
          foreach (Key K in NN.Keys)
-            Writer.AppendLine("\"" + K.Name.ToString(Culture) + "\"=\"" + K.ToString().ToString(Culture) + "\"");
+            Writer.AppendLine("\"" + RegEscape(K.Name.ToString(Culture)) + "\"=\"" + RegEscape(K.ToString().ToString(Culture)) + "\"");
          foreach (Node KN in NN.Nodes)
             ExportRegistryLoop(KN, Writer);
       }
