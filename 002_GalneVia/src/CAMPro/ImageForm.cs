@@ -21,6 +21,8 @@ namespace CAMPro
         }
 
         private float MaxVelocity; /// maximum allowed velocity of raster vectors 
+        private float origWidth, origHeight, origStep, origVelocity; // values when the form opened
+        private bool origChain;
         /// <summary>
         /// Must be assigned before the form is shown, because Load reads the machine limits and the
         /// stored image settings from it.
@@ -31,6 +33,11 @@ namespace CAMPro
             // This is axis 0's velocity limit rounded to 3 decimals, and it caps every velocity
             // shown or entered here.
             MaxVelocity = System.Convert.ToSingle(Math.Round(Controller.RadPC.MainPath.Axes[0].LimitVelocity, 3));
+            origWidth = Controller.myImgWidth;
+            origHeight = Controller.myImgHeight;
+            origStep = Controller.myImgStep;
+            origVelocity = Controller.myImgVelocity;
+            origChain = Controller.myImgChain;
             //
             WidthT.Text = Controller.myImgWidth.ToString(DalleRa.Registry.Culture);
             HeightT.Text = Controller.myImgHeight.ToString(DalleRa.Registry.Culture);
@@ -169,6 +176,11 @@ namespace CAMPro
 
         private void Cancel_Click(object sender, EventArgs e)
         {
+            Controller.myImgWidth = origWidth;
+            Controller.myImgHeight = origHeight;
+            Controller.myImgStep = origStep;
+            Controller.myImgVelocity = origVelocity;
+            Controller.myImgChain = origChain;
             DialogResult = DialogResult.Cancel;
             Close();
         }
@@ -178,11 +190,15 @@ namespace CAMPro
             // Recompute only while the user is typing in this box. Validating sets the other box's
             // Text in code, and that box is not focused, so it does not recompute back and the two
             // boxes never loop.
-            if (WidthT.Focused) WidthT_Validating(null, null);
+            float m;
+            if (WidthT.Focused && Controller.myImgChain && float.TryParse(WidthT.Text, NumberStyles.Float, Registry.Culture, out m))
+                HeightT.Text = System.Convert.ToSingle(Math.Round(m / Controller.myImgK, 3)).ToString(DalleRa.Registry.Culture);
         }
         private void HeightT_TextChanged(object sender, EventArgs e)
         {
-            if (HeightT.Focused) HeightT_Validating(null, null);
+            float m;
+            if (HeightT.Focused && Controller.myImgChain && float.TryParse(HeightT.Text, NumberStyles.Float, Registry.Culture, out m))
+                WidthT.Text = System.Convert.ToSingle(Math.Round(m * Controller.myImgK, 3)).ToString(DalleRa.Registry.Culture);
         }
 
         private void OptimumVelocity_Click(object sender, EventArgs e)
