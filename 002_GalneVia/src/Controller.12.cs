@@ -272,9 +272,9 @@ namespace GalneVia {
 						// the factor in the Line array size.
 						myM_DNo = Math.Max(1, myM_DNo);
 						MidaRo.Interpreter.Object DObject = RadDXF.Objects[0];
-						// Overwriting the last point with the first closes the contour. If Points
-						// is empty this index throws before the length check below is reached.
-						DObject.Points[DObject.Points.Length - 1] = DObject.Points[0];
+						// Overwriting the last point with the first closes the contour. An empty
+						// Points is skipped here and handled by the length check below.
+						if (DObject.Points.Length > 0) DObject.Points[DObject.Points.Length - 1] = DObject.Points[0];
 						RadDXF.Objects.Clear();
 						RadDXF.Objects.Add(DObject);
 						if (DObject.Points.Length == 0) {
@@ -525,10 +525,8 @@ namespace GalneVia {
 				int j = i % myM_ToothCount;
 				int k = (int)(i / myM_ToothCount);
 				// Tooth i is placed at offset[j] plus k whole rounds. A round is taken as
-				// offset[ToothCount], the entry just past the last tooth. The Write handler of
-				// M_ToothCount always leaves that entry at 0, and a Load followed by a write to
-				// that entry can set it. For example, with 20 teeth, i = 25 gives j = 5 and k = 1.
-				tWriter.WriteLine("G1C" + (myM_ToothOffset[j] * Step + k * myM_ToothOffset[myM_ToothCount] * Step));
+				// one full turn of 360°. For example, with 20 teeth, i = 25 gives j = 5 and k = 1.
+				tWriter.WriteLine("G1C" + (myM_ToothOffset[j] * Step + k * 360.0));
 				for (int l = 0; l < my_MGrindingCount; l++) {
 					tWriter.WriteLine("M79");
 					tWriter.WriteLine("M89");

@@ -175,6 +175,23 @@ namespace Tests.GalneVia
                 Assert.That(Pump(() => C.RadPC.Axes[1].Location > 359.9, 30000), Is.True, "C " + C.RadPC.Axes[1].Location);
                 Assert.That(Pump(() => C.RadPC.Status.Run == 0 && C.RadPC.MainPath.Status == ToolPath.Statuses.End, 30000), Is.True, "to its end");
             }
+
+            [Test]
+            public void EachRoundOfANewToothCountTurnsOnByAFullTurn()
+            {
+                Assert.That(Pump(() => C.RadPC.MainPath.BlockCount > 0), Is.True, "tooth program built");
+                foreach (string V in new[] { "M-RoundCount=2", "M-ToothCount=20" })
+                {
+                    Interface.Link L = C.RadTI.GetLink(V.Split('=')[0]);
+                    L.Value = double.Parse(V.Split('=')[1]);
+                    L.Command.Method(L, Flag.Set);
+                }
+                ToolPath P = C.RadPC.MainPath;
+                double[] CAt = new double[P.BlockCount];
+                for (int i = 1; i <= P.BlockCount; i++) CAt[i - 1] = P.BlockArray[i].Location[1];
+                Assert.That(CAt, Is.Ordered, "C never turns back");
+                Assert.That(CAt[CAt.Length - 1], Is.EqualTo(360.0 / 20 + 2 * 360).Within(1e-6), "two rounds on from the first tooth");
+            }
         }
     }
 }
