@@ -90,6 +90,9 @@ namespace GalneVia
                             // Any value other than 1 stops the loader by switching all four loader
                             // outputs off.
                             RadPC.SetOutPort((mySG_LoaderUp1Pin | mySG_LoaderUp2Pin | mySG_LoaderDown1Pin | mySG_LoaderDown2Pin), (IOPin)0);
+
+                            if (RadPC.TimerAlive && RadPC.TimerObject is Link T && T.Command == Link.Command)
+                                RadPC.ClearTimer();
                         }
 
                         RadTI.Update(Updates.Indicators | Updates.Enabled);
@@ -107,6 +110,9 @@ namespace GalneVia
                             case 0:
                                 {
                                     RadPC.SetOutPort((mySG_LoaderUp1Pin | mySG_LoaderUp2Pin | mySG_LoaderDown1Pin | mySG_LoaderDown2Pin), (IOPin)0);
+
+                                    if (RadPC.TimerAlive && RadPC.TimerObject is Link T && T.Command == Link.Command)
+                                        RadPC.ClearTimer();
                                 }
                                 break;
 

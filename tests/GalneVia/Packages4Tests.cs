@@ -148,6 +148,15 @@ namespace Tests.GalneVia.Packages4Tests
         }
 
         [Test]
+        public void StoppingTheLoaderEndsItsSequence()
+        {
+            Ready();
+            Assert.That(Invoke("G-Loader,1") && C.RadPC.TimerAlive, Is.True, "the up sequence runs");
+            Assert.That(Invoke("G-Loader,0"), Is.True, "stop");
+            Assert.That(C.RadPC.TimerAlive, Is.False, "the sequence ends");
+        }
+
+        [Test]
         public void PeelingUsesTheSecondHeadAtItsOffset()
         {
             Ready();
