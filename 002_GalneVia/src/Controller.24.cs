@@ -635,9 +635,9 @@ void T_SetTool(bool Interrupt)
 					{
 						ToolTP.AddInterrupt(MC_T_Jack3Off, "");
 					}
-					// The extra permission uses the pin indexed by the old tool number,
-					// myT_ToolNo, and not by the new one.
-					if (ExtraPermitions && (uint)myT_ExtraPermitionPin[myT_ToolNo] != 0)
+					// The extra permission uses the pin indexed by the new tool number,
+					// myT_NewToolNo.
+					if (ExtraPermitions && (uint)myT_ExtraPermitionPin[myT_NewToolNo] != 0)
 					{
 						ToolTP.AddInterrupt(MC_T_ExtraPermition, "");
 					}
