@@ -48,7 +48,7 @@ namespace GalneVia
 				}
 				else if (this.myHandWheelA == -1)
 				{
-					this.RadPC.VelocityFactor = Math.Min(this.MaxFeed, (this.RadPC.VelocityFactor + (((float)Value) * this.FeedStep)));
+					this.RadPC.VelocityFactor = Math.Max(0f, Math.Min(this.MaxFeed, (this.RadPC.VelocityFactor + (((float)Value) * this.FeedStep))));
 					this.RadTI.Update(Interface.Updates.Data);
 				}
 				else if (this.myHandWheelA == -2)
@@ -78,7 +78,7 @@ namespace GalneVia
 				Application.DoEvents();
 				string FileType = Path.GetExtension(FileName).ToLower();
 				Controller.SECURE = (FileType == ".rcsf");
-				string Extension = FileType.Substring(1);
+				string Extension = (FileType.Length > 0 ? FileType.Substring(1) : "default");
 				this.RadTI.FileName = FileName;
 				this.RadTI.ReadExtensions(Extension);
 				this.RadTI.ToolPathBox.ClearFrame();
@@ -142,7 +142,14 @@ namespace GalneVia
 					{
 						if ((this.Simulation || (this.RadPC.RegisterLevel == 3)))
 						{
-							this.RadGC.Open(FileName);
+							if (Controller.SECURE)
+							{
+								this.OpenGCode(FileName);
+							}
+							else
+							{
+								this.RadGC.Open(FileName);
+							}
 							if ((BlockIndex != null))
 							{
 								for (int i = 1; i < this.RadPC.MainPath.BlockCount; i++)
@@ -644,7 +651,7 @@ namespace GalneVia
 							{
 								GalneVia.DXFConverter.Plasma(StreamGCode, DXFDialog.Path);
 							}
-							if (Controller.Types.Contains("cutter"))
+							else if (Controller.Types.Contains("cutter"))
 							{
 								GalneVia.DXFConverter.Cutter(StreamGCode, DXFDialog.Path);
 							}
@@ -854,6 +861,13 @@ namespace GalneVia
 					{
 						Interface.DXFFeatures DXF = this.RadTI.DXFFeature[xObject.ColorIndex];
 						xObject.Offset = (DXF.Offset * Value);
+					}
+				}
+				else
+				{
+					foreach (var xObject in this.RadDXF.Objects)
+					{
+						xObject.Offset = Value;
 					}
 				}
 				this.RadDXF.Offset();

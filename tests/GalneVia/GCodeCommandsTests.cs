@@ -117,6 +117,13 @@ namespace Tests.GalneVia
             Assert.That(Found, Is.EqualTo(new[] { 2, 4, 5, 2 }), "the last line too");
         }
 
+        [Test]
+        public void AFileWithoutAnExtensionOpens()
+        {
+            Open("galnevia-noextension", "G0 X1\nG1 X2\n");
+            Assert.That(C.RadPC.MainPath.BlockCount, Is.EqualTo(2));
+        }
+
         [TestCase(0, 1)]
         [TestCase(3, 3)]
         [TestCase(99, 6)]
