@@ -139,14 +139,14 @@ namespace GalneVia
 					break;
 				case Flag.Initialize:
 					myOpenProgramName = Registry.GetStr(MainForm.Machine, "File", "");
-					// The existence check uses the path as stored. Only a found file gets the
-					// startup folder prefixed, and an empty name keeps the button disabled.
-					if (!System.IO.File.Exists(myOpenProgramName))
+					// The existence check resolves a relative name against the startup folder,
+					// while an absolute path is kept as stored. An empty name keeps the button disabled.
+					if (!System.IO.File.Exists(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, myOpenProgramName)))
 					{
 						myOpenProgramName = "";
 						break;
 					}
-					myOpenProgramName = System.Windows.Forms.Application.StartupPath + "\\" + myOpenProgramName;
+					myOpenProgramName = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, myOpenProgramName);
 					break;
 			}
 		}
@@ -702,7 +702,7 @@ namespace GalneVia
 					{
 						if (RunOption != null) RunOption();
 						if (RadPC.MainPath.BlockCount == 0) return;
-						if (!RadPC.ActivePath.GetRunAbility((Driver.PathDirections)Link.Arg)) return;
+						if (!RadPC.ActivePath.GetRunAbility((Driver.PathDirections)Math.Sign(Link.Arg))) return;
 					}
 					if ((RadPC.Status.Control & Driver.Controls.HomeDone) != 0)
 					{// 檢查可動範圍(check travel limits) : (若尚未Homing就不需要做這項檢查)
