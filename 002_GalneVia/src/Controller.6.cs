@@ -526,9 +526,8 @@ namespace GalneVia {
 					RadTI.Update(DalleRa.Interface.Updates.Data);
 					break;
 				case DalleRa.Interface.Flag.Down:
-					// Only the upper bound is enforced, so repeated steps down can pass below the
-					// Min of 0 shown on the control.
-					RadPC.VelocityFactor = Math.Min(MaxFeed, RadPC.VelocityFactor + Link.Arg * FeedStep);
+					// The value is kept between the Min of 0 shown on the control and MaxFeed.
+					RadPC.VelocityFactor = Math.Max(0f, Math.Min(MaxFeed, RadPC.VelocityFactor + Link.Arg * FeedStep));
 					RadTI.Update(DalleRa.Interface.Updates.Data);
 					break;
 				case DalleRa.Interface.Flag.Initialize:

@@ -112,6 +112,14 @@ namespace Tests.GalneVia
         }
     
         [Test]
+        public void FeedStepsDownStopAtZero()
+        {
+            Interface.Link L = C.RadTI.GetLink("Feed,-1");
+            for (int i = 0; i < 15; i++) L.Command.Method(L, Flag.Down);
+            Assert.That(C.RadPC.VelocityFactor, Is.EqualTo(0));
+        }
+
+        [Test]
         public void StopParkRunResetAndRerun()
         {
             Pump(() => (C.RadPC.Status.Control & Driver.Controls.Simulation) != 0);
