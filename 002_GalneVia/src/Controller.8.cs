@@ -538,11 +538,16 @@ namespace GalneVia
                                 if (P.Y < Min.Y) Min.Y = P.Y;
                             }
 
-                            using (System.IO.StreamWriter W = new System.IO.StreamWriter("D:\\F1.txt"))
+                            try
                             {
-                                for (int I = 0; I < MySSL.Count; I++)
-                                    W.WriteLine(MySSL[I].X.ToString("0.0##") + " , " + MySSL[I].Y.ToString("0.0##"));
+                                using (System.IO.StreamWriter W = new System.IO.StreamWriter("D:\\F1.txt"))
+                                {
+                                    for (int I = 0; I < MySSL.Count; I++)
+                                        W.WriteLine(MySSL[I].X.ToString("0.0##") + " , " + MySSL[I].Y.ToString("0.0##"));
+                                }
                             }
+                            catch (System.IO.IOException) { }
+                            catch (UnauthorizedAccessException) { }
 
                             // Shifts every point so the smallest X and Y become 0. The work
                             // reference is then moved by the same amount, so the program lands
@@ -583,11 +588,16 @@ namespace GalneVia
                             // Repeats the first point so the generated program closes the outline.
                             Sorted.Add(Sorted[0]);
 
-                            using (System.IO.StreamWriter W = new System.IO.StreamWriter("D:\\F2.txt"))
+                            try
                             {
-                                foreach (PointF P in Sorted)
-                                W.WriteLine(P.X.ToString("0.0##") + " , " + P.Y.ToString("0.0##"));
+                                using (System.IO.StreamWriter W = new System.IO.StreamWriter("D:\\F2.txt"))
+                                {
+                                    foreach (PointF P in Sorted)
+                                    W.WriteLine(P.X.ToString("0.0##") + " , " + P.Y.ToString("0.0##"));
+                                }
                             }
+                            catch (System.IO.IOException) { }
+                            catch (UnauthorizedAccessException) { }
 
                             System.IO.MemoryStream MS = new System.IO.MemoryStream();
                             System.IO.TextWriter Writer = new System.IO.StreamWriter(MS);
@@ -633,11 +643,13 @@ namespace GalneVia
 
             if (SS_Flag == 2)
             {
-                if (VELX > 0.0f || VELY == 0)
+                if (VELX > 0.0f && VELY == 0)
                     MySSL.Add(new PointF(X, Y));
                 else if (VELY > 0f && VELX == 0)
                     MySSL.Add(new PointF(X, Y));
             }
+            else if (SS_Flag == 1)
+                MySSL.Add(new PointF(X, Y));
             // Re-arms capture after every event, otherwise only the first edge would be recorded.
             RadPC.Capture(Driver.CaptureFlags.Post, 0);
         }
@@ -770,7 +782,7 @@ namespace GalneVia
             string[] MyRegValueNames = Reg.GetValueNames();
             Array.Sort(MyRegValueNames);
             foreach (string S in MyRegValueNames)
-                Writer.WriteLine("\"" + S + "\"=\"" + Reg.GetValue(S).ToString() + "\"");
+                Writer.WriteLine("\"" + S.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"=\"" + Reg.GetValue(S).ToString().Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"");
             Writer.WriteLine();
 
             string[] MySubs = Reg.GetSubKeyNames();
