@@ -576,8 +576,8 @@ namespace GalneVia
                     break;
 
                 case Interface.Flag.Up:
-                    // On interrupt, Z is left down, which is the opposite of the other outputs.
-                    RadPC.SetOutPort(0, myC_ZPin);
+                    // On interrupt, Z is lifted, the same as the other outputs are released.
+                    RadPC.SetOutPort(myC_ZPin, 0);
                     RadTI.Update(Interface.Updates.Indicators | Interface.Updates.Outports);
                     break;
 

@@ -55,6 +55,17 @@ namespace Tests.GalneVia
             }
 
             [Test]
+            public void ReleasingZLiftsIt()
+            {
+                Ready();
+                Interface.Link L = C.RadTI.GetLink("C-Z,1");
+                L.Command.Method(L, Flag.Down);
+                Assert.That(On(P.P5), Is.True, "Z down");
+                L.Command.Method(L, Flag.Up);
+                Assert.That(On(P.P5), Is.False, "Z lifted");
+            }
+
+            [Test]
             public void TheHolderKeepsXFromJogging()
             {
                 Ready();
