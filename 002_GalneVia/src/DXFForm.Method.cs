@@ -542,8 +542,8 @@ namespace GalneVia
                 return;
             }
 
-            // Cutters without Z, the kinds matched by the empty branches below, and kinds not
-            // tested here keep only the Feed read above.
+            // Cutters and glass machines without Z, the kinds matched by the empty branches
+            // below, and kinds not tested here keep only the Feed read above.
             if (Controller.Types.Contains("cutter") || Controller.Types.Contains("plasma"))
             {
                 if (Controller.StaticController.RadTI.PZIndex >= 0)
@@ -556,6 +556,11 @@ namespace GalneVia
             else
                 if (Controller.Types.Contains("glass") || Controller.Types.Contains("hotwire"))
             {
+                if (Controller.Types.Contains("glass") && Controller.StaticController.RadTI.PZIndex >= 0)
+                {
+                    ZUpT.Text = SetFloat(Registry.GetFloat(Reg, "Up", DXFConverter.ZUp));
+                    ZDownT.Text = SetFloat(Registry.GetFloat(Reg, "Down", -DXFConverter.ZDown));
+                }
             }
             else
                 if (Controller.Types.Contains("laserpc"))
@@ -632,7 +637,7 @@ namespace GalneVia
             {
                 Reg.SetValue("SpindleSpeed", SetInt(DXFConverter.SpindleSpeed = Math.Max(0, GetInt(SpindleT.Text))));
                 Reg.SetValue("Feed", SetFloat(DXFConverter.Feed = Math.Max(0, GetFloat(FeedT.Text))));
-                Reg.SetValue("DrillingFeed", DXFConverter.Feed2 = Math.Max(0, GetFloat(FeedT2.Text)));
+                Reg.SetValue("DrillingFeed", SetFloat(DXFConverter.Feed2 = Math.Max(0, GetFloat(FeedT2.Text))));
                 Reg.SetValue("HoleLength", SetFloat(DXFConverter.Length = Math.Max(0, GetFloat(LengthT.Text))));
                 Reg.SetValue("Thickness", SetFloat(DXFConverter.Thickness = Math.Max(0, GetFloat(ThicknessT.Text))));
                 // Step is at least 1 here, so a blank or 0 field becomes 1.
@@ -691,7 +696,7 @@ namespace GalneVia
                 DXFConverter.PCL_Width = Math.Max(0, GetFloat(WidthT.Text));
                 Reg.SetValue("Width", SetFloat((float)DXFConverter.PCL_Width));
                 DXFConverter.PCL_Height = Math.Max(0, GetFloat(HeightT.Text));
-                Reg.SetValue("Height", (float)DXFConverter.PCL_Height);
+                Reg.SetValue("Height", SetFloat((float)DXFConverter.PCL_Height));
                 DXFConverter.ZDistance = Math.Max(0, GetFloat(DistanceT.Text));
                 Reg.SetValue("Distance", SetFloat((float)DXFConverter.ZDistance));
                 Reg.SetValue("SafeZ", SetFloat(DXFConverter.ZUp = Math.Max(0, GetFloat(ZUpT.Text))));
