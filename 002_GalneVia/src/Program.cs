@@ -74,6 +74,8 @@ namespace GalneVia
                 if (MessageBox.Show(Interface.MSG("Do you want to Recover Interface?"), MainForm.MachineName, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button2) == DialogResult.Yes && MainForm.Recovering())
                 {
                     Application.DoEvents();
+                    MX.ReleaseMutex();
+                    MX.Close();
                     Application.Restart();
                 }
                 Application.Exit();

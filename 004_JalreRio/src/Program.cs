@@ -754,7 +754,7 @@ namespace JalreRio
                         for (i = TempF; i < (TempF + BUFFERSIZE); i += 2)
                         {
                             if ((Buffer[i & BUFFERMASK] & 0x40) != 0)
-                                if (++IndexM == MCount) break;
+                                if (++IndexM == MCount) { i += 2; break; }
                         }
                         BufferCount = i & BUFFERMASK;
                         break;
