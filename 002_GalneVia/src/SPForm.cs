@@ -164,9 +164,9 @@ namespace GalneVia
 		float GetValue(string Value, float Min, float Max)
 		{
 			float Result;
-			// This parses with the current culture and does no comma replacement, unlike GetFloat.
+			// This parses through GetFloat, so a comma is read as the decimal point.
 			// If the parse fails, Result is 0, which the clamp lifts to Min.
-			float.TryParse(Value, out Result);
+			Result = GetFloat(Value);
 			return Math.Max(Min, Math.Min(Max, Result));
 		}
 
