@@ -218,6 +218,10 @@ namespace GalneVia
         private void Statuses_FormClosing(object sender, FormClosingEventArgs e)
         {
             RadPC.InternalPinsEvent = false;
+            RadPC.StatusChanged -= new Driver.StatusChangedEvent(RadPC_StatusChanged);
+            RadPC.InPortChanged -= new Driver.InPortChangedEvent(RadPC_InPortChanged);
+            RadPC.OutPortChanged -= new Driver.OutPortChangedEvent(RadPC_OutPortChanged);
+            RadPC.AnalogChanged -= new Driver.AnalogChangedEvent(RadPC_AnalogChanged);
         }
     }
 }
