@@ -155,6 +155,11 @@ namespace MidaRo
         /// </summary>
         private double GetUDbl(string Value) { return double.Parse(Value.Replace(',', '.'), Culture) * K; }
         private double GetDbl(string Value) { return double.Parse(Value.Replace(',', '.'), Culture); }
+        private int GetColor(string Value)
+        {
+            int c = int.Parse(Value);
+            return c >= 0 && c < ColorDelgate.Length ? c : 0;
+        }
         /// <summary>
         /// Maps a raw colour index (0..255) to the index stored on each object. The index passed in
         /// must be below 256, or the lookup throws.
@@ -362,10 +367,9 @@ namespace MidaRo
                             if (A)
                             {
                                 O.Points[J] = JPoint(P1, P2);
-                                // GetPartOfArray changes O.Points in place and returns O itself.
-                                // If a path is split more than once, every entry added to OL is
-                                // the same object holding the last slice.
-                                OL.Add(GetPartOfArray(O, S, J));
+                                // Each cut run is taken into a new object, so O keeps its full
+                                // point list while the walk goes on.
+                                OL.Add(GetPartOfArray(new Object(O.ColorIndex, O.Points) { Offset = O.Offset }, S, J));
                                 S = J + 1;
                             }
                             else if (B)
@@ -660,7 +664,7 @@ namespace MidaRo
                     case 73: P = new PointD[int.Parse(Data.V)]; break;
                     case 70: int Flags = int.Parse(Data.V); break;
                     case 71: double Degree = GetUDbl(Data.V); break;
-                    case 62: if (MultiColor) ColorIndex = int.Parse(Data.V); break;
+                    case 62: if (MultiColor) ColorIndex = GetColor(Data.V); break;
                 }
                 Data = GetData();
             }
@@ -737,10 +741,10 @@ namespace MidaRo
                     case 20: P[i].Y = GetUDbl(Data.V); i++; break;
                     case 42: K[i - 1] = GetDbl(Data.V); break;
                     case 90: int NumVertex = int.Parse(Data.V) + 1; P = new PointD[NumVertex]; K = new double[NumVertex]; break;
-                    // The path counts as closed only when the flag is exactly 1; other flag values
-                    // leave it open.
-                    case 70: Closed = int.Parse(Data.V) == 1; break;
-                    case 62: if (MultiColor) ColorIndex = int.Parse(Data.V); break;
+                    // The path counts as closed when bit 1 of the flag is set; other bits do not
+                    // change that.
+                    case 70: Closed = (int.Parse(Data.V) & 1) == 1; break;
+                    case 62: if (MultiColor) ColorIndex = GetColor(Data.V); break;
                 }
                 Data = GetData();
             }
@@ -816,7 +820,7 @@ namespace MidaRo
                     case 40: R = GetDbl(Data.V); break;
                     case 41: A = GetDbl(Data.V) * CR; break;
                     case 42: E = GetDbl(Data.V) * CR; break;
-                    case 62: if (MultiColor) ColorIndex = int.Parse(Data.V); break;
+                    case 62: if (MultiColor) ColorIndex = GetColor(Data.V); break;
                 }
                 Data = GetData();
             }
@@ -834,6 +838,7 @@ namespace MidaRo
             // apart, so it is not skipped.
             if (E != A)
             {
+                if (E < A) E += 360;
                 G.AddArc(Convert.ToSingle(-e.X), Convert.ToSingle(-e.X), Convert.ToSingle(2 * e.X), Convert.ToSingle(2 * e.X), Convert.ToSingle(A), Convert.ToSingle(E - A));
                 G.Transform(new Matrix(1, 0, 0, Convert.ToSingle(R), 0, 0));
                 G.Transform(new Matrix(Convert.ToSingle(CosTeta), Convert.ToSingle(SinTeta), Convert.ToSingle(-SinTeta), Convert.ToSingle(CosTeta), 0, 0));
@@ -865,7 +870,7 @@ namespace MidaRo
                     case 10: P.X = GetUDbl(Data.V); break;
                     case 20: P.Y = GetUDbl(Data.V); break;
                     case 40: R = GetUDbl(Data.V); break;
-                    case 62: if (MultiColor) ColorIndex = int.Parse(Data.V); break;
+                    case 62: if (MultiColor) ColorIndex = GetColor(Data.V); break;
                 }
                 Data = GetData();
             }
@@ -902,7 +907,7 @@ namespace MidaRo
                     case 40: R = GetUDbl(Data.V); break;
                     case 50: P1 = GetDbl(Data.V); break;
                     case 51: P2 = GetDbl(Data.V); break;
-                    case 62: if (MultiColor) ColorIndex = int.Parse(Data.V); break;
+                    case 62: if (MultiColor) ColorIndex = GetColor(Data.V); break;
                 }
                 Data = GetData();
             }
@@ -1008,7 +1013,7 @@ namespace MidaRo
                     case 20: P.Y = GetUDbl(Data.V); break;
                     case 11: Q.X = GetUDbl(Data.V); break;
                     case 21: Q.Y = GetUDbl(Data.V); break;
-                    case 62: if (MultiColor) ColorIndex = int.Parse(Data.V); break;
+                    case 62: if (MultiColor) ColorIndex = GetColor(Data.V); break;
                 }
                 Data = GetData();
             }
@@ -1327,7 +1332,7 @@ namespace MidaRo
                     else if (PointD.Length(P2.Points[0], P1.Points[0]) < Wp)
                     { Array.Reverse(P1.Points); P1.Points = Combine(P1.Points, P2.Points); Objects[j] = null; }
                     else if (PointD.Length(P2.Points[P2.Points.Length - 1], P1.Points[P1.Points.Length - 1]) < Wp)
-                    { Array.Reverse(P2.Points); P1.Points = Combine(P2.Points, P1.Points); Objects[j] = null; }
+                    { Array.Reverse(P2.Points); P1.Points = Combine(P1.Points, P2.Points); Objects[j] = null; }
                 }
             }
 

@@ -36,6 +36,35 @@ namespace Tests.MidaRo
             Assert.That(DXF.Objects.FindAll(O => O.Points.Length > 5).Count, Is.EqualTo(2), "the arc and the circle are flattened");
         }
 
+        static string WriteEntities(string Name, params string[] Entities)
+        {
+            Name = Path.Combine(Path.GetTempPath(), Name);
+            File.WriteAllText(Name, string.Join("\n", "0", "SECTION", "2", "ENTITIES") + "\n" + string.Join("\n", Entities) + "\n0\nENDSEC\n0\nEOF\n");
+            return Name;
+        }
+
+        [Test]
+        public void ABoundKeepsEachRunOfAPathInsideIt()
+        {
+            var DXF = new Interpreter() { ReverseObjects = true };
+            DXF.SetBound(0, 0, 10, 10);
+            Assert.That(DXF.Open(WriteEntities("midaro-bound.dxf", "0", "LWPOLYLINE", "8", "0", "90", "5", "70", "0",
+                "10", "5", "20", "5", "10", "15", "20", "5", "10", "5", "20", "6", "10", "15", "20", "6", "10", "5", "20", "7")), Is.True);
+            Assert.That(DXF.Objects.Count, Is.EqualTo(3), "the zigzag leaves the box twice");
+            Assert.That(DXF.Objects.TrueForAll(O => System.Array.TrueForAll(O.Points, P => P.X <= 10 + 1e-9)), Is.True, "every run inside");
+        }
+
+        [Test]
+        public void WeldJoinsTwoLinesEndingTogetherEndToEnd()
+        {
+            var DXF = new Interpreter() { ReverseObjects = true };
+            Assert.That(DXF.Open(WriteEntities("midaro-weld.dxf", "0", "LINE", "8", "0", "10", "0", "20", "0", "11", "10", "21", "0",
+                "0", "LINE", "8", "0", "10", "20", "20", "0", "11", "10", "21", "0")), Is.True);
+            DXF.Weld();
+            var Path = DXF.Objects.Find(O => O != null).Points;
+            Assert.That(System.Array.ConvertAll(Path, P => P.X), Is.EqualTo(new double[] { 0, 10, 20 }));
+        }
+
         [Test]
         public void OpenRefusesAFileThatIsNotDxf()
         {
