@@ -134,7 +134,7 @@ namespace JalreRio
         public float HomeDetectVelocity
         {
             // Detect speed is no lower than one Step and never above the regular home speed.
-            get { return Math.Min(Math.Max((float)Step, myHomeDetectVelocity), Math.Min(myHomeVelocity, MaxVelocity)); }
+            get { return Math.Min(Math.Max((float)Step, myHomeDetectVelocity), HomeVelocity); }
             set { myHomeDetectVelocity = value; }
         }
         #endregion
@@ -603,7 +603,7 @@ namespace JalreRio
                             // Chooses the equivalent position one whole course away, rounding
                             // toward HomeDirection. Location 350 with target 10 and a course of
                             // 360 gives Df = 340.
-                            this.Location = HomeDirection == Driver.Directions.Positive ? Math.Ceiling(Df / Course) * Course + Location - Df : Df - Math.Truncate(Df / Course) * Course + Location;
+                            this.Location = HomeDirection == Driver.Directions.Positive ? Df - Math.Ceiling(Df / Course) * Course + Location : Df - Math.Truncate(Df / Course) * Course + Location;
                         }
                     }
         }
