@@ -534,6 +534,8 @@ namespace JalreRio
                         OnlineChanged?.Invoke(false);
                     }
                 }
+                XClose();
+                this.Enabled = false;
             }
             return true;
         }
@@ -756,7 +758,7 @@ namespace JalreRio
                             if ((Buffer[i & BUFFERMASK] & 0x40) != 0)
                                 if (++IndexM == MCount) { i += 2; break; }
                         }
-                        BufferCount = i & BUFFERMASK;
+                        BufferCount = (i + 2) & BUFFERMASK;
                         break;
                     }
                 case 0x1E:     //MOT_STOP
