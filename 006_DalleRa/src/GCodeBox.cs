@@ -272,6 +272,7 @@ namespace DalleRa
                 // Row count: height 278, BHeight 60 and LineFactor 1 give 4.63, which
                 // Convert.ToInt32 rounds to 5. The arrays then hold 6 rows of 278 / 6 ≈ 46.3 px.
                 Lines = Convert.ToInt32(this.Height / (LineFactor * BHeight));
+                ListCount = Math.Min(ListCount, Lines);
                 // The slider keeps its Top, so its place on the track survives a resize.
                 Slider.SetBounds(this.Width - BWidth, Slider.Top, BWidth, BHeight);
                 ClipRec = new Rectangle(0, 0, this.Width - BWidth, this.Height);
@@ -299,6 +300,7 @@ namespace DalleRa
                 int BWidth = Convert.ToInt32(Interface.ScaleFactor * Interface.BlockWidth) - Interface.Space;
                 int BHeight = Convert.ToInt32(Interface.ScaleFactor * Interface.BlockHeight) - Interface.Space;
                 Lines = Convert.ToInt32(this.Height / (LineFactor * BHeight));
+                ListCount = Math.Min(ListCount, Lines);
                 Slider.SetBounds(this.Width - BWidth, Slider.Top, BWidth, BHeight);
                 ClipRec = new Rectangle(0, 0, this.Width - BWidth, this.Height);
                 int L1 = Lines + 1;
