@@ -104,7 +104,7 @@ namespace DalleRa
 			int myI = Convert.ToInt32((myValue - myMin) / myStep);
 			if(myI < 0) myI = 0;
 			if(myI > myStages) myI = myStages;
-			if(TextFormat.Length > 0) {
+			if(!string.IsNullOrEmpty(TextFormat)) {
 				Slider.Text = this.Text + myValue.ToString(TextFormat);
 			} else {
 				Slider.Text = this.Text;
@@ -125,6 +125,7 @@ namespace DalleRa
 				MouseMoved = true;
 				// e.X is relative to the slider, which moves after each jump. The slider follows
 				// only after a full stage width.
+				if(myMoveStep == 0) return;
 				JumpValue(Convert.ToInt32(Math.Truncate((e.X - XXX) / myMoveStep)));
 			}
 		}
@@ -141,7 +142,7 @@ namespace DalleRa
 				double myNewValue = myI * myStep + myMin;
 				if(myNewValue != myValue) {
 					myValue = myNewValue;
-					if(TextFormat.Length > 0) {
+					if(!string.IsNullOrEmpty(TextFormat)) {
 						Slider.Text = this.Text + myValue.ToString(TextFormat);
 					} else {
 						Slider.Text = this.Text;
@@ -208,8 +209,8 @@ namespace DalleRa
 				case Keys.Oemplus:
 					Value += myStep;
 					break;
-				case Keys.PageUp: Value = myStages; break;
-				case Keys.PageDown: Value = 0; break;
+				case Keys.PageUp: Value = myMax; break;
+				case Keys.PageDown: Value = myMin; break;
 			}
 		}
 	}
