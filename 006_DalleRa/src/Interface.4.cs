@@ -97,6 +97,7 @@ namespace DalleRa
                             }
                         }
                     }
+                    else SetNewButtonImage(B, 0);
                 }
                 else SetNewButtonImage(B, 0);
                 Controls.Add(B);
