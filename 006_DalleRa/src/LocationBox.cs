@@ -51,7 +51,7 @@ namespace DalleRa
 			}
 			// The column is centred using the width of a string as long as the longest zero-format
 			// text, so every row starts at the same X.
-			SizeF StrSize = CreateGraphics().MeasureString(".00000000000000000000".Substring(0, MaxLength), Font);
+			SizeF StrSize = CreateGraphics().MeasureString(".00000000000000000000".PadRight(MaxLength, '0').Substring(0, MaxLength), Font);
 			// sgn is 1 when a title is set and 0 otherwise, so the title takes the first row.
 			int sgn = Math.Sign(myTitle.Length);
 
@@ -104,8 +104,6 @@ namespace DalleRa
 					string AxStr = NewAxesStr[i].Trim().ToUpper();
 
 					Items NewItem = new Items();
-					if (Interface.RadPC.MainPath.Axes[NewItem.Axis] == null)
-					{ return; }
 
 					// A numeric entry is read as 1-based and decremented. A non-numeric entry, or
 					// "0", is matched by name instead: the first axis whose upper-cased name
@@ -124,6 +122,12 @@ namespace DalleRa
 					}
 					else
 					{ NewItem.Axis--; }
+
+					if (Interface.RadPC.MainPath.Axes[NewItem.Axis] == null)
+					{
+						ItemsCount = i;
+						break;
+					}
 
 					string Name = Interface.RadPC.Axes[NewItem.Axis].Name;
 					string Unit = " " + Interface.RadPC.Axes[NewItem.Axis].Unit;
