@@ -14,9 +14,9 @@ namespace DalleRa {
     /// </summary>
     private FileAttributes DirFilter = ~(FileAttributes.ReadOnly | FileAttributes.Directory);
     /// <summary>
-    /// Files are listed only if they carry no attribute besides ReadOnly and Archive.
+    /// Files are listed only if they carry no attribute besides ReadOnly, Archive and Normal.
     /// </summary>
-    private FileAttributes FileFilter = ~(FileAttributes.ReadOnly | FileAttributes.Archive);
+    private FileAttributes FileFilter = ~(FileAttributes.ReadOnly | FileAttributes.Archive | FileAttributes.Normal);
     public OpenBox() {
       InitializeComponent();
       RTimer.Tick += new EventHandler(RTimer_Tick);
