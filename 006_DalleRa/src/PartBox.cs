@@ -501,7 +501,7 @@ namespace DalleRa
             Brush B = new Pen(ForeColor).Brush;
             // Column offsets are fixed pixel distances that do not scale. Rows show parts from
             // TopIndex on.
-            for (int I = 0; I <= ListCount; I++)
+            for (int I = 0; I <= System.Math.Min(ListCount, Lines); I++)
             {
                 float Y = P[I].Y;
                 float X = P[I].X;
