@@ -38,6 +38,8 @@ namespace DalleRa.Tools
         private void Gage_SizeChanged(object sender, EventArgs e)
         {
             R = this.Bounds;
+            myHeight = Convert.ToInt32(myValue * Height);
+            Invalidate();
         }
 
         private int myHeight;
