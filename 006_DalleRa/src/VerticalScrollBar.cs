@@ -181,14 +181,14 @@ namespace DalleRa
 			if(myI < 0) myI = 0;
 			if(myI > Stages) myI = Stages;
 			if(VisualStyle) {
-				if(TextFormat.Length > 0) {
+				if(!string.IsNullOrEmpty(TextFormat)) {
 					SliderText = this.Text + myValue.ToString(TextFormat);
 				} else {
 					SliderText = this.Text;
 				}
 				Slider.Invalidate();
 			} else {
-				if(TextFormat.Length > 0) {
+				if(!string.IsNullOrEmpty(TextFormat)) {
 					Slider.Text = this.Text + myValue.ToString(TextFormat);
 				} else {
 					Slider.Text = this.Text;
@@ -212,6 +212,7 @@ namespace DalleRa
 			if(e.Button == MouseButtons.Left) {
 				MouseMoved = true;
 				// A downward drag gives a positive jump, which lowers the value.
+				if(MoveStep == 0) return;
 				JumpValue(Convert.ToInt32(Math.Truncate((e.Y - YYY) / MoveStep)));
 			}
 		}
@@ -227,14 +228,14 @@ namespace DalleRa
 				if(myNewValue != myValue) {
 					myValue = myNewValue;
 					if(VisualStyle) {
-						if(TextFormat.Length > 0) {
+						if(!string.IsNullOrEmpty(TextFormat)) {
 							SliderText = this.Text + myValue.ToString(TextFormat);
 						} else {
 							SliderText = this.Text;
 						}
 						Slider.Invalidate();
 					} else {
-						if(TextFormat.Length > 0) {
+						if(!string.IsNullOrEmpty(TextFormat)) {
 							Slider.Text = this.Text + myValue.ToString(TextFormat);
 						} else {
 							Slider.Text = this.Text;
@@ -307,8 +308,8 @@ namespace DalleRa
 				case Keys.Oemplus:
 					Value += myStep;
 					break;
-				case Keys.PageUp: Value = Stages; break;
-				case Keys.PageDown: Value = 0; break;
+				case Keys.PageUp: Value = myMax; break;
+				case Keys.PageDown: Value = myMin; break;
 			}
 		}
 	}
