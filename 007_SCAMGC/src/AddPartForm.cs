@@ -83,6 +83,11 @@ namespace SCAM.GC
         private InputWUD ARadiusSmall;
 
         private SCAM.GC.Properties.Settings Setting = SCAM.GC.Properties.Settings.Default;
+        /// <summary>
+        /// Imported DXF outline and its size, kept from loading so later exports do not replace them.
+        /// </summary>
+        private PointF[][] DXFSourcePP;
+        private SizeF DXFSourceSize;
 
         /// <summary>
         /// Shows only the input panel for the given shape; all panels share one location.
@@ -177,24 +182,24 @@ namespace SCAM.GC
                 this.AMargin.Title = "Margin (mm)";
             }
             this.CDiameter.Value = Setting.CDiameter * F;
-            this.CDiameter.Minimum = Setting.MinPartSize;
+            this.CDiameter.Minimum = Setting.MinPartSize * F;
             this.CMargin.Value = Setting.CMargin * F;
             this.CCount.Value = Setting.CCount;
             this.RWidth.Value = Setting.RWidth * F;
-            this.RWidth.Minimum = Setting.MinPartSize;
+            this.RWidth.Minimum = Setting.MinPartSize * F;
             this.RHeight.Value = Setting.RHeight * F;
-            this.RHeight.Minimum = Setting.MinPartSize;
+            this.RHeight.Minimum = Setting.MinPartSize * F;
             this.RMargin.Value = Setting.RMargin * F;
             this.RCount.Value = Setting.RCount;
             this.EWidth.Value = Setting.EWidth * F;
-            this.EWidth.Minimum = Setting.MinPartSize;
+            this.EWidth.Minimum = Setting.MinPartSize * F;
             this.EHeight.Value = Setting.EHeight * F;
-            this.EHeight.Minimum = Setting.MinPartSize;
+            this.EHeight.Minimum = Setting.MinPartSize * F;
             this.EMargin.Value = Setting.EMargin * F;
             this.ECount.Value = Setting.ECount;
             this.PRadius.Value = Setting.PRadius * F;
-            this.PRadius.Minimum = Setting.MinPartSize * 0.5F;
-            this.PSideLength.Minimum = Setting.MinPartSize;
+            this.PRadius.Minimum = Setting.MinPartSize * 0.5F * F;
+            this.PSideLength.Minimum = Setting.MinPartSize * F;
             // The side length is not stored; it is derived here from the loaded radius.
             this.PRadius_ValueChanged(this.PRadius.Value);
             this.PSideCount.Value = Setting.PSideCount;
@@ -203,10 +208,12 @@ namespace SCAM.GC
             this.PMargin.Value = Setting.PMargin;
             // The imported part's size comes from ShapeSize, not from settings, and is not saved
             // on closing.
+            this.DXFSourcePP = ShapePP;
+            this.DXFSourceSize = ShapeSize;
             this.DXFWidth.Value = ShapeSize.Width * F;
-            this.DXFWidth.Minimum = Setting.MinPartSize;
+            this.DXFWidth.Minimum = Setting.MinPartSize * F;
             this.DXFHeight.Value = ShapeSize.Height * F;
-            this.DXFHeight.Minimum = Setting.MinPartSize;
+            this.DXFHeight.Minimum = Setting.MinPartSize * F;
             this.DXFMargin.Value = Setting.DXFMargin * F;
             this.DXFCount.Value = Setting.DXFCount;
             this.DXFScale.Checked = Setting.DXFScale;
@@ -318,7 +325,7 @@ namespace SCAM.GC
                         break;
                     case (byte)PathPointType.Line + (byte)PathPointType.CloseSubpath:
                         CP.Add(PA[B]);
-                        if (Closed) CP.Add(PA[B]);
+                        if (Closed) CP.Add(CP[0]);
                         CPA.Add(CP.ToArray());
                         CP.Clear();
                         break;
@@ -359,15 +366,15 @@ namespace SCAM.GC
                     _H = this.DXFHeight.Value;
                     _M = this.DXFMargin.Value;
                     _S = new SizeF(_W, _H);
-                    foreach (PointF[] a in ShapePP)
+                    foreach (PointF[] a in DXFSourcePP)
                     {
                         _GP.AddLines(a);
                         _GP.CloseFigure();
                     }
-                    // Stretches the imported outline from ShapeSize to the entered length and
-                    // width. ShapePP must be non-null and ShapeSize non-zero before the dialog is
-                    // used for a DXF part.
-                    _GP.Transform(new Matrix(_W / ShapeSize.Width, 0, 0, _H / ShapeSize.Height, 0, 0));
+                    // Stretches the imported outline from its imported size to the entered length
+                    // and width. ShapePP must be non-null and ShapeSize non-zero before the dialog
+                    // is used for a DXF part; both are kept when the dialog loads.
+                    _GP.Transform(new Matrix(_W / DXFSourceSize.Width, 0, 0, _H / DXFSourceSize.Height, 0, 0));
                     if (G == null)
                     {
                         // The imported outline is exported as open cut segments; ShapePP is then
