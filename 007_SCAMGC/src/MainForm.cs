@@ -499,6 +499,7 @@ namespace SCAM.GC
                     if (NL.Count > 1)
                     {
                         MessageBox.Show("aaa");
+                        RefreshPreview = true;
                         return;
                     }
                     Project New = new Project();
@@ -536,6 +537,7 @@ namespace SCAM.GC
                     else
                     {
                         MessageBox.Show("aaa");
+                        RefreshPreview = true;
                         return;
                     }
                 }
