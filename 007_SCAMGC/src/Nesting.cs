@@ -108,9 +108,9 @@ namespace SCAM.GC
 			Application.DoEvents();
 			
 			List<Nesting.Layout> Lays = new List<Nesting.Layout>();
-			// Both tables are indexed by engine stock number and hold 500 entries.
-			int[] Stock2Layout = new int[500];
-			bool[] Has = new bool[500];
+			// Both tables are indexed by engine stock number and hold one entry per stock offered.
+			int[] Stock2Layout = new int[Sinds.Count];
+			bool[] Has = new bool[Sinds.Count];
 			
  			int TotalCount=0;
 			int TotalIndex=0;

@@ -60,6 +60,18 @@ namespace Tests.SCAM
         }
 
         [Test]
+        public void Nest_PlacesAPartOnASheetPastTheFiveHundredthStock()
+        {
+            var P = Prj(100, 100, 100, 500, 500, 1);
+            for (int i = 0; i < 4; i++) P.Sheets.Add(new Sheet(100, 100, 100, 0, 0, 0, 0, 0, 0, "S"));
+            P.Sheets.Add(new Sheet(1000, 1000, 1, 0, 0, 0, 0, 0, 0, "L"));
+            var N = Nester();
+            Assert.IsNull(N.Nest(P, Nesting.LayoutDirections.LeftBottom));
+            Assert.AreEqual(1, N.Layouts.Length);
+            Assert.AreEqual(1, N.Layouts[0].CutParts.Count);
+        }
+
+        [Test]
         public void Nest_EscapeStopsTheRun()
         {
             var N = Nester();
