@@ -35,7 +35,7 @@ namespace GalneVia
         private int my_TimeK;
         private int mySpindleSpeedSteps;
 
-        // Cutter (Controller.9.cs, Controller-Cutter.cs, Controller.10.cs)
+        // Cutter (Controller.DXF.cs, Controller-Cutter.cs, Controller.Cutter.Settings.cs)
         private RegistryKey C_Reg;
         private string C_CutOn, C_CutOff, C_PreCutOn, C_ManualCutOn, C_ManualCutOff, C_HeadChanged, C_HeadChanging;
         private HeadClass[] Heads;
@@ -67,7 +67,7 @@ namespace GalneVia
         private Driver.IOPin mySimpleDelayPin;
         private int mySimpleDelayValue;
 
-        // Water jet (Controller.2.cs, Controller.3.cs)
+        // Water jet (Controller.WaterJet.cs, Controller.WaterJet.EuroCNC.cs)
         private RegistryKey W_Reg;
         private string W_CutOn, W_PreCutOn, W_CutOff, W_ManualCutOn, W_ManualCutOff, W_PompOn, W_PompOff, W_PompLPOn, W_PompLPOff;
         private string W_AbresiveOn, W_AbresiveOff, W_AbresiveE, W_AbresiveD, W_SheetAlignApplied, W_SheetAlignCleared;
@@ -85,7 +85,7 @@ namespace GalneVia
         private Driver.IOPin myW_PompPin, myW_PompLPPin, myW_AbresivePin;
         private double[] myW_DisplaceReference = System.Linq.Enumerable.Repeat(double.NaN, 8).ToArray();
 
-        // Euro CNC keypad (Controller.3.cs): 4 rows of 6 keys
+        // Euro CNC keypad (Controller.WaterJet.EuroCNC.cs): 4 rows of 6 keys
         private Timer eurocncTimer;
         private int eurocncH, eurocncIndex;
         private bool[] eurocncKeys = new bool[24];
@@ -97,7 +97,7 @@ namespace GalneVia
         private double myeurocncJogStep;
         private float myeurocncJogVelocityXY, myeurocncJogVelocityZ;
 
-        // Shape scanner (Controller.8.cs)
+        // Shape scanner (Controller.ShapeScanner.cs)
         private RegistryKey SS_Reg;
         private int SS_Flag, MyShapeScannerXA, MyShapeScannerYA;
         private ToolPath MyShapeScannerTP;
@@ -107,7 +107,7 @@ namespace GalneVia
         private RectangleF MyGlassBound;
         private double mySG_LaserSensorXOffset, mySG_LaserSensorYOffset;
 
-        // Injector (Controller.10.cs, Controller.11.cs)
+        // Injector (Controller.Cutter.Settings.cs, Controller.Injector.HotWire.cs)
         private RegistryKey I_Reg;
         private Interface.Link myManualInjector;
         private double myI_InjectTime;
@@ -115,13 +115,13 @@ namespace GalneVia
         private Driver.IOPin myI_InjectPin, myI_SuctionPin;
         private Driver.IOPin[] myI_ZFreePin = new Driver.IOPin[3];
 
-        // Hot wire (Controller.11.cs)
+        // Hot wire (Controller.Injector.HotWire.cs)
         private RegistryKey H_Reg;
         private int myH_HotWireTime, myH_WaitTime;
         private bool myH_HotWireOn, myH_HotWireSensorNC;
         private Driver.IOPin myH_HotWirePin, myH_HotWireSensorPin;
 
-        // Laser PC (Controller.11.cs, Controller.12.cs)
+        // Laser PC (Controller.Injector.HotWire.cs, Controller.Misc.cs)
         private RegistryKey LPC_Reg;
         private bool myLPC_Power, myLPC_Cut, myLPC_Coolant;
         private double myLPC_PowerFeed, myLPC_PowerFeedStep, myLPC_BinaryFactor;
@@ -130,13 +130,13 @@ namespace GalneVia
         private Driver.IOPin[] myLPC_BinaryOutPortPin = new Driver.IOPin[32];
         private int myLPC_BinaryPinCount;
 
-        // Misc / grinding (Controller.12.cs, Controller.13.cs)
+        // Misc / grinding (Controller.Misc.cs, Controller.SimpleLaser.FastCut.cs)
         private RegistryKey M_Reg, M_RegT;
         private double myM_DLength, myM_RollDiameter, myM_Module, myM_ToolStep, myM_ToothStep, myM_Velocity;
         private int myM_DNo, myM_ToothCount, myM_RoundCount, myM_LastToothCount, myM_LastRoundCount, my_MGrindingCount;
         private double[] myM_ToothOffset = new double[100];
 
-        // Simple laser (Controller.13.cs)
+        // Simple laser (Controller.SimpleLaser.FastCut.cs)
         private RegistryKey NL_Reg;
         private string L_PowerOn, L_PowerOff, L_PulseText;
         private bool myNL_Power, myNL_Cut, myNL_Pulse;
@@ -146,7 +146,7 @@ namespace GalneVia
         private Driver.IOPin myNL_PowerPin, myNL_CutPin, myNL_CutSensorPin, myNL_BinaryAllPin;
         private Driver.IOPin[] myNL_BinaryOutPortPin = new Driver.IOPin[32];
 
-        // Fast cut (Controller.13.cs)
+        // Fast cut (Controller.SimpleLaser.FastCut.cs)
         private RegistryKey FC_Reg;
         private bool myFC_Cut, myFC_CutEnabled;
         private Driver.IOPin myFC_CutPin;

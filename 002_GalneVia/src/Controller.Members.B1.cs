@@ -138,7 +138,7 @@ namespace GalneVia
         #endregion Ring
 
         /// <summary>
-        /// Only ever detached (Controller.14.cs:186, when X or Y has no home pin); nothing
+        /// Only ever detached (Controller.Plasma.cs:186, when X or Y has no home pin); nothing
         /// attaches it, so it does no work.
         /// </summary>
         private void Controller_RadPC_HomeDone()

@@ -5,8 +5,9 @@ using DalleRa;
 
 namespace GalneVia
 {
-    // Fields, events and handlers of the glass-table (19-20), router, spindle, drill, RTCP
-    // (20-22) and tool-changer (23-24) parts that those files use and no file declared.
+    // Fields, events and handlers of the glass-table, router, spindle, drill, RTCP and tool-changer
+    // parts (Controller.Glass.*, Controller.Router.*, Controller.ToolChanger.*) that those files use
+    // and no file declared.
     public partial class Controller
     {
         #region Tool changer handlers

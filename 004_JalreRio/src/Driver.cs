@@ -43,7 +43,7 @@ namespace JalreRio
         [Flags]
         public enum CaptureFlags { None = 0, Post = 1 }
         public enum HomeModes { Soft = 0, Hard = 1 }
-        /// <summary>Register levels named by Controller.15 (values not pinned by the code).</summary>
+        /// <summary>Register levels named by Controller.Plasma.THC.cs (values not pinned by the code).</summary>
         public enum Registeration { ClassC1 = 2, ClassD = 4, ClassM1 = 6 }
 
         public struct Statuses

@@ -16,7 +16,7 @@ namespace GalneVia
 
         /// <summary>
         /// Sewing: the thread cut (SW-Cut), the frame trace (SW-Frame) and their pins; the feeds and
-        /// gaps the DXF sewing conversion reads (Controller.25) come from the Sewing key.
+        /// gaps the DXF sewing conversion reads (Controller.OpenFile.cs) come from the Sewing key.
         /// </summary>
         private void InitSewing()
         {
