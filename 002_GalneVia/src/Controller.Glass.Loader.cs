@@ -10,7 +10,6 @@ using REG=GalneVia.Controller;
 
 using IOPin = JalreRio.Driver.IOPin;
 using Analog = JalreRio.Driver.Analog;
-using Machine = JalreRio.Driver.Controls;
 using Link = DalleRa.Interface.Link;
 using Flag = DalleRa.Interface.Flag;
 using Updates = DalleRa.Interface.Updates;
@@ -32,10 +31,10 @@ namespace GalneVia
                     {
                         // The loader is offered only when the machine reports Alive or MotorOff,
                         // has no CNC error or emergency, and is neither jogging nor running.
-                        if ((RadPC.Status.Control & (Machine.Online | Machine.Simulation)) == 0)
+                        if ((RadPC.Status.Control & (Driver.Controls.Online | Driver.Controls.Simulation)) == 0)
                             return;
 
-                        if ((RadPC.Status.Control & (Machine.Hold | Machine.Emergency)) != 0)
+                        if ((RadPC.Status.Control & (Driver.Controls.Hold | Driver.Controls.Emergency)) != 0)
                             return;
 
                         if ((RadPC.Status.Jog | RadPC.Status.Run) != 0)

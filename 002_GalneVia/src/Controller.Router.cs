@@ -11,8 +11,6 @@ using static JalreRio.Driver;
 using MidaRo;
 using GalneVia;
 using RD = JalreRio.Driver;
-using RadDXF = MidaRo;
-using RObj = MelneNex.Function;
 using RT = DalleRa;
 using RTI = DalleRa.Interface;
 
@@ -75,7 +73,7 @@ namespace GalneVia
                             KeepZUp = RT.Registry.GetDbl(R_Reg, "KeepZUp", 0, "[double+]");
                             string SafeZStr = RT.Registry.GetStr(R_Reg, "SafeZ", "");
                             // Negative or unparsable safe-Z values are raised to 0 by Math.Max.
-                            mySafeZ = Math.Max(RObj.GetDbl(SafeZStr), 0);
+                            mySafeZ = Math.Max(MelneNex.Function.GetDbl(SafeZStr), 0);
                             if (!double.IsNaN(myFloor))
                             {
                                 // Z's minimum travel is raised to the floor, while ZMinCourse

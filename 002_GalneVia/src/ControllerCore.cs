@@ -4,7 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Globalization;
 using System.Windows.Forms;
-using Ini = DalleRa.Registry;
+using Registry = DalleRa.Registry;
 using CmdFlags = DalleRa.Interface.Flag;
 using Driver = JalreRio.Driver;
 using Axis = JalreRio.Axis;
@@ -12,7 +12,7 @@ using ToolPath = JalreRio.ToolPath;
 
 using LAxis = DalleRa.Interface.LAxis;
 using Link = DalleRa.Interface.Link;
-using Xna = System.Numerics;
+using System.Numerics;
 
 namespace GalneVia
 {
@@ -30,10 +30,10 @@ namespace GalneVia
 
             // File0_Reg lists which machine values are kept per file. A name containing a
             // backslash refers to a value inside a machine subkey.
-            foreach (string Registery in File0_Reg.GetValueNames())
+            foreach (string ValueName in File0_Reg.GetValueNames())
             {
                 string Reg, Name;
-                bool SubKey = GetRegName(Registery, out Reg, out Name);
+                bool SubKey = GetRegName(ValueName, out Reg, out Name);
 
                 object Value;
                 // The subkey must already exist under the file slot, since OpenSubKey returns null
@@ -49,10 +49,10 @@ namespace GalneVia
                 {
                     // When the file slot has no stored value, the default from File0_Reg is
                     // written under the full name.
-                    Value = File0_Reg.GetValue(Registery);
+                    Value = File0_Reg.GetValue(ValueName);
 
                     if (Value != null)
-                        RadTI.Machine.SetValue(Registery, Value);
+                        RadTI.Machine.SetValue(ValueName, Value);
                 }
             }
         }
@@ -65,26 +65,26 @@ namespace GalneVia
             // two-digit, such as File03.
             Microsoft.Win32.RegistryKey SubReg = File_Reg.CreateSubKey("File" + myActiveFile.ToString("00"));
 
-            foreach (string Registery in File0_Reg.GetValueNames())
+            foreach (string ValueName in File0_Reg.GetValueNames())
             {
                 // Values absent from the machine settings are skipped, leaving any older copy in
                 // the slot.
-                object Value = RadTI.Machine.GetValue(Registery);
+                object Value = RadTI.Machine.GetValue(ValueName);
                 if (Value != null)
-                    SubReg.SetValue(Registery, Value);
+                    SubReg.SetValue(ValueName, Value);
             }
         }
 
-        private bool GetRegName(string Registery, out string Reg, out string Name)
+        private bool GetRegName(string ValueName, out string Reg, out string Name)
         {
             // Splits on the last backslash, so "A\B\C" gives the key path "A\B" and the value name
             // "C".
-            int Index = Registery.LastIndexOf("\\");
+            int Index = ValueName.LastIndexOf("\\");
 
-            if (Index < 0) { Name = Registery; Reg = null; return false; }
+            if (Index < 0) { Name = ValueName; Reg = null; return false; }
 
-            Name = Registery.Substring(Index + 1);
-            Reg = Registery.Substring(0, Index);
+            Name = ValueName.Substring(Index + 1);
+            Reg = ValueName.Substring(0, Index);
             return true;
         }
 
@@ -331,7 +331,7 @@ namespace GalneVia
                                 double d;
                                 // A number that fails to parse leaves d at 0, so a word such as
                                 // "X" with no digits sets that axis to 0.
-                                Double.TryParse(s.Substring(k + 1, i - k - 1), NumberStyles.Float, Ini.Culture, out d);
+                                Double.TryParse(s.Substring(k + 1, i - k - 1), NumberStyles.Float, Registry.Culture, out d);
                                 code[validcode - 1] = d;
                             }
                             // Only six words fit: a seventh letter, counting the appended "Q",
@@ -435,7 +435,7 @@ namespace GalneVia
                 // Clamped to 1..250. Changed marks the command dirty, and the value is saved to
                 // the registry on Exit.
                 case CmdFlags.Set: RadPC.Smoothness = Math.Min(Math.Max(1, (int)Link.Value), 250); Link.Command.Changed = true; return;
-                case CmdFlags.Save: Ini.SetDbl(RadTI.ToolPath, "Smoothness", RadPC.Smoothness); return;
+                case CmdFlags.Save: Registry.SetDbl(RadTI.ToolPath, "Smoothness", RadPC.Smoothness); return;
             }
         }
         #endregion Smoothness
@@ -505,14 +505,14 @@ namespace GalneVia
                         }
                     }
 
-                    Xna.Vector3[] Value = new Xna.Vector3[2];
+                    Vector3[] Value = new Vector3[2];
                     // The marker spans point 1 to point 2; with a single point both ends coincide.
                     // Slot 0 always exists here only if something was saved.
                     double[] X = mySavePoint[0];
                     // Paths with two axes get Z = 0.
-                    Value[0] = new Xna.Vector3((float)X[0], (float)X[1], X.Length > 2 ? (float)X[2] : 0);
+                    Value[0] = new Vector3((float)X[0], (float)X[1], X.Length > 2 ? (float)X[2] : 0);
                     X = mySavePoint[mySavePoint.Count > 1 ? 1 : 0];
-                    Value[1] = new Xna.Vector3((float)X[0], (float)X[1], X.Length > 2 ? (float)X[2] : 0);
+                    Value[1] = new Vector3((float)X[0], (float)X[1], X.Length > 2 ? (float)X[2] : 0);
 
                     RadTI.ToolPathBox.AddMarker(Value);
                     RadTI.ToolPathBox.Invalidate();
@@ -775,7 +775,7 @@ namespace GalneVia
             Microsoft.Win32.RegistryKey Reg = RadTI.JoystickReg.CreateSubKey(Command);
 
             // An existing link assignment is kept; a default is written only when none is set.
-            if (Ini.GetStr(Reg, "Link", "", "[function]").Length == 0)
+            if (Registry.GetStr(Reg, "Link", "", "[function]").Length == 0)
             {
                 Reg.SetValue("Enabled", "True");
                 Reg.SetValue("Link", LinkName);
@@ -799,7 +799,7 @@ namespace GalneVia
             // Key numbers are formatted into names such as Key05.
             Microsoft.Win32.RegistryKey Reg = RadTI.Remote.CreateSubKey(Key.ToString("Key00"));
 
-            if (Ini.GetStr(Reg, "Link", "", "[function]").Length == 0)
+            if (Registry.GetStr(Reg, "Link", "", "[function]").Length == 0)
             {
                 Reg.SetValue("Enabled", "True");
                 Reg.SetValue("Link", LinkName);
