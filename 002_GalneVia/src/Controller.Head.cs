@@ -38,7 +38,7 @@ namespace GalneVia
         private ReportForm RPTForm;
         private SaveFileDialog mySaveFileDialog = new SaveFileDialog();
         private MemoryStream DXFMemory;
-        private StreamWriter RegistreWriter;
+        private StreamWriter RegistryWriter;
         private RegistryKey File_Reg, File0_Reg, SW_Reg;
         private int myActiveFile, FindCodeLineNumber, StopBlockNumber, RunDirection = 1, myRerunCount;
         private bool StopInterrupt, FirstGoHome, FirstLineOnly, JumpFirstLine, SpecialShortCut, DoAfterDisplaceEvent, Exponential;

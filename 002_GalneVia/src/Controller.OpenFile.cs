@@ -955,14 +955,14 @@ namespace GalneVia
 
 		private void SaveRegistry(RegistryKey Reg)
 		{
-			this.RegistreWriter.WriteLine(("[" + Reg.Name) + "]");
+			this.RegistryWriter.WriteLine(("[" + Reg.Name) + "]");
 			string[] ValueNames = Reg.GetValueNames();
 			Array.Sort(ValueNames);
 			foreach (string ValueName in ValueNames)
 			{
-				this.RegistreWriter.WriteLine((((("\"" + ValueName) + "\"=\"") + Reg.GetValue(ValueName)) + "\""));
+				this.RegistryWriter.WriteLine((((("\"" + ValueName) + "\"=\"") + Reg.GetValue(ValueName)) + "\""));
 			}
-			this.RegistreWriter.WriteLine();
+			this.RegistryWriter.WriteLine();
 			string[] SubKeyNames = Reg.GetSubKeyNames();
 			Array.Sort(SubKeyNames);
 			foreach (string SubKeyName in SubKeyNames)
@@ -973,11 +973,11 @@ namespace GalneVia
 
 		public void SaveRegistry(string Name)
 		{
-			this.RegistreWriter = new StreamWriter(Name, false, new UnicodeEncoding());
-			this.RegistreWriter.WriteLine("Windows Registry Editor Version 5.00");
-			this.RegistreWriter.WriteLine();
+			this.RegistryWriter = new StreamWriter(Name, false, new UnicodeEncoding());
+			this.RegistryWriter.WriteLine("Windows Registry Editor Version 5.00");
+			this.RegistryWriter.WriteLine();
 			this.SaveRegistry(MainForm.Machine);
-			this.RegistreWriter.Close();
+			this.RegistryWriter.Close();
 		}
 
 		public void SetKey(bool Shift, bool Ctrl, bool Alt, Keys Key, string LinkName)

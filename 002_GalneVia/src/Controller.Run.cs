@@ -496,7 +496,7 @@ namespace GalneVia
 							double[] Rn = (double[])(RadPC.Location.Clone());
 							Location = P.Location;
 							for (int I = 0; I < P.AxisCount; I++) Rn[P.Axes[I].Index] = Location[I];
-							RadPC.PentNear(Rn);
+							RadPC.WrapNear(Rn);
                             RadTI.ProgressBar.SetText(_Displacing);
 							#endregion
 							break;
@@ -513,7 +513,7 @@ namespace GalneVia
 									
 								Rn[A.Index] = Location[I];
 							}
-							RadPC.PentNear(Rn);
+							RadPC.WrapNear(Rn);
                             RadTI.ProgressBar.SetText(_GotoWork);
 							#endregion
 							break;
@@ -536,7 +536,7 @@ namespace GalneVia
 							// stored park point stays inside each axis course from then on.
 							for (int I = 0; I < P.AxisCount; I++)
 								Location[I] = Math.Min(Math.Max(Location[I], P.Axes[I].MinCourse), P.Axes[I].MaxCourse);
-							RadPC.PentNear(Location);
+							RadPC.WrapNear(Location);
                             RadTI.ProgressBar.SetText(_Park);
 							#endregion
 							break;
@@ -544,7 +544,7 @@ namespace GalneVia
 							#region Temporal
                             DoAfterDisplaceEvent = true;
 							Location = myTempLocation;
-							RadPC.PentNear(Location);
+							RadPC.WrapNear(Location);
                             RadTI.ProgressBar.SetText(_Park);
 							#endregion
 							break;
@@ -558,7 +558,7 @@ namespace GalneVia
 							#region GotoHome
 							Location = new double[RadPC.AxisCount];
 							for (int I = 0; I < RadPC.AxisCount; I++) Location[I] = RadPC.Axes[I].HomeLocation;
-							RadPC.PentNear(Location);
+							RadPC.WrapNear(Location);
                             RadTI.ProgressBar.SetText(_GotoZero);
 							#endregion
 							break;

@@ -103,7 +103,7 @@ namespace GalneVia
                         // back to 0; X and Y stay where they are.
                         double[] pos = (double[])RadPC.Location.Clone();
                         pos[2] = 0;
-                        RadPC.PentNear(pos);
+                        RadPC.WrapNear(pos);
                         RadTI.ProgressBar.SetText("Cut Finished");
                         RadTI.Update(Updates.Data);
                     }

@@ -281,15 +281,15 @@ namespace JalreRio
                 L0 = L1 = Locating = value;
                 myDriver.Locating = true;
 
-                // Reminder entries are frozen at the current sample in every slot. The remainder
+                // Remainder entries are frozen at the current sample in every slot. The remainder
                 // used to compensate counts then stays consistent with the jump in position.
-                int[] p = myDriver.AxisProperties[Index].Reminder;     //Reminder is for compensating CountP.
+                int[] p = myDriver.AxisProperties[Index].Remainder;     //Remainder is for compensating CountP.
                 int pv = p[myDriver.BufferIndex & 16383];
-                // The pair is rewritten only from the lower index, so a coupled partner's Reminder
+                // The pair is rewritten only from the lower index, so a coupled partner's Remainder
                 // is touched once.
                 if (CoupledIndex > Index)
                 {
-                    int[] pc = myDriver.AxisProperties[CoupledIndex].Reminder;
+                    int[] pc = myDriver.AxisProperties[CoupledIndex].Remainder;
                     int pcv = pc[myDriver.BufferIndex & 16383];
                     for (int i = 0; i < 16384; ++i)
                     {
@@ -588,7 +588,7 @@ namespace JalreRio
 
         public bool DenyAlarm { get; set; }
 
-        public void PentNear(double Location)
+        public void WrapNear(double Location)
         {
             if (Rotary)
                 if (MinCourse > -1E13 && MaxCourse < 1E13)

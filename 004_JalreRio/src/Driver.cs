@@ -54,7 +54,7 @@ namespace JalreRio
 
         internal class AxisProperty
         {
-            public int[] Reminder = new int[16384];
+            public int[] Remainder = new int[16384];
             public int Backlash;
             public double Coeficient;
             public int LastDirection;
@@ -184,9 +184,9 @@ namespace JalreRio
                 return V;
             }
         }
-        public void PentNear(double[] Location)
+        public void WrapNear(double[] Location)
         {
-            lock (Sync) for (int i = 0; i < AxisCount && i < Location.Length; i++) Axes[i].PentNear(Location[i]);
+            lock (Sync) for (int i = 0; i < AxisCount && i < Location.Length; i++) Axes[i].WrapNear(Location[i]);
         }
 
         internal void SetInternalPins()
@@ -379,7 +379,7 @@ namespace JalreRio
                 AxisProperty AP = AxisProperties[j];
                 Axis A = Axes[j];
                 // Moving average over Smooth samples: its step is (p[i] - p[i-S]) / S.
-                double Exact = (A.GetLocation(i) - A.GetLocation(i - (uint)S)) / S * AP.Coeficient + AP.Reminder[(i - 1) & Mask] / 65536.0;
+                double Exact = (A.GetLocation(i) - A.GetLocation(i - (uint)S)) / S * AP.Coeficient + AP.Remainder[(i - 1) & Mask] / 65536.0;
                 int N = (int)Math.Round(Exact);
                 double Rest = Exact - N;
                 int Sign = Math.Sign(N);
@@ -387,7 +387,7 @@ namespace JalreRio
                 if (Sign != 0) AP.LastDirection = Sign;
                 N = (int)Math.Round(Exact - Rest);
                 if (Math.Abs(N) > 255) { Rest += N - Math.Sign(N) * 255; N = Math.Sign(N) * 255; }
-                AP.Reminder[i & Mask] = (int)Math.Round(Rest * 65536);
+                AP.Remainder[i & Mask] = (int)Math.Round(Rest * 65536);
                 if (N >= 0) Dir |= (byte)(1 << j);
                 W.Add((byte)(0x80 | j)); W.Add((byte)Math.Abs(N));
             }

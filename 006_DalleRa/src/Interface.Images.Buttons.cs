@@ -96,7 +96,7 @@ namespace DalleRa
         /// </summary>
         void GenerateNewButtonImages(Button B, Color BackColor, Color BorderColor, Image Img, string Text, bool Opaque = false)
             {
-            GraphicsPath Conto = new GraphicsPath();
+            GraphicsPath Outline = new GraphicsPath();
             int Cr = this.CornerRadius;
             int Cr2 = 2 * Cr;
             // Width and height are reduced by one so the 1-pixel border along the right and bottom
@@ -105,10 +105,10 @@ namespace DalleRa
             int H = B.Height - 1;
             // The outline runs clockwise from the top edge with a quarter arc at each corner.
             // CornerRadius is assumed to be at most half of W and H; otherwise the arcs overlap.
-            Conto.AddLine(Cr, 0, W - Cr, 0); Conto.AddArc(W - Cr2, 0, Cr2, Cr2, 270f, 90f);
-            Conto.AddLine(W, Cr, W, H - Cr); Conto.AddArc(W - Cr2, H - Cr2, Cr2, Cr2, 0f, 90f);
-            Conto.AddLine(W - Cr, H, Cr, H); Conto.AddArc(0, H - Cr2, Cr2, Cr2, 90f, 90f);
-            Conto.AddLine(0, H - Cr, 0, Cr); Conto.AddArc(0, 0, Cr2, Cr2, 180f, 90f);
+            Outline.AddLine(Cr, 0, W - Cr, 0); Outline.AddArc(W - Cr2, 0, Cr2, Cr2, 270f, 90f);
+            Outline.AddLine(W, Cr, W, H - Cr); Outline.AddArc(W - Cr2, H - Cr2, Cr2, Cr2, 0f, 90f);
+            Outline.AddLine(W - Cr, H, Cr, H); Outline.AddArc(0, H - Cr2, Cr2, Cr2, 90f, 90f);
+            Outline.AddLine(0, H - Cr, 0, Cr); Outline.AddArc(0, 0, Cr2, Cr2, 180f, 90f);
             Pen PBorder = new Pen(BorderColor, 1);
             // Reading Handle forces the window handle to be created. Every cache lookup later uses
             // this same int, so images are lost if the handle is recreated.
@@ -124,13 +124,13 @@ namespace DalleRa
             // The gradient runs vertically from BackColor at the top to the colour shifted by
             // GradiantShift at the bottom.
             LinearGradientBrush BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), BackColor, GetShiftedColor(BackColor, this.GradiantShift));
-            Gr.FillPath(BFill, Conto);
+            Gr.FillPath(BFill, Outline);
             //Dibujar imagen si es que existe
             DrawImage(Gr, B, 255, Img);
             //Dibujar texto si es que existe
             DrawText(Gr, B, 255, Text);
             // The border is drawn after the image and text so that neither of them covers it.
-            Gr.DrawPath(PBorder, Conto);
+            Gr.DrawPath(PBorder, Outline);
             // When there is a bottom margin, a horizontal line is drawn at Height - Margin.Bottom
             // to separate the bottom strip from the padded content area.
             if(HasMargin)
@@ -141,24 +141,24 @@ namespace DalleRa
             // The hover gradient applies MouseOverShift to both ends, keeping the same
             // GradiantShift between them as in the normal state.
             BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), GetShiftedColor(BackColor, this.MouseOverShift), GetShiftedColor(BackColor, this.MouseOverShift + GradiantShift));
-            Gr.FillPath(BFill, Conto);
+            Gr.FillPath(BFill, Outline);
             //Dibujar imagen si es que existe
             DrawImage(Gr, B, 255, Img);
             //Dibujar texto si es que existe
             DrawText(Gr, B, 255, Text);
-            Gr.DrawPath(PBorder, Conto);
+            Gr.DrawPath(PBorder, Outline);
             if(HasMargin)
                 Gr.DrawLine(PBorder, 0, B.Height - B.Margin.Bottom, B.Width, B.Height - B.Margin.Bottom);
             this.VS_OverImages.Add(Hand, BT);
             //Mousedown
             Gr = this.SetGraphic(out BT, B);
             BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), GetShiftedColor(BackColor, this.MouseDownShift), GetShiftedColor(BackColor, this.MouseDownShift + GradiantShift));
-            Gr.FillPath(BFill, Conto);
+            Gr.FillPath(BFill, Outline);
             //Dibujar imagen si es que existe
             DrawImage(Gr, B, 255, Img);
             //Dibujar texto si es que existe
             DrawText(Gr, B, 255, Text);
-            Gr.DrawPath(PBorder, Conto);
+            Gr.DrawPath(PBorder, Outline);
             if(HasMargin)
                 Gr.DrawLine(PBorder, 0, B.Height - B.Margin.Bottom, B.Width, B.Height - B.Margin.Bottom);
             this.VS_DownImages.Add(Hand, BT);
@@ -172,14 +172,14 @@ namespace DalleRa
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), GetOpaqueColor(B.Parent.BackColor, Pri), GetOpaqueColor(B.Parent.BackColor, GetShiftedColor(Pri, GradiantShift)));
             else
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), Pri, GetShiftedColor(Pri, this.GradiantShift));
-            Gr.FillPath(BFill, Conto);
+            Gr.FillPath(BFill, Outline);
             //Dibujar imagen si es que existe
             DrawImage(Gr, B, DalleRa.Interface.DisabledAlfa, Img);
             //Dibujar texto si es que existe
             DrawText(Gr, B, DalleRa.Interface.DisabledAlfa, Text);
             //Pintar borde
             PBorder.Color = Color.FromArgb(DalleRa.Interface.DisabledAlfa, BorderColor);
-            Gr.DrawPath(PBorder, Conto);
+            Gr.DrawPath(PBorder, Outline);
             if(HasMargin)
                 Gr.DrawLine(PBorder, 0, B.Height - B.Margin.Bottom, B.Width, B.Height - B.Margin.Bottom);
             this.VS_DisabledImages.Add(Hand, BT);
@@ -221,15 +221,15 @@ namespace DalleRa
         /// </summary>
         void GenerateNewToggleImages(CheckBox B, Color BackColor, Color ActiveColor, Color BorderColor, bool LED, string Text, string AText, Image Img, Image AImg, int LEDD, int LEDDia)
             {
-            GraphicsPath Conto = new GraphicsPath();
+            GraphicsPath Outline = new GraphicsPath();
             int Cr = this.CornerRadius;
             int Cr2 = 2 * Cr;
             int W = B.Width - 1;
             int H = B.Height - 1;
-            Conto.AddLine(Cr, 0, W - Cr, 0); Conto.AddArc(W - Cr2, 0, Cr2, Cr2, 270f, 90f);
-            Conto.AddLine(W, Cr, W, H - Cr); Conto.AddArc(W - Cr2, H - Cr2, Cr2, Cr2, 0f, 90f);
-            Conto.AddLine(W - Cr, H, Cr, H); Conto.AddArc(0, H - Cr2, Cr2, Cr2, 90f, 90f);
-            Conto.AddLine(0, H - Cr, 0, Cr); Conto.AddArc(0, 0, Cr2, Cr2, 180f, 90f);
+            Outline.AddLine(Cr, 0, W - Cr, 0); Outline.AddArc(W - Cr2, 0, Cr2, Cr2, 270f, 90f);
+            Outline.AddLine(W, Cr, W, H - Cr); Outline.AddArc(W - Cr2, H - Cr2, Cr2, Cr2, 0f, 90f);
+            Outline.AddLine(W - Cr, H, Cr, H); Outline.AddArc(0, H - Cr2, Cr2, Cr2, 90f, 90f);
+            Outline.AddLine(0, H - Cr, 0, Cr); Outline.AddArc(0, 0, Cr2, Cr2, 180f, 90f);
             int Hand = (int)(IntPtr)B.Handle;
             this.ClearExist(Hand);
             bool HasMargin = B.Margin.Bottom != 0;
@@ -242,7 +242,7 @@ namespace DalleRa
             if(LED)
                 {
                 #region Con LED
-                // Cr2 is reused here as the LED diameter. Conto was already built with the corner
+                // Cr2 is reused here as the LED diameter. Outline was already built with the corner
                 // radius, so the outline is not affected.
                 Cr2 = LEDDia;
                 RectangleF LEDR;
@@ -263,10 +263,10 @@ namespace DalleRa
                 //Normal
                 Gr = this.SetGraphic(out BT, B);
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), BackColor, GetShiftedColor(BackColor, this.GradiantShift));
-                Gr.FillPath(BFill, Conto);
+                Gr.FillPath(BFill, Outline);
                 // In the toggle images the border is drawn before the image, text and LED, so any
                 // of them can paint over the border.
-                Gr.DrawPath(PBorder, Conto);
+                Gr.DrawPath(PBorder, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, 255, Img);
                 //Dibujar texto si es que existe
@@ -279,8 +279,8 @@ namespace DalleRa
                 //MouseOver
                 Gr = this.SetGraphic(out BT, B);
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), GetShiftedColor(BackColor, this.MouseOverShift), GetShiftedColor(BackColor, this.MouseOverShift + this.GradiantShift));
-                Gr.FillPath(BFill, Conto);
-                Gr.DrawPath(PBorder, Conto);
+                Gr.FillPath(BFill, Outline);
+                Gr.DrawPath(PBorder, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, 255, Img);
                 //Dibujar texto si es que existe
@@ -293,8 +293,8 @@ namespace DalleRa
                 //MouseDown
                 Gr = this.SetGraphic(out BT, B); 
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), GetShiftedColor(BackColor, this.MouseDownShift), GetShiftedColor(BackColor, this.MouseDownShift + GradiantShift));
-                Gr.FillPath(BFill, Conto);
-                Gr.DrawPath(PBorder, Conto);
+                Gr.FillPath(BFill, Outline);
+                Gr.DrawPath(PBorder, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, 255, Img);
                 //Dibujar texto si es que existe
@@ -309,9 +309,9 @@ namespace DalleRa
                 Color Pri = Color.FromArgb(DalleRa.Interface.DisabledAlfa, BackColor);
                 //fill del boton en off
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), Pri, GetShiftedColor(Pri, this.GradiantShift));
-                Gr.FillPath(BFill, Conto);
+                Gr.FillPath(BFill, Outline);
                 //borde del boton en off
-                Gr.DrawPath(PBorderP, Conto);
+                Gr.DrawPath(PBorderP, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, DalleRa.Interface.DisabledAlfa, Img);
                 //Dibujar texto si es que existe
@@ -326,9 +326,9 @@ namespace DalleRa
                 Gr = this.SetGraphic(out BT, B);
                 //fill del boton en on
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), BackColor, GetShiftedColor(BackColor, this.GradiantShift));
-                Gr.FillPath(BFill, Conto);
+                Gr.FillPath(BFill, Outline);
                 //borde del boton en on
-                Gr.DrawPath(PBorder, Conto);
+                Gr.DrawPath(PBorder, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, 255, AImg);
                 //Dibujar texto si es que existe
@@ -341,8 +341,8 @@ namespace DalleRa
                 //MouseOver
                 Gr = this.SetGraphic(out BT, B);
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), GetShiftedColor(BackColor, this.MouseOverShift), GetShiftedColor(BackColor, this.MouseOverShift + this.GradiantShift));
-                Gr.FillPath(BFill, Conto);
-                Gr.DrawPath(PBorder, Conto);
+                Gr.FillPath(BFill, Outline);
+                Gr.DrawPath(PBorder, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, 255, AImg);
                 //Dibujar texto si es que existe
@@ -355,8 +355,8 @@ namespace DalleRa
                 //MouseDown
                 Gr = this.SetGraphic(out BT, B);
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), GetShiftedColor(BackColor, this.MouseDownShift), GetShiftedColor(BackColor, this.MouseDownShift + GradiantShift));
-                Gr.FillPath(BFill, Conto);
-                Gr.DrawPath(PBorder, Conto);
+                Gr.FillPath(BFill, Outline);
+                Gr.DrawPath(PBorder, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, 255, AImg);
                 //Dibujar texto si es que existe
@@ -372,8 +372,8 @@ namespace DalleRa
                 Gr = this.SetGraphic(out BT, B);
                 Pri = Color.FromArgb(DalleRa.Interface.DisabledAlfa, BackColor);
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), Pri, GetShiftedColor(Pri, this.GradiantShift));
-                Gr.FillPath(BFill, Conto);
-                Gr.DrawPath(PBorderP, Conto);
+                Gr.FillPath(BFill, Outline);
+                Gr.DrawPath(PBorderP, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, DalleRa.Interface.DisabledAlfa, AImg);
                 //Dibujar texto si es que existe
@@ -391,8 +391,8 @@ namespace DalleRa
                 //NORMAL
                 Gr = this.SetGraphic(out BT, B);
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), BackColor, GetShiftedColor(BackColor, this.GradiantShift));
-                Gr.FillPath(BFill, Conto);
-                Gr.DrawPath(PBorder, Conto);
+                Gr.FillPath(BFill, Outline);
+                Gr.DrawPath(PBorder, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, 255, Img);
                 //Dibujar texto si es que existe
@@ -403,8 +403,8 @@ namespace DalleRa
                 //MouseOver
                 Gr = this.SetGraphic(out BT, B);
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), GetShiftedColor(BackColor, this.MouseOverShift), GetShiftedColor(BackColor, this.MouseOverShift + this.GradiantShift));
-                Gr.FillPath(BFill, Conto);
-                Gr.DrawPath(PBorder, Conto);
+                Gr.FillPath(BFill, Outline);
+                Gr.DrawPath(PBorder, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, 255, Img);
                 //Dibujar texto si es que existe
@@ -415,8 +415,8 @@ namespace DalleRa
                 //MouseDown
                 Gr = this.SetGraphic(out BT, B); 
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), GetShiftedColor(BackColor, this.MouseDownShift), GetShiftedColor(BackColor, this.MouseDownShift + GradiantShift));
-                Gr.FillPath(BFill, Conto);
-                Gr.DrawPath(PBorder, Conto);
+                Gr.FillPath(BFill, Outline);
+                Gr.DrawPath(PBorder, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, 255, Img);
                 //Dibujar texto si es que existe
@@ -428,8 +428,8 @@ namespace DalleRa
                 Gr = this.SetGraphic(out BT, B);
                 Color Pri = Color.FromArgb(DalleRa.Interface.DisabledAlfa, BackColor);
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), Pri, GetShiftedColor(Pri, this.GradiantShift));
-                Gr.FillPath(BFill, Conto);
-                Gr.DrawPath(PBorderP, Conto);
+                Gr.FillPath(BFill, Outline);
+                Gr.DrawPath(PBorderP, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, DalleRa.Interface.DisabledAlfa, Img);
                 //Dibujar texto si es que existe
@@ -441,8 +441,8 @@ namespace DalleRa
                 //No MouseOver
                 Gr = this.SetGraphic(out BT, B);
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), ActiveColor, GetShiftedColor(ActiveColor, this.GradiantShift));
-                Gr.FillPath(BFill, Conto);
-                Gr.DrawPath(PBorder, Conto);
+                Gr.FillPath(BFill, Outline);
+                Gr.DrawPath(PBorder, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, 255, AImg);
                 //Dibujar texto si es que existe
@@ -453,8 +453,8 @@ namespace DalleRa
                 //MouseOver
                 Gr = this.SetGraphic(out BT, B);
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), GetShiftedColor(ActiveColor, this.MouseOverShift), GetShiftedColor(ActiveColor, this.MouseOverShift + this.GradiantShift));
-                Gr.FillPath(BFill, Conto);
-                Gr.DrawPath(PBorder, Conto);
+                Gr.FillPath(BFill, Outline);
+                Gr.DrawPath(PBorder, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, 255, AImg);
                 //Dibujar texto si es que existe
@@ -465,8 +465,8 @@ namespace DalleRa
                 //MouseDown
                 Gr = this.SetGraphic(out BT, B); 
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), GetShiftedColor(ActiveColor, this.MouseDownShift), GetShiftedColor(ActiveColor, this.MouseDownShift + GradiantShift));
-                Gr.FillPath(BFill, Conto);
-                Gr.DrawPath(PBorder, Conto);
+                Gr.FillPath(BFill, Outline);
+                Gr.DrawPath(PBorder, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, 255, AImg);
                 //Dibujar texto si es que existe
@@ -478,8 +478,8 @@ namespace DalleRa
                 Gr = this.SetGraphic(out BT, B);
                 Pri = Color.FromArgb(DalleRa.Interface.DisabledAlfa,ActiveColor);
                 BFill = new LinearGradientBrush(new Point(0, 0), new Point(0, H), Pri, GetShiftedColor(Pri, this.GradiantShift));
-                Gr.FillPath(BFill, Conto);
-                Gr.DrawPath(PBorderP, Conto);
+                Gr.FillPath(BFill, Outline);
+                Gr.DrawPath(PBorderP, Outline);
                 //Dibujar imagen si es que existe
                 DrawImage(Gr, B, DalleRa.Interface.DisabledAlfa, AImg);
                 //Dibujar texto si es que existe

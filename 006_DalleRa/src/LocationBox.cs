@@ -83,15 +83,15 @@ namespace DalleRa
 
 			Axes = Axes.Trim();
 			string[] AxesStr = Axes.Split(new char[] { ',' });
-			List<string> Sjefrei = new List<string>();
+			List<string> ValidAxes = new List<string>();
 
 			foreach (string S in AxesStr)
 			{
 				int i = Interface.GetAxisIndex(S);
 				if (i >= 0)
-				{ Sjefrei.Add(S); }
+				{ ValidAxes.Add(S); }
 			}
-			string[] NewAxesStr = Sjefrei.ToArray();
+			string[] NewAxesStr = ValidAxes.ToArray();
 
 			// With an empty axes list, Item and ItemsCount keep whatever they held before.
 			if (Axes.Length > 0)

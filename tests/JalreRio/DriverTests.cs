@@ -172,13 +172,13 @@ namespace Tests.JalreRio
         }
 
         [Test]
-        public void PentNear_RewrapsARotaryAxisToTheSameAngleNearTheTarget()
+        public void WrapNear_RewrapsARotaryAxisToTheSameAngleNearTheTarget()
         {
             Axis A = RadPC.Axes[2];
             A.Rotary = true; A.MinCourse = 0; A.MaxCourse = 360; A.HomeDirection = Driver.Directions.Positive;
             A.Location = 350;
             Assert.That(WaitFor(() => A.Location == 350));
-            RadPC.PentNear(new double[] { RadPC.Axes[0].Location, RadPC.Axes[1].Location, 10 });
+            RadPC.WrapNear(new double[] { RadPC.Axes[0].Location, RadPC.Axes[1].Location, 10 });
             Assert.That(WaitFor(() => A.Location == -10), "at " + A.Location);
         }
 

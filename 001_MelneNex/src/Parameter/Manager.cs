@@ -30,13 +30,13 @@ namespace MelneNex.Parameter
       public static System.Globalization.CultureInfo Culture = CultureInfo.GetCultureInfo(1033);
       public Manager(string Name, Microsoft.Win32.RegistryKey BaseRegistry, bool Translator)
       {
-         Mng(Name, BaseRegistry, Translator, new Font("Tahoma", 9f, FontStyle.Regular), false);
+         Initialize(Name, BaseRegistry, Translator, new Font("Tahoma", 9f, FontStyle.Regular), false);
       }
       public Manager(string Name, RegistryKey BaseRegistry, bool Translator, Font DefaultFont, bool DefaultFontOnly)
       {
-         Mng(Name, BaseRegistry, Translator, DefaultFont, DefaultFontOnly);
+         Initialize(Name, BaseRegistry, Translator, DefaultFont, DefaultFontOnly);
       }
-      public void Mng(string Name, RegistryKey BaseRegistry, bool Translator, Font DefaultFont, bool DefaultFontOnly)
+      public void Initialize(string Name, RegistryKey BaseRegistry, bool Translator, Font DefaultFont, bool DefaultFontOnly)
       {
          if (Name == null)
          {
