@@ -5,7 +5,7 @@ namespace GalneVia
 {
     public partial class Controller
     {
-        #region Smlt
+        #region Stop, reset, park and jog
 
         /// <summary>
         /// Handler for the stop-and-rerun command, called once per Flag phase. It is offered only

@@ -519,7 +519,7 @@ namespace GalneVia {
 		#endregion	//D Specific
 
 
-		#region Cry specific
+		#region Glass engraving
 		public void GlassEngraving(DalleRa.Interface.Link Link, DalleRa.Interface.Flag Flag) {
 			if (Flag == DalleRa.Interface.Flag.Enabled) {
 				if ((RadPC.Status.Control & JalreRio.Driver.Controls.Running)!=0) return;
@@ -528,7 +528,7 @@ namespace GalneVia {
 			} else if (Flag == DalleRa.Interface.Flag.Set)
 				myTools[myD_CurrectTool].ToolHeight=Link.Value;
 		}
-		#endregion	//Cry specific
+		#endregion	//Glass engraving
 
 
 		#region DXF Specific

@@ -747,7 +747,7 @@ namespace GalneVia
         }
         #endregion Timer
 
-        #region BudHandler
+        #region Reference check
 
         private bool CheckReference(bool ShowMessage)
         {
@@ -766,7 +766,7 @@ namespace GalneVia
             }
             return true;
         }
-        #endregion BudHandler
+        #endregion Reference check
 
         #region JoystickHandler
 

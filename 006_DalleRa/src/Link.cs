@@ -7,7 +7,7 @@ using JalreRio;
 namespace DalleRa {
 	public partial class Interface {
 
-		#region Vocabulary (the command flags and types every part names the same way)
+		#region Command flags and types
 
 		/// <summary>What a command handler is asked to do. Timer = 6 is the value RadPC.SetTimer hands back.</summary>
 		public enum Flag { Enabled = 1, Get, Set, Down, Up, Timer, Initialize, Save }

@@ -91,7 +91,7 @@ namespace DalleRa {
       // A click without dragging steps one item toward the half of the slider that was clicked.
       if (e.Button == MouseButtons.Left && !MouseMoved) Value += Math.Sign(e.Y - Slider.ClientRectangle.Height / 2);
     }
-    #region Kwargi
+    #region Events
     public delegate void ItemSelectedEvent();
     private ItemSelectedEvent r;
     public event ItemSelectedEvent ItemSelected {

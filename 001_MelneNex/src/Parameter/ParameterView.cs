@@ -152,7 +152,7 @@ namespace MelneNex.Parameter
             this.Manager.FillTreeView(null, this.TreeView, AccessLevel);
         }
 
-        #region Pontina
+        #region Font
 
         /// <summary>フォントの変更イベントが発生した時</summary>
         private void View_FontChanged(object sender, EventArgs e)
@@ -160,7 +160,7 @@ namespace MelneNex.Parameter
             // Scales the 20 px row height set at 8.25 pt: a 12 pt font gives 20*12/8.25 = 29.
             this.TreeView.ItemHeight = Convert.ToInt32(20.0f * this.Font.Size / 8.25f);
         }
-        #endregion Pontina
+        #endregion Font
 
         #region New and Remove Keys
         private void SelectKey_Click(object sender, EventArgs e)
