@@ -6,8 +6,7 @@ using DalleRa;
 namespace GalneVia
 {
     // Fields, events and handlers of the glass-table, router, spindle, drill, RTCP and tool-changer
-    // parts (Controller.Glass.*, Controller.Router.*, Controller.ToolChanger.*) that those files use
-    // and no file declared.
+    // parts (Controller.Glass.*, Controller.Router.*, Controller.ToolChanger.*).
     public partial class Controller
     {
         #region Tool changer handlers

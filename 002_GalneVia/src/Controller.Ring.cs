@@ -145,7 +145,7 @@ namespace GalneVia
         {
         }
 
-        #region Members B1
+        #region Members
 
         // Plasma and THC
         private RegistryKey P_Reg;
@@ -266,6 +266,6 @@ namespace GalneVia
         private float mySG_AnalogValue;
         private int mySG_LoaderUpDelay1, mySG_LoaderUpDelay2, mySG_LoaderDownDelay;
 
-        #endregion Members B1
+        #endregion Members
     }
 }
