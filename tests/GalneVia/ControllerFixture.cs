@@ -26,7 +26,7 @@ namespace Tests.GalneVia
         object OldSimulation;
 
         protected abstract string ProfileName { get; }
-        /// <summary>The package's profile as shipped (a folder of 002_GalneVia/profile), copied in before FillProfile.</summary>
+        /// <summary>The package's profile as shipped (a folder of GalneVia/profile), copied in before FillProfile.</summary>
         protected virtual string Shipped { get { return null; } }
         /// <summary>Writes what the test's profile holds before the controller opens it.</summary>
         protected virtual void FillProfile() { }
@@ -37,7 +37,7 @@ namespace Tests.GalneVia
             OldSimulation = MainForm.Brineto.GetValue("Simulation");
             MainForm.Brineto.SetValue("Simulation", "True");
             Profile = MainForm.Brineto.CreateSubKey(ProfileName);
-            if (Shipped != null) Copy(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../002_GalneVia/profile/brinetocam-pro", Shipped), Profile);
+            if (Shipped != null) Copy(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../GalneVia/profile/brinetocam-pro", Shipped), Profile);
             FillProfile();
             MainForm.Machine = Profile;
             Controller.Types = global::DalleRa.Registry.GetStr(Profile, "Machine", "").ToLower();

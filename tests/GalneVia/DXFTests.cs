@@ -22,7 +22,7 @@ namespace Tests.GalneVia
         {
             // EachMachineType's cases open the shipped profile of their type, or name the type where none ships.
             object[] Case = TestContext.CurrentContext.Test.Arguments;
-            string Shipped = Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../002_GalneVia/profile/brinetocam-pro", Case.Length > 0 ? (string)Case[0] : "-");
+            string Shipped = Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../GalneVia/profile/brinetocam-pro", Case.Length > 0 ? (string)Case[0] : "-");
             if (Directory.Exists(Shipped)) Copy(Shipped, Profile); else if (Case.Length > 0) Profile.SetValue("Machine", Case[0]);
             Profile.CreateSubKey("DXF").SetValue("Feed", "200");
             // The converter's settings are what the type's package and DXF form give, not those of an earlier case.
