@@ -197,11 +197,12 @@ namespace DalleRa {
         }
       }
     }
+    // An empty folder has nothing to select: its own path stands for the selection.
     public string PathSelected {
-      get { return FilesAdd[myValue]; }
+      get { return myValue < FilesCount ? FilesAdd[myValue] : myPath; }
     }
     public bool FileSelected {
-      get { return myValue >= FilesFolder; }
+      get { return myValue >= FilesFolder && myValue < FilesCount; }
     }
     public int Rows {
       get { return Lines + 1; }
@@ -260,7 +261,7 @@ namespace DalleRa {
 
     }
     private void Foreward_Click(object sender, EventArgs e) {
-      Path = FilesAdd[myValue];
+      Path = PathSelected;
     }
 
     private void OpenBox_MouseDoubleClick(object sender, MouseEventArgs e) {

@@ -299,9 +299,9 @@ namespace GalneVia
                     return;
 
                 case Flag.Set:
-                    // Writing nonzero clears both direction masks, and writing zero drives the Arg
-                    // direction. The Read case, by contrast, reports 1 while those pins are set.
-                    if (Link.Value != 0.0)
+                    // Writing zero clears both direction masks, and writing nonzero drives the Arg
+                    // direction, as the Read case reports 1 while those pins are set.
+                    if (Link.Value == 0.0)
                     {
                         this.RadPC.SetOutPort(this.myI_ZFreePin[0] | this.myI_ZFreePin[2], ((IOPin)0u));
                         return;

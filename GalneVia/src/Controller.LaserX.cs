@@ -75,11 +75,10 @@ namespace GalneVia
                     RadTI.Update(Interface.Updates.Enabled | Interface.Updates.Indicators);
                     break;
 
-                // Stopping a run zeroes the analog power. It leaves the binary and enable pins as
-                // they are.
+                // Stopping a run switches the power off: the analog level, the binary and enable pins.
                 case Interface.Flag.Up:
                     myLX_Power = false;
-                    RadPC.SetAnalog(myLX_PowerFeedPin, 0.0);
+                    LX_SetPower();
                     RadTI.Update(Interface.Updates.Enabled | Interface.Updates.Indicators);
                     break;
                 #endregion
@@ -222,6 +221,7 @@ namespace GalneVia
                     // previous bit is left on.
                     RadPC.SetOutPort(myLX_BinaryAllPin, port);
                 }
+                else RadPC.SetOutPort(0, myLX_PowerPin);
 
             }
             else
@@ -288,9 +288,9 @@ namespace GalneVia
                     // TempBool marks whether the delayed cut has already been switched on. It is
                     // reset on every new command.
                     Link.Command.TempBool = false;
-                    // With a pre-cut delay, the outputs are not switched here. The first Synch
+                    // With a pre-cut delay, the outputs are not switched on here. The first Synch
                     // call switches them instead.
-                    if (myLX_PreCutDelay == 0)
+                    if (myLX_PreCutDelay == 0 || !myLX_Cut)
                     {
                         LX_DoCut();
                     }

@@ -328,17 +328,17 @@ namespace GalneVia {
 				if (myD_Permission!=0) return;
 				Link.Enabled=true;
 			} else if (Flag == DalleRa.Interface.Flag.Get)
-				Link.Value=(myD_CurrectTool==Link.Arg)? 1.0: 0.0;
+				Link.Value=(Link.Arg==0)? myD_CurrectTool: (myD_CurrectTool==Link.Arg)? 1.0: 0.0;
 			else if (Flag == DalleRa.Interface.Flag.Set) {
 					// When Arg is 0, the requested tool comes from the value. Only tools 1 and 2
 					// are accepted, and any other request snaps the field back to the current
 					// tool.
-					if (Link.Arg==0) Link.Arg=(int)Link.Value;
-					if (Link.Arg<1 || Link.Arg>2) {
-						Link.Value=Link.Arg=myD_CurrectTool;
+					int T=(Link.Arg==0)? (int)Link.Value: Link.Arg;
+					if (T<1 || T>2) {
+						Link.Value=myD_CurrectTool;
 						return;
 					}
-					if (myD_CurrectTool!=Link.Arg) D_ChangeTool(Link.Arg);
+					if (myD_CurrectTool!=T) D_ChangeTool(T);
 					RadTI.Update(DalleRa.Interface.Updates.Data);
 			} else if (Flag == DalleRa.Interface.Flag.Down) {
 					if (Link.Arg<1 || Link.Arg>2) return;

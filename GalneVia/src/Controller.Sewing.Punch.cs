@@ -682,7 +682,8 @@ namespace GalneVia
                 // Extra is scaled to a fraction of short.MaxValue: 16384 gives about 0.5, and
                 // negative Extra gives negative power.
                 double Value = 1.0 / short.MaxValue * Extra;
-                if (myL_OptimizeCut) Value *= (1 - myL_MinCutFeed) * Velocity / Velocity + myL_MinCutFeed;
+                // Optimized, the power follows the speed: MinCutFeed of it at rest, all of it at the path's feed.
+                if (myL_OptimizeCut) Value *= (1 - myL_MinCutFeed) * Velocity / RadPC.ActivePath.Feed + myL_MinCutFeed;
                 RadPC.SetBufferdAnalog(myL_CutFeedPin, Value);
             }
             else RadPC.SetBufferdAnalog(myL_CutFeedPin, 0);

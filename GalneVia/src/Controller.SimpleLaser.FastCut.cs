@@ -162,7 +162,7 @@ namespace GalneVia {
 
       case Interface.Flag.Up:
         myNL_Power = false;
-        RadPC.SetAnalog(myNL_PowerFeedPin, 0);
+        NL_SetPower();
         RadTI.Update(Interface.Updates.Enabled);
         break;
       }

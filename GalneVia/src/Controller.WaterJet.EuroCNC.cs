@@ -688,9 +688,8 @@ namespace GalneVia
 					Link.Command.Changed = true;
 					break;
 				case DalleRa.Interface.Flag.Down:
-				case DalleRa.Interface.Flag.Up:
-					// Both press and release flip the mode bit between continuous (0) and step
-					// (1).
+					// A press flips the mode bit between continuous (0) and step (1); the release
+					// leaves it.
 					myeurocncJogMode = myeurocncJogMode ^ 1;
 					Link.Value = myeurocncJogMode;
 					Link.Command.Changed = true;

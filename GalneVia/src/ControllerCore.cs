@@ -36,23 +36,22 @@ namespace GalneVia
                 bool SubKey = GetRegName(ValueName, out Reg, out Name);
 
                 object Value;
-                // The subkey must already exist under the file slot, since OpenSubKey returns null
-                // for a missing key.
-                if (SubKey) Value = SubReg.OpenSubKey(Reg).GetValue(Name);
+                // A slot that has not saved the subkey yet holds no value for it.
+                if (SubKey) Value = SubReg.OpenSubKey(Reg)?.GetValue(Name);
                 else Value = SubReg.GetValue(Name);
 
                 // A value saved for this file is copied back into the live machine settings under
                 // its split name.
                 if (Value != null)
-                    (SubKey ? RadTI.Machine.OpenSubKey(Reg) : RadTI.Machine).SetValue(Name, Value);
+                    (SubKey ? RadTI.Machine.CreateSubKey(Reg) : RadTI.Machine).SetValue(Name, Value);
                 else
                 {
                     // When the file slot has no stored value, the default from File0_Reg is
-                    // written under the full name.
+                    // written there under the split name.
                     Value = File0_Reg.GetValue(ValueName);
 
                     if (Value != null)
-                        RadTI.Machine.SetValue(ValueName, Value);
+                        (SubKey ? RadTI.Machine.CreateSubKey(Reg) : RadTI.Machine).SetValue(Name, Value);
                 }
             }
         }
@@ -67,11 +66,13 @@ namespace GalneVia
 
             foreach (string ValueName in File0_Reg.GetValueNames())
             {
+                string Reg, Name;
+                bool SubKey = GetRegName(ValueName, out Reg, out Name);
                 // Values absent from the machine settings are skipped, leaving any older copy in
-                // the slot.
-                object Value = RadTI.Machine.GetValue(ValueName);
+                // the slot. A value of a machine subkey is kept in the same subkey of the slot.
+                object Value = SubKey ? RadTI.Machine.OpenSubKey(Reg)?.GetValue(Name) : RadTI.Machine.GetValue(Name);
                 if (Value != null)
-                    SubReg.SetValue(ValueName, Value);
+                    (SubKey ? SubReg.CreateSubKey(Reg) : SubReg).SetValue(Name, Value);
             }
         }
 
@@ -103,7 +104,7 @@ namespace GalneVia
                     // Every port ever assigned is added to the all-pins mask, so SetBinaryOutPort
                     // writes all of them together.
                     myBinaryAllPin |= Link.Port;
-                    myBinaryOutPortPin[Link.Arg] = Link.Port;
+                    myBinaryOutPortPin[Link.Arg - 1] = Link.Port;
                     myBinaryPinCount = Math.Max(myBinaryPinCount, Link.Arg);
                     // The factor is the largest value the highest assigned pin number can encode.
                     // For example, 3 pins give 7.
@@ -118,7 +119,7 @@ namespace GalneVia
             {
                 case CmdFlags.Enabled: if (((int)RadPC.Status.Control & 0x81) == 0) return; Link.Enabled = true; return;
                 case CmdFlags.Get: Link.Value = myBinaryValye; return;
-                case CmdFlags.Set: myBinaryValye = Link.Value; return;
+                case CmdFlags.Set: myBinaryValye = Link.Value; SetBinaryOutPort(); return;
             }
         }
 
@@ -132,14 +133,14 @@ namespace GalneVia
 
             uint PortValue = 0;
 
-            // The bound is inclusive because pins are stored at index Arg, 1..myBinaryPinCount.
-            // Bit i of the scaled value drives slot i.
-            for (int i = 0; i <= myBinaryPinCount; i++)
+            // Pins are stored at index Arg - 1, 0..myBinaryPinCount - 1. Bit i of the scaled value
+            // drives the pin of slot i.
+            for (int i = 0; i < myBinaryPinCount; i++)
             {
                 if ((uint)myBinaryOutPortPin[i] != 0)
                 {
                     uint j = 1U << i;
-                    if ((Value & j) != 0) PortValue |= j;
+                    if ((Value & j) != 0) PortValue |= (uint)myBinaryOutPortPin[i];
                 }
             }
             RadPC.SetOutPort(myBinaryAllPin, (Driver.IOPin)PortValue);

@@ -744,9 +744,8 @@ namespace GalneVia
                         PointD4[] PD4P = PCL_Transform(new MidaRo.Interpreter.PointD[] { PP[0], PP[PP.Length - 1] });
 
                         LP = PP[PP.Length - 1];
-                        // Index 0 is skipped because, for a two-point input, the list already
-                        // holds only the points after the start.
-                        for (int j = 1; j < PD4P.Length; j++)
+                        // The list holds only the points after the start, so each one is written.
+                        for (int j = 0; j < PD4P.Length; j++)
                         {
                             PointD4 PD4 = PD4P[j];
                             File.WriteLine("G0X" + STR(PD4.X) + "Y" + STR(PD4.Y) + "Z" + STR(PD4.Z + ZUp + ZDistance) + "A" + STR(PD4.A));
@@ -1542,6 +1541,8 @@ namespace GalneVia
                     {
                         if (FF.Traverse)
                         {
+                            if (HO) File.WriteLine(HeadOff);
+                            HO = false;
                             K2 = K1 = PP[PP.Length - 1];
                             File.WriteLine("G0X" + STR(K1.X) + "Y" + STR(K1.Y));
                         }

@@ -388,10 +388,12 @@ namespace JalreRio {
 			};
 			Blocks PB = BlockArray[BlockCount];
 			// An empty block keeps the previous length and location, so it adds no motion but
-			// still carries text and interrupt.
+			// still carries text and interrupt. An arc position is cut down to plain axes, as in
+			// AddInterrupt, so the new block is not read as an arc.
 			TB.Interrupt = (short)Math.Abs(PB.Interrupt);
 			TB.Length = PB.Length;
 			TB.Location = PB.Location;
+			if (PB.Location.Length > AxisCount) Array.Resize(ref TB.Location, AxisCount);
 			BlockCount = BlockArray.Count;
 			BlockArray.Add(TB);
 		}

@@ -1142,7 +1142,7 @@ namespace SCAM.GC
                 var B = File.ReadAllBytes(FileName);
                 using (var Stream = new MemoryStream(B))
                 {
-                    BinaryFormatter BF = new BinaryFormatter();
+                    BinaryFormatter BF = new BinaryFormatter { Binder = new ProjectBinder() };
                     PRJ = (Project)BF.Deserialize(Stream);
                     SetProject2List();
                 }

@@ -573,4 +573,26 @@ namespace SCAM.GC
 		
 	}
 	
+	/// <summary>
+	/// Lets a project file name only the types a Project holds (its own, PointF, their arrays and
+	/// lists), so a file from elsewhere can have no other type built while it is read.
+	/// </summary>
+	public sealed class ProjectBinder : System.Runtime.Serialization.SerializationBinder
+	{
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			Type T = Type.GetType(typeName + ", " + assemblyName);
+			if (!Allowed(T)) throw new System.Runtime.Serialization.SerializationException("A project file may not hold " + typeName);
+			return T;
+		}
+		
+		static bool Allowed(Type T)
+		{
+			if (T == null) return false;
+			if (T.IsArray) return Allowed(T.GetElementType());
+			if (T.IsGenericType) return T.GetGenericTypeDefinition() == typeof(List<>) && Allowed(T.GetGenericArguments()[0]);
+			return T.Assembly == typeof(Project).Assembly || T == typeof(PointF);
+		}
+	}
+	
 }

@@ -69,7 +69,7 @@ namespace SCAM.GC
         [DefaultValue(75.0f)]
         [Description("ضریب سرعت برای فایل های دی ایکس اف بر حسب درصد سرعت برش\n1 % ... 100 %")]
         [DisplayName("DXF Factor")]
-        public float DXFFactor { get { return Setting.CurveFactor; } set { Setting.CurveFactor = Math.Max(Math.Min(value, 100f), 1f); } }
+        public float DXFFactor { get { return Setting.DXFFactor; } set { Setting.DXFFactor = Math.Max(Math.Min(value, 100f), 1f); } }
 
         [Category("Cutting")]
         [DefaultValue(true)]

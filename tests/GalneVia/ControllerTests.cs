@@ -120,6 +120,38 @@ namespace Tests.GalneVia
         }
 
         [Test]
+        public void ABinaryOutputValueDrivesItsPinsAsABinaryWord()
+        {
+            Profile.CreateSubKey(@"Pins\Bit1").SetValue("Link", "BinaryOutPortPin,1");
+            Profile.CreateSubKey(@"Pins\Bit2").SetValue("Link", "BinaryOutPortPin,2");
+            Restart();
+            Ready();
+            Assert.That(C.RadTI.InvokeCommand("BinaryOutPort", true, Flag.Set, 1.0 / 3), Is.True);
+            Assert.That(C.RadPC.OutPort & (Driver.IOPin)7, Is.EqualTo(Driver.IOPin.P1), "1 of 3: the first bit's pin");
+            C.RadTI.InvokeCommand("BinaryOutPort", true, Flag.Set, 1.0);
+            Assert.That(C.RadPC.OutPort & (Driver.IOPin)7, Is.EqualTo(Driver.IOPin.P1 | Driver.IOPin.P2), "3 of 3: both");
+        }
+
+        [Test]
+        public void EachFileRecordKeepsItsOwnValueOfAMachineSubkey()
+        {
+            Profile.CreateSubKey(@"File\Records").SetValue(@"Laser\PowerFeed", "30");
+            Profile.CreateSubKey("File").SetValue("ActiveFile", "1");
+            // A profile that names the command has it read its records at start.
+            Profile.CreateSubKey(@"Keyboard\F6").SetValue("Link", "File,1");
+            Restart();
+            RegistryKey Laser = Profile.CreateSubKey("Laser");
+            Assert.That(Laser.GetValue("PowerFeed"), Is.EqualTo("30"), "record 1 starts from the default");
+            Laser.SetValue("PowerFeed", "70");
+            Interface.Link L = C.RadTI.GetLink("File,2");
+            L.Command.Method(L, Flag.Set);
+            Assert.That(Laser.GetValue("PowerFeed"), Is.EqualTo("30"), "record 2 starts from the default");
+            L = C.RadTI.GetLink("File,1");
+            L.Command.Method(L, Flag.Set);
+            Assert.That(Laser.GetValue("PowerFeed"), Is.EqualTo("70"), "record 1 kept its value");
+        }
+
+        [Test]
         public void StopParkRunResetAndRerun()
         {
             Pump(() => (C.RadPC.Status.Control & Driver.Controls.Simulation) != 0);

@@ -115,6 +115,23 @@ namespace Tests.GalneVia
             Assert.That(Program, Does.Match(Codes));
         }
 
+        [TestCase("laserpc")]
+        public void ALaserPCTraverseAlongOneFlatSideIsWritten(string Machine)
+        {
+            Profile.CreateSubKey("DXF").SetValue("MultiColor", "True");
+            Profile.CreateSubKey(@"DXF\Green").SetValue("Traverse", "True");
+            Restart();
+            // A red cut, then a green traverse along the top side of the section.
+            string Name = Path.Combine(Path.GetTempPath(), "galnevia-traverse.dxf");
+            File.WriteAllText(Name, string.Join("\n", "0", "SECTION", "2", "ENTITIES",
+                "0", "LINE", "8", "0", "62", "1", "10", "0", "20", "0", "11", "0", "21", "10",
+                "0", "LINE", "8", "0", "62", "3", "10", "10", "20", "20", "11", "40", "21", "20",
+                "0", "ENDSEC", "0", "EOF", ""));
+            Assert.That(OpenDxf(Name, "ToolBarOK"), Is.Null);
+            string Program = System.Text.Encoding.ASCII.GetString(((MemoryStream)typeof(Controller).GetField("DXFMemory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(C)).ToArray());
+            Assert.That(Program, Does.Match(@"M3\s+G0Z\S+\s+G0X40Y"));
+        }
+
         [Test]
         public void TheDXFDialogGivesAnEmptyPathForAnEmptyDrawingAndItsCloseKeepsTheProgram()
         {

@@ -167,8 +167,9 @@ namespace Tests.GalneVia
                 Assert.That(Pump(() => C.RadPC.Status.Jog == 0), Is.True, "stops");
                 double Y = C.RadPC.Axes[1].Location;
                 C.RadTI.InvokeCommand("eurocncJogMode");
+                C.RadTI.InvokeCommand("eurocncJogMode", true, Flag.Up);
                 Assert.That(C.RadTI.InvokeCommand("eurocncJog,Y"), Is.True, "a step");
-                Assert.That(Pump(() => Math.Abs(C.RadPC.Axes[1].Location - Y - 2) < 0.02 && C.RadPC.Status.Jog == 0), Is.True, "a step mode press moves eurocncJogStep");
+                Assert.That(Pump(() => Math.Abs(C.RadPC.Axes[1].Location - Y - 2) < 0.02 && C.RadPC.Status.Jog == 0), Is.True, "a step mode press, kept on the key's release, moves eurocncJogStep");
             }
         }
     }

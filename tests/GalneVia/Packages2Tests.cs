@@ -65,6 +65,14 @@ namespace Tests.GalneVia
                 Assert.That(Pump(() => Math.Abs(X - 15) < 0.02 && C.RadPC.Status.Run == 0, 20000), Is.True, "runs to its end: X " + X);
                 Assert.That(On(Driver.IOPin.P3), Is.False, "inject stays off");
             }
+
+            [Test]
+            public void ZFreeSwitchedOnDrivesItsDirection()
+            {
+                Ready();
+                Assert.That(C.RadTI.InvokeCommand("I-ZFree,1", true, Flag.Set, 1.0) && On(Driver.IOPin.P5) && !On(Driver.IOPin.P6), Is.True, "on drives Z up");
+                Assert.That(C.RadTI.InvokeCommand("I-ZFree,1", true, Flag.Set, 0.0) && !On(Driver.IOPin.P5 | Driver.IOPin.P6), Is.True, "off releases it");
+            }
         }
 
         [TestFixture]
@@ -138,6 +146,15 @@ namespace Tests.GalneVia
                 C.RadTI.InvokeCommand("L-Power,1");
                 Assert.That(C.RadTI.InvokeCommand("L-Pulse") && On(Driver.IOPin.P4), Is.True, "pulse on");
                 Assert.That(Pump(() => !On(Driver.IOPin.P4)), Is.True, "pulse ends");
+            }
+
+            [Test]
+            public void ReleasingPowerSwitchesThePowerPinOff()
+            {
+                Ready();
+                Assert.That(C.RadTI.InvokeCommand("L-Power,1") && On(Driver.IOPin.P3), Is.True, "power pin on");
+                C.RadTI.InvokeCommand("L-Power,1", true, Flag.Up);
+                Assert.That(On(Driver.IOPin.P3), Is.False, "power pin off");
             }
         }
 

@@ -68,6 +68,25 @@ namespace Tests.GalneVia.Packages4Tests
             Assert.That(Out(IOPin.P5 | IOPin.P6), Is.EqualTo(IOPin.P5), "the saved gas 1 (slot 5) on its own output");
             Assert.That(C.RadTI.InvokeCommand("L-Gas,6", true, Flag.Set, 1.0) && Out(IOPin.P5 | IOPin.P6) == IOPin.P6, Is.True, "gas 2 (slot 6) in its place");
         }
+
+        [Test]
+        public void OptimizedTheCutPowerFollowsTheSpeed()
+        {
+            Set("Laser", "OptimizeCut", "True");
+            Restart();
+            Ready();
+            Invoke("L-Power,1");
+            C.RadPC.VelocityFactor = 0.5f;
+            RunProgram("G90 G1 X5 F1200\nM3\nG1 X30 E16384\nM5\nM30\n");
+            double Level = -1;
+            Assert.That(Pump(() =>
+            {
+                double X = C.RadPC.Axes[0].Location;
+                if (X > 15 && X < 20) Level = An(Analog.Analog2);
+                return X > 29.98 && C.RadPC.Status.Run == 0;
+            }, 20000), Is.True, "run ends, X " + C.RadPC.Axes[0].Location);
+            Assert.That(Level, Is.EqualTo(0.25).Within(0.02), "at half the feed, half the E word's 0.5");
+        }
     }
 
     public class LaserX : Package
@@ -88,6 +107,26 @@ namespace Tests.GalneVia.Packages4Tests
             Assert.That(An(Analog.Analog1), Is.EqualTo(0.6).Within(1e-4), "analog power level");
             Assert.That(Invoke("LX-Power,0"), Is.True, "power off");
             Assert.That(Out((IOPin)0x1FF), Is.EqualTo((IOPin)0), "power off clears the word and the power pin");
+        }
+
+        [Test]
+        public void WithAPreCutDelayTheProgramsCutOffStillSwitchesTheCut()
+        {
+            Set("Laser", "PreCutDelay", "100");
+            Restart();
+            ProgramCodesSwitchAndTheRunGoesOn();
+        }
+
+        [Test]
+        public void PowerDrivesThePowerPinWithoutBinaryPinsAndItsReleaseClearsIt()
+        {
+            for (int i = 1; i <= 8; i++) Profile.DeleteSubKeyTree(@"Pins\PowerBit" + i);
+            Restart();
+            Ready();
+            Assert.That(Invoke("LX-Power,1") && Out(IOPin.P9) != 0, Is.True, "power pin on");
+            C.RadTI.InvokeCommand("LX-Power,1", true, Flag.Up);
+            Assert.That(Out(IOPin.P9), Is.EqualTo((IOPin)0), "the release switches it off");
+            Assert.That(An(Analog.Analog1), Is.EqualTo(0), "and the level");
         }
     }
 

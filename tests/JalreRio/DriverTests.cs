@@ -67,6 +67,20 @@ namespace Tests.JalreRio
         }
 
         [Test]
+        public void AnEmptyBlockAfterAnArcStandsAtTheArcsEnd()
+        {
+            ToolPath P = RadPC.MainPath;
+            P.Begin();
+            P.Feed = 200; P.Traverse = 300;
+            P.AddLine(new double[] { 10, 0, 0 }, true, "G0 X10");
+            P.AddArc(new double[] { 20, 10, 0 }, 10, false, "G3 X20 Y10 R10");
+            P.AddEmpty("(run from here)");
+            P.End();
+            P.BlockNumber = 3;
+            Assert.That(P.Location, Is.EqualTo(new double[] { 20, 10, 0 }).Within(1e-6));
+        }
+
+        [Test]
         public void Jog_ThenStop_AxisStopsShortOfTarget()
         {
             bool Manual = false; int Stopped = 0;

@@ -57,6 +57,23 @@ namespace Tests.MelneNex
         }
     }
 
+    public class DXFViewTests
+    {
+        [Test, Apartment(System.Threading.ApartmentState.STA)]
+        public void OptimiseKeepsThePartAtTheStartAndDrawsEachPartTheWayItRuns()
+        {
+            using (var View = new DXFView())
+            {
+                var A = new DXFView.Parts(new[] { new global::MidaRo.Interpreter.PointD(0, 0), new global::MidaRo.Interpreter.PointD(10, 0) }) { Enabled = true };
+                var B = new DXFView.Parts(new[] { new global::MidaRo.Interpreter.PointD(20, 5), new global::MidaRo.Interpreter.PointD(11, 0) }) { Enabled = true };
+                View.Part = new[] { A, B };
+                View.Optimize();
+                Assert.That(View.Part.Length, Is.EqualTo(2), "the part starting at the start point stays");
+                Assert.That(View.Part[1].DrawPoints[0], Is.EqualTo(new PointF(11, 0)), "the turned part is drawn from its new start");
+            }
+        }
+    }
+
     /// <summary>The controls no program opens, as the example in examples/ hosts them.</summary>
     public class ControlTests
     {

@@ -139,6 +139,16 @@ namespace Tests.SCAM
             File.Delete(F);
         }
 
+        [Test]
+        public void TheDXFFactorIsKeptApartFromTheCurveFactor()
+        {
+            var P = new Property();
+            float Curve = P.CurveFactor, DXF = P.DXFFactor;
+            P.DXFFactor = Curve == 50 ? 60 : 50;
+            Assert.AreEqual(Curve, P.CurveFactor);
+            P.DXFFactor = DXF;
+        }
+
         // Load reads the printers: the machine needs CUPS with the PDF printer (see README).
         [Test]
         public void MainForm_StandaloneStartLeavesLicensedShapesDisabled()

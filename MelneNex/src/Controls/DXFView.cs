@@ -772,13 +772,13 @@ namespace MelneNex.Controls
 				DXFView.Parts parts2 = this.Part[num];
 				if (flag)
 				{
-					Array.Reverse(parts2.BasePoints);
+					parts2.Reverse();
 				}
 				p = parts2.BasePoints[parts2.BasePoints.Length - 1];
 				// A part that starts within 0.1 units of the previous end is merged into the
 				// previous part without the shared joint point. Example: 3 points + 4 points give
-				// 6 points.
-				if (num2 < 0.10000000149011612)
+				// 6 points. The first part has no previous one and is added as it is.
+				if (num2 < 0.10000000149011612 && list.Count > 0)
 				{
 					if (list.Count > 0)
 					{

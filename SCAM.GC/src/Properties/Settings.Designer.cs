@@ -51,6 +51,8 @@ namespace SCAM.GC.Properties {
         public float SafeMargin { get { return ((float)(this["SafeMargin"])); } set { this["SafeMargin"] = value; } }
         [UserScopedSetting(), DefaultSettingValue("75")]
         public float CurveFactor { get { return ((float)(this["CurveFactor"])); } set { this["CurveFactor"] = value; } }
+        [UserScopedSetting(), DefaultSettingValue("75")]
+        public float DXFFactor { get { return ((float)(this["DXFFactor"])); } set { this["DXFFactor"] = value; } }
         [UserScopedSetting(), DefaultSettingValue("50")]
         public float MinPartSize { get { return ((float)(this["MinPartSize"])); } set { this["MinPartSize"] = value; } }
         [UserScopedSetting(), DefaultSettingValue("50")]
