@@ -780,18 +780,15 @@ namespace MelneNex.Controls
 				// 6 points. The first part has no previous one and is added as it is.
 				if (num2 < 0.10000000149011612 && list.Count > 0)
 				{
-					if (list.Count > 0)
+					int num4 = list[list.Count - 1].BasePoints.Length;
+					PointD[] array2 = new PointD[num4 + parts2.BasePoints.Length - 1];
+					Array.Copy(list[list.Count - 1].BasePoints, array2, num4);
+					Array.Copy(parts2.BasePoints, 1, array2, num4, parts2.BasePoints.Length - 1);
+					list.RemoveAt(list.Count - 1);
+					list.Add(new DXFView.Parts(array2)
 					{
-						int num4 = list[list.Count - 1].BasePoints.Length;
-						PointD[] array2 = new PointD[num4 + parts2.BasePoints.Length - 1];
-						Array.Copy(list[list.Count - 1].BasePoints, array2, num4);
-						Array.Copy(parts2.BasePoints, 1, array2, num4, parts2.BasePoints.Length - 1);
-						list.RemoveAt(list.Count - 1);
-						list.Add(new DXFView.Parts(array2)
-						{
-							Enabled = true
-						});
-					}
+						Enabled = true
+					});
 				}
 				else
 				{
