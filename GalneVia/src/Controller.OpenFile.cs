@@ -960,7 +960,7 @@ namespace GalneVia
 			Array.Sort(ValueNames);
 			foreach (string ValueName in ValueNames)
 			{
-				this.RegistryWriter.WriteLine((((("\"" + ValueName) + "\"=\"") + Reg.GetValue(ValueName)) + "\""));
+				this.RegistryWriter.WriteLine((((("\"" + ValueName) + "\"=\"") + Reg.GetValue(ValueName).ToString().Replace("\\", "\\\\").Replace("\"", "\\\"")) + "\""));
 			}
 			this.RegistryWriter.WriteLine();
 			string[] SubKeyNames = Reg.GetSubKeyNames();

@@ -315,8 +315,8 @@ namespace GalneVia
                 case CmdFlags.Down:
                     string s = RadPC.ActivePath.CurrentBlock.Text + "Q";
 
-                    string[] v = new string[6];
-                    double[] code = new double[6];
+                    string[] v = new string[s.Length];
+                    double[] code = new double[s.Length];
                     int validcode = 0;
 
                     int k = 0;
@@ -335,9 +335,8 @@ namespace GalneVia
                                 Double.TryParse(s.Substring(k + 1, i - k - 1), NumberStyles.Float, Registry.Culture, out d);
                                 code[validcode - 1] = d;
                             }
-                            // Only six words fit: a seventh letter, counting the appended "Q",
-                            // overruns v and code. For "X10Y-5Q", v holds X, Y, Q and code holds
-                            // 10 and -5.
+                            // Each letter has a slot, the appended "Q" too. For "X10Y-5Q", v
+                            // holds X, Y, Q and code holds 10 and -5.
                             v[validcode++] = s[i].ToString().ToUpper(); k = i;
                         }
                     }
@@ -449,7 +448,7 @@ namespace GalneVia
             {
                 case CmdFlags.Enabled: if (mySavePoint.Count == 0) return; Link.Enabled = true; return;
                 case CmdFlags.Set:
-                case CmdFlags.Down: mySavePoint.Clear(); RadTI.Update(DalleRa.Interface.Updates.Enabled); return;
+                case CmdFlags.Down: mySavePoint.Clear(); myPointAIndex = myPointBIndex = myPointOIndex = -1; RadTI.Update(DalleRa.Interface.Updates.Enabled); return;
             }
         }
 

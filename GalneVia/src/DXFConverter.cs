@@ -487,10 +487,10 @@ namespace GalneVia
         public static void SimpleDrill(TextWriter File)
         {
             File.WriteLine("G90");
-            File.WriteLine("F" + Feed);
+            File.WriteLine("F" + STR(Feed));
             File.WriteLine(SpindleCW + "S" + SpindleSpeed);
-            File.WriteLine("G0Z" + ZUp);
-            File.WriteLine("G1Z" + (0.9 * ZUp));
+            File.WriteLine("G0Z" + STR(ZUp));
+            File.WriteLine("G1Z" + STR(0.9 * ZUp));
             MidaRo.Interpreter.PointD LP = new MidaRo.Interpreter.PointD();
             for (int i = 0; i < DXF.Objects.Count; i++)
             {
@@ -511,11 +511,11 @@ namespace GalneVia
                             while (Z > ZDown)
                             {
                                 Z = Step > 0 ? Math.Max(Z - Step, ZDown) : ZDown;
-                                File.WriteLine("G1Z" + Z);
+                                File.WriteLine("G1Z" + STR(Z));
                                 File.WriteLine("G4P" + Delay);
                             }
                         }
-                        File.WriteLine("G0Z" + ZUp);
+                        File.WriteLine("G0Z" + STR(ZUp));
                     }
                 }
             }
@@ -525,12 +525,8 @@ namespace GalneVia
         }
         public static void Drill(TextWriter File, MidaRo.Interpreter.PointD[][] PPP)
         {
-            // These values overwrite the user settings each time this runs.
+            // The pitch has no setting of its own: one unit of depth a turn.
             D_Pitch = 1;
-            D_RPM = 30;
-            ZUp = 50;
-            ZDown = 20;
-            Step = 5;
             ZDown = -Math.Abs(ZDown);
 
             if (D_Reamer)
@@ -857,9 +853,9 @@ namespace GalneVia
             PointD4 PD = new PointD4(P.X, 0, 0, 0);
 
             // Whole turns of the perimeter become whole 2π turns of A, so A keeps growing across
-            // laps instead of jumping back to zero; Truncate rounds toward zero, so a negative Y
-            // leaves a negative remainder that falls into the first branch.
-            double M = Math.Truncate(P.Y / PCL_L8);
+            // laps instead of jumping back to zero; Floor leaves a remainder of 0 up to PCL_L8, so
+            // a negative Y wraps back along the perimeter.
+            double M = Math.Floor(P.Y / PCL_L8);
             PD.A = M * 2 * Math.PI;
 
             // P is a struct copy, so reducing Y here does not change the caller's point.

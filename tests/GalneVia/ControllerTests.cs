@@ -152,6 +152,16 @@ namespace Tests.GalneVia
         }
 
         [Test]
+        public void TheCentreOfPointsAAndBIsGoneOnceThePointsAreCleared()
+        {
+            Ready();
+            Assert.That(C.RadTI.InvokeCommand("SavePoint,A") && C.RadTI.InvokeCommand("SavePoint,B"), Is.True);
+            Assert.That(Enabled("ReferenceABCenter"), Is.True);
+            Assert.That(C.RadTI.InvokeCommand("ClearPoints"), Is.True);
+            Assert.That(Enabled("ReferenceABCenter"), Is.False);
+        }
+
+        [Test]
         public void StopParkRunResetAndRerun()
         {
             Pump(() => (C.RadPC.Status.Control & Driver.Controls.Simulation) != 0);

@@ -132,6 +132,28 @@ namespace Tests.GalneVia
             Assert.That(Program, Does.Match(@"M3\s+G0Z\S+\s+G0X40Y"));
         }
 
+        [TestCase("laserpc")]
+        public void ALaserPCDrawingBelowItsZeroWrapsBackAlongTheSection(string Machine)
+        {
+            // A cut 10 to 20 below the drawing's zero, kept where it is drawn, lies on the left flat side of the shipped 100 x 60 section.
+            Profile.CreateSubKey("DXF").SetValue("StartPoint", "None");
+            Restart();
+            string Name = Path.Combine(Path.GetTempPath(), "galnevia-below.dxf");
+            File.WriteAllText(Name, string.Join("\n", "0", "SECTION", "2", "ENTITIES",
+                "0", "LINE", "8", "0", "62", "1", "10", "5", "20", "-20", "11", "5", "21", "-10", "0", "ENDSEC", "0", "EOF", ""));
+            Assert.That(OpenDxf(Name, "ToolBarOK"), Is.Null);
+            string Program = System.Text.Encoding.ASCII.GetString(((MemoryStream)typeof(Controller).GetField("DXFMemory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(C)).ToArray());
+            Assert.That(Program, Does.Match(@"M4\s+G1X5Y\S+A-90F\S+\s+M3"));
+        }
+
+        [TestCase("simpledrill", @"^G90\s+F200\s+M3S18000\s+G0Z2\.5\s+G1Z2\.25\s")]
+        [SetCulture("de-DE")]
+        public void ASimpleDrillWritesItsNumbersInTheProgramsFormatUnderAnyCulture(string Machine, string Codes)
+        {
+            Profile.CreateSubKey("DXF").SetValue("Up", "2.5");
+            EachMachineTypeWritesItsOwnCodes(Machine, Codes);
+        }
+
         [Test]
         public void TheDXFDialogGivesAnEmptyPathForAnEmptyDrawingAndItsCloseKeepsTheProgram()
         {

@@ -203,6 +203,15 @@ namespace Tests.GalneVia
         }
 
         [Test]
+        public void AProgramCodeForG92SetsTheLocationOfEachAxisTheBlockNames()
+        {
+            C.RadTI.GCodeReg.CreateSubKey("M7").SetValue("Link", "G92");
+            RunProgram("G1 X5 F600\nG1 X10 Y2 Z1 F600 M7\nG1 X12\n");
+            Assert.That(Pump(() => C.RadPC.MainPath.Reference[1] != 0, 10000), Is.True, "G92 ran");
+            Assert.That(C.RadPC.MainPath.Reference, Is.EqualTo(new[] { 5.0, 2, 1 }).Within(0.5), "X5 Y0 Z0 became X10 Y2 Z1");
+        }
+
+        [Test]
         public void EditGivesBackEachLineOnceWhereAnArcIsReadAsShortLines()
         {
             C.RadTI.TransformXYEnable = true;

@@ -72,6 +72,29 @@ namespace Tests.MelneNex
                 Assert.That(View.Part[1].DrawPoints[0], Is.EqualTo(new PointF(11, 0)), "the turned part is drawn from its new start");
             }
         }
+
+        [Test, Apartment(System.Threading.ApartmentState.STA)]
+        public void EveryEditModeDrawsTheParts()
+        {
+            using (var View = new DXFView { Size = new Size(200, 100), DrawTraverse = false })
+            {
+                View.Part = new[] { new DXFView.Parts(new[] { new global::MidaRo.Interpreter.PointD(0, 0), new global::MidaRo.Interpreter.PointD(10, 5) }) };
+                View.SetLimit();
+                Func<int> Ink = () =>
+                {
+                    var B = new Bitmap(200, 100);
+                    View.DrawToBitmap(B, new Rectangle(0, 0, 200, 100));
+                    return Enumerable.Range(0, 200 * 100).Count(i => B.GetPixel(i % 200, i / 200).ToArgb() != View.BackColor.ToArgb());
+                };
+                View.EditMode = DXFView.EditModes.Select;
+                int Drawn = Ink();
+                foreach (var Mode in new[] { DXFView.EditModes.AutoArrange, DXFView.EditModes.Null })
+                {
+                    View.EditMode = Mode;
+                    Assert.That(Ink(), Is.EqualTo(Drawn), Mode.ToString());
+                }
+            }
+        }
     }
 
     /// <summary>The controls no program opens, as the example in examples/ hosts them.</summary>

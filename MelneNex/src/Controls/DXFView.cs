@@ -282,7 +282,9 @@ namespace MelneNex.Controls
 			graphics.DrawLine(this.ReferencePen, pointF.X, pointF.Y - num2, pointF.X, pointF.Y + num2);
 			switch (this.myEditMode)
 			{
+			case DXFView.EditModes.Null:
 			case DXFView.EditModes.None:
+			case DXFView.EditModes.AutoArrange:
 			case DXFView.EditModes.Select:
 				foreach (DXFView.Parts parts2 in this.myPart)
 				{
