@@ -84,6 +84,12 @@ namespace Tests.GalneVia
             return Error;
         }
 
+        /// <summary>The program that the last DXF was converted into, as the controller holds it.</summary>
+        string Converted()
+        {
+            return System.Text.Encoding.ASCII.GetString(((MemoryStream)typeof(Controller).GetField("DXFMemory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(C)).ToArray());
+        }
+
         // What each machine type's converter writes that the others don't, from its own DXF form or dialog and its
         // shipped profile where there is one; the program codes show as the commands that the profile maps them to.
         [TestCase("router", @"\(Spindle,1\)S18000(?s).*G0Z0\s+G1Z-2\s+G4P500\s+G1Z-4\s+G4P500\s+G0Z5\s")]
@@ -107,7 +113,7 @@ namespace Tests.GalneVia
         public void EachMachineTypeWritesItsOwnCodes(string Machine, string Codes)
         {
             Assert.That(OpenDxf(WriteDxf(), "ToolBarOK"), Is.Null);
-            string Program = System.Text.Encoding.ASCII.GetString(((MemoryStream)typeof(Controller).GetField("DXFMemory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(C)).ToArray());
+            string Program = Converted();
             Program = Regex.Replace(Program, @"M\d+", M => { Interface.Link L; return C.RadTI.InterruptCodes.TryGetValue(M.Value.ToLower(), out L) ? "(" + L.Command.Name + "," + L.Arg + ")" : M.Value; });
             // Then where the path that the program's reader made ends, on each of its axes.
             ToolPath P = C.RadPC.MainPath;
@@ -128,7 +134,7 @@ namespace Tests.GalneVia
                 "0", "LINE", "8", "0", "62", "3", "10", "10", "20", "20", "11", "40", "21", "20",
                 "0", "ENDSEC", "0", "EOF", ""));
             Assert.That(OpenDxf(Name, "ToolBarOK"), Is.Null);
-            string Program = System.Text.Encoding.ASCII.GetString(((MemoryStream)typeof(Controller).GetField("DXFMemory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(C)).ToArray());
+            string Program = Converted();
             Assert.That(Program, Does.Match(@"M3\s+G0Z\S+\s+G0X40Y"));
         }
 
@@ -142,7 +148,7 @@ namespace Tests.GalneVia
             File.WriteAllText(Name, string.Join("\n", "0", "SECTION", "2", "ENTITIES",
                 "0", "LINE", "8", "0", "62", "1", "10", "5", "20", "-20", "11", "5", "21", "-10", "0", "ENDSEC", "0", "EOF", ""));
             Assert.That(OpenDxf(Name, "ToolBarOK"), Is.Null);
-            string Program = System.Text.Encoding.ASCII.GetString(((MemoryStream)typeof(Controller).GetField("DXFMemory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(C)).ToArray());
+            string Program = Converted();
             Assert.That(Program, Does.Match(@"M4\s+G1X5Y\S+A-90F\S+\s+M3"));
         }
 
